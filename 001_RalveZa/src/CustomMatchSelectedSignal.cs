@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa {
+
+	public class CustomMatchSelectedSignal : Signal {
+		public CustomMatchSelectedSignal(){
+		}
+	}
+}

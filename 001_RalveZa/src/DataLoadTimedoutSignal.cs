@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Raised when data loading times out, with no payload.
+    /// </summary>
+    public class DataLoadTimedoutSignal : Signal
+    {
+    }
+}

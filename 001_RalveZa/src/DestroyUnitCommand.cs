@@ -1,0 +1,14 @@
+using strange.extensions.command.impl;
+
+public class DestroyUnitCommand : Command
+{
+    [Inject]
+    public UnitModel cmdPrmUnit { get; set; }
+    [Inject]
+    public IGameObjectService<UnitModel> unitViewService { get; set; }
+
+    public override void Execute()
+    {
+        unitViewService.DestroyGameObject(cmdPrmUnit);
+    }
+}

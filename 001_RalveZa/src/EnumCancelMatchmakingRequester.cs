@@ -1,0 +1,11 @@
+namespace RalveZa
+{
+/// <summary>
+/// Identifies who cancelled matchmaking: the local player or the server.
+/// </summary>
+public enum EnumCancelMatchmakingRequester
+{
+		LocalPlayer,
+		Server,
+}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using strange.extensions.mediation.impl;
+
+namespace RalveZa
+{
+    public class ExitMatchButtonView : View
+    {
+        public BasicButtonView button;
+        public ViewId destinationView;
+    }
+}

@@ -1,0 +1,10 @@
+namespace RalveZa
+{
+/// <summary>
+/// Implemented by views whose anchors are recomputed using a button's indent sizing logic.
+/// </summary>
+public interface IAnchorsUpdatable
+{
+		void UpdateAnchorsWithSizing(DefaultButtonView.IndentSizingLogic sizingLogic);
+}
+}

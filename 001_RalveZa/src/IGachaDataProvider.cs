@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using strange.extensions.promise.api;
+
+namespace RalveZa
+{
+	/// <summary>
+	/// Provides gacha data.
+	/// </summary>
+	public interface IGachaDataProvider
+	{
+		/// <summary>
+		/// The callback receives a bool and a string.
+		/// </summary>
+		void Init(Action<bool, string> completeCallback);
+	}
+}

@@ -1,0 +1,7 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Runs when a timer expires.
+	/// </summary>
+	public delegate void OnTimerExpiration();
+}

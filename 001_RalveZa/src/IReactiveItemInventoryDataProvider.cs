@@ -1,0 +1,12 @@
+using UniRx;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Adds an observable item value that a provider publishes after each successful request.
+    /// </summary>
+    public interface IReactiveItemInventoryDataProvider<T>: IInventoryDataProvider
+    {
+        ReactiveProperty<T> reactiveItems { get; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace RalveZa
+{
+	public class InvalidSessionException : Exception
+	{
+		public InvalidSessionException()
+		{
+		}
+
+		public InvalidSessionException(string message)
+			: base(message)
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace RalveZa
+{
+	public enum MessageDataType
+	{
+		/// <summary>
+		/// The two message data kinds.
+		/// </summary>
+		MessageDataInput,
+		MessageDataGesture
+	}
+}

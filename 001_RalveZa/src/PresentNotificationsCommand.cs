@@ -1,0 +1,17 @@
+namespace RalveZa
+{
+    using TurboFramework;
+    using UnityEngine;
+    using strange.extensions.command.impl;
+
+    /// <summary>
+    /// Only logs when it runs.
+    /// </summary>
+    public class PresentNotificationsCommand : Command
+    {
+        public override void Execute()
+        {
+            Logger.Log("PresentNotificationsCommand");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa {
+		// Signal has no parameters
+    public class PresentNotificationsSignal : Signal {
+
+    }
+}

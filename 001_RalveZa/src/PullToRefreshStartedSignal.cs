@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa {
+    public class PullToRefreshStartedSignal : Signal
+    {
+        public PullToRefreshStartedSignal()
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace RalveZa {
+	/// PvP Room Fader View.
+	public class PvPRoomFaderView : View {
+
+		/// <summary>
+		/// Fader for the room background, set in the inspector.
+		/// </summary>
+		public FadePresentableView bgFader;
+
+
+		private void OnEnable() {
+		}
+	}
+}

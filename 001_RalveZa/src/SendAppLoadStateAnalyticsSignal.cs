@@ -1,0 +1,19 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Wraps a load state name as a string for analytics.
+    /// </summary>
+    public class AppLoadState
+    {
+        public string state;
+        public AppLoadState(string state)
+        {
+            this.state = state;
+        }
+    }
+    public class SendAppLoadStateAnalyticsSignal : Signal<AppLoadState>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace RalveZa.Spark.Data
+{
+    public interface ISparkActionNodeOutputSlotSetup
+    {
+        SparkNodeOutputSlotSetup GetOutputSlot(); 
+    }
+}

@@ -1,0 +1,18 @@
+using strange.extensions.command.impl;
+using UnityEngine;
+
+namespace RalveZa
+{
+    public class StartTenjinCommand : Command
+    {
+        [Inject(ContextKeys.CONTEXT_VIEW)]
+        public GameObject contextView { get; set; }
+
+        public override void Execute()
+        {
+            Logger.Log("StarTenjinCommand");
+            Tenjin instance = Tenjin.getInstance("YOUR_TENJIN_API_KEY");
+            instance.Connect();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using strange.extensions.injector.api;
+using UnityEngine;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Logs entry and exit only.
+    /// </summary>
+    public class StopTestState : State
+    {   
+        [Inject(StateMachineInjection.CONTEXT)]
+        public ICrossContextInjectionBinder injectionBinder { get; set; }
+
+        public override void OnEnter(StateTransitionData data)
+        {
+			Debug.Log("Stop Enter");
+        }
+
+        public override void OnExit(StateTransitionData data)
+        {
+			Debug.Log("Stop Exit");
+			// Logs the injected binder on exit.
+			Debug.Log("injectionBinder: " + injectionBinder);
+        }
+    }
+}

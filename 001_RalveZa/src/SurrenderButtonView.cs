@@ -1,0 +1,10 @@
+namespace RalveZa
+{
+  /// <summary>
+  /// Carries the input hook the surrender mediator listens on.
+  /// </summary>
+  public class SurrenderButtonView : View
+  {
+    public InputDetectable m_inputDetectable;
+  }
+}

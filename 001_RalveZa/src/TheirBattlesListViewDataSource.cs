@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace RalveZa
+{
+    public class TheirBattlesListViewDataSource : BattlesListViewDataSource
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections;
+using RalveZa.TriggerSystem.Bridge;
+using RalveZa.Triggers;
+using UnityEngine;
+using strange.extensions.injector.api;
+
+namespace RalveZa.TriggerSystem.Impl.Actions {
+	[TriggerActionAttribute("DisplayHudLaserButton", "Show the laser button", "UI",
+		"Show the laser button",
+		"    Show the laser button")]
+	public class DisplayHudLaserButtonTriggerAction : TriggerAction {
+
+		[Inject] public HudShowLaserButtonSignal hudShowLaserButtonSignal { get; set; }
+
+		/// <summary>
+		/// Fires the laser button signal and finishes in the same frame without waiting for the
+		/// HUD.
+		/// </summary>
+		public override IEnumerator Execute()
+        {
+			hudShowLaserButtonSignal.Dispatch();
+			yield break;
+        }
+	}
+}

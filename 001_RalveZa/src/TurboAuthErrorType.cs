@@ -1,0 +1,11 @@
+namespace RalveZa
+{
+    /// <summary>
+    /// How an authentication error is shown, as a message or a dialog.
+    /// </summary>
+    public enum TurboAuthErrorType
+    {
+        MESSAGE,
+        DIALOG
+    }
+}

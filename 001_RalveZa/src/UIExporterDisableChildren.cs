@@ -1,0 +1,10 @@
+using UnityEngine.EventSystems;
+using UnityEngine;
+
+
+/// <summary>
+/// Carries no members of its own.
+/// </summary>
+public class UIExporterDisableChildren : MonoBehaviour
+{
+}

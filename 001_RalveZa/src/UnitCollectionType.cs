@@ -1,0 +1,11 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Inventory is 0 and is the default collection.
+	/// </summary>
+	public enum UnitCollectionType
+	{
+		CollectionTypeInventory,
+		CollectionTypeDeck
+	}
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa {
+	public class UnitInventoryUnitClickedSignal : Signal<string> {
+	}
+
+	public class UnitMoreInfoWindowDismissedSignal : Signal {
+
+	}
+
+}

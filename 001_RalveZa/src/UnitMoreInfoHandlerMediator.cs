@@ -1,0 +1,14 @@
+namespace RalveZa
+{
+	using UnityEngine;
+	using strange.extensions.mediation.impl;
+
+	/// <summary>
+	/// Holds only the injected view and registers no listeners of its own.
+	/// </summary>
+	public class UnitMoreInfoHandlerMediator : ListenerMediator
+	{
+		[Inject]
+		public UnitMoreInfoHandlerView view { get; set; }
+	}
+}

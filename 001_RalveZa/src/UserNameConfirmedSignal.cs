@@ -1,0 +1,6 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa {
+	public class UserNameConfirmedSignal : Signal {
+	}
+}

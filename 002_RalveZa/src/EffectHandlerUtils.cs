@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class EffectHandlerUtils
+	{
+	}
+}

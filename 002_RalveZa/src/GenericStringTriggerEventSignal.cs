@@ -1,0 +1,12 @@
+using strange.extensions.context.impl;
+using strange.extensions.signal.impl;
+
+namespace RalveZa
+{
+	/// <summary>
+	/// StrangeIoC signal that carries one string.
+	/// </summary>
+	public class GenericStringTriggerEventSignal : Signal<string>
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using strange.extensions.command.impl;
+using strange.extensions.signal.impl;
+using TurboLogger;
+
+namespace RalveZa {
+    /// <summary>
+    /// Carries the MatchModel to whatever command is bound to this signal.
+    /// </summary>
+    public class InitMatchSceneSignal : Signal<MatchModel> { }
+}

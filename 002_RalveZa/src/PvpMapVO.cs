@@ -1,0 +1,7 @@
+namespace RalveZa
+{
+    public class PvpMapVO : IIdentifiable
+    {
+        public string id { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+#region
+
+
+#endregion
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Holds no fields.
+    /// </summary>
+    public class SparkMatchDataVO
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	public class SuperPowerHqLaserCommandResult : BaseSuperPowerCommandResult
+	{
+		public DamageAffectedTarget affectedTarget;
+		public int pointsUsedForLaser;
+		public LaserDamageThreshold laserDamageThreshold;
+	}
+}

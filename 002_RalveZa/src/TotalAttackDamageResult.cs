@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace RalveZa
+{
+    public class TotalAttackDamageResult
+    {
+        public List<AttackDamageResult> attackResult = new List<AttackDamageResult>();
+
+        public int totalDamage;
+    }
+}
