@@ -1,4 +1,5 @@
 using UnityEngine;
+using RalveZa;
 
 /// <summary>
 /// Base class for constraints. The updateRule flags pick which Unity callbacks run UpdateNow, and

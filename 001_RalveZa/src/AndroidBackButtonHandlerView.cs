@@ -2,7 +2,6 @@ namespace RalveZa
 {
     using strange.extensions.mediation.impl;
     using UnityEngine;
-    using UI;
     using System.Collections.Generic;
 
     public class AndroidBackButtonHandlerView : View, IBackButtonEnabledView

@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.Common;
 using CodeStage.AntiCheat.Detectors;
 
 namespace RalveZa

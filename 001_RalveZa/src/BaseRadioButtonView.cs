@@ -1,7 +1,6 @@
 namespace RalveZa
 {
     using System;
-    using UI;
     using strange.extensions.mediation.impl;
     using UnityEngine;
     using strange.extensions.signal.impl;

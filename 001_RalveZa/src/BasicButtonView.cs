@@ -1,6 +1,5 @@
 namespace RalveZa
 {
-	using UI;
 	using UnityEngine;
 	using System.Collections.Generic;
 	using strange.extensions.signal.impl;

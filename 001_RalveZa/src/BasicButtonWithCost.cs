@@ -2,7 +2,6 @@ namespace RalveZa
 {
 	using strange.extensions.context.impl;
 	using UnityEngine;
-	using UI;
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Globalization;

@@ -6,7 +6,6 @@ using strange.extensions.mediation.impl;
 
 using TurboTrigger;
 
-using UIExtensions;
 
 namespace RalveZa
 {

@@ -3,7 +3,6 @@ using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using strange.extensions.signal.impl;
 using TurboTrigger;
-using Pigeon.Unity;
 using ZeroFormatter;
 using strange.extensions.pool.api;
 using Newtonsoft.Json;

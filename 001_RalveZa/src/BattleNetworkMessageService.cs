@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using strange.extensions.signal.impl;
-using turbo.Security;
-using turbo.Logger;
 using NorraRix.Common;
 using UnityEngine;
 using Object = System.Object;

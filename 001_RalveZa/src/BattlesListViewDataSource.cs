@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI;
 using strange.extensions.injector.impl;
 using strange.extensions.injector.api;
-using UnityEngine.Events;
 
 namespace RalveZa
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using strange.extensions.mediation.impl;
-using Tactics;
 using UnityEngine;
 
 namespace RalveZa 

@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System;
 using strange.extensions.promise.api;
-using RalveZa.BundlePipeline.DataContainers;
 using RalveZa.BundlePipeline;
-using RalveZa.BundlePipeline.Platform.BundleHelpers;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using NorraRix.InstantFramework;
 using strange.extensions.mediation.impl;
 using System.Collections;
 using UnityEngine;

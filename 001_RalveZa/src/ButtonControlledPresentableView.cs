@@ -2,7 +2,6 @@ namespace RalveZa
 {
     using strange.extensions.mediation.impl;
     using strange.extensions.signal.impl;
-    using UI;
 
     public class ButtonControlledPresentableView : View
     {

@@ -2,7 +2,6 @@ namespace RalveZa
 {
 	using System.Collections.Generic;
 	using System.Linq;
-	using UI;
 	using UnityEngine;
 	using strange.extensions.mediation.impl;
 

@@ -1,4 +1,5 @@
 using strange.extensions.command.impl;
+using RalveZa;
 
 public class DestroyUnitCommand : Command
 {

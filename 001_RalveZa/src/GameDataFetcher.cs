@@ -10,7 +10,6 @@ using RalveZa;
 using RalveZa.BattleCore;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Events;
 using ZeroFormatter;
 using Logger = RalveZa.TurboLogger.Logger;
 

@@ -1,6 +1,5 @@
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
-using TurboTrigger.Fsm;
 
 namespace RalveZa
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using PathologicalGames;
-using sharedLogic;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using System;

@@ -1,4 +1,3 @@
-using SmartLocalization;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 

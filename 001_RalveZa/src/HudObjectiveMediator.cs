@@ -1,6 +1,4 @@
 using System.Linq;
-using Frankfurt;
-using Frankfurt.Signals.Match;
 using RalveZa.TriggerSystem.Impl;
 using UnityEngine;
 

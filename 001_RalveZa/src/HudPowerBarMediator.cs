@@ -1,4 +1,3 @@
-using Frankfurt;
 using System;
 
 namespace RalveZa

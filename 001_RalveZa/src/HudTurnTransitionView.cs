@@ -2,10 +2,6 @@ using UnityEngine;
 using strange.extensions.mediation.impl;
 using System.Collections;
 using System.Linq;
-using turbo.core;
-using WhoStub;
-using NorraRix.Multiplayer;
-using NorraRix.InstantGame;
 
 namespace RalveZa
 {

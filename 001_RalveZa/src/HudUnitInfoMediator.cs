@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using strange.extensions.mediation.impl;
-using Lorralix.Utilities;
 
 namespace RalveZa
 {

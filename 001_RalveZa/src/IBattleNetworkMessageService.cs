@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.promise.api;
-using SBS.Metagame.Resources.DataVO;
 using ZeroFormatter;
 using strange.extensions.signal.impl;
 

@@ -3,7 +3,6 @@ using UnityEngine.Networking;
 using System;
 using strange.extensions.promise.impl;
 using RalveZa.BundlePipeline;
-using RalveZa.BundlePipeline.DataContainers;
 
 namespace RalveZa
 {

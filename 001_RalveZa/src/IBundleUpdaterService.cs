@@ -3,9 +3,6 @@ using System.Collections;
 using UnityEngine.Networking;
 using System.Collections.Generic;
 using RalveZa.BundlePipeline;
-using RalveZa.BundlePipeline.DataContainers;
-using RalveZa.BundlePipeline.Platform.BundleContainers;
-using RalveZa.BundlePipeline.Fetcher;
 
 namespace RalveZa
 {

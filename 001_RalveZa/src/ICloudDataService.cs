@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using UnityEngine.Purchasing;
 
 namespace RalveZa
 {

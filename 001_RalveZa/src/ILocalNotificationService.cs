@@ -1,4 +1,3 @@
-using RalveZa.Localization;
 
 namespace RalveZa
 {

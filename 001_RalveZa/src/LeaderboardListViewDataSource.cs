@@ -3,7 +3,6 @@ using strange.extensions.injector.impl;
 using strange.extensions.injector.api;
 using System;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 namespace RalveZa
 {

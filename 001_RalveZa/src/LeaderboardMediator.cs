@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Facebook.Unity;
-using Facebook.Unity.Mobile.Android;
-using Pet.Unity.Studios;
 using strange.extensions.injector.api;
 using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
-using Turbo;
 using UnityEngine;
 
 namespace RalveZa {

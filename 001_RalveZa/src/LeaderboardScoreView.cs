@@ -1,5 +1,3 @@
-using Pet.Unity.Studios;
-using Turbo;
 using UnityEngine;
 using strange.extensions.injector.impl;
 

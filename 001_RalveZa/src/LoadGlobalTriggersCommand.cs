@@ -4,7 +4,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using RalveZa.TriggerSystem.Impl;
-using TurboTrigger.Core;
 
 namespace RalveZa
 {

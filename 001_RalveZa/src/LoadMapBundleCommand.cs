@@ -1,5 +1,6 @@
 using UnityEngine;
 using strange.extensions.command.impl;
+using RalveZa;
 
 public class LoadMapBundleCommand : Command
 {

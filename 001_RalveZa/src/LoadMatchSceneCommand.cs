@@ -1,5 +1,5 @@
 using strange.extensions.command.impl;
-using TRTDUtils;
+using RalveZa;
 
 public class LoadMatchSceneCommand : Command
 {

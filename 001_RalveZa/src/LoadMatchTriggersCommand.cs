@@ -1,5 +1,6 @@
 using strange.extensions.command.impl;
 using RalveZa.TriggerSystem;
+using RalveZa;
 
 public class LoadMatchTriggersCommand : Command
 {

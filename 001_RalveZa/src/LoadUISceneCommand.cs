@@ -6,7 +6,6 @@ using RalveZa.TriggerSystem;
 using RalveZa.TriggerSystem.Impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.VR;
 
 namespace RalveZa
 {

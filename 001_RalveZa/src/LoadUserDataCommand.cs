@@ -1,8 +1,6 @@
 namespace RalveZa
 {
     using System.Collections.Generic;
-    using TurboFramework;
-    using Logging;
     using strange.extensions.command.impl;
 
     /// <summary>

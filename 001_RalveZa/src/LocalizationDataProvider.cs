@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Claw.Helpers;
 using Newtonsoft.Json;
 using RalveZa.BattleCore;
 

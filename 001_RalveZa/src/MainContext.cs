@@ -8,7 +8,6 @@ using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.mediation.api;
 using strange.extensions.context.api;
-using RalveZa.IAP;
 
 namespace RalveZa
 {

@@ -2,12 +2,7 @@ namespace RalveZa
 {
 	using strange.extensions.context.api;
 	using strange.extensions.context.impl;
-	using RalveZa.TurboHub.MainMenu;
 	using UnityEngine;
-	using WorldOfTurbo.Client;
-	using WorldOfTurbo.Client.Signal;
-	using WorldOfTurbo.Core;
-	using WorldOfTurbo.Core.Analytics;
 
 	public class MainRoot : ContextView
 	{

@@ -1,7 +1,5 @@
 namespace RalveZa
 {
-    using TurboFramework;
-    using Logging;
     using strange.extensions.command.impl;
 
     /// <summary>

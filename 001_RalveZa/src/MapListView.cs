@@ -7,7 +7,6 @@ using strange.extensions.mediation.impl;
 
 using TurboTrigger;
 
-using UIExtensions;
 
 namespace RalveZa
 {

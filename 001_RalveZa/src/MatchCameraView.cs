@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using strange.extensions.mediation.impl;
 using RalveZa.EntitySelectionSystem;
 

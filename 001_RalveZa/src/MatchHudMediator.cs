@@ -1,4 +1,3 @@
-using Frankfurt;
 using System;
 using System.Linq;
 using RalveZa;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Frankfurt;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using strange.extensions.injector.api;
 using NorraRix.Common;
-using NorraRix.Spark;
-using NorraRix.TestFramework;
 
 namespace RalveZa
 {

@@ -1,5 +1,4 @@
 using strange.extensions.mediation.impl;
-using _Resources.RalveZa;
 using System.Collections.Generic;
 
 namespace RalveZa

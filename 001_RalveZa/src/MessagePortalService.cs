@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using System.Linq;
 
 namespace RalveZa

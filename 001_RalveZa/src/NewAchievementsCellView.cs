@@ -4,7 +4,6 @@ using System.Runtime;
 
 using strange.extensions.mediation.impl;
 
-using UIExtensions;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using Frankfurt;
 using strange.extensions.mediation.impl;
 
 namespace RalveZa

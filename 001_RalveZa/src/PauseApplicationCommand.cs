@@ -1,7 +1,6 @@
 namespace RalveZa
 {
     using System.Collections;
-    using TurboFramework;
     using UnityEngine;
     using strange.extensions.command.impl;
 

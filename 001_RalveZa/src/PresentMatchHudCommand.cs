@@ -1,4 +1,3 @@
-using Turbo;
 using UnityEngine;
 
 namespace RalveZa

@@ -2,7 +2,6 @@ using System;
 using strange.extensions.mediation.impl;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace RalveZa {
 	/// <summary>

@@ -1,6 +1,5 @@
 namespace RalveZa
 {
-    using TurboFramework;
     using UnityEngine;
     using strange.extensions.command.impl;
 

@@ -6,8 +6,6 @@ using strange.extensions.promise.impl;
 using strange.extensions.promise.api;
 using Newtonsoft.Json.Linq;
 using UniRx;
-using RalveZa.TurboTriggersLib;
-using RalveZa.Model;
 
 namespace RalveZa
 {

@@ -1,7 +1,5 @@
 namespace RalveZa
 {
-    using TurboFramework;
-    using UnityEngine.UI;
     using strange.extensions.command.impl;
 
     /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Video;
-using UnityEngine.UI;
 using strange.extensions.mediation.impl;
 using strange.extensions.injector.api;
 using ZeroFormatter;

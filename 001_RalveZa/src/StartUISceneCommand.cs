@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
 using strange.extensions.command.impl;
 using strange.extensions.injector.api;
 using strange.extensions.context.api;

@@ -5,8 +5,6 @@ using strange.extensions.context.api;
 using strange.extensions.sequencer.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
 
 namespace RalveZa

@@ -6,10 +6,7 @@ using strange.extensions.injector.api;
 using strange.extensions.sequencer.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
-using SolroNix;
 
 namespace RalveZa
 {

@@ -1,5 +1,4 @@
 using System.Linq;
-using App.Modules.GamePlay.Impl;
 using RalveZa.EntitySelectionSystem;
 using UnityEngine;
 

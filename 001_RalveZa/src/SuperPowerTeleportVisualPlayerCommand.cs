@@ -5,8 +5,6 @@ using strange.extensions.injector.api;
 using strange.extensions.sequencer.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 namespace RalveZa
 {

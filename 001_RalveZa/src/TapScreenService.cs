@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using strange.extensions.injector.api;
 using UnityEngine;
-using UnityEngine.UI;
 using RalveZa;
 
 namespace RalveZa {

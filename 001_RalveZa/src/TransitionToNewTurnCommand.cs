@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Turbo;
 using strange.extensions.promise.impl;
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.context.impl;
 using strange.extensions.context.api;
-using NorraRix.TLUtils;
 
 namespace RalveZa
 {

@@ -2,9 +2,7 @@ using strange.extensions.injector.api;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
 using RalveZa.EntitySelectionSystem;
-using RalveZa.IAP;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace RalveZa
 {

@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Application.Constants;
-using Application.Models.Unit;
-using GoKitTween;
 using strange.extensions.mediation.impl;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Application.Models.Unit;
 using UnityEngine;
 
 namespace RalveZa

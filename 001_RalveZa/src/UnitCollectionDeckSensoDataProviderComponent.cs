@@ -1,5 +1,4 @@
 using System.Linq;
-using Application.Models.Deck;
 
 namespace RalveZa
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Application.Constants;
-using Application.Models.Deck;
 
 namespace RalveZa
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using strange.extensions.injector.api;
-using RalveZa.Service;
 using NorraRix.Common;
 using System.Linq;
 using Debug = UnityEngine.Debug;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using mset;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using strange.extensions.injector.api;
-using RalveZa.Service;
 using NorraRix.Common;
 
 namespace RalveZa

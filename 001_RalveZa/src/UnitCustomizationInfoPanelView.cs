@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using PathologicalGames;
-using Norrarix.Client;
 
 namespace RalveZa
 {

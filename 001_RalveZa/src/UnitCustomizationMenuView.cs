@@ -1,5 +1,3 @@
-using PrideVo;
-using SensorySystemsLibrary;
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 using System;

@@ -1,9 +1,7 @@
 using strange.extensions.mediation.impl;
 using UnityEngine;
-using turbo.core;
 using System.Collections.Generic;
 using System.Linq;
-using NorraRix.Multiplayer;
 
 namespace RalveZa
 {

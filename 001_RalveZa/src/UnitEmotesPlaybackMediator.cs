@@ -1,7 +1,4 @@
 using strange.extensions.mediation.impl;
-using turbo.core;
-using NorraRix.InstantGame;
-using NorraRix.Multiplayer;
 using UnityEngine;
 
 namespace RalveZa

@@ -1,4 +1,3 @@
-using TurboTrigger.Fsm;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using TurboTrigger.Fsm;
 using UnityEngine;
 
 namespace RalveZa

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AssemblyCSharp;
 using strange.extensions.signal.impl;
 
 namespace RalveZa {

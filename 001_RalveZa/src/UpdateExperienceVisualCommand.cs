@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using TRTDUtils;
 using strange.extensions.command.impl;
 
 namespace RalveZa

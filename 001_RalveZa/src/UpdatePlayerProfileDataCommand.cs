@@ -1,4 +1,3 @@
-using Turbo;
 
 namespace RalveZa
 {

@@ -4,7 +4,6 @@ using strange.extensions.context.api;
 using strange.extensions.mediation.api;
 using strange.extensions.sequencer.api;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace RalveZa
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using RalveZa;
 
 [ExecuteInEditMode]
 public class WeightedTransformConstraint : AbstractConstraint

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

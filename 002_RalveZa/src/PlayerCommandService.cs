@@ -6,7 +6,6 @@ using strange.extensions.injector.api;
 
 namespace RalveZa
 {
-	using Facebook.MiniJSON;
 
 	/// <summary>
 	/// Runs player commands against the current match, keeps an execution history for undo, and

@@ -1,6 +1,4 @@
 using System.Linq;
-using App.Modules.GamePlay.Impl;
-using UnityEngine.Assertions;
 
 namespace RalveZa.EntitySelectionSystem
 {

@@ -4,7 +4,6 @@ namespace RalveZa.EntitySelectionSystem
 
     using strange.extensions.signal.impl;
 
-    using Soundmesh;
     /// <summary>
     /// Offers one unload entry for each carried unit that has at least one valid tile. Choosing an
     /// entry pushes a temporary tile, highlight and menu context, and then a tap on a tile selects

@@ -1,6 +1,4 @@
-using Api._6._0.Common;
 using RalveZa;
-using RalveZa.Api;
 using RalveZa.Utils;
 using RalveZa.TriggerSystem.Bridge;
 using System.Collections;

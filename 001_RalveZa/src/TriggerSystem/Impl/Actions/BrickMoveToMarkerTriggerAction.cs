@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using Api._6._0.Common;
-using RalveZa.Api;
 using RalveZa.Utils;
 using RalveZa.TriggerSystem.Bridge;
 

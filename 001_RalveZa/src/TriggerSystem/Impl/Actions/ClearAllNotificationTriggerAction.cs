@@ -1,5 +1,4 @@
 using System.Collections;
-using RalveZa.Api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions
 {

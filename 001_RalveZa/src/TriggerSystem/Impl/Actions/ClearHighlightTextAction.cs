@@ -1,6 +1,4 @@
 using System.Collections;
-using Api._6._0.Common;
-using RalveZa.Api;
 using RalveZa.Utils;
 using UnityEngine;
 using RalveZa.TriggerSystem.Bridge;

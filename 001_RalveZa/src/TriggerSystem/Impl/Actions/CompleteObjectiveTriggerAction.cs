@@ -1,5 +1,4 @@
 using System.Collections;
-using RalveZa.Api;
 using RalveZa.TriggerSystem.Bridge;
 
 namespace RalveZa.TriggerSystem.Impl.Actions

@@ -1,8 +1,5 @@
 using System.Collections;
-using Api._6._0.Common;
 using Microsoft.Win32.SafeHandles;
-using RalveZa.Api;
-using RalveZa.Ftue;
 using RalveZa.Utils;
 using RalveZa.TriggerSystem.Bridge;
 

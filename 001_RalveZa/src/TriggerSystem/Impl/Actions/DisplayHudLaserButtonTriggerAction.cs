@@ -1,6 +1,5 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
-using RalveZa.Triggers;
 using UnityEngine;
 using strange.extensions.injector.api;
 

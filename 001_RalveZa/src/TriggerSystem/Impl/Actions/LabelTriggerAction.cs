@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.injector.api;
 using RalveZa.TriggerSystem.Bridge;
-using UnityEngine.SocialPlatforms;
 
 namespace RalveZa.TriggerSystem.Impl.Actions
 {

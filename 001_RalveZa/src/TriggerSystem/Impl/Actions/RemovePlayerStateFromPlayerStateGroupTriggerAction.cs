@@ -3,7 +3,6 @@ namespace RalveZa.TriggerSystem.Impl.Actions
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using Turbo.TriggerSystem.Bridge;
     using RalveZa.TriggerSystem.Bridge;
     using Logger = RalveZa.Logger;
     

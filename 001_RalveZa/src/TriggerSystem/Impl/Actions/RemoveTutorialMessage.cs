@@ -1,7 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using RalveZa.Core;
-using RalveZa.Utils.Pooling;
 using RalveZa.TriggerSystem.Bridge;
 
 namespace RalveZa.TriggerSystem.Impl.Actions

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using RalveZa.Core;
 using RalveZa.TriggerSystem.Bridge;
 
 namespace RalveZa.TriggerSystem.Impl.Actions

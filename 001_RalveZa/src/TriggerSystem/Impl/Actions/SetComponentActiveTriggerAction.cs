@@ -3,7 +3,6 @@ namespace RalveZa.TriggerSystem.Impl.Actions
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Turbo.TriggerSystem.Bridge;
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
 using Logger = RalveZa.Logger;

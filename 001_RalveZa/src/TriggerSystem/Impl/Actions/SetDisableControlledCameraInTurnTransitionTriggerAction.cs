@@ -2,7 +2,6 @@ namespace RalveZa.TriggerSystem.Impl.Actions
 {
 using System.Collections;
 using System.Collections.Generic;
-using Turbo.TriggerSystem.Bridge;
 using RalveZa.TriggerSystem.Bridge;
 
 /// <summary>
