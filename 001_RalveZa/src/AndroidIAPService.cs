@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa

@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 namespace RalveZa
 {
 	using UnityEngine;
-	using strange.extensions.promise.impl;
 	using GameLoggerLevel = NorraRix.Common.GameLoggerLevel;
 
 	/// <summary>

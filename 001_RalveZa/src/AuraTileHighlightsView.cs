@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PathologicalGames;
 using UnityEngine;
+using strange.extensions.mediation.impl;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using strange.extensions.mediation.impl;
-using strange.extensions.promise.api;
 using UnityEngine;
 
 namespace RalveZa

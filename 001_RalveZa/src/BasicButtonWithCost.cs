@@ -1,6 +1,5 @@
 namespace RalveZa
 {
-	using strange.extensions.context.impl;
 	using UnityEngine;
 	using System.Collections.Generic;
 	using System.Linq;

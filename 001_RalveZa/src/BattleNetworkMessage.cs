@@ -1,10 +1,7 @@
 using UnityEngine;
-using strange.extensions.mediation.impl;
 using System.Collections.Generic;
-using strange.extensions.signal.impl;
 using TurboTrigger;
 using ZeroFormatter;
-using strange.extensions.pool.api;
 using Newtonsoft.Json;
 
 namespace RalveZa

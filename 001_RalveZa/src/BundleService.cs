@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using System.Collections;
 using strange.extensions.signal.impl;

@@ -4,9 +4,6 @@ using RalveZa.BundlePipeline;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using strange.extensions.promise.api;
-using strange.extensions.promise.impl;
-using strange.extensions.signal.impl;
 
 namespace RalveZa
 {

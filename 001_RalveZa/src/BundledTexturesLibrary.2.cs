@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using System;
-using strange.extensions.promise.api;
 using RalveZa.BundlePipeline;
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 namespace RalveZa
 {
     using strange.extensions.mediation.impl;
-    using strange.extensions.signal.impl;
 
     public class ButtonControlledPresentableView : View
     {

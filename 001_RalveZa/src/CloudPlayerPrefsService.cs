@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.signal.api;
 using UnityEngine;
 
 namespace RalveZa

@@ -4,7 +4,6 @@ namespace RalveZa
     using System.Linq;
 
     using strange.extensions.injector.api;
-    using strange.extensions.signal.impl;
     using UnityEngine;
     using RalveZa.EntitySelectionSystem;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
-using strange.extensions.signal.impl;
 using strange.extensions.mediation.impl;
-using strange.extensions.dispatcher.api;
-using strange.extensions.injector.api;
 
 namespace RalveZa
 {

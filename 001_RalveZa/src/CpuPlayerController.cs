@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using RalveZa.Spark;
 using UnityEngine;
 using strange.extensions.injector.api;
-using strange.extensions.mediation.impl;
 using System;
 using System.Collections;
 using System.Linq;
-using strange.extensions.signal.impl;
 
 namespace RalveZa
 {

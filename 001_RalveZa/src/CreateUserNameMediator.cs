@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using strange.extensions.context.api;
-using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using System;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-using strange.extensions.context.impl;
-using strange.extensions.signal.impl;
-using strange.extensions.mediation.impl;
 
 namespace RalveZa
 {

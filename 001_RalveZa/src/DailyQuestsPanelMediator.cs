@@ -1,8 +1,5 @@
 using UnityEngine;
-using strange.extensions.signal.impl;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.context.api;
 using strange.extensions.injector.api;
 
 

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using strange.extensions.pool.api;
-using strange.extensions.pool.impl;
-using strange.extensions.signal.impl;
-using strange.extensions.mediation.impl;
-using strange.extensions.context.api;
 
 namespace RalveZa
 {    

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using RalveZa.EntitySelectionSystem;
 using UnityEngine;
 
-using strange.extensions.injector.api;
-using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using strange.extensions.command.api;
 
 namespace RalveZa
 {

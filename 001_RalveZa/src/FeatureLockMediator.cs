@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.command.impl;
 using UnityEngine;
 using Newtonsoft.Json;
 

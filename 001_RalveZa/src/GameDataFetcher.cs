@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using RalveZa;
 using RalveZa.BattleCore;

@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 

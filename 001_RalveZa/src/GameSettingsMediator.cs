@@ -1,5 +1,3 @@
-using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
 using System;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using RalveZa;
 using System.Collections;
-using strange.extensions.context.impl;
 using strange.extensions.mediation.impl;
 
 namespace RalveZa

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using strange.extensions.mediation.impl;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.pool.api;
 using System.Collections.Generic;
 
 namespace RalveZa 

@@ -1,5 +1,3 @@
-using strange.extensions.mediation;
-using strange.extensions.signal.impl;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa

@@ -1,5 +1,4 @@
 using strange.extensions.mediation.impl;
-using strange.extensions.pool.api;
 using System;
 using System.Collections.Generic;
 using System.Linq;

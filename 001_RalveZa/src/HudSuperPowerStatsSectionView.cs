@@ -1,5 +1,4 @@
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using System.Linq;
 using UnityEngine;
 namespace RalveZa

@@ -1,4 +1,3 @@
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using System.Collections.Generic;
 

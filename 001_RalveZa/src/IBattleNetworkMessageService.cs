@@ -1,6 +1,4 @@
 using UnityEngine;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.promise.api;
 using ZeroFormatter;
 using strange.extensions.signal.impl;
 

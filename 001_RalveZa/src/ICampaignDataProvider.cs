@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using strange.extensions.promise.api;
 
 namespace RalveZa
 {

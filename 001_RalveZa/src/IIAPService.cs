@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa

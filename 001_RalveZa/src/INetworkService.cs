@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa{

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 using RalveZa;
 
 namespace RalveZa

@@ -1,4 +1,3 @@
-using strange.extensions.promise.impl;
 
 
 namespace RalveZa

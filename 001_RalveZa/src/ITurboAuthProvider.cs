@@ -1,5 +1,4 @@
 using System;
-using strange.extensions.promise.api;
 
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using strange.extensions.mediation.impl;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa

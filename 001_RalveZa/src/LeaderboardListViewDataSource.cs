@@ -1,6 +1,4 @@
 using UnityEngine;
-using strange.extensions.injector.impl;
-using strange.extensions.injector.api;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Facebook.Unity;
 using strange.extensions.injector.api;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using UnityEngine;
 

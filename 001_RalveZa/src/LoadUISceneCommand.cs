@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using strange.extensions.command.impl;
-using strange.extensions.promise.api;
 using RalveZa.TriggerSystem;
 using RalveZa.TriggerSystem.Impl;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using strange.extensions.injector.api;
-using strange.extensions.mediation.impl;
 using RalveZa;
 using UnityEngine;
 

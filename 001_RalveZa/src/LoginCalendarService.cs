@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using Newtonsoft.Json;
 

@@ -1,13 +1,8 @@
 using UnityEngine;
 using RalveZa;
-using strange.extensions.injector.api;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.impl;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
-using strange.extensions.mediation.api;
-using strange.extensions.context.api;
 
 namespace RalveZa
 {

@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using System.Text.RegularExpressions;
 using System.Text;
 using UnityEngine.Networking;
-using strange.extensions.injector;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using UnityEngine;
-using strange.extensions.mediation.impl;
 using Debug = UnityEngine.Debug;
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Newtonsoft.Json;
-using strange.extensions.injector;
 using RalveZa.BattleCore;
 using RalveZa.Utils;
 

@@ -1,7 +1,6 @@
 using System;
 using RalveZa;
 using UnityEngine;
-using strange.extensions.command.impl;
 
 namespace RalveZa
 {

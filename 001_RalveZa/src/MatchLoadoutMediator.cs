@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.mediation.api;
 using UnityEngine;
 
 namespace RalveZa {

@@ -1,4 +1,3 @@
-using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using UnityEngine;
 using RalveZa.EntitySelectionSystem;

@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 using NorraRix.Common;
 
 namespace RalveZa

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 namespace RalveZa {

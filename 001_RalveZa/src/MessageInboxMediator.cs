@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 namespace RalveZa

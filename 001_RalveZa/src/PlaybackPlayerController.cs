@@ -1,8 +1,6 @@
 using RalveZa.EntitySelectionSystem;
 using UnityEngine;
 
-using strange.extensions.injector.api;
-using strange.extensions.mediation.impl;
 
 namespace RalveZa
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using strange.extensions.injector.api;
 using Newtonsoft.Json;
 using RalveZa;
 

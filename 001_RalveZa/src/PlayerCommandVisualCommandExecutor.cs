@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using strange.extensions.command.impl;
-using strange.extensions.signal.impl;
 using strange.extensions.mediation.impl;
 
 namespace RalveZa

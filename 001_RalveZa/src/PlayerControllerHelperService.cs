@@ -1,9 +1,7 @@
 using UnityEngine;
-using strange.extensions.injector.api;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.signal.impl;
 
 namespace RalveZa
 {

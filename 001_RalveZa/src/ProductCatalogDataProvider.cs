@@ -7,7 +7,6 @@ using UnityTest;
 using RalveZa.Utils;
 using ZeroFormatter;
 using strange.extensions.promise.impl;
-using strange.extensions.injector;
 
 namespace RalveZa
 {

@@ -1,7 +1,6 @@
 using System;
 
 
-using strange.extensions.mediation.impl;
 using RalveZa;
 
 namespace RalveZa

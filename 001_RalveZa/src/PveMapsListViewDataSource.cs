@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using strange.extensions.injector.impl;
-using strange.extensions.injector.api;
 
 namespace RalveZa
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using System;
 using System.Linq;

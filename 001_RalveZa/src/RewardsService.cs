@@ -3,7 +3,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using System;
 using strange.extensions.promise.impl;
-using strange.extensions.promise.api;
 using Newtonsoft.Json.Linq;
 using UniRx;
 

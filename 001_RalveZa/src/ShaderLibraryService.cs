@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using strange.extensions.injector.api;
 
 namespace RalveZa {
 /*

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using strange.extensions.mediation.impl;
 
 namespace RalveZa
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using UnityEngine;
 
 using strange.extensions.mediation.impl;
-using strange.extensions.pool.impl;
 using strange.extensions.signal.impl;
 
 namespace RalveZa

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 
-using strange.extensions.signal.impl;
 using TurboTrigger;
 
 namespace RalveZa

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 
 using strange.extensions.mediation.impl;
-using strange.extensions.mediation;
 using TurboTrigger;
 using strange.extensions.injector.api;
 

@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa

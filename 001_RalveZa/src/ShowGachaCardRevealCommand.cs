@@ -1,6 +1,5 @@
 using System.Collections;
 using strange.extensions.command.impl;
-using strange.extensions.promise.api;
 
 namespace RalveZa
 {

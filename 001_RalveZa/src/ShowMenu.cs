@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.injector.api;
 using ZeroFormatter;
 using Debug=UnityEngine.Debug;
 

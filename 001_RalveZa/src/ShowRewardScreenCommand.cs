@@ -1,6 +1,5 @@
 using System;
 using strange.extensions.command.impl;
-using strange.extensions.promise.api;
 using UnityEngine;
 
 namespace RalveZa

@@ -3,6 +3,7 @@ using strange.extensions.command.impl;
 using System.Collections.Generic;
 using UnityEngine;
 using CUDLR;
+using strange.extensions.context.api;
 
 namespace RalveZa
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using strange.extensions.command.impl;
+using strange.extensions.context.api;
 
 namespace RalveZa
 {

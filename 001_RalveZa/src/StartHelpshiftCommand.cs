@@ -1,6 +1,7 @@
 using strange.extensions.command.impl;
 using Helpshift;
 using UnityEngine;
+using strange.extensions.context.api;
 
 namespace RalveZa
 {

@@ -1,5 +1,6 @@
 using strange.extensions.command.impl;
 using UnityEngine;
+using strange.extensions.context.api;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.command.impl;
-using strange.extensions.injector.api;
 using strange.extensions.context.api;
 
 namespace RalveZa

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.context.api;
-using strange.extensions.injector.api;
-using strange.extensions.sequencer.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;

@@ -1,3 +1,4 @@
+using strange.extensions.mediation.impl;
 namespace RalveZa
 {
   /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using strange.extensions.injector.api;
 using UnityEngine;
 using RalveZa;
 

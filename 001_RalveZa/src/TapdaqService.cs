@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using strange.extensions.injector.api;
 using strange.extensions.signal.impl;
 
 namespace RalveZa {

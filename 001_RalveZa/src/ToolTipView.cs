@@ -3,7 +3,6 @@ namespace RalveZa
     using System.Collections;
 
     using strange.extensions.mediation.impl;
-    using strange.extensions.signal.impl;
   
     using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.command.impl;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using strange.extensions.signal.impl;
 using System.Collections.Generic;
 using RalveZa;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using strange.extensions.injector.api;
 using UnityEngine;

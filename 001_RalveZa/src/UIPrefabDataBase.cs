@@ -1,10 +1,8 @@
-using strange.extensions.signal.impl;
 using UnityEngine;
 using System;
 using System.Linq;
 using System.Text;
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa

@@ -1,6 +1,5 @@
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
-using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using strange.extensions.injector.api;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa

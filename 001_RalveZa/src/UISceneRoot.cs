@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.context.impl;
-using strange.extensions.context.api;
 
 namespace RalveZa
 {

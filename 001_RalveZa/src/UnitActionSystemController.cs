@@ -1,6 +1,4 @@
 using strange.extensions.injector.api;
-using strange.extensions.mediation.api;
-using strange.extensions.mediation.impl;
 using RalveZa.EntitySelectionSystem;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using strange.extensions.mediation.impl;
 
 namespace RalveZa
 { public class UnitAuraDomeEffectView : UnitAuraEffectView

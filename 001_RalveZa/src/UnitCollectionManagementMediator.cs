@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 using NorraRix.Common;
 using System.Linq;
 using Debug = UnityEngine.Debug;

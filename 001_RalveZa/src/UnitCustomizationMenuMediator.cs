@@ -1,4 +1,3 @@
-using strange.extensions.signal.impl;
 using System;
 using System.Collections.Generic;
 using System.Linq;

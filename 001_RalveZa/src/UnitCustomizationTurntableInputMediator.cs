@@ -1,4 +1,3 @@
-using strange.extensions.signal.impl;
 
 namespace RalveZa
 {

@@ -1,5 +1,4 @@
 using strange.extensions.mediation.impl;
-using strange.extensions.pool.api;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;

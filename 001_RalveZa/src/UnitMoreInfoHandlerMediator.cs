@@ -1,7 +1,6 @@
 namespace RalveZa
 {
 	using UnityEngine;
-	using strange.extensions.mediation.impl;
 
 	/// <summary>
 	/// Holds only the injected view and registers no listeners of its own.

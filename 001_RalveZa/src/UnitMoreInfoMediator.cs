@@ -1,7 +1,6 @@
 namespace RalveZa
 {
 	using UnityEngine;
-	using strange.extensions.mediation.impl;
 
 	public class UnitMoreInfoMediator : ListenerMediator
 	{

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using System.Collections;
-using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using System.Text;
 

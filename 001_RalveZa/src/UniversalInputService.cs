@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using strange.extensions.mediation.api;
 using System.Collections.Specialized;
 using strange.extensions.pool.api;
 using strange.extensions.pool.impl;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.command.impl;
 using UnityEngine;
 
 namespace RalveZa

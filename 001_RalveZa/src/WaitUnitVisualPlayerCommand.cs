@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.context.api;
-using strange.extensions.mediation.api;
-using strange.extensions.sequencer.api;
 using UnityEngine;
 
 namespace RalveZa

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 namespace RalveZa
 {
 	using UnityEngine;
-	using strange.extensions.injector.api;
 
 	/// <summary>
 	/// Attack by the selected unit. The work is done by the attack component matching

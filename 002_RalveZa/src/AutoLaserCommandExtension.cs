@@ -1,5 +1,4 @@
 using System.Linq;
-using strange.extensions.injector.api;
 
 namespace RalveZa
 {

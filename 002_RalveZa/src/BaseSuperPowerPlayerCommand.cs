@@ -1,6 +1,5 @@
 namespace RalveZa
 {
-	using strange.extensions.injector.api;
 
 	/// <summary>
 	/// Holds which building and super power component to use. The typed subclass does the work.

@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 
 namespace RalveZa
 {

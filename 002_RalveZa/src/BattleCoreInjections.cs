@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using strange.extensions.command.api;
-using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using strange.extensions.signal.impl;
-using strange.extensions.injector.impl;
 using TurboLogger;
 
 namespace RalveZa {

@@ -1,6 +1,5 @@
 namespace RalveZa
 {
-	using strange.extensions.injector.api;
 
 	public class CreateUnitPlayerCommand : BasePlayerCommand
 	{

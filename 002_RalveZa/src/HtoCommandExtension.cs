@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
 using TurboLogger;
 

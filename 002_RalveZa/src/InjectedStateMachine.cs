@@ -1,11 +1,8 @@
 using System;
-using strange.extensions.context.api;
 using strange.extensions.injector.api;
-using strange.framework.api;
 
 namespace RalveZa
 {
-	using strange.framework.impl;
 
 	/// <summary>
 	/// Builds states through the injection binder when a binding exists and injects into every

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace RalveZa
 {
-	using strange.extensions.injector.api;
 
 	/// <summary>
 	/// Starts a turn. It resets units, runs turn-start components, removes dead units, then pays

@@ -1,4 +1,3 @@
-using strange.extensions.injector.api;
 using UnityEngine;
 
 namespace RalveZa

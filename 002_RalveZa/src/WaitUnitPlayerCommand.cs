@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using strange.extensions.injector.api;
-using strange.extensions.command.impl;
-using strange.framework.api;
 using UnityEngine;
 
 namespace RalveZa

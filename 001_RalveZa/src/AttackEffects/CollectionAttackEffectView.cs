@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using strange.extensions.injector.api;
-using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa.AttackEffects {

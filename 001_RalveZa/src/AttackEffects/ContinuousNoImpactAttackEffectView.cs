@@ -1,6 +1,4 @@
 using System.Collections;
-using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa.AttackEffects {

@@ -1,5 +1,4 @@
 using System.Collections;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa.AttackEffects {

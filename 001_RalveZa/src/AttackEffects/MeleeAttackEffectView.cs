@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace RalveZa.AttackEffects {

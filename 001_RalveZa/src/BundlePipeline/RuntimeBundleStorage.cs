@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using Newtonsoft.Json;
 

@@ -6,7 +6,6 @@ namespace RalveZa.EntitySelectionSystem
 
     using UnityEngine;
 
-    using strange.extensions.signal.impl;
 
     /// <summary>
     /// Holds the current unit action menu and its callbacks. Push and pop let a sub-mode swap in

@@ -2,7 +2,6 @@ namespace RalveZa.EntitySelectionSystem
 {
     using UnityEngine;
 
-    using strange.extensions.signal.impl;
 
     /// <summary>
     /// Base for the blackboard's managers. Setup must be called before Init, and Init and CleanUp

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using strange.extensions.signal.impl;
 
 
 namespace RalveZa.EntitySelectionSystem

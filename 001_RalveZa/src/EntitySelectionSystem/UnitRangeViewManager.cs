@@ -1,5 +1,3 @@
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
 using System;
 using System.Collections;

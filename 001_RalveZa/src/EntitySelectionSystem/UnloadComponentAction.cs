@@ -2,7 +2,6 @@ namespace RalveZa.EntitySelectionSystem
 {
     using System.Linq;
 
-    using strange.extensions.signal.impl;
 
     /// <summary>
     /// Offers one unload entry for each carried unit that has at least one valid tile. Choosing an

@@ -1,7 +1,6 @@
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.api;
 using strange.extensions.injector.api;
 using strange.framework.api;
 using RalveZa;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.injector;
 using System.Collections.Generic;
 
 namespace RalveZa.Spark.Data

@@ -1,7 +1,5 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
-using strange.extensions.injector.api;
 using RalveZa;
 
 namespace RalveZa.TriggerSystem.Impl.Actions {

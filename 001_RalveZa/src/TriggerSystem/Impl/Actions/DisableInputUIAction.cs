@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions {
 	// Enable/Disable input on UI

@@ -1,7 +1,6 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions {
 	[TriggerActionAttribute("DisplayHudLaserButton", "Show the laser button", "UI",

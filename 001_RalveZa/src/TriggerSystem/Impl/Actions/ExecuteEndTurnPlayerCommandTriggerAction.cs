@@ -1,6 +1,4 @@
 using RalveZa.TriggerSystem.Bridge;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
 using System.Linq;
 
 namespace RalveZa.TriggerSystem.Impl.Actions

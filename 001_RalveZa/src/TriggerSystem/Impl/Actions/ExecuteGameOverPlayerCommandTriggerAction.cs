@@ -1,6 +1,4 @@
 using RalveZa.TriggerSystem.Bridge;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions
 {

@@ -1,9 +1,6 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
-using strange.extensions.promise.api;
-using strange.extensions.promise.impl;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions {
 	[TriggerActionAttribute("FaceUnitAtTile", "Face unit at tile", "Unit",

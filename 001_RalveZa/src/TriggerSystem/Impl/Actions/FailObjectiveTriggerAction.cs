@@ -1,9 +1,7 @@
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
 using System.Collections;
-using strange.extensions.promise.api;
 using System.Collections.Generic;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions {
 	[TriggerActionAttribute("FailObjective", "Fail objective", "Objectives",

@@ -1,6 +1,5 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions {
 	[TriggerActionAttribute("GoToScreen", "Go to screen", "UI",

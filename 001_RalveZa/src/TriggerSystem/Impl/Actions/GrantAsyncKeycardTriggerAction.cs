@@ -1,8 +1,6 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
 using UnityEngine;
-using strange.extensions.injector.api;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa.TriggerSystem.Impl.Actions

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.injector.api;
 using RalveZa.TriggerSystem.Bridge;
 
 namespace RalveZa.TriggerSystem.Impl.Actions

@@ -1,8 +1,5 @@
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 using UnityEngine;
 

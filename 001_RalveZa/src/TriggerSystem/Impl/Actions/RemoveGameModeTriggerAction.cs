@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using RalveZa.TriggerSystem.Bridge;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.api;
 
 namespace RalveZa.TriggerSystem.Impl.Actions
 {
