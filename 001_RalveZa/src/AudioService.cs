@@ -6,7 +6,6 @@ namespace RalveZa
 	using UnityEngine;
 	using PathologicalGames;
 	using strange.extensions.promise.impl;
-	using GameLoggerLevel = NorraRix.Common.GameLoggerLevel;
 
 	/// <summary>
 	/// Integer keys into the hash table built from the audio table. Each must equal the entry's

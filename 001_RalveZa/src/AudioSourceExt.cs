@@ -2,7 +2,6 @@ namespace RalveZa
 {
 	using UnityEngine;
 	using strange.extensions.promise.impl;
-	using GameLoggerLevel = NorraRix.Common.GameLoggerLevel;
 
 	/// <summary>
 	/// A pooled player that stops itself: a one-shot sound stops when playback ends, and a timed

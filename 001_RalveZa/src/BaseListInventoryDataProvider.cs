@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UniRx;
 using Newtonsoft.Json;
-using TurboTrigger;
 
 namespace RalveZa
 {

@@ -1,4 +1,3 @@
-using TurboTrigger;
 
 namespace RalveZa {
 

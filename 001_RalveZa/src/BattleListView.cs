@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using strange.extensions.mediation.impl;
 
-using TurboTrigger;
 
 using UIExtensions;
 

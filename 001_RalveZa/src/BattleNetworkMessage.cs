@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using strange.extensions.signal.impl;
-using TurboTrigger;
 using Pigeon.Unity;
 using ZeroFormatter;
 using strange.extensions.pool.api;

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using strange.extensions.signal.impl;
 using turbo.Security;
 using turbo.Logger;
-using NorraRix.Common;
 using UnityEngine;
 using Object = System.Object;
 

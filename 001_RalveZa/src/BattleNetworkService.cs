@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Logger = TurboTrigger.Logger;
+using Logger = RalveZa.Logger;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using TurboTrigger;
 using Random = UnityEngine.Random;
 
 namespace RalveZa

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
 
-using TurboTrigger;
 
 namespace RalveZa
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using TurboTrigger;
 using UIExtensions;
 
 namespace RalveZa

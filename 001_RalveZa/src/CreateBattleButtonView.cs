@@ -1,4 +1,3 @@
-using TurboTrigger;
 using strange.extensions.mediation.impl;
 
 namespace RalveZa

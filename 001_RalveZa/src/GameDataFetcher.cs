@@ -12,7 +12,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 using ZeroFormatter;
-using Logger = RalveZa.TurboLogger.Logger;
+using Logger = RalveZa.Logger;
 
 namespace RalveZa
 {
@@ -496,12 +496,12 @@ namespace RalveZa
 			yield return new WWWWrapper().Run(url, (www) => {
 				if (www.error != null)
 				{
-					TurboLogger.Logger.Error("Error Download (" + nr + "): " + url + "\n" + www.error);
+					Logger.Error("Error Download (" + nr + "): " + url + "\n" + www.error);
 					callback(null);
 				}
 				else
 				{
-					TurboLogger.Logger.Log("Success Download (" + nr + "): " + url, GameLoggerLevel.DATA_PROVIDER);
+					Logger.Log("Success Download (" + nr + "): " + url, GameLoggerLevel.DATA_PROVIDER);
 					callback(www.text);
 				}
 			}, retry);
@@ -517,12 +517,12 @@ namespace RalveZa
 				// dereferenced.
 				if (www == null || www.error != null)
 				{
-					TurboLogger.Logger.Error("Error Download (" + nr + "): " + url + "\n" + (www == null ? "no response" : www.error));
+					Logger.Error("Error Download (" + nr + "): " + url + "\n" + (www == null ? "no response" : www.error));
 					callback(null);
 				}
 				else
 				{
-					TurboLogger.Logger.Log("Success Download (" + nr + "): " + url, GameLoggerLevel.DATA_PROVIDER);
+					Logger.Log("Success Download (" + nr + "): " + url, GameLoggerLevel.DATA_PROVIDER);
 					callback(www.bytes);
 				}
 			}, retry);

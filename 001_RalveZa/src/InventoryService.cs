@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
-using TurboTrigger;
 using UnityEngine;
-using Logger = TurboTrigger.Logger;
+using Logger = RalveZa.Logger;
 
 namespace RalveZa
 {

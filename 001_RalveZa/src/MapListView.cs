@@ -5,7 +5,6 @@ using UnityEngine;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 
-using TurboTrigger;
 
 using UIExtensions;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UniRx;
-using RalveZa.Logger;
 
 namespace RalveZa
 {
@@ -315,7 +314,7 @@ namespace RalveZa
             view.SetCredReward(0);
             foreach (var item in rewardItems)
             {
-                Logger.Logger.Log("Match reward item template: " + item.template_id, GameLoggerLevel.UI);
+                Logger.Log("Match reward item template: " + item.template_id, GameLoggerLevel.UI);
                 // Gacha is tested first, so an item tagged as both gacha and a currency counts
                 // only as gacha.
                 if (item.tag_ids.Contains(QuestConstants.QUEST_GACHA) || item.tag_ids.Contains(InventoryCategory.GACHA.id) || item.template_id.StartsWith(InventoryCategory.GACHA.id))
@@ -401,7 +400,7 @@ namespace RalveZa
             }
             else
             {
-                Logger.Logger.Warn("Quest is not found for item: " + item.item_id);
+                Logger.Warn("Quest is not found for item: " + item.item_id);
             }
         }
 
@@ -430,7 +429,7 @@ namespace RalveZa
             
             if (updateBalanceSignal == null)
             {
-                Logger.Logger.Error("No injected update balance signal");
+                Logger.Error("No injected update balance signal");
                 return;
             }
             

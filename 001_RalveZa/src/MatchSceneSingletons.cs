@@ -1,5 +1,4 @@
 using strange.extensions.injector.api;
-using NorraRix.Common;
 using NorraRix.Spark;
 using NorraRix.TestFramework;
 

@@ -1,4 +1,3 @@
-using TurboTrigger;
 using UnityEngine;
 using strange.extensions.signal.api;
 

@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using TurboTrigger;
 using UnityEngine;
-using Logger = TurboTrigger.Logger;
+using Logger = RalveZa.Logger;
 
 namespace RalveZa
 {

@@ -1,7 +1,6 @@
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 
-using TurboTrigger;
 
 using UnityEngine;
 

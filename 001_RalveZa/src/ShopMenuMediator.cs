@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 
 using strange.extensions.signal.impl;
-using TurboTrigger;
 
 namespace RalveZa
 {

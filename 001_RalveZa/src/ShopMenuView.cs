@@ -5,7 +5,6 @@ using System.Collections;
 
 using strange.extensions.mediation.impl;
 using strange.extensions.mediation;
-using TurboTrigger;
 using strange.extensions.injector.api;
 
 namespace RalveZa

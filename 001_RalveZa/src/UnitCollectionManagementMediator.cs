@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using strange.extensions.injector.api;
 using RalveZa.Service;
-using NorraRix.Common;
 using System.Linq;
 using Debug = UnityEngine.Debug;
 

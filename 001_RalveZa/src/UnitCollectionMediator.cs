@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using strange.extensions.injector.api;
 using RalveZa.Service;
-using NorraRix.Common;
 
 namespace RalveZa
 {

@@ -5,7 +5,6 @@ using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using strange.extensions.signal.impl;
 using strange.extensions.injector.impl;
-using TurboLogger;
 
 namespace RalveZa {
 	/// <summary>

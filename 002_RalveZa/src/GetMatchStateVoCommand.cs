@@ -1,6 +1,5 @@
 using System.Linq;
 using strange.extensions.command.impl;
-using TurboLogger;
 
 namespace RalveZa {
     /// <summary>

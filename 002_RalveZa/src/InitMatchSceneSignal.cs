@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
-using TurboLogger;
 
 namespace RalveZa {
     /// <summary>
