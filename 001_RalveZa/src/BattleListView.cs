@@ -5,7 +5,6 @@ using UnityEngine;
 using strange.extensions.mediation.impl;
 
 
-using UIExtensions;
 
 namespace RalveZa
 {

@@ -6,7 +6,6 @@ using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 
 
-using UIExtensions;
 
 namespace RalveZa
 {

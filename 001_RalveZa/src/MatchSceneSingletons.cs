@@ -1,6 +1,4 @@
 using strange.extensions.injector.api;
-using NorraRix.Spark;
-using NorraRix.TestFramework;
 
 namespace RalveZa
 {
