@@ -9,7 +9,7 @@ namespace RalveZa
     /// Fetches raw leaderboard data for the leaderboard service; the result arrives through a
     /// promise.
     /// </summary>
-    public interface ILeaderboardDataProvider
+    public partial interface ILeaderboardDataProvider
     {
         /// <summary>
         /// The promise may resolve with an empty list when no leaderboards apply.
@@ -17,18 +17,6 @@ namespace RalveZa
         Promise<List<LeaderboardVO>> GetLeaderboardData();
     }
 
-    /// <summary>
-    /// Callback given the leaderboard model once a request completes.
-    /// </summary>
-    public delegate void LeaderboardRetrievedHandler (LeaderboardModel results);
-    /// <summary>
-    /// Callback given the prize record after a claim.
-    /// </summary>
-    public delegate void LeaderboardPrizeClaimHandler(ProductRecordVO prize);
-    /// <summary>
-    /// Callback given active and ended leaderboards, each keyed by type string.
-    /// </summary>
-    public delegate void LeaderboardRefreshHandler(Dictionary<string, LeaderboardVO> activeLeaderboards, Dictionary<string, LeaderboardVO> endedLeaderboards);
     /// <summary>
     /// Leaderboard queries, cached results and prize claims; Init is expected before other calls.
     /// </summary>

@@ -6,9 +6,8 @@ namespace RalveZa
 	/// <summary>
 	/// TItemType must be a reference type, so reactiveItems can hold null.
 	/// </summary>
-	public interface IReactiveItemInventoryDataProvider<TItemType> : IInventoryDataProvider where TItemType : class
+	public partial interface IReactiveItemInventoryDataProvider<T> : IInventoryDataProvider where T : class
 	{
-		ReactiveProperty<TItemType> reactiveItems { get; }
 		List<string> itemIds { get; }
 	}
 }

@@ -5,7 +5,7 @@ namespace RalveZa
     /// <summary>
     /// Adds an observable item value that a provider publishes after each successful request.
     /// </summary>
-    public interface IReactiveItemInventoryDataProvider<T>: IInventoryDataProvider
+    public partial interface IReactiveItemInventoryDataProvider<T>: IInventoryDataProvider
     {
         ReactiveProperty<T> reactiveItems { get; }
     }

@@ -6,11 +6,8 @@ namespace RalveZa
 	/// <summary>
 	/// Times actions by name. StartTest and StopTest pair up on the same actionName.
 	/// </summary>
-	public interface ITestFramework
+	public partial interface ITestFramework
 	{
-		void ExecuteTest( Action executeAction, string actionName, int numberOfTimes );
-		Stopwatch StartTest( string actionName );
-		string StopTest( string actionName );
 		/// <summary>
 		/// TestOutput must have a parameterless constructor and derive from
 		/// TestResult&lt;TestResultValue&gt;.

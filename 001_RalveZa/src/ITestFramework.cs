@@ -6,7 +6,7 @@ namespace RalveZa
 	/// <summary>
 	/// Test framework.
 	/// </summary>
-	public interface ITestFramework 
+	public partial interface ITestFramework 
 	{
 		/// <summary>
 		/// Executes the test.

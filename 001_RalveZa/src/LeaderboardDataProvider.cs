@@ -35,9 +35,8 @@ namespace RalveZa
 		public List<ShopCardProbabilityVO> available_cards;
 	}
 
-	public interface ILeaderboardDataProvider
+	public partial interface ILeaderboardDataProvider
 	{
-		Promise<List<LeaderboardVO>> GetLeaderboardData();
 		Promise<List<LeaderboardVO>> Init();
 	}
 

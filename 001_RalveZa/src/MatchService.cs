@@ -7,18 +7,7 @@ using UnityEngine;
 
 namespace RalveZa
 {
-    public delegate void MatchOperationSuccessHandler(MatchVO match);
-
-    public delegate void MatchUnlockSuccessHandler(MatchVO match, Dictionary<string, int> balanceUpdate, string returnCode);
-
-    public delegate void MatchCollectionOperationSuccessHandler(List<MatchVO> match);
-
     public delegate void CompleteMatchOperationFailureHandler(string errorMessage, long errorCode);
-
-    public delegate void CompleteMatchOperationSuccessHandler(MatchVO match, Dictionary<string, int> balanceUpdate,
-        List<ItemVO> inventoryItems, List<ItemVO> updatedInventoryItems);
-
-    public delegate void MatchOperationFailureHandler(string errorMessage);
 
     public class MatchService : IMatchService
     {

@@ -6,7 +6,7 @@ namespace RalveZa
     /// One entry in the command history. timeStamp is the time since the match started, taken in
     /// UTC when the object is built, not when the command ran.
     /// </summary>
-    public class CommandVO
+    public partial class CommandVO
     {
         public int commandNr;
         public int turnNr;
@@ -25,7 +25,7 @@ namespace RalveZa
             timeStamp = DateTime.UtcNow.Subtract(matchStarted);
         }
 
-        public bool isEqual(int commandNr, int turnNr, string commandData, string key)
+        public bool isEqual(int commandNr, int turnNr, string commandData, string key = "")
         {
             // Throws if this entry's commandData or key is null. The timestamp is not compared, so
             // entries recorded at different times can still match.

@@ -3,10 +3,9 @@ using System.Collections.Generic;
 
 namespace RalveZa
 {
-	public interface IMatchDataController
+	public partial interface IMatchDataController
 	{
 		int currentDataCompleteCount { get; }
-		void LoadLatestData(Action callback, Action<string> visualUpdate);
 		Dictionary<string, string> GetMatchDataVersions();
 		/// <summary>
 		/// T is the provider type and must be an IMatchDataProvider of item type D.

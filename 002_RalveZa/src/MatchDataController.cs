@@ -6,10 +6,9 @@ namespace RalveZa
 	/// <summary>
 	/// Loads all match data catalogues and reports progress per catalogue.
 	/// </summary>
-	public interface IMatchDataController
+	public partial interface IMatchDataController
 	{
 		void LoadLatestData(Action callback, Action<string> visualUpdate = null);
-		Dictionary<string, string> GetMatchDataVersions();
 	}
 
 	public class MatchDataController : IMatchDataController
