@@ -1,7 +1,6 @@
 namespace RalveZa
 {
 	using UnityEngine;
-	using GameLoggerLevel = NorraRix.Common.GameLoggerLevel;
 
 	/// <summary>
 	/// A pooled player that stops itself: a one-shot sound stops when playback ends, and a timed

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TurboTrigger;
 using ZeroFormatter;
 using Newtonsoft.Json;
 

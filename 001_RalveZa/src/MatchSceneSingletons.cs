@@ -1,4 +1,3 @@
-using NorraRix.Common;
 
 namespace RalveZa
 {

@@ -1,6 +1,5 @@
 using strange.extensions.mediation.impl;
 
-using TurboTrigger;
 
 using UnityEngine;
 

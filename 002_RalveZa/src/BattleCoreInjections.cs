@@ -3,7 +3,6 @@ using strange.extensions.command.api;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using strange.extensions.signal.impl;
-using TurboLogger;
 
 namespace RalveZa {
 	/// <summary>

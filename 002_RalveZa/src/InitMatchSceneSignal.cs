@@ -1,5 +1,4 @@
 using strange.extensions.signal.impl;
-using TurboLogger;
 
 namespace RalveZa {
     /// <summary>
