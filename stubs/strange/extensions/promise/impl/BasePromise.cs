@@ -51,6 +51,11 @@ namespace strange.extensions.promise.impl
 			}
 		}
 
+		protected void RemoveThen(Delegate callback)
+		{
+			thens = Delegate.Remove(thens, callback);
+		}
+
 		protected void AddFail(Action<Exception> callback)
 		{
 			if (State == PromiseState.Failed)

@@ -19,6 +19,7 @@ namespace strange.extensions.promise.impl
 	{
 		public Promise<T> Then(Action<T> callback) { AddThen(callback); return this; }
 		public Promise<T> Fail(Action<Exception> callback) { AddFail(callback); return this; }
+		public void RemoveListener(Action<T> callback) { RemoveThen(callback); }
 		public void Dispatch(T value) { Resolve(new object[] { value }); }
 
 		protected override void Invoke(Delegate callback, object[] values)
