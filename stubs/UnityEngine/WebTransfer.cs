@@ -1,0 +1,76 @@
+// Stand-in of the Unity engine (not rebuilt): a web transfer behind UnityWebRequest and WWW: real HTTP
+// through System.Net.Http (file:// reads the file), seen done by the player loop, which polls it each frame.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    internal sealed class WebTransfer : AsyncOperation
+    {
+        static readonly HttpClient client = new HttpClient();
+
+        readonly Task<WebTransfer> task;
+        public byte[] data = new byte[0];
+        public string error;
+        public long responseCode;
+        public Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
+        public Action completed;
+
+        public WebTransfer(string url, string method, byte[] body, IDictionary<string, string> headers)
+        {
+            task = Fetch(url, method, body, headers);
+            Begin();
+        }
+
+        async Task<WebTransfer> Fetch(string url, string method, byte[] body, IDictionary<string, string> headers)
+        {
+            try
+            {
+                Uri uri = new Uri(url);
+                if (uri.IsFile)
+                {
+                    data = await File.ReadAllBytesAsync(uri.LocalPath).ConfigureAwait(false);
+                    responseCode = 200;
+                    return this;
+                }
+                using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), uri))
+                {
+                    string contentType = null;
+                    if (body != null) request.Content = new ByteArrayContent(body);
+                    if (headers != null)
+                        foreach (KeyValuePair<string, string> h in headers)
+                        {
+                            if (string.Equals(h.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) { contentType = h.Value; continue; }
+                            request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                        }
+                    if (request.Content != null && contentType != null) request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                    using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
+                    {
+                        data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                        responseCode = (long)response.StatusCode;
+                        foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                        foreach (var h in response.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                        if (responseCode >= 400) error = (int)responseCode + " " + response.ReasonPhrase;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                error = e is HttpRequestException && e.InnerException != null ? e.InnerException.Message : e.Message;
+            }
+            return this;
+        }
+
+        public bool receivedAll { get { return task.IsCompleted; } }
+
+        internal override void Poll()
+        {
+            if (!task.IsCompleted) return;
+            isDone = true;
+            if (completed != null) completed();
+        }
+    }
+}
