@@ -1,0 +1,20 @@
+// Stand-in for the Facebook SDK's Utilities (Facebook.Unity): typed reads from a result dictionary.
+using System.Collections.Generic;
+
+namespace Facebook.Unity
+{
+    public static class Utilities
+    {
+        public static bool TryGetValue<T>(IDictionary<string, object> dictionary, string key, out T value)
+        {
+            object found;
+            if (dictionary != null && dictionary.TryGetValue(key, out found) && found is T)
+            {
+                value = (T)found;
+                return true;
+            }
+            value = default(T);
+            return false;
+        }
+    }
+}
