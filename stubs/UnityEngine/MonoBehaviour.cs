@@ -11,6 +11,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
+            if (!CanRunCoroutines()) return null;
             return Coroutines.Start(this, routine, null);
         }
 
@@ -18,10 +19,19 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
+            if (!CanRunCoroutines()) return null;
             MethodInfo method = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
             if (method == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             IEnumerator routine = method.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
             return routine == null ? null : Coroutines.Start(this, routine, methodName);
+        }
+
+        // As Unity: no coroutine on an inactive object.
+        bool CanRunCoroutines()
+        {
+            if (gameObject.activeInHierarchy) return true;
+            Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+            return false;
         }
 
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }

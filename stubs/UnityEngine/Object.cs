@@ -115,12 +115,7 @@ namespace UnityEngine
             {
                 if (go == null || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go.components)
-                {
-                    if (!type.IsInstanceOfType(c)) continue;
-                    Behaviour b = c as Behaviour;
-                    if (b == null || b.enabled) found.Add(c);
-                }
+                found.AddRange(go.components.Where(type.IsInstanceOfType));
             }
             Object[] result = (Object[])Array.CreateInstance(type, found.Count);
             found.ToArray().CopyTo(result, 0);

@@ -38,7 +38,8 @@ namespace UnityEngine
             set { persistent = value; }
         }
 
-        // When true, each frame lasts 1/frame rate of game time and none of real time (tests); else frames keep real time.
+        // When true, each frame lasts 1/frame rate of game time and none of real time, and web transfers under way
+        // end before the next frame (up to 10 s): runs are the same each time (tests). Else frames keep real time.
         public static bool fixedTimeStep { get; set; }
 
         // The scene table: a scene's name and what builds its root GameObjects.
@@ -113,6 +114,7 @@ namespace UnityEngine
         static void Frame()
         {
             AdvanceTime();
+            if (fixedTimeStep) WebTransfer.WaitForAll(TimeSpan.FromSeconds(10));
             foreach (AsyncOperation op in operations.ToArray()) op.Poll();
             operations.RemoveAll(op => op.isDone);
             RunStarts();

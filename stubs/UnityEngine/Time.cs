@@ -16,7 +16,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+        // With PlayerLoop.fixedTimeStep, real time is the frames' time too.
+        public static float realtimeSinceStartup { get { return PlayerLoop.fixedTimeStep ? unscaledTime : (float)clock.Elapsed.TotalSeconds; } }
 
         internal static float levelLoadTime;
     }

@@ -22,6 +22,7 @@ namespace UnityEngine
         public WebTransfer(string url, string method, byte[] body, IDictionary<string, string> headers)
         {
             task = Fetch(url, method, body, headers);
+            lock (underWay) underWay.Add(task);
             Begin();
         }
 
@@ -64,7 +65,15 @@ namespace UnityEngine
             return this;
         }
 
-        public bool receivedAll { get { return task.IsCompleted; } }
+        static readonly List<Task> underWay = new List<Task>();
+
+        // Blocks until the transfers under way have ended, or the time is out.
+        internal static void WaitForAll(TimeSpan timeout)
+        {
+            Task[] tasks;
+            lock (underWay) { underWay.RemoveAll(t => t.IsCompleted); tasks = underWay.ToArray(); }
+            if (tasks.Length > 0) Task.WaitAll(tasks, timeout);
+        }
 
         internal override void Poll()
         {
