@@ -190,7 +190,7 @@ namespace RalveZa {
 				var popup = AndroidDialog.Create(title, message, ok, cancel);
 				
 				popup.ActionComplete += (AndroidDialogResult result) => {
-					callback(result);
+					callback((NativeDialogResult)result);
 				};
 				
 			} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -198,7 +198,7 @@ namespace RalveZa {
 				var popup = IOSDialog.Create(title, message, ok, cancel);
 				
 				popup.OnComplete += (IOSDialogResult result) => {
-					callback(result);
+					callback((NativeDialogResult)result);
 				};
 			} else {
 				

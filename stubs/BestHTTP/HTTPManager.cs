@@ -56,6 +56,7 @@ namespace BestHTTP
 
         internal static void SendRequest(HTTPRequest request)
         {
+            HTTPUpdateDelegator.CheckInstance();
             request.State = HTTPRequestStates.Queued;
             Interlocked.Increment(ref queued);
             Task.Run(() => Run(request));

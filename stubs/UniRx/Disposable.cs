@@ -7,9 +7,14 @@ namespace UniRx
     {
         Action dispose;
 
-        public static IDisposable Create(Action dispose)
+        public static Disposable Create(Action dispose)
         {
             return new Disposable { dispose = dispose };
+        }
+
+        public bool IsDisposed
+        {
+            get { return dispose == null; }
         }
 
         public void Dispose()

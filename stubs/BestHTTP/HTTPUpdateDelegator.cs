@@ -1,0 +1,26 @@
+// Stand-in for BestHTTP's HTTPUpdateDelegator: the hidden object whose Update hands the finished
+// work of HTTPManager to the player loop, once a frame.
+using UnityEngine;
+
+namespace BestHTTP
+{
+    public class HTTPUpdateDelegator : MonoBehaviour
+    {
+        static HTTPUpdateDelegator instance;
+
+        public static void CheckInstance()
+        {
+            if (instance == null)
+            {
+                var go = new GameObject("HTTP Update Delegator");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<HTTPUpdateDelegator>();
+            }
+        }
+
+        void Update()
+        {
+            HTTPManager.OnUpdate();
+        }
+    }
+}
