@@ -1,0 +1,220 @@
+// Stand-in for NGUI's UIWidget: a rect of width by height around its pivot, with a colour, depth
+// and alpha, inside the nearest UIPanel. Nothing is drawn: marking it changed asks its panel to
+// rebuild, which raises the panel's onGeometryUpdated.
+using UnityEngine;
+
+public class UIWidget : UIRect
+{
+    public enum Pivot
+    {
+        TopLeft,
+        Top,
+        TopRight,
+        Left,
+        Center,
+        Right,
+        BottomLeft,
+        Bottom,
+        BottomRight
+    }
+
+    public enum AspectRatioSource
+    {
+        Free,
+        BasedOnWidth,
+        BasedOnHeight
+    }
+
+    public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols);
+
+    public OnPostFillCallback onPostFill;
+    public Pivot pivot = Pivot.Center;
+    public int depth;
+    public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
+    public float aspectRatio = 1f;
+    public UIDrawCall drawCall;
+
+    private Color mColor = Color.white;
+    private int mWidth = 100;
+    private int mHeight = 100;
+    private UIPanel mPanel;
+
+    public Color color
+    {
+        get { return mColor; }
+        set
+        {
+            mColor = value;
+            MarkAsChanged();
+        }
+    }
+
+    public override float alpha
+    {
+        get { return mColor.a; }
+        set
+        {
+            mColor.a = value;
+            MarkAsChanged();
+        }
+    }
+
+    public int width
+    {
+        get { return mWidth; }
+        set { SetDimensions(value, keepAspectRatio == AspectRatioSource.BasedOnWidth ? Mathf.RoundToInt(value / aspectRatio) : mHeight); }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set { SetDimensions(keepAspectRatio == AspectRatioSource.BasedOnHeight ? Mathf.RoundToInt(value * aspectRatio) : mWidth, value); }
+    }
+
+    public Vector2 localSize
+    {
+        get { return new Vector2(mWidth, mHeight); }
+    }
+
+    /// <summary>
+    /// Where the pivot sits in the rect: (0, 0) at the bottom-left corner, (1, 1) at the top-right.
+    /// </summary>
+    public Vector2 pivotOffset
+    {
+        get
+        {
+            int index = (int)pivot;
+            return new Vector2((index % 3) * 0.5f, 1f - (index / 3) * 0.5f);
+        }
+    }
+
+    public UIPanel panel
+    {
+        get
+        {
+            if (mPanel == null)
+            {
+                mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
+            }
+            return mPanel;
+        }
+    }
+
+    public bool isVisible
+    {
+        get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; }
+    }
+
+    public override Vector3[] localCorners
+    {
+        get
+        {
+            Vector2 offset = pivotOffset;
+            float left = -offset.x * mWidth;
+            float bottom = -offset.y * mHeight;
+            float right = left + mWidth;
+            float top = bottom + mHeight;
+            return new[] { new Vector3(left, bottom), new Vector3(left, top), new Vector3(right, top), new Vector3(right, bottom) };
+        }
+    }
+
+    /// <summary>
+    /// Sets the size, no smaller than 2 by 2, keeping the pivot where it is.
+    /// </summary>
+    public void SetDimensions(int w, int h)
+    {
+        mWidth = Mathf.Max(w, 2);
+        mHeight = Mathf.Max(h, 2);
+        if (keepAspectRatio == AspectRatioSource.Free)
+        {
+            aspectRatio = (float)mWidth / mHeight;
+        }
+        MarkAsChanged();
+    }
+
+    public void MarkAsChanged()
+    {
+        if (panel != null)
+        {
+            panel.SetDirty();
+        }
+    }
+
+    public virtual void MakePixelPerfect()
+    {
+        Vector3 position = cachedTransform.localPosition;
+        cachedTransform.localPosition = new Vector3(Mathf.Round(position.x), Mathf.Round(position.y), Mathf.Round(position.z));
+    }
+
+    /// <summary>
+    /// Anchors all four sides to go where they are now: left and bottom to its left and bottom
+    /// sides, right and top to its right and top sides.
+    /// </summary>
+    public void SetAnchor(GameObject go)
+    {
+        SetTargets(go != null ? go.transform : null);
+        if (go == null)
+        {
+            return;
+        }
+        Vector3[] sides = leftAnchor.GetSides(cachedTransform.parent);
+        Vector3[] own = GetSides(cachedTransform.parent);
+        leftAnchor.Set(0f, own[0].x - sides[0].x);
+        rightAnchor.Set(1f, own[2].x - sides[2].x);
+        bottomAnchor.Set(0f, own[3].y - sides[3].y);
+        topAnchor.Set(1f, own[1].y - sides[1].y);
+    }
+
+    /// <summary>
+    /// Anchors the sides to go's sides at the given offsets, and places the widget there.
+    /// </summary>
+    public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
+    {
+        SetTargets(go != null ? go.transform : null);
+        leftAnchor.Set(0f, left);
+        rightAnchor.Set(1f, right);
+        bottomAnchor.Set(0f, bottom);
+        topAnchor.Set(1f, top);
+        UpdateAnchors();
+    }
+
+    private void SetTargets(Transform target)
+    {
+        leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = target;
+        ResetAnchors();
+    }
+
+    protected override void OnAnchor()
+    {
+        Transform parent = cachedTransform.parent;
+        Vector3 position = cachedTransform.localPosition;
+        Vector2 offset = pivotOffset;
+        float left = position.x - offset.x * mWidth;
+        float bottom = position.y - offset.y * mHeight;
+        float right = left + mWidth;
+        float top = bottom + mHeight;
+        if (leftAnchor.target != null)
+        {
+            Vector3[] sides = leftAnchor.GetSides(parent);
+            left = Mathf.Lerp(sides[0].x, sides[2].x, leftAnchor.relative) + leftAnchor.absolute;
+        }
+        if (rightAnchor.target != null)
+        {
+            Vector3[] sides = rightAnchor.GetSides(parent);
+            right = Mathf.Lerp(sides[0].x, sides[2].x, rightAnchor.relative) + rightAnchor.absolute;
+        }
+        if (bottomAnchor.target != null)
+        {
+            Vector3[] sides = bottomAnchor.GetSides(parent);
+            bottom = Mathf.Lerp(sides[3].y, sides[1].y, bottomAnchor.relative) + bottomAnchor.absolute;
+        }
+        if (topAnchor.target != null)
+        {
+            Vector3[] sides = topAnchor.GetSides(parent);
+            top = Mathf.Lerp(sides[3].y, sides[1].y, topAnchor.relative) + topAnchor.absolute;
+        }
+        mWidth = Mathf.Max(Mathf.RoundToInt(right - left), 2);
+        mHeight = Mathf.Max(Mathf.RoundToInt(top - bottom), 2);
+        cachedTransform.localPosition = new Vector3(left + offset.x * mWidth, bottom + offset.y * mHeight, position.z);
+    }
+}
