@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using strange.extensions.mediation.impl;
 
-using TurboTrigger;
 
-using UIExtensions;
 
 namespace RalveZa
 {

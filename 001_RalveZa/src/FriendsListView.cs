@@ -5,9 +5,7 @@ using UnityEngine;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
 
-using TurboTrigger;
 
-using UIExtensions;
 
 namespace RalveZa
 {
