@@ -24,7 +24,7 @@ namespace Klak.VectorMath
         public void Step(float target, float deltaTime)
         {
             float offset = position - target;
-            float decay = Mathf.Exp(-omega * deltaTime);
+            float decay = (float)System.Math.Exp(-omega * deltaTime);
             float slope = velocity + omega * offset;
             position = target + (offset + slope * deltaTime) * decay;
             velocity = (slope - omega * (offset + slope * deltaTime)) * decay;

@@ -10,6 +10,7 @@ public abstract class UIBasicSprite : UIWidget
     }
 
     public Flip flip = Flip.Nothing;
+    public bool invert;
 
     private float mFillAmount = 1f;
 

@@ -6,11 +6,14 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
+    public delegate char OnValidate(string text, int charIndex, char addedChar);
+
     public static UIInput current;
 
     public UILabel label;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    public OnValidate onValidate;
 
     private string mValue = string.Empty;
     private string mDefaultText = string.Empty;
@@ -46,7 +49,7 @@ public class UIInput : MonoBehaviour
         Run(onSubmit);
     }
 
-    private void UpdateLabel()
+    public void UpdateLabel()
     {
         if (label != null)
         {

@@ -14,6 +14,7 @@ public class UILabel : UIWidget
 
     public Overflow overflowMethod = Overflow.ShrinkContent;
     public Font trueTypeFont;
+    public Color effectColor = Color.black;
     public int fontSize = 16;
 
     private string mText = string.Empty;

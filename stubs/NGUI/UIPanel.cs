@@ -39,6 +39,11 @@ public class UIPanel : UIRect
         }
     }
 
+    public float width
+    {
+        get { return finalClipRegion.z; }
+    }
+
     public float height
     {
         get { return finalClipRegion.w; }

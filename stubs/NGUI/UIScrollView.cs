@@ -214,6 +214,6 @@ public class UIScrollView : MonoBehaviour
             return;
         }
         MoveRelative(currentMomentum);
-        currentMomentum *= Mathf.Exp(-9f * Time.deltaTime);
+        currentMomentum *= (float)System.Math.Exp(-9f * Time.deltaTime);
     }
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 public class UITexture : UIBasicSprite
 {
     public Shader shader;
+    public Material material;
 
     private Texture mTexture;
     private Rect mRect = new Rect(0f, 0f, 1f, 1f);

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UITweener: while enabled, it moves its tween factor from 0 to 1 over duration
-// seconds of the player loop (or back, when played in reverse), once, looping or ping-ponging, and
-// samples its value at the eased factor. A Once tween that ends disables itself and runs onFinished.
+// seconds of the player loop (or back, when played in reverse), once, looping or ping-ponging, after
+// delay seconds from being enabled, and samples its value at the eased factor put through
+// animationCurve. A Once tween that ends disables itself and runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,10 +29,13 @@ public abstract class UITweener : MonoBehaviour
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public float duration = 1f;
+    public float delay;
+    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private float mFactor;
     private float mDirection = 1f;
+    private float mDelayLeft;
 
     public float tweenFactor
     {
@@ -85,8 +89,18 @@ public abstract class UITweener : MonoBehaviour
         return tweener;
     }
 
+    protected virtual void OnEnable()
+    {
+        mDelayLeft = delay;
+    }
+
     protected virtual void Update()
     {
+        if (mDelayLeft > 0f)
+        {
+            mDelayLeft -= Time.deltaTime;
+            return;
+        }
         float step = duration > 0f ? Time.deltaTime / duration : 1f;
         mFactor += step * mDirection;
         bool finished = false;
@@ -126,7 +140,8 @@ public abstract class UITweener : MonoBehaviour
     /// </summary>
     public void Sample(float factor, bool isFinished)
     {
-        OnUpdate(Ease(Mathf.Clamp01(factor)), isFinished);
+        float eased = Ease(Mathf.Clamp01(factor));
+        OnUpdate(animationCurve != null ? animationCurve.Evaluate(eased) : eased, isFinished);
     }
 
     private float Ease(float t)

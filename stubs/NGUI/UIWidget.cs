@@ -100,6 +100,20 @@ public class UIWidget : UIRect
         }
     }
 
+    public Vector3 localCenter
+    {
+        get
+        {
+            Vector3[] corners = localCorners;
+            return (corners[0] + corners[2]) * 0.5f;
+        }
+    }
+
+    public Vector3 worldCenter
+    {
+        get { return cachedTransform.TransformPoint(localCenter); }
+    }
+
     public bool isVisible
     {
         get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; }
@@ -193,28 +207,27 @@ public class UIWidget : UIRect
         float bottom = position.y - offset.y * mHeight;
         float right = left + mWidth;
         float top = bottom + mHeight;
-        if (leftAnchor.target != null)
-        {
-            Vector3[] sides = leftAnchor.GetSides(parent);
-            left = Mathf.Lerp(sides[0].x, sides[2].x, leftAnchor.relative) + leftAnchor.absolute;
-        }
-        if (rightAnchor.target != null)
-        {
-            Vector3[] sides = rightAnchor.GetSides(parent);
-            right = Mathf.Lerp(sides[0].x, sides[2].x, rightAnchor.relative) + rightAnchor.absolute;
-        }
-        if (bottomAnchor.target != null)
-        {
-            Vector3[] sides = bottomAnchor.GetSides(parent);
-            bottom = Mathf.Lerp(sides[3].y, sides[1].y, bottomAnchor.relative) + bottomAnchor.absolute;
-        }
-        if (topAnchor.target != null)
-        {
-            Vector3[] sides = topAnchor.GetSides(parent);
-            top = Mathf.Lerp(sides[3].y, sides[1].y, topAnchor.relative) + topAnchor.absolute;
-        }
+        left = AnchoredSide(leftAnchor, parent, true, left);
+        right = AnchoredSide(rightAnchor, parent, true, right);
+        bottom = AnchoredSide(bottomAnchor, parent, false, bottom);
+        top = AnchoredSide(topAnchor, parent, false, top);
         mWidth = Mathf.Max(Mathf.RoundToInt(right - left), 2);
         mHeight = Mathf.Max(Mathf.RoundToInt(top - bottom), 2);
         cachedTransform.localPosition = new Vector3(left + offset.x * mWidth, bottom + offset.y * mHeight, position.z);
+    }
+
+    /// <summary>
+    /// Where an anchored side goes: between the target's two sides on that axis, at the anchor's
+    /// relative, plus its absolute; current when the anchor has no target.
+    /// </summary>
+    private static float AnchoredSide(AnchorPoint anchor, Transform parent, bool horizontal, float current)
+    {
+        if (anchor.target == null)
+        {
+            return current;
+        }
+        Vector3[] sides = anchor.GetSides(parent);
+        float between = horizontal ? Mathf.Lerp(sides[0].x, sides[2].x, anchor.relative) : Mathf.Lerp(sides[3].y, sides[1].y, anchor.relative);
+        return between + anchor.absolute;
     }
 }

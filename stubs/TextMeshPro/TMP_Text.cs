@@ -17,6 +17,13 @@ namespace TMPro
         public Vector4 margin;
 
         /// <summary>
+        /// Asks for the text's mesh to be rebuilt; there is no mesh here.
+        /// </summary>
+        public void SetVerticesDirty()
+        {
+        }
+
+        /// <summary>
         /// The size the text takes unwrapped: its longest line by its number of lines, in glyphs.
         /// </summary>
         public Vector2 GetPreferredValues()
