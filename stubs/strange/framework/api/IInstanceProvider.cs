@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): something that hands out instances by type.
+// Replaces StrangeIoC (a small working stand-in, not the library): something that hands out instances by type.
 using System;
 
 namespace strange.framework.api

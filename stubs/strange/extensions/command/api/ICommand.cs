@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a command run by a command binder.
+// Replaces StrangeIoC (a small working stand-in, not the library): a command run by a command binder.
 namespace strange.extensions.command.api
 {
 	public interface ICommand

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): binds triggers (signals) to commands and runs them.
+// Replaces StrangeIoC (a small working stand-in, not the library): binds triggers (signals) to commands and runs them.
 namespace strange.extensions.command.api
 {
 	public interface ICommandBinder

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the base of the game's commands. A command is
+// Replaces StrangeIoC (a small working stand-in, not the library): the base of the game's commands. A command is
 // done when Execute returns, unless it is retained: then when it is released.
 using strange.extensions.command.api;
 using strange.extensions.injector.api;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): runs the commands bound to a trigger, each built
+// Replaces StrangeIoC (a small working stand-in, not the library): runs the commands bound to a trigger, each built
 // and injected with the trigger's values by type. In a sequence the next command runs when
 // the one before it is released, and Fail stops it; a retained command stays active until it
 // is released. Commands of a pooled binding are restored and kept for reuse once released.

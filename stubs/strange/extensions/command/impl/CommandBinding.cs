@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the commands bound to one trigger and how they run.
+// Replaces StrangeIoC (a small working stand-in, not the library): the commands bound to one trigger and how they run.
 using System;
 using System.Collections.Generic;
 using strange.extensions.command.api;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): an error of the command extension.
+// Replaces StrangeIoC (a small working stand-in, not the library): an error of the command extension.
 using System;
 using strange.extensions.command.api;
 

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a command binder whose triggers are signals. The
+// Replaces StrangeIoC (a small working stand-in, not the library): a command binder whose triggers are signals. The
 // bound signal becomes one instance for the context, and each Dispatch runs its commands with
 // the dispatched values injected by the signal's types.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a context, the bindings of one part of the game.
+// Replaces StrangeIoC (a small working stand-in, not the library): a context, the bindings of one part of the game.
 namespace strange.extensions.context.api
 {
 	public interface IContext

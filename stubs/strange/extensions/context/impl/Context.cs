@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the life of a context. Start() adds the core
+// Replaces StrangeIoC (a small working stand-in, not the library): the life of a context. Start() adds the core
 // components (when a view was given), instantiates them, maps the bindings and runs
 // postBindings; with autoStartup, Launch() follows once the context view has started.
 using strange.extensions.context.api;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): launches a self-starting context from the
+// Replaces StrangeIoC (a small working stand-in, not the library): launches a self-starting context from the
 // engine's Start of its context view's GameObject, so Launch follows the view's own Start.
 using UnityEngine;
 

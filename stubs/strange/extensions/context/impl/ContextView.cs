@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the MonoBehaviour at the root of a context; its
+// Replaces StrangeIoC (a small working stand-in, not the library): the MonoBehaviour at the root of a context; its
 // subclass makes and starts the context, which is removed when the view is destroyed.
 using strange.extensions.context.api;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a context with an injection binder. The first
+// Replaces StrangeIoC (a small working stand-in, not the library): a context with an injection binder. The first
 // context makes the cross-context binder; every later one shares it.
 using strange.extensions.context.api;
 using strange.extensions.injector.api;

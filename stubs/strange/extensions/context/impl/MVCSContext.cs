@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a context with a command binder, a mediation
+// Replaces StrangeIoC (a small working stand-in, not the library): a context with a command binder, a mediation
 // binder and its view's GameObject bound under ContextKeys.CONTEXT_VIEW.
 using strange.extensions.command.api;
 using strange.extensions.command.impl;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the map from types (and names) to what injection
+// Replaces StrangeIoC (a small working stand-in, not the library): the map from types (and names) to what injection
 // hands out.
 using System;
 using strange.framework.api;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): one binding of an injection binder.
+// Replaces StrangeIoC (a small working stand-in, not the library): one binding of an injection binder.
 namespace strange.extensions.injector.api
 {
 	public interface IInjectionBinding

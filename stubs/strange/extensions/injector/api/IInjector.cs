@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): fills the [Inject] members of objects.
+// Replaces StrangeIoC (a small working stand-in, not the library): fills the [Inject] members of objects.
 namespace strange.extensions.injector.api
 {
 	public interface IInjector

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): marks a property or field to be filled by the
+// Replaces StrangeIoC (a small working stand-in, not the library): marks a property or field to be filled by the
 // injector, optionally under a name (a string, an enum value or any object).
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the injection binder of a context. Bindings made
+// Replaces StrangeIoC (a small working stand-in, not the library): the injection binder of a context. Bindings made
 // with CrossContext() move to the cross-context binder that the first context shares with all
 // the others; lookups try the context's own bindings first, then the shared ones.
 using System;

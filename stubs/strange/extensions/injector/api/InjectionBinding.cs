@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a binding of an InjectionBinder. It answers for
+// Replaces StrangeIoC (a small working stand-in, not the library): a binding of an InjectionBinder. It answers for
 // one or more types under an optional name, with a value, a singleton or a new instance of
 // its concrete type each time.
 using System;

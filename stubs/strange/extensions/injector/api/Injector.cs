@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): fills [Inject] properties and fields from its
+// Replaces StrangeIoC (a small working stand-in, not the library): fills [Inject] properties and fields from its
 // binder, then calls the [PostConstruct] methods, base class first.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): maps view types to mediator types. A view that
+// Replaces StrangeIoC (a small working stand-in, not the library): maps view types to mediator types. A view that
 // registers is injected; the mediator bound to its type is added to the view's GameObject,
 // injected with the view under the view's own type, and its OnRegister called.
 using System;

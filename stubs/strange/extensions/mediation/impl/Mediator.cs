@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): the component its context adds beside a view of
+// Replaces StrangeIoC (a small working stand-in, not the library): the component its context adds beside a view of
 // the type it is bound to, injected with that view.
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a MonoBehaviour that registers with its context
+// Replaces StrangeIoC (a small working stand-in, not the library): a MonoBehaviour that registers with its context
 // when it wakes (the context of the nearest context view up its Transform tree, else the
 // first context) and leaves it when it is destroyed.
 using strange.extensions.context.impl;

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a pool of reusable instances.
+// Replaces StrangeIoC (a small working stand-in, not the library): a pool of reusable instances.
 using strange.framework.api;
 
 namespace strange.extensions.pool.api

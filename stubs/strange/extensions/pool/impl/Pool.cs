@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a pool of reusable instances; its instance
+// Replaces StrangeIoC (a small working stand-in, not the library): a pool of reusable instances; its instance
 // provider (injected, or set) makes new ones when none was returned.
 using System.Collections.Generic;
 using strange.extensions.pool.api;

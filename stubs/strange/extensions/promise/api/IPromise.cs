@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a promise seen without its value types.
+// Replaces StrangeIoC (a small working stand-in, not the library): a promise seen without its value types.
 using System;
 
 namespace strange.extensions.promise.api

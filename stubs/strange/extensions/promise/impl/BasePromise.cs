@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): what every promise does. A promise is pending
+// Replaces StrangeIoC (a small working stand-in, not the library): what every promise does. A promise is pending
 // until it is dispatched (its Then callbacks run with the values) or fails (its Fail
 // callbacks run with the exception); a callback added after that runs at once.
 using System;

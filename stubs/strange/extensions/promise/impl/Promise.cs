@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): promises of no, one or two values.
+// Replaces StrangeIoC (a small working stand-in, not the library): promises of no, one or two values.
 using System;
 
 namespace strange.extensions.promise.impl

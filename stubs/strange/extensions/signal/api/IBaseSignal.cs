@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): a signal seen without its value types.
+// Replaces StrangeIoC (a small working stand-in, not the library): a signal seen without its value types.
 namespace strange.extensions.signal.api
 {
 	public interface IBaseSignal

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): what every signal does. Listeners run in the
+// Replaces StrangeIoC (a small working stand-in, not the library): what every signal does. Listeners run in the
 // order they were added (a listener added twice runs twice), then those added once, which
 // are dropped as they run.
 using System;

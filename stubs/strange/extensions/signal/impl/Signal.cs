@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (not the library): signals of no to four typed values.
+// Replaces StrangeIoC (a small working stand-in, not the library): signals of no to four typed values.
 using System;
 
 namespace strange.extensions.signal.impl
