@@ -10,13 +10,13 @@ namespace UnityEngine
     internal static class Messages
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
         static readonly Assembly engine = typeof(Messages).Assembly;
 
         // The most derived method of that name and parameter count (-1: any) among the game's own classes.
         internal static MethodInfo Find(Type type, string name, int parameters)
         {
-            string key = type.AssemblyQualifiedName + "|" + name + "|" + parameters;
+            (Type, string, int) key = (type, name, parameters);
             MethodInfo found;
             if (cache.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && t.Assembly != engine && found == null; t = t.BaseType)

@@ -2,6 +2,7 @@
 // A host points the engine at its folders, fills the scene table, and runs frames:
 //   PlayerLoop.resourcesPath = ".../Resources";       // what Resources.Load reads (default: the repository's Resources/)
 //   PlayerLoop.persistentDataPath = ".../data";       // Application.persistentDataPath, where PlayerPrefs are kept
+//   PlayerLoop.fixedTimeStep = true;                  // tests: frames of game time only, web transfers end between frames
 //   PlayerLoop.RegisterScene("Boot", () => new GameObject("Root").AddComponent<MainRoot>());
 //   PlayerLoop.Run(600);                              // frames until Application.Quit or the count; returns frames run
 // The first Run starts the player: [RuntimeInitializeOnLoadMethod] methods, and the first registered scene.

@@ -22,7 +22,7 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return transfer.isDone; } }
         public float progress { get { return transfer.isDone ? 1f : 0f; } }
-        public string error { get { return transfer.isDone ? transfer.error : null; } }
+        public string error { get { return transfer.isDone ? transfer.error ?? transfer.httpError : null; } }
         public byte[] bytes { get { return transfer.isDone ? transfer.data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public int bytesDownloaded { get { return bytes.Length; } }

@@ -14,7 +14,8 @@ namespace UnityEngine
 
         readonly Task<WebTransfer> task;
         public byte[] data = new byte[0];
-        public string error;
+        public string error;       // the transport failed
+        public string httpError;   // the server answered an error status
         public long responseCode;
         public Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         public Action completed;
@@ -54,7 +55,7 @@ namespace UnityEngine
                         responseCode = (long)response.StatusCode;
                         foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                         foreach (var h in response.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                        if (responseCode >= 400) error = (int)responseCode + " " + response.ReasonPhrase;
+                        if (responseCode >= 400) httpError = (int)responseCode + " " + response.ReasonPhrase;
                     }
                 }
             }

@@ -34,11 +34,12 @@ namespace UnityEngine.Networking
         public AsyncOperation Send()
         {
             transfer = new WebTransfer(url, method, body, headers);
-            transfer.completed = () => { if (downloadHandler != null) downloadHandler.Receive(transfer.data, transfer.error == null); };
+            transfer.completed = () => { if (downloadHandler != null) downloadHandler.Receive(transfer.data, transfer.error == null && transfer.httpError == null); };
             return transfer;
         }
 
         public bool isDone { get { return transfer != null && transfer.isDone; } }
+        // A transport failure only, as UnityWebRequest of that time: an error status is in responseCode.
         public string error { get { return isDone ? transfer.error : null; } }
         public bool isError { get { return error != null; } }
         public long responseCode { get { return isDone ? transfer.responseCode : -1; } }
