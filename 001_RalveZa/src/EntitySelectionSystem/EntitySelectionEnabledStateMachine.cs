@@ -1,0 +1,52 @@
+namespace RalveZa.EntitySelectionSystem
+{
+	/// <summary>
+	/// The enabled half of the selection, a machine of its own (unselected, selected). While it
+	/// runs, the player's taps on the board reach the selection as the Player* signals;
+	/// DisableEntitySelectionSignal returns the selection to its disabled state.
+	/// </summary>
+	public class EntitySelectionEnabledStateMachine : GameStateMachine<EntitySelectionBlackboard>
+	{
+		[Inject]
+		public TileSelectedSignal tileSelectedSignal { get; set; }
+
+		[Inject]
+		public TileLongTappedSignal tileLongTappedSignal { get; set; }
+
+		[Inject]
+		public DisableEntitySelectionSignal disableEntitySelectionSignal { get; set; }
+
+		public override void OnEnter(StateTransitionData transitionData)
+		{
+			base.OnEnter(transitionData);
+			tileSelectedSignal.AddListener(OnTileSelected);
+			tileLongTappedSignal.AddListener(OnTileLongTapped);
+			disableEntitySelectionSignal.AddListener(OnDisableEntitySelection);
+			Start();
+		}
+
+		public override void OnExit(StateTransitionData transitionData)
+		{
+			base.OnExit(transitionData);
+			tileSelectedSignal.RemoveListener(OnTileSelected);
+			tileLongTappedSignal.RemoveListener(OnTileLongTapped);
+			disableEntitySelectionSignal.RemoveListener(OnDisableEntitySelection);
+			Stop();
+		}
+
+		private void OnTileSelected(TileModel tile)
+		{
+			data.tileSelectedSignal.Dispatch(tile);
+		}
+
+		private void OnTileLongTapped(TileModel tile, bool started)
+		{
+			data.enabledLongTapSignal.Dispatch(tile, started);
+		}
+
+		private void OnDisableEntitySelection()
+		{
+			stateMachine.ChangeState<EntitySelectionDisabledState>();
+		}
+	}
+}

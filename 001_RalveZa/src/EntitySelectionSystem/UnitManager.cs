@@ -1,0 +1,62 @@
+namespace RalveZa.EntitySelectionSystem
+{
+    /// <summary>
+    /// The unit the selection works on: the selected unit, or a unit being deployed from the
+    /// selected building. A deploy creates the unit on the building's tile through a player
+    /// command, undone by CleanUp unless KeepUnit was called once the player's next command began.
+    /// </summary>
+    public class UnitManager : MoveOrActionManager
+    {
+        [Inject]
+        public IPlayerCommandService playerCommandService { get; set; }
+
+        private CreateUnitPlayerCommand deployCommand;
+
+        public UnitModel tempDeployUnit { get; private set; }
+
+        /// <summary>
+        /// The building unit that deploys tempDeployUnit.
+        /// </summary>
+        public UnitModel tempDeployUnitBuilding { get; private set; }
+
+        public UnitModel bbSelectedUnit
+        {
+            get { return blackboard.selectionProvider.selectedUnit; }
+        }
+
+        public UnitModel currentUnit
+        {
+            get { return tempDeployUnit ?? bbSelectedUnit; }
+        }
+
+        public void CreateDeployUnit(UnitModel unit)
+        {
+            BuildingModel building = blackboard.selectionProvider.selectedBuilding;
+            deployCommand = playerCommandService.CreatePlayerCommand<CreateUnitPlayerCommand>();
+            deployCommand.Init(unit.id, unit.selectedOrDefaultSkin, building.currentTile.uid, true);
+            playerCommandService.Execute(deployCommand);
+            tempDeployUnit = deployCommand.commandResult != null ? deployCommand.commandResult.unitCreated : null;
+            tempDeployUnitBuilding = tempDeployUnit != null ? building.associatedUnitBuilding : null;
+        }
+
+        /// <summary>
+        /// The deployed unit stays on the board; CleanUp then only lets go of it.
+        /// </summary>
+        public void KeepUnit()
+        {
+            deployCommand = null;
+        }
+
+        public override void CleanUp()
+        {
+            base.CleanUp();
+            if (deployCommand != null && tempDeployUnit != null)
+            {
+                playerCommandService.Undo(deployCommand);
+            }
+            deployCommand = null;
+            tempDeployUnit = null;
+            tempDeployUnitBuilding = null;
+        }
+    }
+}
