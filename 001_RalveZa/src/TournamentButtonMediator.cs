@@ -141,7 +141,7 @@ namespace RalveZa
 			{
                 UINavigationInfo info = new UINavigationInfo(UINavigationOperationType.POPTO, ViewId.LEADERBOARD, true);
 				navigationService.PerformNavigationOperation<LeaderboardView>(info);
-				ViewMeta meta = UIPrefabDataBase.ViewByViewId(ViewId.LEADERBOARD);
+				UIViewControllerMetaData meta = UIPrefabDataBase.ViewByViewId(ViewId.LEADERBOARD);
 				meta.presentable.PresentView();
 			}
             else
