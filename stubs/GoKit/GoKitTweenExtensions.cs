@@ -6,7 +6,12 @@ public static class GoKitTweenExtensions
 {
     public static GoTween scaleTo(this Transform self, float duration, float endValue, bool isRelative = false)
     {
-        return run(self, duration, new GoTweenConfig().scale(Vector3.one * endValue, isRelative));
+        return scaleTo(self, duration, Vector3.one * endValue, isRelative);
+    }
+
+    public static GoTween scaleTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
+    {
+        return run(self, duration, new GoTweenConfig().scale(endValue, isRelative));
     }
 
     public static GoTween localPositionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)

@@ -4,4 +4,5 @@ using UnityEngine;
 public class UIDrawCall : MonoBehaviour
 {
     public int renderQueue = 3000;
+    public Material dynamicMaterial;
 }

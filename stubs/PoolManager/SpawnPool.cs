@@ -42,6 +42,11 @@ namespace PathologicalGames
             return prefabPools.Find(pool => pool.prefab == prefab);
         }
 
+        public Transform Spawn(GameObject prefab)
+        {
+            return Spawn(prefab.transform, group);
+        }
+
         public Transform Spawn(Transform prefab)
         {
             return Spawn(prefab, group);
