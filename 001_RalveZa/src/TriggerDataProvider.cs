@@ -29,7 +29,7 @@ namespace RalveZa
 
 		protected override DataLoadMethod GetDataLoadMethod()
 		{
-			return DataLoadMethod.BATCH;
+			return DataLoadMethod.OneItemPerManifest;
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace RalveZa.Spark.Data
 	/// </summary>
 	public abstract class SparkActionNode : ScriptableObject
 	{
-		[Inject(BattleCoreInjections.NamedInjections.STATE_INJECTION_BINDER)]
+		[Inject(BattleCoreInjections.NamedInjections.InjectionBinder)]
 		public ICrossContextInjectionBinder injectionBinder { get; set; }
 
 		[Inject]

@@ -13,7 +13,7 @@ namespace RalveZa.Spark.Impl
     /// </summary>
     public class SparkAgent : ISparkAgent
     {
-        [Inject( BattleCoreInjections.NamedInjections.MATCH_CONTEXT_BINDER )]
+        [Inject( GameSceneInjection.MATCH_INJECTION_BINDER )]
         public ICrossContextInjectionBinder matchContextBinder { get; set; }
 
 		public ISparkBlackboard blackboard { get; private set; }

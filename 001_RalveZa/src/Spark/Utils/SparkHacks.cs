@@ -195,7 +195,7 @@ namespace RalveZa.Spark.Utils
 
             if( result != null )
             {
-                TotalAttackDamageResult attackResult = combatCalculation.CalculateAttackResult( unit, targetUnit, result );
+                TotalAttackDamageResult attackResult = combatCalculation.CalculateAttackResult( unit, targetUnit, result, false );
                 damage = attackResult.totalDamage;
             }
 
