@@ -8,10 +8,8 @@ namespace UnityEngine
         internal readonly string className;
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public void Call(string methodName, params object[] args) { }
         public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public void CallStatic(string methodName, params object[] args) { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
         // Without the shader's list, a property is known once something was set on it.
         public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }

@@ -75,9 +75,7 @@ namespace UnityEngine
             PlayerLoop.DestroyAtEndOfFrame(obj);
         }
 
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (obj == null) return;
             obj.DestroyNow();

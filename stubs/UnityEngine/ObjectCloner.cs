@@ -34,7 +34,7 @@ namespace UnityEngine
 
         static GameObject Shell(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            GameObject go = new GameObject(src.name, true) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags, isStatic = src.isStatic };
+            GameObject go = new GameObject(src.name, true) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags };
             go.activeFlag = src.activeSelf;
             map[src] = go;
             if (src.transform.GetType() != typeof(Transform)) go.AddComponent(src.transform.GetType());

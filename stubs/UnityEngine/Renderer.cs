@@ -55,7 +55,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
         public void BakeMesh(Mesh mesh) { }
     }
 
@@ -63,14 +62,11 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[0];
 
-        public int positionCount { get { return positions.Length; } set { System.Array.Resize(ref positions, value); } }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
+        float startWidth = 1f, endWidth = 1f;
+        Color startColor = Color.white, endColor = Color.white;
 
-        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetPositions(Vector3[] positions) { this.positions = (Vector3[])positions.Clone(); }
     }
@@ -86,6 +82,5 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 }

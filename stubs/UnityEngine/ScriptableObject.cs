@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 
         // Awake and OnEnable run on creation, as in Unity.
         public static ScriptableObject CreateInstance(Type type)

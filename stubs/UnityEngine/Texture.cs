@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class RenderTexture : Texture
@@ -26,15 +25,13 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
 
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
+        readonly int depth;
+        readonly RenderTextureFormat format;
         public bool autoGenerateMips { get; set; } = true;
         public bool isPowerOfTwo { get; set; }
-        public bool IsCreated() { return created; }
 
-        bool created;
-        public bool Create() { created = true; return true; }
-        public void Release() { created = false; }
+        public bool Create() { return true; }
+        public void Release() { }
         public void DiscardContents() { }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer)

@@ -11,22 +11,16 @@ namespace UnityEngine
         readonly WebTransfer transfer;
         AssetBundle bundle;
 
+        readonly string url;
+
         public WWW(string url) { transfer = new WebTransfer(url, "GET", null, null); this.url = url; }
 
-        public WWW(string url, WWWForm form)
-        {
-            this.url = url;
-            transfer = new WebTransfer(url, "POST", form.data, form.headers);
-        }
-
-        public string url { get; private set; }
         public bool isDone { get { return transfer.isDone; } }
         public float progress { get { return transfer.isDone ? 1f : 0f; } }
         public string error { get { return transfer.isDone ? transfer.error ?? transfer.httpError : null; } }
         public byte[] bytes { get { return transfer.isDone ? transfer.data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public int bytesDownloaded { get { return bytes.Length; } }
-        public Dictionary<string, string> responseHeaders { get { return transfer.responseHeaders; } }
         public AssetBundle assetBundle { get { return bundle ?? (bundle = isDone && error == null ? AssetBundle.FromBytes(bytes, url) : null); } }
 
         public override bool keepWaiting { get { return !transfer.isDone; } }
@@ -39,7 +33,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
         public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         public string error;       // the transport failed
         public string httpError;   // the server answered an error status
         public long responseCode;
-        public Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         public Action completed;
 
         public WebTransfer(string url, string method, byte[] body, IDictionary<string, string> headers)
@@ -53,8 +52,6 @@ namespace UnityEngine
                     {
                         data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                         responseCode = (long)response.StatusCode;
-                        foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                        foreach (var h in response.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                         if (responseCode >= 400) httpError = (int)responseCode + " " + response.ReasonPhrase;
                     }
                 }

@@ -39,10 +39,9 @@ namespace UnityEngine.Networking
         }
 
         public bool isDone { get { return transfer != null && transfer.isDone; } }
-        // A transport failure only, as UnityWebRequest of that time: an error status is in responseCode.
+        // A transport failure only, as UnityWebRequest of that time: an error status's body is the download.
         public string error { get { return isDone ? transfer.error : null; } }
         public bool isError { get { return error != null; } }
-        public long responseCode { get { return isDone ? transfer.responseCode : -1; } }
         public ulong downloadedBytes { get { return isDone ? (ulong)transfer.data.Length : 0UL; } }
 
         public void Dispose() { }
@@ -52,7 +51,6 @@ namespace UnityEngine.Networking
     {
         byte[] received = new byte[0];
 
-        public byte[] data { get { return received; } }
         public string text { get { return Encoding.UTF8.GetString(received); } }
 
         internal virtual void Receive(byte[] bytes, bool ok) { received = bytes; }

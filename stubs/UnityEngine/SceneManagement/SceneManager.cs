@@ -29,7 +29,6 @@ namespace UnityEngine.SceneManagement
         internal static void LoadFirst() { if (firstScene != null) Load(firstScene, LoadSceneMode.Additive); }
 
         // Loads at the end of the frame.
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode)); }
 
         // Loads in the next frame; the operation is done once the scene's objects stand.
