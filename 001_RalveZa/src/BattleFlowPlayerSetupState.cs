@@ -46,7 +46,7 @@ namespace RalveZa
             {
                 // we dont need to animate playerSetup in the resync case
                 data.showMatchStartAnimations = false;
-                analyticsService.SendRecord(new MatchSyncAnalyticsRecord(MatchSyncAnalyticsRecord.SyncState.ResyncingToExistingMatch), EAnalyticsRecordFilter.Turbo, message_types: AnalyticsMessageTypeFilter.SyncMode);
+                analyticsService.SendRecord(new MatchSyncAnalyticsRecord(MatchSyncAnalyticsRecord.SyncState.ResyncingToExistingMatch), EAnalyticsRecordFilter.Turbo, false, AnalyticsMessageTypeFilter.SyncMode);
                 battleNetworkMessageService.GotoResyncState(ReSyncRequestTypeEnum.LoadInToExistingMatch);
                 // With setup already done the match is in progress, so the server state is fetched
                 // instead of rebuilding settings.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using RalveZa;
 
 /// <summary>
 /// A shot blended by CameraShotsManager. The manager drives its weight, which is why weight is

@@ -1,4 +1,5 @@
 using UnityEngine;
+using RalveZa;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

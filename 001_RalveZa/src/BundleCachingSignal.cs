@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Dispatched as each bundle starts caching.
+    /// </summary>
+    public class BundleCachingSignal : Signal<BundleCachingSignalParams>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace RalveZa
+{
+    public class DebugBattleSetupResponseVO : NetworkResponseVO
+    {
+    }
+}

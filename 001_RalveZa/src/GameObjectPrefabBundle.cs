@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// A prefab from a bundle.
+    /// </summary>
+    public class GameObjectPrefabBundle
+    {
+        public GameObject prefab;
+    }
+}

@@ -1,0 +1,10 @@
+namespace RalveZa
+{
+    public class GetFriendsRequestVO : NetworkRequestVO<GetFriendsResponseVO>
+    {
+        public GetFriendsRequestVO()
+            : base("friends/get")
+        {
+        }
+    }
+}

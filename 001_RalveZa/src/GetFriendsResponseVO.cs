@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace RalveZa
+{
+    public class GetFriendsResponseVO : NetworkResponseVO
+    {
+        public List<FriendVO> friends;
+    }
+}

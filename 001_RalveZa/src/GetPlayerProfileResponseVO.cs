@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace RalveZa
+{
+    /// <summary>
+    /// Another player's profile: who, their level and their stats by name.
+    /// </summary>
+    public class GetPlayerProfileResponseVO : NetworkResponseVO
+    {
+        public string target_turbo_user_id;
+        public string target_name;
+        public string target_photo_url;
+        public int target_level;
+        public Dictionary<string, string> target_stats;
+    }
+}

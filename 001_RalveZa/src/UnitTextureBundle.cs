@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+    /// <summary>
+    /// A unit's texture.
+    /// </summary>
+    public class UnitTextureBundle : AbstractTextureBundle
+    {
+    }
+}
