@@ -1,7 +1,6 @@
 namespace RalveZa
 {
 	using UnityEngine;
-	using strange.extensions.promise.impl;
 
 	/// <summary>
 	/// A pooled player that stops itself: a one-shot sound stops when playback ends, and a timed

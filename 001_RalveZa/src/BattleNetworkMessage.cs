@@ -1,9 +1,6 @@
 using UnityEngine;
-using strange.extensions.mediation.impl;
 using System.Collections.Generic;
-using strange.extensions.signal.impl;
 using ZeroFormatter;
-using strange.extensions.pool.api;
 using Newtonsoft.Json;
 
 namespace RalveZa

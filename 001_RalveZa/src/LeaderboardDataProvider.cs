@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using strange.extensions.promise.api;
 using strange.extensions.promise.impl;
 
 namespace RalveZa
@@ -35,9 +34,8 @@ namespace RalveZa
 		public List<ShopCardProbabilityVO> available_cards;
 	}
 
-	public interface ILeaderboardDataProvider
+	public partial interface ILeaderboardDataProvider
 	{
-		Promise<List<LeaderboardVO>> GetLeaderboardData();
 		Promise<List<LeaderboardVO>> Init();
 	}
 
