@@ -3,8 +3,8 @@ using UnityEngine;
 namespace RalveZa
 {
     /// <summary>
-    /// An effect's prefab from a bundle. The bundle is kept, as effects may be loaded with skipUnload and
-    /// unloaded later.
+    /// An effect's prefab from a bundle, with the bundle, which a caller that loads with
+    /// skipUnload unloads itself.
     /// </summary>
     public class FXPrefabBundle
     {
