@@ -65,7 +65,7 @@ namespace RalveZa
         public ComponentResult OnDeath()
         {
             var spawnCommand = BattleCoreInjections.singletons.playerCommandService.CreatePlayerCommand<CreateUnitPlayerCommand>();
-            spawnCommand.Init(unitSpawnId, unitSkinId, associatedUnit.currentTile.uid, reclaim:false, instantUse:false, isSilent:false);
+            spawnCommand.Init(unitSpawnId, unitSkinId, associatedUnit.currentTile.uid, isNewlyDeploying:false, executeRemote:false, createAsInvisible:false);
             spawnCommand.playerIndexOverride = BattleCoreInjections.singletons.match.players.GetPlayerIndex(associatedUnit.owner.id);
             // The spawn runs at once as a command of its own, so its result is not part of this
             // death's result.

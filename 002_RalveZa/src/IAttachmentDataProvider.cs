@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Attachment catalogue.
+	/// </summary>
+	public interface IAttachmentDataProvider : IMatchDataProvider<AttachmentVO>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Untyped base of ComponentFieldBase, so fields of any value type share one lookup.
+	/// </summary>
+	public interface IComponentFieldBase
+	{
+	}
+}

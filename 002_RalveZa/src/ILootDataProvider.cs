@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Loot catalogue.
+	/// </summary>
+	public interface ILootDataProvider : IMatchDataProvider<LootVO>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Map catalogue.
+	/// </summary>
+	public interface IMapDataProvider : IMatchDataProvider<MapVO>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Match settings catalogue.
+	/// </summary>
+	public interface IMatchSettingsDataProvider : IMatchDataProvider<MatchSettingsVO>
+	{
+	}
+}

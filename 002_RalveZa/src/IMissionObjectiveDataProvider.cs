@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Mission objective catalogue.
+	/// </summary>
+	public interface IMissionObjectiveDataProvider : IMatchDataProvider<MissionObjectiveVO>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Terrain catalogue.
+	/// </summary>
+	public interface ITerrainDataProvider : IMatchDataProvider<TerrainVO>
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace RalveZa
+{
+	/// <summary>
+	/// Unit values saved by PushLocalState and restored by PopLocalState.
+	/// </summary>
+	public class UnitLocalStateVO
+	{
+		public int hp;
+	}
+}
