@@ -235,7 +235,7 @@ namespace RalveZa {
 				foreach (UnitModel targetUnit in targetUnits) {
 					if (targetUnit.isAlive &&
 					    BattleCoreInjections.singletons.combatCalculations.CanTargetCounter(sourceUnit, targetUnit, attackComponent, null)) {
-						AttackComponentModel targetBestAttackComponent = BattleCoreInjections.singletons.combatCalculations.GetBestAttack(targetUnit, sourceUnit, isInstantKillPredict: false);
+						AttackComponentModel targetBestAttackComponent = BattleCoreInjections.singletons.combatCalculations.GetBestAttack(targetUnit, sourceUnit, allowIndirect: false);
 						if (targetBestAttackComponent != null
 						    && targetBestAttackComponent.counterAttackMultiplier > 0
 						    && targetBestAttackComponent.IsTileInAttackDistance(targetUnit.currentTile, sourceUnit.currentTile)) {
@@ -296,7 +296,7 @@ namespace RalveZa {
 			if (IsAoeAttack()) {
 				perAttackResult.isAoeAttack = true;
 				// Only the tiles are listed here. The hits themselves go to the given targetUnits.
-				perAttackResult.affectedTiles = match.map.grid.GetTilesByOffset(targetTile.position, aoe) as List<TileModel>;
+				perAttackResult.affectedTiles = (List<TileModel>)match.map.grid.GetTilesByOffset(targetTile.position, aoe);
 			}
 
 			bool isFirstTarget = true;

@@ -22,7 +22,7 @@ namespace RalveZa
 		public virtual void CalculatePerAttackDamage(AttackDamageResult attackResult, UnitModel attackingUnit, UnitModel targetUnit, AttackComponentModel attackComponent, bool isCounterAttack, CombatCalculations combatCalculations)
 		{
 			var finalDamage = attackResult.calcDamage;
-			if (attackResult.attackResultType == AttackStrategyResultType.DEAL_DAMAGE)
+			if (attackResult.attackResultType == AttackResultType.Hit)
 			{
 				// Bonus damage applies only to damaging attacks on matching unit types and is
 				// doubled while charging.

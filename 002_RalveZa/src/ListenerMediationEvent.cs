@@ -6,6 +6,8 @@ namespace RalveZa
 	public enum ListenerMediationEvent
     {
         ON_ENABLE,
+        // The mediator reads the default ON_ENABLE under this name.
+        AUTO = ON_ENABLE,
         ON_DISABLE,
         ON_REGISTER,
         ON_REMOVE

@@ -41,11 +41,11 @@ namespace RalveZa {
 		/// 1334 and 750.
 		/// </summary>
 		public float getWidth(Orientation orientation) {
-			return (orientation == Orientation.Portrait) ? _resolution.x : _resolution.y;
+			return (orientation == Orientation.PORTRAIT) ? _resolution.x : _resolution.y;
 		}
 
 		public float getHeight(Orientation orientation) {
-			return (orientation == Orientation.Portrait) ? _resolution.y : _resolution.x;
+			return (orientation == Orientation.PORTRAIT) ? _resolution.y : _resolution.x;
 		}
 
 		public static Resolution getById(string id) {
