@@ -121,6 +121,10 @@ namespace RalveZa
 	{
 		OneItemPerManifest,
 		SingleManifest,
-		MultipleItemsPerManifest
+		MultipleItemsPerManifest,
+		// The names MatchDataContainer reads the same methods under.
+		latestOnly = SingleManifest,
+		allFilesForId = OneItemPerManifest,
+		allVariations = MultipleItemsPerManifest
 	}
 }
