@@ -10,6 +10,11 @@ namespace RalveZa.BattleCore
 		Json = 1 << 1,
 		Bson = 1 << 2,
 		CSV = 1 << 3,
-		All = ZeroFormatter | Json | Bson | CSV
+		All = ZeroFormatter | Json | Bson | CSV,
+		// The names the data loaders read the same serializers under.
+		zero = ZeroFormatter,
+		ZERO = ZeroFormatter,
+		json = Json,
+		JSON = Json
 	}
 }
