@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Post effect settings of the main camera: whether the iOS path is on, the texture the camera
-/// renders into, and the material of the final blit.
+/// The post effects of the main camera on iOS: when used, the camera renders into
+/// cameraRenderTexture, which IOSPostEffectsFinalBlit draws to the screen through cameraBlitMat.
 /// </summary>
 public class IOSPostEffects : MonoBehaviour
 {
