@@ -74,11 +74,12 @@ namespace UnityEngine
             if (!activeInHierarchy) return;
             foreach (Component c in components.ToArray())
             {
+                if (!activeInHierarchy) return;
                 Behaviour b = c as Behaviour;
                 if (b != null && !b.destroyed) b.Wake();
             }
             foreach (Transform child in transform.children.ToArray())
-                if (child.gameObject.m_Active) child.gameObject.Activate();
+                if (child.gameObject.m_Active && activeInHierarchy) child.gameObject.Activate();
         }
 
         internal static void Deactivate(GameObject go)
