@@ -8,7 +8,7 @@ namespace RalveZa
         /// Children are unparented before they are destroyed, so the parent counts none of them
         /// from now on, although the engine destroys them only at the end of the frame.
         /// </summary>
-        public static void DestroyAllChildren(Transform parent)
+        public static void DestroyAllChildren(this Transform parent)
         {
             while (parent.childCount > 0)
             {
@@ -24,14 +24,15 @@ namespace RalveZa
         }
 
         /// <summary>
-        /// Puts child under parent at the parent's origin, unrotated and unscaled.
+        /// Moves child (not a copy of it) under parent, to the parent's origin, unrotated and
+        /// unscaled.
         /// </summary>
         public static Transform AddChild(GameObject parent, GameObject child)
         {
             return AddChild(parent.transform, child.transform);
         }
 
-        public static Transform AddChild(Transform parent, Component child)
+        public static Transform AddChild(this Transform parent, Component child)
         {
             Transform transform = child.transform;
             transform.SetParent(parent, false);
@@ -41,12 +42,12 @@ namespace RalveZa
             return transform;
         }
 
-        public static void SetLayerRecursive(GameObject gameObject, string layerName)
+        public static void SetLayerRecursive(this GameObject gameObject, string layerName)
         {
             SetLayerRecursive(gameObject, LayerMask.NameToLayer(layerName));
         }
 
-        public static void SetLayerRecursive(GameObject gameObject, int layer)
+        public static void SetLayerRecursive(this GameObject gameObject, int layer)
         {
             gameObject.layer = layer;
             Transform transform = gameObject.transform;
@@ -74,7 +75,7 @@ namespace RalveZa
             }
         }
 
-        public static T GetAndAddIfMissingComponent<T>(GameObject gameObject) where T : Component
+        public static T GetAndAddIfMissingComponent<T>(this GameObject gameObject) where T : Component
         {
             T component = gameObject.GetComponent<T>();
             if (component == null)

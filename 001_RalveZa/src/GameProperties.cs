@@ -133,6 +133,10 @@ namespace RalveZa
         #endregion Units
 
         #region Battle
+        /// <summary>
+        /// The unit class of the headquarters building.
+        /// </summary>
+        public const string CLASS_HQ_NAME = "HQ";
         public static string practiceMissionTag;
         public static bool superpowerUseOverrides;
         public static bool superpowerUseFunds;

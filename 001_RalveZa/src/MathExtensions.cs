@@ -7,7 +7,7 @@ namespace RalveZa
         /// <summary>
         /// The point of bounds nearest to point: each axis is held between the bounds' min and max.
         /// </summary>
-        public static Vector3 Clamp(Vector3 point, Bounds bounds)
+        public static Vector3 Clamp(this Vector3 point, Bounds bounds)
         {
             Vector3 min = bounds.min;
             Vector3 max = bounds.max;

@@ -300,8 +300,8 @@ namespace RalveZa
             
             switch(call.responseStatus)
             {
-                case ResponseStatus.Success:
-                // ParsingResponse is completed like Success.
+                case ResponseStatus.Ok:
+                // ParsingResponse is completed like Ok.
                 case ResponseStatus.ParsingResponse:
                     AnalyticsRecord analyticsRecord = call.Complete();
                     // Only calls to the default server feed the latency report, so calls to other

@@ -13,7 +13,8 @@ public enum NetworkStatus
     Offline,
     ServerDown,
     Retrying,
-    BattleProcessDown
+    BattleProcessDown,
+    None
 }
 
 /// <summary>
