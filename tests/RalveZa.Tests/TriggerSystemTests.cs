@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using RalveZa.TriggerSystem;
+using RalveZa.TriggerSystem.Impl;
+using RalveZa.TriggerSystem.Serialization.Impl;
+using strange.extensions.injector.api;
+using UnityEngine;
+using Xunit;
+
+namespace RalveZa.Tests
+{
+    public class TriggerSystemTests
+    {
+        /// <summary>
+        /// The trigger data as the data container hands it over: one script a file.
+        /// </summary>
+        private class ScriptFiles : IMatchDataContainer
+        {
+            private readonly string[] files;
+
+            public ScriptFiles(params string[] files)
+            {
+                this.files = files;
+            }
+
+            public void Setup(string dataId, DataLoadMethod dataLoadMethod)
+            {
+            }
+
+            public void LoadLatestFileData(Action<string> OnDataLoaded, Action OnAllDataDownloaded)
+            {
+                foreach (string file in files)
+                {
+                    OnDataLoaded(file);
+                }
+                OnAllDataDownloaded();
+            }
+        }
+
+        private static void StartTriggers(params string[] scripts)
+        {
+            PlayerLoop.fixedTimeStep = true;
+
+            InjectionBinder binder = new InjectionBinder();
+            binder.Bind<ICrossContextInjectionBinder>().ToValue(binder).ToName(GameSceneInjection.INJECTION_BINDER);
+            binder.Bind<IMatchDataContainer>().ToValue(new ScriptFiles(scripts));
+            binder.Bind<IMissionObjectiveDataProvider>().To<MissionObjectiveDataProvider>().ToSingleton();
+            binder.Bind<ITriggerDataProvider>().To<TriggerDataProvider>().ToSingleton();
+            binder.Bind<ITriggerValueCreator>().To<TriggerValueCreator>().ToSingleton();
+            binder.Bind<ITriggerDataLoader>().To<TriggerDataLoader>().ToSingleton();
+            binder.Bind<ITriggerService>().To<TriggerService>().ToSingleton();
+            binder.Bind<GotoTriggerEventSignal>().ToSingleton();
+            binder.Bind<BreakTriggerEventSignal>().ToSingleton();
+            binder.Bind<StopTriggerEventSignal>().ToSingleton();
+            binder.Bind<GenericEnumTriggerEventSignal>().ToSingleton();
+            binder.Bind<GenericStringTriggerEventSignal>().ToSingleton();
+
+            ITriggerDataProvider triggerData = binder.GetInstance<ITriggerDataProvider>();
+            triggerData.Init(null);
+
+            List<TriggerScriptInfo> triggerScripts = new List<TriggerScriptInfo>();
+            foreach (SwfTriggerCollectionVO script in triggerData)
+            {
+                triggerScripts.Add(new TriggerScriptInfo(script.id));
+            }
+
+            ITriggerService triggerService = binder.GetInstance<ITriggerService>();
+            triggerService.Init();
+            ((ITriggerInitializer)triggerService).InitializeTriggers(new GameObject("triggerContainer"), new GameObject("actionContainer"),
+                triggerScripts, TriggerGroupNames.MATCH_TRIGGERS, binder.GetInstance<ITriggerDataLoader>());
+        }
+
+        [Fact]
+        public void ScriptOfTwoActionsRunsThemInOrderWithTheirParameters()
+        {
+            string key = "intro_done" + Guid.NewGuid();
+            StartTriggers(@"{""id"": ""intro"", ""type"": ""universal_match"", ""actions"": [
+                {""action"": ""WaitXSeconds"", ""params"": [{""value"": 1.0}]},
+                {""action"": ""SetPlayerPrefsInt"", ""params"": [{""value"": """ + key + @"""}, {""value"": 7}]}]}");
+
+            PlayerLoop.Run(15);
+            Assert.Equal(0, PlayerPrefs.GetInt(key));
+
+            PlayerLoop.Run(30);
+            Assert.Equal(7, PlayerPrefs.GetInt(key));
+        }
+
+        [Fact]
+        public void EventStartsItsTriggerWhoseFalseIfSkipsItsBlock()
+        {
+            string run = Guid.NewGuid().ToString();
+            StartTriggers(
+                @"{""id"": ""sender"", ""type"": ""universal_match"", ""actions"": [
+                    {""action"": ""SendGenericStringSignalTriggerAction"", ""params"": [{""value"": ""unit_moved""}]}]}",
+                @"{""id"": ""listener"", ""type"": ""universal_match"", ""events"": [""unit_moved""], ""conditions"": [{""value"": false}], ""actions"": [
+                    {""action"": ""IfTriggerAction"", ""params"": [{""value"": 0}]},
+                    {""action"": ""SetPlayerPrefsInt"", ""params"": [{""value"": ""in_block" + run + @"""}, {""value"": 1}], ""depth"": 1},
+                    {""action"": ""SetPlayerPrefsInt"", ""params"": [{""value"": ""after_block" + run + @"""}, {""value"": 2}]}]}");
+
+            PlayerLoop.Run(5);
+
+            Assert.Equal(0, PlayerPrefs.GetInt("in_block" + run));
+            Assert.Equal(2, PlayerPrefs.GetInt("after_block" + run));
+        }
+    }
+}
