@@ -14,6 +14,11 @@ public static class GoKitTweenExtensions
         return run(self, duration, new GoTweenConfig().scale(endValue, isRelative));
     }
 
+    public static GoTween positionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
+    {
+        return run(self, duration, new GoTweenConfig().position(endValue, isRelative));
+    }
+
     public static GoTween localPositionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
     {
         return run(self, duration, new GoTweenConfig().localPosition(endValue, isRelative));

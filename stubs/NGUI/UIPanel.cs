@@ -62,6 +62,24 @@ public class UIPanel : UIRect
         }
     }
 
+    /// <summary>
+    /// Whether any of the widget lies inside the panel's clip region.
+    /// </summary>
+    public bool IsVisible(UIWidget widget)
+    {
+        Vector3[] view = localCorners;
+        float left = float.MaxValue, right = float.MinValue, bottom = float.MaxValue, top = float.MinValue;
+        foreach (Vector3 corner in widget.worldCorners)
+        {
+            Vector3 local = cachedTransform.InverseTransformPoint(corner);
+            left = Mathf.Min(left, local.x);
+            right = Mathf.Max(right, local.x);
+            bottom = Mathf.Min(bottom, local.y);
+            top = Mathf.Max(top, local.y);
+        }
+        return right >= view[0].x && left <= view[2].x && top >= view[0].y && bottom <= view[2].y;
+    }
+
     public void SetDirty()
     {
         mRebuild = true;

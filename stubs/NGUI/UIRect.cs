@@ -130,6 +130,35 @@ public abstract class UIRect : MonoBehaviour
         return sides;
     }
 
+    /// <summary>
+    /// Anchors all four sides to go (none when go is null), with the relatives and absolutes they
+    /// have, and places the rect there.
+    /// </summary>
+    public void SetAnchor(GameObject go)
+    {
+        SetAnchorTargets(go != null ? go.transform : null);
+    }
+
+    /// <summary>
+    /// Anchors the sides to go's sides (left and bottom at its left and bottom, right and top at its
+    /// right and top) at the given offsets, and places the rect there.
+    /// </summary>
+    public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
+    {
+        leftAnchor.Set(0f, left);
+        rightAnchor.Set(1f, right);
+        bottomAnchor.Set(0f, bottom);
+        topAnchor.Set(1f, top);
+        SetAnchor(go);
+    }
+
+    protected void SetAnchorTargets(Transform target)
+    {
+        leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = target;
+        ResetAnchors();
+        UpdateAnchors();
+    }
+
     public void ResetAnchors()
     {
         foreach (AnchorPoint anchor in new[] { leftAnchor, rightAnchor, bottomAnchor, topAnchor })

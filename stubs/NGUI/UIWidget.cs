@@ -38,6 +38,8 @@ public class UIWidget : UIRect
     private int mWidth = 100;
     private int mHeight = 100;
     private UIPanel mPanel;
+    private bool mIsVisibleByAlpha = true;
+    private bool mIsVisibleByPanel = true;
 
     public Color color
     {
@@ -116,7 +118,7 @@ public class UIWidget : UIRect
 
     public bool isVisible
     {
-        get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; }
+        get { return mIsVisibleByAlpha && mIsVisibleByPanel && enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; }
     }
 
     public override Vector3[] localCorners
@@ -161,41 +163,23 @@ public class UIWidget : UIRect
     }
 
     /// <summary>
-    /// Anchors all four sides to go where they are now: left and bottom to its left and bottom
-    /// sides, right and top to its right and top sides.
+    /// Anchors all four sides to t (none when t is null), with the relatives and absolutes they have,
+    /// and places the widget there.
     /// </summary>
-    public void SetAnchor(GameObject go)
+    public void SetAnchor(Transform t)
     {
-        SetTargets(go != null ? go.transform : null);
-        if (go == null)
-        {
-            return;
-        }
-        Vector3[] sides = leftAnchor.GetSides(cachedTransform.parent);
-        Vector3[] own = GetSides(cachedTransform.parent);
-        leftAnchor.Set(0f, own[0].x - sides[0].x);
-        rightAnchor.Set(1f, own[2].x - sides[2].x);
-        bottomAnchor.Set(0f, own[3].y - sides[3].y);
-        topAnchor.Set(1f, own[1].y - sides[1].y);
+        SetAnchorTargets(t);
     }
 
     /// <summary>
-    /// Anchors the sides to go's sides at the given offsets, and places the widget there.
+    /// Whether NGUI's last check found the widget visible: not faded out, and inside its panel.
     /// </summary>
-    public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
+    public bool UpdateVisibility(bool visibleByAlpha, bool visibleByPanel)
     {
-        SetTargets(go != null ? go.transform : null);
-        leftAnchor.Set(0f, left);
-        rightAnchor.Set(1f, right);
-        bottomAnchor.Set(0f, bottom);
-        topAnchor.Set(1f, top);
-        UpdateAnchors();
-    }
-
-    private void SetTargets(Transform target)
-    {
-        leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = target;
-        ResetAnchors();
+        bool changed = mIsVisibleByAlpha != visibleByAlpha || mIsVisibleByPanel != visibleByPanel;
+        mIsVisibleByAlpha = visibleByAlpha;
+        mIsVisibleByPanel = visibleByPanel;
+        return changed;
     }
 
     protected override void OnAnchor()
