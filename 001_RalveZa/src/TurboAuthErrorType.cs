@@ -6,6 +6,7 @@ namespace RalveZa
     public enum TurboAuthErrorType
     {
         MESSAGE,
-        DIALOG
+        DIALOG,
+        CONFIRM_DIALOG
     }
 }
