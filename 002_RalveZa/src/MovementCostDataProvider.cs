@@ -146,9 +146,9 @@ namespace RalveZa
 					for (int y = 0; y < grid.gridHeight; y++)
 					{
 						TileModel tile = grid.GetTileAt(x, y);
-						// Every tile must already have its fastMoveCostLookup set, which terrain
-						// creation is expected to do.
-						newMoveCostGrid[x, y] = tile.fastMoveCostLookup[movementTypeHash];
+						// Building tiles get no terrain until their building is made, which then
+						// fills its cell through UpdateFastLookUpForTile.
+						newMoveCostGrid[x, y] = tile.fastMoveCostLookup != null ? tile.fastMoveCostLookup[movementTypeHash] : null;
 					}
 				}
 				fastLookUpMoveCostGrids.Add(movementTypeHash, newMoveCostGrid);
