@@ -47,7 +47,7 @@ namespace RalveZa
 			if(campaignMapView != null)
 			{
 				// Locked nodes are ignored on the campaign map, so clicking them does nothing.
-				if (paramNodeView.nodeViewState != CampaignMissionNodeView.NodeViewState.Locked)
+				if (paramNodeView.nodeViewState != CampaignNodeViewState.Locked)
 				{
 					campaignService.currentCampaignSection = paramNodeView;
 					ZoomAndGoToSectorMap(campaignMapView);
