@@ -124,9 +124,19 @@ namespace RalveZa
 			}
 		}
 
+		/// <summary>
+		/// The table scrolls vertically: a cell shows while its centre lies between the panel's
+		/// bottom and top edges.
+		/// </summary>
 		private bool IsInsidePanel(TableCellView cell)
 		{
-			return panel == null || cell.contentWidget == null || panel.IsVisible(cell.contentWidget);
+			if (panel == null || cell.contentWidget == null)
+			{
+				return true;
+			}
+			Vector3[] corners = panel.worldCorners;
+			float y = cell.contentWidget.worldCenter.y;
+			return y >= corners[0].y && y <= corners[1].y;
 		}
 	}
 }
