@@ -142,7 +142,7 @@ namespace RalveZa {
     /// Activates the GameObject and presents it. A view already presented or presenting only gets
     /// the callback, unless instant, which shows it again at once without the transition.
     /// </summary>
-    public void PresentView(bool animated = true, PresentableOnCompleteCallback onComplete = null, bool instant = false) {
+    public void PresentView(bool useAnimation = true, PresentableOnCompleteCallback onComplete = null, bool instant = false) {
       if(!instant && state == PresentState.Presented && gameObject.activeSelf) {
         if(onComplete != null) {
           onComplete(true);
@@ -161,7 +161,7 @@ namespace RalveZa {
       transitionState = TransitionState.Uninitialized;
       state = PresentState.Presenting;
       onPresenting.Dispatch();
-      if(animated && !instant && gameObject.activeInHierarchy) {
+      if(useAnimation && !instant && gameObject.activeInHierarchy) {
         currentRoutine = PresentRoutine();
         StartCoroutine(currentRoutine);
       } else {
@@ -174,7 +174,7 @@ namespace RalveZa {
     /// Hides the view. redirectAfterHide deactivates the GameObject once hidden (unless
     /// neverDisable); force hides again a view that is already hidden or hiding.
     /// </summary>
-    public void HideView(bool animated = true, PresentableOnCompleteCallback completedCallback = null, bool redirectAfterHide = true, bool force = false) {
+    public void HideView(bool useAnimation = true, PresentableOnCompleteCallback completedCallback = null, bool redirectAfterHide = true, bool force = false) {
       if(!force && (state == PresentState.Hidden || state == PresentState.Uninitialized && !gameObject.activeSelf)) {
         if(completedCallback != null) {
           completedCallback(true);
@@ -192,7 +192,7 @@ namespace RalveZa {
       transitionState = TransitionState.Uninitialized;
       state = PresentState.Hiding;
       onHiding.Dispatch();
-      if(animated && gameObject.activeInHierarchy) {
+      if(useAnimation && gameObject.activeInHierarchy) {
         currentRoutine = HideRoutine();
         StartCoroutine(currentRoutine);
       } else {
@@ -201,11 +201,11 @@ namespace RalveZa {
       }
     }
 
-    public void SetVisible(bool visible, bool animated = true, PresentableOnCompleteCallback onComplete = null, bool force = false) {
+    public void SetVisible(bool visible, bool useAnimation = true, PresentableOnCompleteCallback onComplete = null, bool force = false) {
       if(visible) {
-        PresentView(animated, onComplete, force);
+        PresentView(useAnimation, onComplete, force);
       } else {
-        HideView(animated, onComplete, true, force);
+        HideView(useAnimation, onComplete, true, force);
       }
     }
 

@@ -384,7 +384,7 @@ namespace RalveZa
 			// gives the alternate pressed colour.
 			if(skinType == SkinType.Alternate)
 			{
-				swatch = (ColorID)(((int)ColorID.Default_Alt) + ((int)swatch));
+				swatch = (ColorID)(((int)ColorID.Alt) + ((int)swatch));
 			}
 
 			return swatch;

@@ -58,7 +58,7 @@ namespace RalveZa
 			isDirty = true;
 		}
 
-		public void SetCostContent(Dictionary<string, int> price, bool hasSufficientFunds, bool isFree = false)
+		public void SetCostContent(Dictionary<string, int> price, bool hasSufficientFunds = true, bool isFree = false)
 		{
 			this.hasSufficientFunds = hasSufficientFunds;
 			this.isFree = isFree;
@@ -196,11 +196,11 @@ namespace RalveZa
 
 				if(currencyType == CurrencyVisualType.Hard)
 				{
-					costColorSwatch = hasSufficientFunds ? ColorID.CurrencyHardEnough : ColorID.CurrencyHardNotEnough;
+					costColorSwatch = hasSufficientFunds ? ColorID.CurrencyHard : ColorID.CurrencyHardInsufficient;
 				}
 				else if(currencyType == CurrencyVisualType.Soft)
 				{
-					costColorSwatch = hasSufficientFunds ? ColorID.CurrencySoftEnough : ColorID.CurrencySoftNotEnough;
+					costColorSwatch = hasSufficientFunds ? ColorID.CurrencySoft : ColorID.CurrencySoftInsufficient;
 				}
 
 				costLabel.SetActiveColorSwatch(costColorSwatch, true, stateTweenDuration);

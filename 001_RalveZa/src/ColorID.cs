@@ -52,5 +52,17 @@ namespace RalveZa
 		/// team colors **********************
         Ally = 310,
 		Enemy, 
+
+		/// the views' own colors, as their swatches name them
+		PRIMARY = 400,
+		ALERT,
+		None,
+		Cancel,
+		unit_select,
+		unit_na,
+		ETC_HUD_Root_1,
+		ETC_HUD_Root_2,
+		DailyQuestUnlockSoftBackground,
+		DailyQuestUnlockHardBackground,
 	}	
 }

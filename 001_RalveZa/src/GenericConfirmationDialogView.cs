@@ -117,7 +117,7 @@ namespace RalveZa
                     m_okButton.gameObject.SetActive(false);
                 }
             }
-            else if(dType == DialogType.OkOnly) {
+            else if(dType == DialogType.Ok) {
                 if(m_yesButton != null) {
                     m_yesButton.gameObject.SetActive(false);
                 }

@@ -547,7 +547,7 @@ namespace RalveZa
 
             if (meta.backButtonFunc == EBackButtonFunc.None)
             {
-                buttons = buttons & ~InfoBarButtonFlags.BackButton;
+                buttons = buttons & ~InfoBarButtonFlags.ActionOrBackButton;
             }
 
             setInfoBarVisibilitySignal.Dispatch(meta.infoBarVisibility);

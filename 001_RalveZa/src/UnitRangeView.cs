@@ -38,7 +38,7 @@ namespace RalveZa {
 		/// <summary>
 		/// Tiles on dragMovementPath are skipped so the drawn path stays visible over them.
 		/// </summary>
-		public void ShowRange(UnitRange range, TileModelCollection dragMovementPath, bool showAttackableTiles, bool showWalkableTiles){
+		public void ShowRange(UnitRange range, TileModelCollection dragMovementPath, bool showAttackableTiles, bool showWalkableTiles = true){
 			currentlyVisibleRange = range;
 
 			if (audioInfo == null) {

@@ -16,6 +16,14 @@ namespace RalveZa.EntitySelectionSystem
 		[Inject]
 		public DisableEntitySelectionSignal disableEntitySelectionSignal { get; set; }
 
+		/// <summary>
+		/// Adds a state made elsewhere, such as the selected state, a component of the controller.
+		/// </summary>
+		public TState AddState<TState>(TState state, EntitySelectionBlackboard stateData) where TState : IState<EntitySelectionBlackboard>
+		{
+			return (TState)AddState((IState<EntitySelectionBlackboard>)state, stateData);
+		}
+
 		public override void OnEnter(StateTransitionData transitionData)
 		{
 			base.OnEnter(transitionData);

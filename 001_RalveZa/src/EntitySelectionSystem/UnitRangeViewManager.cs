@@ -236,7 +236,7 @@ namespace RalveZa.EntitySelectionSystem
 			// The list is not emptied here; HighlightGoodTargets clears it before the next fill.
 			foreach (UnitVisualStateView highlightedUnitView in highlightedUnitViews)
 			{
-				highlightedUnitView.SetHighlightScale();
+				highlightedUnitView.SetHighlightScale(false);
 				if (highlightedUnitView.unitModel != null)
 				{
 					unitIndicatorsService.SetShieldHighlightState(highlightedUnitView.unitModel, false);
