@@ -14,6 +14,8 @@ public enum BrickAnimID
 		MatchHudToResultsLoss,
 		MatchResultsHide,
 		GarageIntro,
+		SPIN,
+		BANG_UP,
 }
 
 public enum BrickScene

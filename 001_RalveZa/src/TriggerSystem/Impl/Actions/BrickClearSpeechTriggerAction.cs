@@ -23,7 +23,7 @@ namespace RalveZa.TriggerSystem.Impl.Actions
         /// </summary>
         public override IEnumerator Execute()
         {
-            brickClearSpeechSignal.Dispatch(hardClear ? BrickClearSpeechType.HardReset : BrickClearSpeechType.Normal);
+            brickClearSpeechSignal.Dispatch(hardClear ? BrickClearSpeechType.Hard : BrickClearSpeechType.RevertToPrevious);
             
             yield break;
         }
