@@ -20,7 +20,7 @@ public class UIRoot : MonoBehaviour
     {
         foreach (UIRoot root in list.ToArray())
         {
-            root.BroadcastMessage(funcName, SendMessageOptions.DontRequireReceiver);
+            root.BroadcastMessage(funcName, null, SendMessageOptions.DontRequireReceiver);
         }
     }
 
