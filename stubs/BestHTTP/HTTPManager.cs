@@ -4,6 +4,7 @@
 // OnUpdate once a frame.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -19,6 +20,7 @@ namespace BestHTTP
         static readonly HttpRequestOptionsKey<HTTPRequest> RequestKey = new HttpRequestOptionsKey<HTTPRequest>("BestHTTP.Request");
         static readonly ConcurrentQueue<Action> onPlayerLoop = new ConcurrentQueue<Action>();
         static readonly object clientLock = new object();
+        static readonly List<Task> underWay = new List<Task>();
         static HttpClient client;
         static HTTPProxy clientProxy;
         static byte clientMaxConnections;
@@ -59,7 +61,26 @@ namespace BestHTTP
             HTTPUpdateDelegator.CheckInstance();
             request.State = HTTPRequestStates.Queued;
             Interlocked.Increment(ref queued);
-            Task.Run(() => Run(request));
+            var task = Task.Run(() => Run(request));
+            lock (underWay)
+            {
+                underWay.Add(task);
+            }
+        }
+
+        /// <summary>Blocks until the requests under way have ended, or the time is out.</summary>
+        internal static void WaitForRequests(TimeSpan timeout)
+        {
+            Task[] tasks;
+            lock (underWay)
+            {
+                underWay.RemoveAll(task => task.IsCompleted);
+                tasks = underWay.ToArray();
+            }
+            if (tasks.Length > 0)
+            {
+                Task.WaitAll(tasks, timeout);
+            }
         }
 
         static HttpClient Client

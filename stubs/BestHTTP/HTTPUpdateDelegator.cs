@@ -1,5 +1,6 @@
 // Stand-in for BestHTTP's HTTPUpdateDelegator: the hidden object whose Update hands the finished
-// work of HTTPManager to the player loop, once a frame.
+// work of HTTPManager to the player loop, once a frame. With PlayerLoop.fixedTimeStep (tests), as
+// the engine does for its own web transfers, the requests under way end before the frame goes on.
 using UnityEngine;
 
 namespace BestHTTP
@@ -20,6 +21,10 @@ namespace BestHTTP
 
         void Update()
         {
+            if (PlayerLoop.fixedTimeStep)
+            {
+                HTTPManager.WaitForRequests(System.TimeSpan.FromSeconds(10));
+            }
             HTTPManager.OnUpdate();
         }
     }
