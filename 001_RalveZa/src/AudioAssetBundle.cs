@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -8,5 +9,10 @@ namespace RalveZa
     public class AudioAssetBundle
     {
         public AudioClip audioClipAsset;
+
+        class Loader : BundleAssetLoader<AudioAssetBundle>
+        {
+            public Loader() : base("audio", (asset, bundle) => new AudioAssetBundle { audioClipAsset = asset as AudioClip }) { }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -10,5 +11,10 @@ namespace RalveZa
     {
         public GameObject prefab;
         public AssetBundle assetBundle;
+
+        class Loader : BundleAssetLoader<FXPrefabBundle>
+        {
+            public Loader() : base("fx_prefab", (asset, bundle) => new FXPrefabBundle { prefab = asset as GameObject, assetBundle = bundle }) { }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -8,5 +9,10 @@ namespace RalveZa
     public class GameObjectPrefabBundle
     {
         public GameObject prefab;
+
+        class Loader : BundleAssetLoader<GameObjectPrefabBundle>
+        {
+            public Loader() : base("prefab", (asset, bundle) => new GameObjectPrefabBundle { prefab = asset as GameObject }) { }
+        }
     }
 }

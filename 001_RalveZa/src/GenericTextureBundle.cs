@@ -1,3 +1,6 @@
+using RalveZa.BundlePipeline;
+using UnityEngine;
+
 namespace RalveZa
 {
     /// <summary>
@@ -5,5 +8,9 @@ namespace RalveZa
     /// </summary>
     public class GenericTextureBundle : AbstractTextureBundle
     {
+        class Loader : BundleAssetLoader<GenericTextureBundle>
+        {
+            public Loader() : base("texture", (asset, bundle) => new GenericTextureBundle { texture = asset as Texture2D }) { }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -8,5 +9,10 @@ namespace RalveZa
     public class MapPrefabBundle
     {
         public GameObject prefab;
+
+        class Loader : BundleAssetLoader<MapPrefabBundle>
+        {
+            public Loader() : base("map_prefab", (asset, bundle) => new MapPrefabBundle { prefab = asset as GameObject }) { }
+        }
     }
 }

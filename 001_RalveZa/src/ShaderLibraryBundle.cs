@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -9,5 +11,10 @@ namespace RalveZa
     public class ShaderLibraryBundle
     {
         public List<Shader> shaders;
+
+        class Loader : BundleAssetLoader<ShaderLibraryBundle>
+        {
+            public Loader() : base("shader_library", (asset, bundle) => new ShaderLibraryBundle { shaders = bundle.LoadAssetWithSubAssets(asset.name).OfType<Shader>().ToList() }) { }
+        }
     }
 }

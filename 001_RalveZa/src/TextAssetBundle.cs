@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -8,5 +9,10 @@ namespace RalveZa
     public class TextAssetBundle
     {
         public TextAsset textAsset;
+
+        class Loader : BundleAssetLoader<TextAssetBundle>
+        {
+            public Loader() : base("text", (asset, bundle) => new TextAssetBundle { textAsset = asset as TextAsset }) { }
+        }
     }
 }

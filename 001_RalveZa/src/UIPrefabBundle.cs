@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -8,5 +9,10 @@ namespace RalveZa
     public class UIPrefabBundle
     {
         public GameObject prefab;
+
+        class Loader : BundleAssetLoader<UIPrefabBundle>
+        {
+            public Loader() : base("ui_prefab", (asset, bundle) => new UIPrefabBundle { prefab = asset as GameObject }) { }
+        }
     }
 }

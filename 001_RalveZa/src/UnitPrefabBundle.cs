@@ -1,3 +1,4 @@
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -8,5 +9,10 @@ namespace RalveZa
     public class UnitPrefabBundle
     {
         public GameObject prefab;
+
+        class Loader : BundleAssetLoader<UnitPrefabBundle>
+        {
+            public Loader() : base("unit_prefab", (asset, bundle) => new UnitPrefabBundle { prefab = asset as GameObject }) { }
+        }
     }
 }

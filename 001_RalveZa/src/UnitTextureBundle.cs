@@ -1,3 +1,6 @@
+using RalveZa.BundlePipeline;
+using UnityEngine;
+
 namespace RalveZa
 {
     /// <summary>
@@ -5,5 +8,9 @@ namespace RalveZa
     /// </summary>
     public class UnitTextureBundle : AbstractTextureBundle
     {
+        class Loader : BundleAssetLoader<UnitTextureBundle>
+        {
+            public Loader() : base("unit_texture", (asset, bundle) => new UnitTextureBundle { texture = asset as Texture2D }) { }
+        }
     }
 }
