@@ -1,0 +1,181 @@
+// Stand-in of the game's server (not rebuilt): the calls about a player's items: get (by ids, by tags, the currency
+// balance, or the app manifests, which need no session), create, update, delete, notifications (with the server's
+// time), counted events, achievements (each claimed once), quests and upgrades (paid from the balance), and gacha
+// crates (opened once, giving the items their data lists under "rewards").
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public class ItemCalls
+    {
+        public const string APP_MANIFESTS = "get-app-manifests";
+        public const string NOTIFICATION = "notification";
+        public const string SERVER_TIME = "server_time";
+
+        readonly Server server;
+
+        public ItemCalls(Server server)
+        {
+            this.server = server;
+        }
+
+        public void Register(Dictionary<string, Func<Call, JObject>> methods)
+        {
+            methods["item/get"] = Get;
+            methods["item/create"] = Server.PlayerOnly(Create);
+            methods["item/update"] = Server.PlayerOnly(Update);
+            methods["item/delete"] = Server.PlayerOnly(Delete);
+            methods["notification/get"] = Server.PlayerOnly(Notifications);
+            methods["event/track"] = Server.PlayerOnly(TrackEvents);
+            methods["achievement/claim"] = Server.PlayerOnly(ClaimAchievement);
+            methods["quest"] = Server.PlayerOnly(Quest);
+            methods["gacha/open"] = Server.PlayerOnly(OpenGacha);
+            methods["upgrade"] = Server.PlayerOnly(Upgrade);
+        }
+
+        static JObject Items(string field, IEnumerable<JObject> items, JObject reply = null)
+        {
+            reply = reply ?? Server.Ok();
+            reply[field] = new JArray(items);
+            return reply;
+        }
+
+        static JObject Touch(JObject item)
+        {
+            item["date_updated"] = GameServer.Player.Now();
+            return item;
+        }
+
+        JObject Get(Call call)
+        {
+            List<string> tags = call.List("tag_ids");
+            if (tags.Contains(APP_MANIFESTS))
+            {
+                Dictionary<string, string> session = call.Map("session_data");
+                string branch, version;
+                session.TryGetValue("app_manifest_data_branch", out branch);
+                session.TryGetValue("app_manifest_data_environment_version", out version);
+                return Items("items", server.content.AppManifests(branch, version));
+            }
+            if (call.player == null) return Server.NoSession();
+            if (call.List("cmds").Contains(GameServer.Player.CURRENCY)) return Items("items", call.player.Currency());
+            List<string> ids = call.List("item_ids");
+            IEnumerable<JObject> items = call.player.items;
+            if (ids.Count > 0) items = items.Where(i => ids.Contains((string)i["item_id"]));
+            if (tags.Count > 0) items = items.Where(i => GameServer.Player.Tags(i).Any(tags.Contains));
+            return Items("items", items);
+        }
+
+        JObject Create(Call call)
+        {
+            List<string> tags = call.List("tag_ids");
+            if (tags.Count == 0) return Server.Fail("invalid_item", "An item needs a tag");
+            return Items("items", new[] { call.player.AddItem(tags, (long?)call.data["quantity"] ?? 1, call.Text("data"), call.Text("template_id")) });
+        }
+
+        JObject Update(Call call)
+        {
+            JObject item = call.player.Item(call.Text("item_id"));
+            if (item == null) return Server.Fail("item_not_found", "No item " + call.Text("item_id"));
+            if (call.Text("data") != null) item["data"] = call.Text("data");
+            List<string> tags = GameServer.Player.Tags(item).Except(call.List("remove_tag_ids")).ToList();
+            tags.AddRange(call.List("add_tag_ids").Where(t => !tags.Contains(t)));
+            item["tag_ids"] = new JArray(tags.ToArray());
+            return Items("items", new[] { Touch(item) });
+        }
+
+        JObject Delete(Call call)
+        {
+            List<string> ids = call.List("item_ids");
+            List<string> tags = call.List("tag_ids");
+            List<JObject> gone = call.player.items.Where(i => ids.Contains((string)i["item_id"]) || GameServer.Player.Tags(i).Any(tags.Contains)).ToList();
+            call.player.items.RemoveAll(gone.Contains);
+            return Items("items", gone);
+        }
+
+        /// <summary>The player's notifications of the tags asked for, after an item that tells the server's time.</summary>
+        JObject Notifications(Call call)
+        {
+            JObject time = new JObject { ["item_id"] = SERVER_TIME, ["tag_ids"] = new JArray(NOTIFICATION, SERVER_TIME), ["quantity"] = GameServer.Player.Now(), ["date_updated"] = GameServer.Player.Now() };
+            return Items("items", new[] { time }.Concat(call.player.Tagged(call.List("tag_ids"))));
+        }
+
+        /// <summary>Adds each event's count to the player's total, and answers the totals.</summary>
+        JObject TrackEvents(Call call)
+        {
+            JArray totals = new JArray();
+            foreach (JToken e in (JArray)call.data["events"] ?? new JArray())
+            {
+                string id = (string)e["event_id"];
+                long total;
+                call.player.events.TryGetValue(id, out total);
+                call.player.events[id] = total + ((long?)e["total"] ?? 0);
+                totals.Add(new JObject { ["event_id"] = id, ["total"] = call.player.events[id] });
+            }
+            JObject reply = Server.Ok();
+            reply["events"] = totals;
+            return reply;
+        }
+
+        JObject ClaimAchievement(Call call)
+        {
+            string id = call.Text("achievement_id");
+            if (call.player.claimedAchievements.Contains(id)) return Server.Fail("already_claimed", "Achievement " + id + " was claimed");
+            call.player.claimedAchievements.Add(id);
+            JObject reply = Items("currency_balance", call.player.Currency());
+            reply["achievements"] = new JArray(new JObject { ["achievement_id"] = id, ["total"] = 1 });
+            reply["reward_items"] = new JArray();
+            return reply;
+        }
+
+        /// <summary>Pays the quest's price and records its actions in the quest item's metadata.</summary>
+        JObject Quest(Call call)
+        {
+            JObject item = call.player.Item(call.Text("item_id"));
+            if (item == null) return Server.Fail("item_not_found", "No quest " + call.Text("item_id"));
+            JObject payment = call.data["payment"] as JObject;
+            if (!call.player.Pay(payment == null ? null : payment.ToObject<Dictionary<string, int>>())) return Server.Fail("insufficient_funds", "Not enough currency");
+            foreach (KeyValuePair<string, string> action in call.Map("actions")) item["metadata"][action.Key] = action.Value;
+            JObject reply = Items("updated_inventory_items", new[] { Touch(item) });
+            reply["inventory_items"] = new JArray();
+            return Items("currency_balance", call.player.Currency(), reply);
+        }
+
+        /// <summary>Opens one crate of the item: the crate is used up and its rewards become the player's items.</summary>
+        JObject OpenGacha(Call call)
+        {
+            JObject crate = call.player.Item(call.Text("item_id"));
+            if (crate == null || (long)crate["quantity"] < 1) return Server.Fail("item_not_found", "No crate " + call.Text("item_id"));
+            crate["quantity"] = (long)crate["quantity"] - 1;
+            if ((long)crate["quantity"] == 0) call.player.items.Remove(crate);
+            JToken contents = string.IsNullOrEmpty((string)crate["data"]) ? null : JToken.Parse((string)crate["data"]);
+            List<JObject> rewards = new List<JObject>();
+            foreach (JToken reward in contents is JObject && contents["rewards"] is JArray ? (JArray)contents["rewards"] : new JArray())
+                rewards.Add(call.player.AddItem(reward["tag_ids"].Select(t => (string)t), (long?)reward["quantity"] ?? 1, (string)reward["data"], (string)reward["template_id"]));
+            JObject reply = Items("inventory_items", rewards);
+            reply["updated_inventory_items"] = new JArray(Touch(crate));
+            return Items("currency_balance", call.player.Currency(), reply);
+        }
+
+        /// <summary>
+        /// An upgrade of the game data's "upgrade" list: its input (currency by tag) is paid, and the player gets an
+        /// item recording it.
+        /// </summary>
+        JObject Upgrade(Call call)
+        {
+            string id = call.Text("upgrade_id");
+            byte[] data = server.content.Get("data/upgrade.json");
+            JToken upgrade = data == null ? null : JArray.Parse(System.Text.Encoding.UTF8.GetString(data)).FirstOrDefault(u => (string)u["id"] == id);
+            if (upgrade == null) return Server.Fail("upgrade_not_found", "No upgrade " + id);
+            JObject input = upgrade["input_tag_records"] as JObject;
+            if (!call.player.Pay(input == null ? null : input.ToObject<Dictionary<string, int>>())) return Server.Fail("insufficient_funds", "Not enough currency");
+            JObject reply = Items("items", new[] { call.player.AddItem(new[] { "entity_upgrade" }, 1, null, id) });
+            reply["updated_inventory_items"] = new JArray();
+            reply["deleted_inventory_items"] = new JArray();
+            return Items("currency_balance", call.player.Currency(), reply);
+        }
+    }
+}
