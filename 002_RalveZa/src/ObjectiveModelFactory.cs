@@ -7,7 +7,9 @@ namespace RalveZa
         /// </summary>
         Incomplete,
         Complete,
-        Failed
+        Failed,
+        // The objectives service reads a completed objective under this name.
+        VALID = Complete
     }
 
     public enum ObjectiveProgressType

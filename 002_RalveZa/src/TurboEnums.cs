@@ -28,6 +28,10 @@ namespace RalveZa
 		None = 0,
 		Ground = 1 << 0,
 		Air = 1 << 1,
-		Sea = 1 << 2
+		Sea = 1 << 2,
+		// The names some views read the same flags under.
+		NONE = None,
+		air = Air,
+		sea = Sea
 	}
 }
