@@ -300,7 +300,7 @@ namespace RalveZa{
                 if (unitModel.currentTile != null && unitModel.owner != null)
                 {
                     TileModel tileModel = overrideTile != null ? overrideTile : unitModel.currentTile;
-                    List<IAuraGenerator> auraGenerators = AuraService.Instance.GetAuraGeneratorsActiveAtPosForOwner(tileModel, unitModel.owner);
+                    HashSet<IAuraGenerator> auraGenerators = AuraService.Instance.GetAuraGeneratorsActiveAtPosForOwner(tileModel, unitModel.owner);
                     foreach (IAuraGenerator auraGenerator in auraGenerators)
                     {
                         if (auraGenerator is IDamageModifierEffect)

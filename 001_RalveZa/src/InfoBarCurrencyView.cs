@@ -19,13 +19,13 @@ namespace RalveZa
 		{
 			// A label outside the filter keeps its old text, so a balance can be shown later than
 			// the model has it.
-			if (updateFilter == CurrencyUpdateFilter.Both || updateFilter == CurrencyUpdateFilter.HardOnly)
+			if (updateFilter == CurrencyUpdateFilter.UpdateAll || updateFilter == CurrencyUpdateFilter.HardOnly)
 			{
 				// The N0 format adds group separators and drops decimals.
 				hardCurrencyLabel.localizedText = userModel.hardBalance.ToString ("N0");
 			}
 
-			if (updateFilter == CurrencyUpdateFilter.Both || updateFilter == CurrencyUpdateFilter.SoftOnly)
+			if (updateFilter == CurrencyUpdateFilter.UpdateAll || updateFilter == CurrencyUpdateFilter.SoftOnly)
 			{
 				softCurrencyLabel.localizedText = userModel.softBalance.ToString("N0");
 			}
