@@ -2,7 +2,7 @@
 //   config.properties          the config (properties the client loads over its defaults)
 //   data/<id>.<ext>            game data; the data manifest lists each file under its id (its path less the
 //                              extension), version 1, variation "a", hashed by its content (stored by the
-//                              client as data/<id>/<hash>.json)
+//                              client as <id>/<hash>.json)
 //   bundles.json               the bundles: [{ "name", "assetType", "downloadPriority", "files": [...] }], each file
 //                              under bundles/; a bundle is served as a zip of its files (as the engine stand-in
 //                              reads bundles), under a guid made of its name and content
@@ -102,7 +102,7 @@ namespace GameServer
                     files.Add(new JObject
                     {
                         ["id"] = id, ["version"] = 1, ["variation"] = "a", ["path"] = "data/" + relative, ["hash"] = hash,
-                        ["outputPath"] = "data/" + id + "/" + hash + ".json"
+                        ["outputPath"] = id + "/" + hash + ".json"
                     });
                 }
             return new JObject { ["version"] = 1, ["branch"] = "main", ["files"] = files };
