@@ -8,7 +8,7 @@ namespace RalveZa
     /// </summary>
     public class StopTestState : State
     {   
-        [Inject(StateMachineInjection.CONTEXT)]
+        [Inject(StateMachineInjection.INJECTION_BINDER)]
         public ICrossContextInjectionBinder injectionBinder { get; set; }
 
         public override void OnEnter(StateTransitionData data)

@@ -167,7 +167,7 @@ namespace RalveZa
             // this context's bindings.
             injectionBinder.Bind<ICrossContextInjectionBinder>().ToValue(injectionBinder).ToName(GameSceneInjection.UI_INJECTION_BINDER).ToSingleton();
             injectionBinder.Bind<ICrossContextInjectionBinder>().ToValue(injectionBinder).ToName(GameSceneInjection.INJECTION_BINDER).ToSingleton();
-            injectionBinder.Bind<ICrossContextInjectionBinder>().ToValue(injectionBinder).ToName(StateMachineInjection.STATE_MACHINE_BINDER).ToSingleton();
+            injectionBinder.Bind<ICrossContextInjectionBinder>().ToValue(injectionBinder).ToName(StateMachineInjection.INJECTION_BINDER).ToSingleton();
             // Lets other parts find the UI root under a known name.
             injectionBinder.Bind<GameObject>().ToValue(container).ToName(GameSceneInjection.UI_CONTEXT_VIEW).ToSingleton();
 
