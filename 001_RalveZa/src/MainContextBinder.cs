@@ -3,6 +3,10 @@ using strange.extensions.command.api;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using UnityEngine;
+using RalveZa.BundlePipeline;
+using RalveZa.TriggerSystem;
+using RalveZa.TriggerSystem.Impl;
+using RalveZa.TriggerSystem.Serialization.Impl;
 
 namespace RalveZa
 {

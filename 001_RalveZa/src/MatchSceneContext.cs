@@ -7,6 +7,7 @@ using strange.extensions.pool.impl;
 using strange.framework.api;
 using UnityEngine;
 using RalveZa.EntitySelectionSystem;
+using RalveZa.Spark;
 using RalveZa.Spark.Impl;
 
 namespace RalveZa
