@@ -11,7 +11,8 @@ namespace strange.extensions.pool.api
 		/// <summary>A returned instance (restored first) if there is one, else a new one.</summary>
 		T GetInstance();
 
-		void ReturnInstance(T value);
+		/// <summary>Takes an instance back; one already returned is not taken twice.</summary>
+		void ReturnInstance(object value);
 	}
 
 	/// <summary>An object that a pool restores before handing it out again.</summary>

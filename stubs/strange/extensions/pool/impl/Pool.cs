@@ -28,9 +28,12 @@ namespace strange.extensions.pool.impl
 			return value;
 		}
 
-		public void ReturnInstance(T value)
+		public void ReturnInstance(object value)
 		{
-			available.Push(value);
+			if (value is T && !available.Contains((T)value))
+			{
+				available.Push((T)value);
+			}
 		}
 	}
 }
