@@ -141,7 +141,7 @@ namespace RalveZa
 	/// music loads from Resources only. Each playing player is tracked in activeFX or activeMusic
 	/// until it stops.
 	/// </summary>
-	public class AudioService : MonoBehaviour, IAudioService
+	public class AudioService : MonoBehaviour, IAudioService, IAttackEffectsAudioService
 	{
 		public const string audioResourcePath = "Assets/Resources/Sounds";
 
@@ -387,6 +387,14 @@ namespace RalveZa
 					element.Unpause();
 				}
 			}
+		}
+
+		/// <summary>
+		/// The attack effects play their sounds here, without a handle.
+		/// </summary>
+		void IAttackEffectsAudioService.PlayFX(AudioInfoVO audioInfo, float volume, bool loop)
+		{
+			PlayFX(audioInfo, volume, loop);
 		}
 
 		/// <param name="audioInfo">Audio info.</param>

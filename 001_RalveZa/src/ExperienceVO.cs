@@ -8,7 +8,7 @@ namespace RalveZa
     public class ExperienceVO
     {
         public int experience;
-        public string feature_unlock_tag;
+        public List<string> feature_unlock_tag;
         public List<string> reward_entry_ids;
     }
 }

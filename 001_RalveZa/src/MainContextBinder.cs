@@ -600,7 +600,7 @@ namespace RalveZa
 		/// </summary>
 		private void BindComponentServices()
 		{
-			injectionBinder.Bind<IAudioService>().ToValue(contextView.AddComponent<AudioService>()).CrossContext();
+			injectionBinder.Bind<IAudioService>().Bind<IAttackEffectsAudioService>().ToValue(contextView.AddComponent<AudioService>()).CrossContext();
 			injectionBinder.Bind<IAuthService>().ToValue(contextView.AddComponent<AuthService>()).CrossContext();
 			injectionBinder.Bind<IPauseDetectionService>().ToValue(contextView.AddComponent<PauseDetectionService>()).CrossContext();
 			injectionBinder.Bind<IRuntimeBundleStorage>().ToValue(contextView.AddComponent<RuntimeBundleStorage>()).CrossContext();

@@ -100,7 +100,6 @@ namespace RalveZa
 			injectionBinder.Bind<IPlayerControllerHelperService>().To<PlayerControllerHelperService>().ToSingleton();
 			injectionBinder.Bind<IDestroyUnitVisualHelperService>().To<DestroyUnitVisualHelperService>().ToSingleton();
 			injectionBinder.Bind<IEmoteService>().To<EmoteService>().ToSingleton();
-			injectionBinder.Bind<IAttackEffectsAudioService>().To<AttackEffectsAudioService>().ToSingleton();
 			injectionBinder.Bind<OnNewTurnVisualExtensionPoint>().ToSingleton();
 			injectionBinder.Bind<OnUnitKilledVisualExtensionPoint>().ToSingleton();
 

@@ -16,6 +16,7 @@ namespace RalveZa
         public static readonly PlayerPrefsString SHOP_RESTART_TIME = new PlayerPrefsString("SHOP_RESTART_TIME");
         public static readonly PlayerPrefsString OBSCURED_STRING = new PlayerPrefsString("OBSCURED_STRING");
         public static readonly PlayerPrefsString OBSCURED_PREFS = new PlayerPrefsString("OBSCURED_PREFS");
+        public static readonly PlayerPrefsString ARMY_LINE = new PlayerPrefsString("ARMY_LINE");
 
         PlayerPrefsString(string key) : base(key)
         {
