@@ -45,7 +45,7 @@ namespace RalveZa
                 }
                 else
                 {
-                    info.cellType = friendsService.IsFriend(info.opponent.id) ? BattleCellType.BattleCellFriend : BattleCellType.BattleCellAI;
+                    info.cellType = friendsService.IsFriend(info.opponent.id) ? BattleCellType.BattleCellFriends : BattleCellType.BattleCellAI;
                 }
                 info.matchId = match.match_id;
                 info.isWinner = matchService.IsCurrentUserWinner(match);

@@ -35,7 +35,7 @@ namespace RalveZa
 				.Where(id => unit.UnitVo.visual_ids.ContainsKey(id) && unitInventoryService.IsShopSkin(id))
 				.ToArray();
 
-			if (string.IsNullOrEmpty(unit.selectedOrDefaultSkin)) Logger.Warning($"{unit.type} doesn't have a skin selected. The default skin will be shown.");
+			if (string.IsNullOrEmpty(unit.selectedOrDefaultSkin)) Logger.Warning($"{unit.unitClass} doesn't have a skin selected. The default skin will be shown.");
 
 			IUnitCustomizationScene scene = BackgroundScenes.sensoGarage;
 			scene.SetVisibility(true);

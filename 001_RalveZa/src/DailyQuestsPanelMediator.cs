@@ -183,11 +183,11 @@ namespace RalveZa
                         // must hold at least one entry.
                         showGachaCardRevealSignal.Dispatch(inventory_items[0]);
 					} else {
-						TrailType trailType = (info.rewardCurrencyType == CurrencyType.CURRENCY_SOFT) ? TrailType.Soft : TrailType.Hard;
+						TrailType trailType = (info.rewardCurrencyType == CurrencyType.CURRENCY_SOFT) ? TrailType.SoftCurrency : TrailType.HardCurrency;
 						// Animate the trail
 						trailsService.SetUpdateBalance(balance);
 						trailsService.PlayProfileTrail(cellView.rewardSprite.gameObject,
-							trailType, showPurchaseNotification: true, NotificationLayer: view.rendererLayerOrder.containingPanel);
+							trailType, dupSource: true, customSortOrderPanel: view.rendererLayerOrder.containingPanel);
 					}
 
 					info.questState = DailyQuestState.QuestStateRedeemed;

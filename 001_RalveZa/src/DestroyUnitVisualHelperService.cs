@@ -24,7 +24,7 @@ namespace RalveZa
 			if (result.unit.isBuilding)
 			{
 				operationExecutor.Execute(terrainGameObjectService.CreateNewGameObject(
-					new CreateGameObjectRequest<TerrainModel>(result.targetNewTerrain, good: true, visible: false)));
+					new CreateGameObjectRequest<TerrainModel>(result.targetNewTerrain, matchSetup: true, initialVisibility: false)));
 			}
 
 			unitKilledUnitSignal.Dispatch(result.unit, result.unit.owner);

@@ -35,7 +35,7 @@ namespace RalveZa
                     delegate (IPlayerCommand cmd)
                     {
                         Release();
-                    }), interpolateResponse: false);
+                    }), store: false);
 
             // Retained until the player command's callback releases it.
             Retain();

@@ -37,7 +37,7 @@ namespace RalveZa
 
         public Transform modelMarker;
 
-        public void PlayDamagedAnim(int newHealth, int damage, bool isEffectiveDamage, float delay = 0f)
+        public void PlayDamagedAnim(int newHealth, int damage, bool isEffectiveDamage = false, float delay = 0f)
         {
             StartCoroutine(PlayDamagedAnimCoroutine(newHealth, damage, isEffectiveDamage, delay));
         }

@@ -336,7 +336,7 @@ namespace RalveZa
         /// 2.05/2.4 ≈ 0.854, which brings the width to 2.73. The width ratio is 2.5/2.73 ≈ 0.915,
         /// giving a final scale of about 1.25.
         /// </summary>
-        public static Vector3 GetUnitGarageScale(GameObject unitInstance, float maxUnitHeight, float maxUnitWidth, bool isUnit, float sizeMultForUnits, bool useGlobalScale)
+        public static Vector3 GetUnitGarageScale(GameObject unitInstance, float maxUnitHeight, float maxUnitWidth, bool isUnit, float sizeMultForUnits, bool useGlobalScale = false)
         {
             const float WIDTH_SIZE_METER_RATIO = 2f;
 

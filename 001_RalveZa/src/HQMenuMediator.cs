@@ -79,7 +79,7 @@ namespace RalveZa
             // Start homescreen music, unless another song is already playing.
             if (audioService != null && musicHandel == null) {
                 AudioInfoVO music1 = audioService.GetAudioInfo(-1024290177);
-                musicHandel = audioService.PlayMusic(music1, loop: false, interruptCurrentMusic: false);
+                musicHandel = audioService.PlayMusic(music1, loop: false, additively: true);
                 audioService.FadePrimaryMusic(GameProperties.audioMusicPrimaryVolumeUI, 1.0f);
             }
 			
@@ -179,7 +179,7 @@ namespace RalveZa
             if(newVisible) {
                 brickSetVisibilitySignal.Dispatch(true);
                 brickMoveToMarkerSignal.Dispatch(new BrickMoveToMarkerParams(view.playButtonBrickPosition.id));
-                brickSetSpeechSignal.Dispatch(new BrickSpeechParams(BrickSpeechMessageType.PlayButton, stringData: "PLAY"));
+                brickSetSpeechSignal.Dispatch(new BrickSpeechParams(BrickSpeechMessageType.PlayButton, titleMessage: "PLAY"));
             }
             else {
                 brickSetVisibilitySignal.Dispatch(false);

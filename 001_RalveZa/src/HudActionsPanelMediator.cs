@@ -513,7 +513,7 @@ namespace RalveZa
 
 			foreach( var upgrade in upgrades )
 			{
-				if(upgrade.type == EntityUpgradeType.UnitClass)
+				if(upgrade.type == EntityUpgradeType.Unit)
 				{
 					// Every unit upgrade is assumed to have a matching unit in the list. If there
 					// were none, indexing the empty result would throw and stop the coroutine
@@ -637,7 +637,7 @@ namespace RalveZa
 		private void SelectBuilding(string id)
 		{
 			PlayerStateModel player = currentMatchService.currentMatch.state.currentPlayerState;
-			BuildingModel building = player.buildings.Find(building => building.id == id);
+			BuildingModel building = player.buildings.Find(b => b.id == id);
 
 			// Dispatching the tile signal again for a building that is already selected would
 			// toggle or re-run the selection, so it is skipped.
@@ -654,7 +654,7 @@ namespace RalveZa
 		private void ShowBuildingIfNeeded(string id)
 		{
 			PlayerStateModel player = currentMatchService.currentMatch.state.currentPlayerState;
-			BuildingModel building = player.buildings.Find(building => building.id == id);
+			BuildingModel building = player.buildings.Find(b => b.id == id);
 
 			// The camera is centred between the current focus point and the building, not on the
 			// building alone. It zooms out only when the current zoom is above the view's

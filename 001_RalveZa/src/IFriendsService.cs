@@ -26,7 +26,7 @@ namespace RalveZa
 				/// <summary>
 				/// forceUpdate is passed through to the implementation.
 				/// </summary>
-				void UpdateProfilePicture(ProfilePicRetrievedHandler picHandler, string url, string turboId, bool forceUpdate);
+				void UpdateProfilePicture(ProfilePicRetrievedHandler picHandler, string url, string turboId, bool forceUpdate = false);
 				
 				/// <summary>
 				/// Releases a texture obtained through UpdateProfilePicture.

@@ -39,7 +39,7 @@ namespace RalveZa
 				/// <summary>
 				/// The SetupFX methods return a UnitEffectView. isEnemy defaults to false.
 				/// </summary>
-				UnitEffectView SetupFXOnUnit(GameObject unitBaseGO, GameObject unitGO, UnitView unitView, bool isEnemy = false);
+				UnitEffectView SetupFXOnUnit(GameObject unitBaseGO, GameObject unitGO, UnitView unitView = null, bool isEnemy = false);
 
 				/// <summary>
 				/// The building variant of SetupFXOnUnit.

@@ -65,7 +65,7 @@ namespace RalveZa
 		/// <param name="requestType">Requested category.</param>
 		/// <param name="onItemsRetrievedHandler">Function to be called when success.</param>
 		/// <param name="forceRefresh">Reload from server.</param>
-		void RequestInventory( InventoryCategoryBase requestType, InventoryService.InventoryRetrievedHandler onItemsRetrievedHandler, bool forceRefresh);
+		void RequestInventory( InventoryCategoryBase requestType, InventoryService.InventoryRetrievedHandler onItemsRetrievedHandler, bool forceRefresh = false);
 
         /// <summary>
         /// Removes the item (including ItemVO) from the inventory, used to remove boosters.

@@ -99,7 +99,7 @@ namespace RalveZa
         /// <summary>
         /// Result is delivered both via the handler and via the promise.
         /// </summary>
-        Promise<Dictionary<string, LeaderboardVO>> RefreshActiveLeaderboards(LeaderboardRefreshHandler handler, bool forceServerFetch = false);
+        Promise<Dictionary<string, LeaderboardVO>> RefreshActiveLeaderboards(LeaderboardRefreshHandler handler = null, bool forceServerFetch = false);
         
     }
 }

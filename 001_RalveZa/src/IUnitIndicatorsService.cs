@@ -61,7 +61,7 @@ namespace RalveZa
         /// <summary>
         /// isSiege and isUnCountered change how the damage is shown.
         /// </summary>
-        void ShowDamageInfo(UnitModel unit, int damage, bool isSiege, bool isUnCountered);
+        void ShowDamageInfo(UnitModel unit, int damage, bool isSiege = false, bool isUnCountered = false);
 
         /// <summary>
         /// attackNumber is the salvo shot shown on the unit.

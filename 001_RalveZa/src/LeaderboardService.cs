@@ -414,12 +414,12 @@ namespace RalveZa
             }
 
             LeaderboardModel model = new LeaderboardModel(
-                    vo: null,
+                    leaderboardVO: null,
                     scores: responseVO.scores,
                     scoresMyRank: responseVO.scores_myrank,
-                    myId: userModel.id,
+                    userId: userModel.id,
                     offsetIndex: responseVO.offset_index,
-                    serverScoreTotal: responseVO.scores.Count
+                    totalSize: responseVO.scores.Count
                 );
 
             leaderboards[currentType] = model;
@@ -470,12 +470,12 @@ namespace RalveZa
 
                     //Convert response from server to local model.
                     LeaderboardModel model = new LeaderboardModel(
-                        vo: leaderboardVOs[requestVO.leaderboardType],
+                        leaderboardVO: leaderboardVOs[requestVO.leaderboardType],
                         scores: responseVO.scores,
                         scoresMyRank: responseVO.scores_myrank,
-                        myId: userModel.id,
+                        userId: userModel.id,
                         offsetIndex: responseVO.offset_index,
-                        serverScoreTotal: responseVO.scores.Count
+                        totalSize: responseVO.scores.Count
                     );
 
                     //If the request is for additional scores, then it has to be merged with the rest of the existing data

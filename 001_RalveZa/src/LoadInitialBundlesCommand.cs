@@ -82,7 +82,7 @@ namespace RalveZa
 
         private void OnBundleLoadingComplete()
         {
-            sendAppLoadStateAnalyticsSignal.Dispatch();
+            sendAppLoadStateAnalyticsSignal.Dispatch(null);
             sendAppLoadAnalyticsSignal.Dispatch(new AppLoadAnalyticsParam(AppLoadAnalyticsState.BUNDLES_DOWNLOAD_COMPLETE_LOAD));
             gameIntroService.SetIntroLoadingProgress(GameIntroState.LoadingGameData, 0.95f);
 

@@ -37,7 +37,7 @@ namespace RalveZa
                                                         "POPUP_LOGIN_CONNECTION_WARNING_BODY",
                                                         OnCallback,
                                                         DialogType.Ok,
-                                                        prefab: prefab);
+                                                        dialogPrefab: prefab);
 
                 dialog.SetButtonKeys("POPUP_LOGIN_CONNECTION_WARNING_OKAY");
             }

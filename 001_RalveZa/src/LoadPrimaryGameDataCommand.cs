@@ -81,7 +81,7 @@ namespace RalveZa
                 Logger.Log("Primary Game Data Complete", GameLoggerLevel.DATA_PROVIDER);
                 // The preloaded manifest data is freed only after every provider has consumed it.
                 manifestFileData.ReleaseData();
-                sendAppLoadStateAnalyticsSignal.Dispatch();
+                sendAppLoadStateAnalyticsSignal.Dispatch(null);
                 sendAppLoadAnalyticsSignal.Dispatch(new AppLoadAnalyticsParam(AppLoadAnalyticsState.DATA_DOWNLOAD_COMPLETE));
                 Release();
             }

@@ -115,7 +115,7 @@ namespace RalveZa
             GameObjectUtil.DestroyAllChildren(loadMessagePrefabMarker);
             if (mission.loading_prefab != null)
             {
-                prefabService.LoadUIPrefabIntoMarkerWithGameObject(mission.loading_prefab, loadMessagePrefabMarker);
+                prefabService.LoadUIPrefabIntoMarkerWithGameObject(mission.loading_prefab, loadMessagePrefabMarker, false);
             }
         }
 

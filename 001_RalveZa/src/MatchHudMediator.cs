@@ -151,10 +151,10 @@ namespace RalveZa
             // the negation.
             setPlayerControlsSuspendedSignal.Dispatch(!state.playerControls);
 
-            // The Hud bit is always cleared from the current info bar flags, whatever the state
+            // The NavBar bit is always cleared from the current info bar flags, whatever the state
             // asks for; other bits are passed on unchanged.
             InfoBarVisibilityFlags infoBarVisibilityFlags = navigationService.infoBarVisibilityFlags;
-            infoBarVisibilityFlags &= ~InfoBarVisibilityFlags.Hud;
+            infoBarVisibilityFlags &= ~InfoBarVisibilityFlags.NavBar;
             setInfoBarVisibilitySignal.Dispatch(infoBarVisibilityFlags);
         }
 

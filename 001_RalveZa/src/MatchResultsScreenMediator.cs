@@ -513,7 +513,7 @@ namespace RalveZa
             if (view.softRewardPresentable.gameObject.activeInHierarchy)
             {
                 var sourceItem = view.softRewardTrailSource.gameObject;
-                trailsService.PlayProfileTrail(sourceItem, TrailType.SoftCurrency, fx: true);
+                trailsService.PlayProfileTrail(sourceItem, TrailType.SoftCurrency, dupSource: true);
 
                 yield return new WaitForSeconds(0.2f);
             }
@@ -521,7 +521,7 @@ namespace RalveZa
             if (view.hardRewardPresentable.gameObject.activeInHierarchy)
             {
                 var sourceItem = view.hardRewardTrailSource.gameObject;
-                trailsService.PlayProfileTrail(sourceItem, TrailType.HardCurrency, fx: true);
+                trailsService.PlayProfileTrail(sourceItem, TrailType.HardCurrency, dupSource: true);
             }
         }
     }

@@ -46,11 +46,11 @@ namespace RalveZa {
 			// FirstOrDefault on the dictionary yields an empty pair when there is no match, so
 			// Value would be null and the skin lookup below would fail.
 			var localUnit = Enumerable.FirstOrDefault(unitData.allSensos, senso => senso.Value.unitClass == localSenso).Value;
-			view.localSenso.Init(unitData.skinVisualLookup[localUnit.selectedOrDefaultSkin], localColor, showHead: true);
+			view.localSenso.Init(unitData.skinVisualLookup[localUnit.selectedOrDefaultSkin], localColor, correctAltitude: true);
 
 			var remoteSenso = mm.settings.playerMatchSettings[opponentPlayerId].unitDeck.sensoClasses[0];
 			var remoteUnit = Enumerable.FirstOrDefault(unitData.allSensos, senso => senso.Value.unitClass == remoteSenso).Value;
-			view.opponentSenso.Init(unitData.skinVisualLookup[remoteUnit.selectedOrDefaultSkin], remoteColor, showHead: true);
+			view.opponentSenso.Init(unitData.skinVisualLookup[remoteUnit.selectedOrDefaultSkin], remoteColor, correctAltitude: true);
 
 			// Mute effects combining anim windups with sounds
 			view.swordShieldAnimator.gameObject.SetActive(false);

@@ -196,7 +196,7 @@ namespace RalveZa
             GameObject fxGo = null;
             // The bundle callback may fire later or never, so the poll below ends after the wait
             // limit either way.
-            bundleService.LoadBundle<FXPrefabBundle>(deployfx)
+            bundleService.LoadBundle<FXPrefabBundle>(deployfx, false)
                 .Then((str, bundle) => { fxGo = bundle.prefab; });
             float startTime = Time.time;
             while (fxGo == null && Time.time < startTime + MAX_DEPLOY_FX_WAIT)

@@ -171,7 +171,7 @@ namespace RalveZa
 
         public void EnemyTileUnSelected()
         {
-            enemyPlayerSelectedTileSignal.Dispatch(null);
+            enemyPlayerSelectedTileSignal.Dispatch(null, false);
         }
 
 

@@ -328,7 +328,7 @@ namespace RalveZa
 
         IEnumerator MoveToPositionCoroutine(ShopStartPosition pos)
         {
-            if (pos == ShopStartPosition.OFF)
+            if (pos == ShopStartPosition.NONE)
             {
                 yield break;
             }

@@ -54,7 +54,7 @@ namespace RalveZa
 
         protected IEnumerator PlayAttackAnimations()
         {
-            var component = commandResult.baseSuperPowerComponent;
+            var component = (SuperPowerLaserComponentModel)commandResult.baseSuperPowerComponent;
             var laserMultiplier = component.GetThresholdByObjectivePoints(commandResult.pointsUsedForLaser);
             // Integer division. costPoints 9 gives index 3, and values 0–2 give 0.
             var laserIndex = laserMultiplier.costPoints / 3;
@@ -115,7 +115,7 @@ namespace RalveZa
             
             var initialHealth = commandResult.affectedTarget.targetUnitInitialHealth;
             var finalHealth = commandResult.affectedTarget.targetUnitFinalHealth;
-            matchCameraService.hqLaserCameraShot.shaker.ShakeShakeRecursive(_amount: 1.0f);
+            matchCameraService.hqLaserCameraShot.shaker.ShakeShakeRecursive(intensity: 1.0f);
             
             // 9 or more points used depletes the power bar. Fewer points dispatch a score update
             // with the bonus points as the total.

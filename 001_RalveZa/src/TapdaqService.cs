@@ -131,8 +131,8 @@ public class TapdaqService : strange.extensions.mediation.impl.View, ITapdaqServ
 		if (!settings.tags.tags.Contains (e.tag))
 			return;
 
-		// Before the config has loaded, a failure means UNINITIALIZED rather than NOT_AVAILABLE.
-		_adAvailability = configLoaded ? AdAvailability.NOT_AVAILABLE : AdAvailability.UNINITIALIZED;
+		// Before the config has loaded, a failure means INACCESSABLE rather than UNAVAILABLE.
+		_adAvailability = configLoaded ? AdAvailability.UNAVAILABLE : AdAvailability.INACCESSABLE;
 		_adAvailabilityChangedSignal.Dispatch(_adAvailability);
 	}
 

@@ -46,7 +46,7 @@ namespace RalveZa
         /// timeIn is in milliseconds. When the component is disabled the call is ignored and any
         /// timer already running is left alone.
         /// </summary>
-        public void SetTimer(long timeIn, OnTimerExpiration onTimerExpiration, TimerFrequency timerFrequency = TimerFrequency.Seconds)
+        public void SetTimer(long timeIn, OnTimerExpiration onTimerExpiration = null, TimerFrequency timerFrequency = TimerFrequency.Seconds)
         {
             isRunning = false;
             if (!enabled)

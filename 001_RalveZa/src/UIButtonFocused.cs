@@ -97,7 +97,7 @@ namespace RalveZa {
             }
         }
 
-        public void OnFocus(bool isFocused) {
+        public void OnFocus(bool isFocused = true) {
             // Repeated calls with the same state do nothing, so onFocus delegates fire once per
             // focus gain.
             if (this.isFocused == isFocused) return;

@@ -6,6 +6,7 @@ namespace RalveZa
 	public enum UnitCollectionType
 	{
 		CollectionTypeInventory,
-		CollectionTypeDeck
+		CollectionTypeDeck,
+		Selection
 	}
 }

@@ -155,7 +155,7 @@ namespace RalveZa
             upgradeButton.Init(currentUpgrade);
             recruitButton.Init(currentUpgrade.classId, currentSkinId);
             secondRecruitButton.Init(currentUpgrade.classId, currentSkinId);
-            thirdRecruitButton.Init(currentUpgrade.classId, currentSkinId, isThirdType: true);
+            thirdRecruitButton.Init(currentUpgrade.classId, currentSkinId, usesSecondPrice: true);
             // The extra price buttons start hidden on every new entry; the set-up methods below
             // show them again as needed.
             HideMultiRecruitButton();
@@ -164,7 +164,7 @@ namespace RalveZa
             // The old icon is cleared first so a different unit's texture does not stay while the
             // new one loads; only unit tags load an icon.
             icon.mainTexture = null;
-            if(currentUpgrade.type == EntityUpgradeType.UnitTag)
+            if(currentUpgrade.type == EntityUpgradeType.Unit)
             {
                 // The texture is set in a callback, so a slow load can finish after a later call
                 // has already changed the entry.

@@ -107,9 +107,9 @@ namespace RalveZa
 
             if (upgradeParams.success)
             {
-                // Passing defaultCorpLevel -1 builds a throwaway model only to find the unit
+                // Passing modelUid -1 builds a throwaway model only to find the unit
                 // class; the timer expiration written to it is not read again here.
-                UnitModel tempUnit = unitModelFactory.CreateUnitModel(upgradeParams.entityUpgrade.entityId, defaultCorpLevel: -1);
+                UnitModel tempUnit = unitModelFactory.CreateUnitModel(upgradeParams.entityUpgrade.entityId, modelUid: -1);
 
                 // If skip upgrade timers is activated, we can set the expiration to 0 so no timer is shown
                 tempUnit.timerExpiration = GameProperties.skipUpgradeTimers ? 0 : upgradeParams.unitTimerExpiration;
@@ -277,11 +277,11 @@ namespace RalveZa
             }
             else if (upgradeStatus == UpgradeAvailabityStatus.UNAVAILABLE_COST)
             {
-                view.infoPanel.SetButtonToUpgrade(nextUnitInventoryItem, validCost: false);
+                view.infoPanel.SetButtonToUpgrade(nextUnitInventoryItem, hasSufficientFunds: false);
             }
             else if (upgradeStatus == UpgradeAvailabityStatus.AVAILABLE)
             {
-                view.infoPanel.SetButtonToUpgrade(nextUnitInventoryItem, validCost: true);
+                view.infoPanel.SetButtonToUpgrade(nextUnitInventoryItem, hasSufficientFunds: true);
             }
         }
 
@@ -292,7 +292,7 @@ namespace RalveZa
             if (view.scene != null && !view.scene.isVisible)
             {
                 view.scene.SetVisibility(true);
-                view.scene.SelectSkin(view.skinIds[view.focussedSkinIndex], animate: false);
+                view.scene.SelectSkin(view.skinIds[view.focussedSkinIndex], animated: false);
             }
 
             // Menu re-opened, make sure to refresh the state

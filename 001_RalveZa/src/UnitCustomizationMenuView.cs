@@ -39,7 +39,7 @@ namespace RalveZa
             refreshState.Dispatch();
 
             // Activate the zoomed mode since we came from a zoomed in state
-            scene.SetZoomedModeActive(true, instant: true);
+            scene.SetZoomedModeActive(true, animate: false);
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace RalveZa
 
             // Zoom follows the info panel, zoomed while the panel is hidden, but only while the
             // menu itself is visible.
-            scene.SetZoomedModeActive(!infoPanel.isVisible, instant: true);
+            scene.SetZoomedModeActive(!infoPanel.isVisible, animate: false);
         }
     }
 }

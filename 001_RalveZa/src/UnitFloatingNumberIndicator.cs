@@ -28,7 +28,7 @@ namespace RalveZa
             animator.gameObject.SetActive(false);
         }
 
-        public void Init(string text, string text2, bool mod1, bool mod2, bool forceRestart = false, bool isHeal = false)
+        public void Init(string text, string text2, bool mod1 = false, bool mod2 = false, bool forceRestart = false, bool isHeal = false)
         {
             numberLabel.SetLabel(text);
             SetLabelColor(isHeal);

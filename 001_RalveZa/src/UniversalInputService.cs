@@ -420,9 +420,9 @@ namespace RalveZa {
 				return;
 			}
 
-			// A click that gets through first sets the tooltip's exclusive mode, and only then
-			// enters the click state.
-			toolTipExclusiveSignal.Dispatch ( ToolTipExclusiveSignal.ExclusiveMode.Popup );
+			// A click that gets through first closes every open tooltip (no object has id 0), and
+			// only then enters the click state.
+			toolTipExclusiveSignal.Dispatch ( 0 );
 
 			clickInputState.OnEnter (CreateInputData (go));
 		}

@@ -28,7 +28,7 @@ namespace RalveZa.EntitySelectionSystem
             BuildingModel playerHQ = playerState.buildings.Find(building => building.id == "hq");
             tileSelectedSignal.Dispatch(playerHQ.associatedUnitBuilding.currentTile);
 
-            blackboard.SetupSelectedUnit(playerHQ.associatedUnitBuilding.currentTile, appendToControlButtons: false);
+            blackboard.SetupSelectedUnit(playerHQ.associatedUnitBuilding.currentTile, forceSensoDeploy: false);
 
             GridModel grid = currentMatchService.currentMatch.map.grid;
 

@@ -106,7 +106,7 @@ namespace RalveZa.EntitySelectionSystem
 			return blackboard.unitManager.currentUnit.activeRange.aoeTiles;
 		}
 
-		public void SetMovementRange(TileModelCollection tiles, TileModel actionCenter, bool teleport = false, UnitModel unitToUse = null)
+		public void SetMovementRange(TileModelCollection tiles, TileModel actionCenter, bool isTeleport = false, UnitModel unitToUse = null)
 		{
 			// The signal fires only when a previous range was shown, so the very first range set
 			// after a clear dispatches nothing.
@@ -117,7 +117,7 @@ namespace RalveZa.EntitySelectionSystem
 			}
 			TileHighlightType tileHighlightType = TileHighlightType.Move;
 			// Teleport outranks the entrenched look: the type chosen here is only used when
-			// teleport is false.
+			// isTeleport is false.
 			if (unitToUse != null && IsUnitEntrenched(unitToUse))
 			{
 				tileHighlightType = TileHighlightType.MoveEntrenched;
@@ -126,7 +126,7 @@ namespace RalveZa.EntitySelectionSystem
 			{
 				center = actionCenter,
 				tiles = tiles,
-				type = (teleport ? TileHighlightType.Teleport : tileHighlightType)
+				type = (isTeleport ? TileHighlightType.Teleport : tileHighlightType)
 			});
 		}
 

@@ -192,7 +192,7 @@ namespace RalveZa.Spark.Impl
             foreach( IWeightedAction weightedAction in weightedActionCollection )
             {
                 actionParamPool.ReturnInstance( weightedAction.associatedActionParams );
-                actionPool.ReturnInstance( weightedAction );
+                actionPool.ReturnInstance( ( WeightedActionNode )weightedAction );
             }
         }
     }

@@ -42,7 +42,7 @@ namespace RalveZa.TriggerSystem.Impl.Actions
             {
                 if (tileType != 3)
                 {
-                    TileHighlightType type = tileType == 1 ? TileHighlightType.WHITE_RETICLE : TileHighlightType.RED_RETICLE;
+                    TileHighlightType type = tileType == 1 ? TileHighlightType.HighlightTutorial : TileHighlightType.HighlightAttack;
                     tileHighlightsView.SetHighlight(type, pos, pos);
                 }
             }
