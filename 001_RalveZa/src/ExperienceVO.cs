@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace RalveZa
 {
     /// <summary>
-    /// A player level: the experience it takes, the feature it unlocks and the rewards it grants.
+    /// A player level: the experience it takes, the features it unlocks and the rewards it grants.
     /// </summary>
     public class ExperienceVO
     {
