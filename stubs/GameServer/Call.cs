@@ -35,7 +35,8 @@ namespace GameServer
         public Dictionary<string, string> Map(string field)
         {
             JObject value = data[field] as JObject;
-            return value == null ? new Dictionary<string, string>() : value.Properties().ToDictionary(p => p.Name, p => (string)p.Value);
+            return value == null ? new Dictionary<string, string>()
+                : value.Properties().ToDictionary(p => p.Name, p => p.Value.Type == JTokenType.String || p.Value.Type == JTokenType.Null ? (string)p.Value : p.Value.ToString());
         }
     }
 }
