@@ -1,4 +1,5 @@
 using System.Collections;
+using RalveZa.EntitySelectionSystem;
 using UnityEngine;
 
 namespace RalveZa

@@ -69,7 +69,7 @@ namespace RalveZa
             dialogWidget.SetDimensions(width, height);
             // The dialog is parented to the anchor first so the offsets below are in the anchor's
             // local space; OnPresented moves it under the panel afterwards.
-            dialogAnchor.gameObject.AddChild(dialogWidget.gameObject);
+            GameObjectUtil.AddChild(dialogAnchor.gameObject, dialogWidget.gameObject);
 
             int dialogPosX = 0;
             int dialogPosY = 0;

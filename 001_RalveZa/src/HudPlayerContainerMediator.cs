@@ -33,7 +33,7 @@ namespace RalveZa
 		public UpdateInfoBarPlayerDetailsSignal updateInfoBarPlayerDetailsSignal { get; set; }
 
 		[Inject]
-		public global::IUnitDataProvider unitData { get; set; }
+		public IUnitDataProvider unitData { get; set; }
 
 		[Inject]
 		public BattleFlowPlayerTurnStateEnteredSignal playterTurnStateEnteredSignal { get; set; }
@@ -64,7 +64,7 @@ namespace RalveZa
 			string photoUrl = playerVO.photo_url;
 			// The picture comes back asynchronously through OnProfilePictureUpdated and is
 			// released again in OnDestroy.
-			friendsService.UpdateProfilePicture(OnProfilePictureUpdated, photoUrl, playerVO.id);
+			friendsService.UpdateProfilePicture(OnProfilePictureUpdated, photoUrl, playerVO.id, false);
 
 			view.levelLabel.SetLabel(playerVO.level.ToString());
 

@@ -37,7 +37,7 @@ namespace RalveZa
 			RegisterListener(updateExperienceProgressSignal, UpdateExperienceProgress);
 			RegisterListener(updateInfoBarPlayerProfileSignal, OnUpdateInfoBarPlayerProfile);
 			// Cred updates are only listened to while the view is enabled.
-			RegisterListener(credChangeNotificationSignal, OnCredUpdated, ListenerMediationEvent.OnEnable, ListenerMediationEvent.OnDisable);
+			RegisterListener(credChangeNotificationSignal, OnCredUpdated, ListenerMediationEvent.ON_ENABLE, ListenerMediationEvent.ON_DISABLE);
 
 			RegisterListener(view.profileButton.onClickedSignal, OnProfileClicked);
 		}

@@ -30,9 +30,9 @@ namespace RalveZa
 
             // Triggers and their actions get separate child containers so the initializer can
             // parent each kind apart.
-            GameObject globalTriggersHolder = mainContextView.AddChild(new GameObject("trigger.data")).gameObject;
-            GameObject triggerContainer = globalTriggersHolder.AddChild(new GameObject("triggerContainer")).gameObject;
-            GameObject actionsContainer = globalTriggersHolder.AddChild(new GameObject("actionsContainer")).gameObject;
+            GameObject globalTriggersHolder = GameObjectUtil.AddChild(mainContextView, new GameObject("trigger.data")).gameObject;
+            GameObject triggerContainer = GameObjectUtil.AddChild(globalTriggersHolder, new GameObject("triggerContainer")).gameObject;
+            GameObject actionsContainer = GameObjectUtil.AddChild(globalTriggersHolder, new GameObject("actionsContainer")).gameObject;
 
             // convert to global triggers
             List<TriggerScriptInfo> bootstrapTriggers = triggerDataProvider.GetTriggersOfType(TriggerType.GLOBAL).

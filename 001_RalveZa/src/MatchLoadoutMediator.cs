@@ -35,18 +35,18 @@ namespace RalveZa {
 		protected override void RegisterListeners() {
 			base.RegisterListeners();
 
-			RegisterListener(view.viewPresentable.onPresenting, OnPresenting, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
-			RegisterListener(view.viewPresentable.onHiding, OnHiding, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
+			RegisterListener(view.viewPresentable.onPresenting, OnPresenting, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
+			RegisterListener(view.viewPresentable.onHiding, OnHiding, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
             
 			// Listen for button clicks
-			RegisterListener<BasicButtonView>(view.deployButton.onClickedSignal, OnDeployClicked, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
-			RegisterListener<BasicButtonView>(view.buttonNextCollection.onClickedSignal, OnNextDeckSelected, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
-			RegisterListener<BasicButtonView>(view.buttonPreviousCollection.onClickedSignal, OnPreviousDeckSelected, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
+			RegisterListener<BasicButtonView>(view.deployButton.onClickedSignal, OnDeployClicked, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
+			RegisterListener<BasicButtonView>(view.buttonNextCollection.onClickedSignal, OnNextDeckSelected, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
+			RegisterListener<BasicButtonView>(view.buttonPreviousCollection.onClickedSignal, OnPreviousDeckSelected, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
 
 			// Listen for signals
-			RegisterListener(matchLoadoutTimerUpdatedSignal, OnMatchLoadoutTimerUpdated, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
-			RegisterListener(matchLoadoutTimerTimedoutSignal, OnMatchLoadoutTimerTimedout, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
-			RegisterListener(matchLoadoutTimerStoppedSignal, OnMatchLoadoutTimerStopped, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
+			RegisterListener(matchLoadoutTimerUpdatedSignal, OnMatchLoadoutTimerUpdated, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
+			RegisterListener(matchLoadoutTimerTimedoutSignal, OnMatchLoadoutTimerTimedout, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
+			RegisterListener(matchLoadoutTimerStoppedSignal, OnMatchLoadoutTimerStopped, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
 		}
 
 		void OnPresenting() {
@@ -93,7 +93,7 @@ namespace RalveZa {
 		}
 
 		void RefreshDeckCollection() {
-			view.deckCollectionUnits.UpdateUnits(animate: false);
+			view.deckCollectionUnits.UpdateUnits(animatedSwitch: false);
 			view.deckNameLabel.SetLabel(deckCollectionService.currentDeck.deckName);
 		}
 

@@ -11,8 +11,8 @@ namespace RalveZa {
 
 		protected override void RegisterListeners() {
 			base.RegisterListeners();
-			RegisterListener(view.viewPresentable.onPresenting, OnPresenting, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
-			RegisterListener(view.viewPresentable.onHiding, OnHiding, ListenerMediationEvent.EventType.ON_ATTACH, ListenerMediationEvent.RecieverType.SELF);
+			RegisterListener(view.viewPresentable.onPresenting, OnPresenting, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
+			RegisterListener(view.viewPresentable.onHiding, OnHiding, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
 		}
 
 		void OnPresenting() {

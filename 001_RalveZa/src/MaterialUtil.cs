@@ -17,7 +17,7 @@ public static class MaterialUtil
 	/// Gives the object its own material copies and points any bundled material settings at the
 	/// copies, so later edits don't touch shared assets.
 	/// </summary>
-	public static Material[] MakeMaterialsUniqueInObject(GameObject obj) {
+	public static Material[] MakeMaterialsUniqueInObject(this GameObject obj) {
 		var renderers = obj.GetComponentsInChildren<Renderer>();
 		var matDict = MakeMaterialsUniqueInCollectionInternal(renderers);
 

@@ -16,5 +16,14 @@ namespace RalveZa
                 Mathf.Clamp(point.y, min.y, max.y),
                 Mathf.Clamp(point.z, min.z, max.z));
         }
+
+        /// <summary>
+        /// The same vector with its z replaced.
+        /// </summary>
+        public static Vector3 SetZ(this Vector3 vector, float z)
+        {
+            vector.z = z;
+            return vector;
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace RalveZa
 		protected override void RegisterListeners()
 		{
 			base.RegisterListeners();
-			RegisterListener<List<ItemVO>, bool>(purchaseCompleteSignal, OnPurchaseComplete, ListenerMediationEvent.ADD_LISTENER, ListenerMediationEvent.RESUME_LISTENER);
+			RegisterListener<List<ItemVO>, bool>(purchaseCompleteSignal, OnPurchaseComplete, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE);
 		}
 
 		/// <summary>

@@ -31,15 +31,15 @@ namespace RalveZa
 
 			// These listeners are removed when the view is disabled or destroyed, so a hidden
 			// button does not react to playback.
-			RegisterListener(nonPlayerControllerStartedSignal, OnPlaybackStarted, ListenerMediationEvent.View_OnDisable, ListenerMediationEvent.View_OnDestroy);
-			RegisterListener(allPlaybackCommandsCompleteSignal, OnPlaybackCompleted, ListenerMediationEvent.View_OnDisable, ListenerMediationEvent.View_OnDestroy);
+			RegisterListener(nonPlayerControllerStartedSignal, OnPlaybackStarted, ListenerMediationEvent.ON_ENABLE, ListenerMediationEvent.ON_DISABLE);
+			RegisterListener(allPlaybackCommandsCompleteSignal, OnPlaybackCompleted, ListenerMediationEvent.ON_ENABLE, ListenerMediationEvent.ON_DISABLE);
 			RegisterListener(view.m_skipInputDetectable.inputClickSignal, OnSkipButtonClicked);
 		}
 
 		private void OnSkipButtonClicked(InputDetectable inputDetectable)
 		{
 			// Shows a loading speech with a tip because cancelling the playback can take a moment.
-			brickSetSpeechSignal.Dispatch(new BrickSpeechParams("LOADING", tipsService.generalTip.body, 0));
+			brickSetSpeechSignal.Dispatch(new BrickSpeechParams("LOADING", tipsService.generalTip.body, 0f));
 
 			playbackController.CancelPlayback();
 

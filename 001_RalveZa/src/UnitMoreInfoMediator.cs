@@ -20,11 +20,11 @@ namespace RalveZa
 		protected override void RegisterListeners()
 		{
 			base.RegisterListeners();
-			this.RegisterListener( view.upgradeButton.onClickedSignal, view.OnButtonClicked, ListenerMediationEvent.AddListener, ListenerMediationEvent.DispatchUnregister );
-			this.RegisterListener( view.cancelInputDetectable.inputClickSignal, view.OnCancelClicked, ListenerMediationEvent.AddListener, ListenerMediationEvent.DispatchUnregister );
-			this.RegisterListener( view.useInputDetectable.inputClickSignal, OnUseClicked, ListenerMediationEvent.AddListener, ListenerMediationEvent.DispatchUnregister );
+			this.RegisterListener( view.upgradeButton.onClickedSignal, view.OnButtonClicked, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE );
+			this.RegisterListener( view.cancelInputDetectable.inputClickSignal, view.OnCancelClicked, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE );
+			this.RegisterListener( view.useInputDetectable.inputClickSignal, OnUseClicked, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE );
 			
-			this.RegisterListener( this.unitUpgradedSignal, this.view.OnUnitUpgrade, ListenerMediationEvent.AddListener, ListenerMediationEvent.DispatchUnregister );
+			this.RegisterListener( this.unitUpgradedSignal, this.view.OnUnitUpgrade, ListenerMediationEvent.ON_REGISTER, ListenerMediationEvent.ON_REMOVE );
 		}
 
 		/// <summary>

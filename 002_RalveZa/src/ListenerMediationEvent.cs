@@ -6,10 +6,14 @@ namespace RalveZa
 	public enum ListenerMediationEvent
     {
         ON_ENABLE,
-        // The mediator reads the default ON_ENABLE under this name.
+        // The mediators read the default ON_ENABLE under these names.
         AUTO = ON_ENABLE,
+        WHILE_ENABLED = ON_ENABLE,
         ON_DISABLE,
         ON_REGISTER,
-        ON_REMOVE
+        ON_REMOVE,
+        // Mediators that hook a listener once, from OnRegister to OnRemove, read these names.
+        ADD = ON_REGISTER,
+        REMOVE = ON_REMOVE
     }
 }

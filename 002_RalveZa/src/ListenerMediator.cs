@@ -42,7 +42,7 @@ namespace RalveZa
 
 		protected virtual void OnEnable()
 		{
-			// Only AUTO listeners are hooked here; ON_ENABLE ones are not.
+			// AUTO is ON_ENABLE: the listeners hooked while enabled, the default.
 			foreach(BaseListener listener in listeners)
 				if (listener.activationEvent == ListenerMediationEvent.AUTO)
 					listener.RegisterListener ();
@@ -67,8 +67,7 @@ namespace RalveZa
 
 		protected virtual void RegisterListeners()
 		{
-			// The ready signal is itself a listener, and it is neither ON_REGISTER nor AUTO, so
-			// the loops shown here never hook it up.
+			// The ready signal is itself a listener, hooked while enabled like the default ones.
 			RegisterListener (readyForConfigSignal, OnConfigReady, ListenerMediationEvent.ON_ENABLE, ListenerMediationEvent.ON_DISABLE);
 		}
 

@@ -17,7 +17,7 @@ public static class NGUITools
     /// A copy of prefab under parent, at the parent's origin with the prefab's scale, on the
     /// parent's layer.
     /// </summary>
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    public static GameObject AddChild(this GameObject parent, GameObject prefab)
     {
         GameObject child = Object.Instantiate(prefab);
         child.name = prefab.name;
@@ -40,7 +40,7 @@ public static class NGUITools
         child.layer = parent.layer;
     }
 
-    public static T AddMissingComponent<T>(GameObject go) where T : Component
+    public static T AddMissingComponent<T>(this GameObject go) where T : Component
     {
         T component = go.GetComponent<T>();
         return component != null ? component : go.AddComponent<T>();

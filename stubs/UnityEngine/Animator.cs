@@ -2,6 +2,7 @@
 // and the state it was told to play. With no clips here a played state lasts no time: it is the current
 // state in the frame it is played and the next one, then the animator is in no state.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -9,7 +10,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        string state;
+        int? state; // the full path hash of the state played
         int stateFrame;
 
         public float speed { get; set; } = 1f;
@@ -18,7 +19,8 @@ namespace UnityEngine
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; stateFrame = Time.frameCount; }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash("Base Layer." + stateName), layer, normalizedTime); }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; stateFrame = Time.frameCount; }
         public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
 
         public void Rebind() { state = null; parameters.Clear(); }
@@ -55,13 +57,13 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        readonly string name;
+        readonly int? hash;
         readonly float time;
 
-        internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; time = normalizedTime; }
+        internal AnimatorStateInfo(int? hash, float normalizedTime) { this.hash = hash; time = normalizedTime; }
 
-        public bool IsName(string name) { return this.name != null && (name == this.name || name == "Base Layer." + this.name); }
-        public int fullPathHash { get { return name == null ? 0 : Animator.StringToHash("Base Layer." + name); } }
+        public bool IsName(string name) { return hash != null && (hash == Animator.StringToHash(name) || hash == Animator.StringToHash("Base Layer." + name)); }
+        public int fullPathHash { get { return hash ?? 0; } }
         public float normalizedTime { get { return time; } }
         public float length { get { return 0f; } }
     }
@@ -76,6 +78,24 @@ namespace UnityEngine
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
         public AnimationClipPair[] clips { get; set; } = new AnimationClipPair[0];
+
+        // The clip played for the clip named name: its override if one is set. With no controller asset here, the pairs are the names set.
+        public AnimationClip this[string name]
+        {
+            get { AnimationClipPair pair = Pair(name); return pair == null ? null : pair.overrideClip ?? pair.originalClip; }
+            set
+            {
+                AnimationClipPair pair = Pair(name);
+                if (pair == null)
+                {
+                    pair = new AnimationClipPair { originalClip = new AnimationClip { name = name } };
+                    clips = clips.Concat(new[] { pair }).ToArray();
+                }
+                pair.overrideClip = value;
+            }
+        }
+
+        AnimationClipPair Pair(string name) { return clips.FirstOrDefault(p => p.originalClip != null && p.originalClip.name == name); }
     }
 
     public class AnimationClipPair
