@@ -35,7 +35,7 @@ namespace RalveZa
 			// Release.
 			Retain();
 			
-			if (requester == EnumCancelMatchmakingRequester.PLAYER_ACTION)
+			if (requester == EnumCancelMatchmakingRequester.LocalPlayer)
 			{
 				matchmakerService.CancelMatchmakingRequest(match =>
 				{

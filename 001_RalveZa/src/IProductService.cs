@@ -36,7 +36,7 @@ namespace RalveZa
 		/// </summary>
 		/// <param name="productEntryIds">Product entry ids.</param>
 		/// <param name="tagId">Tag identifier.</param>
-		void CacheProductEntries (List<string> productEntryIds, string tagId);
+		void CacheProductEntries (List<string> productEntryIds, string tagId = null);
 
 		/// <summary>
 		/// Gets a cached ProductEntryVO object for a given productEntryId. If it doesn't exist, null is returned.

@@ -76,7 +76,7 @@ namespace RalveZa
         {
             // Player cancels wait for the server's answer; other requesters cancel locally and
             // leave at once.
-            if (requester == EnumCancelMatchmakingRequester.Player)
+            if (requester == EnumCancelMatchmakingRequester.LocalPlayer)
             {
                 matchmakerService.CancelMatchmakingRequest(
                     match =>

@@ -15,5 +15,12 @@ namespace RalveZa
     }
     public class SendAppLoadStateAnalyticsSignal : Signal<AppLoadState>
     {
+        /// <summary>
+        /// Sends no state, as Dispatch(null).
+        /// </summary>
+        public void Dispatch()
+        {
+            Dispatch(null);
+        }
     }
 }

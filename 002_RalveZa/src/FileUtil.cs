@@ -39,7 +39,7 @@ namespace RalveZa
          /// Callers pass no list. Each recursive call adds files of dir in the loop and again in
          /// the call it makes, so deeper files can appear more than once.
          /// </summary>
-         public static List<string> GetFilesRecursive(string path, string searchPattern, List<string> files = null)
+         public static List<string> GetFilesRecursive(string path, string searchPattern = "*", List<string> files = null)
         {
             files = files != null ? files : new List<string>(Directory.GetFiles(path, searchPattern));
             try
