@@ -197,6 +197,6 @@ namespace RalveZa
         /// <summary>
         /// containerKey chooses a registered container; dialogPrefab overrides the default view.
         /// </summary>
-        GenericConfirmationDialogView ShowDialog(String title, String text, Action<DialogResult> callback = null, DialogType dType = DialogType.YesNo, string containerKey = null, GenericConfirmationDialogView prefab = null);
+        GenericConfirmationDialogView ShowDialog(String title, String text, Action<DialogResult> callback = null, DialogType dType = DialogType.YesNo, string containerKey = null, GenericConfirmationDialogView dialogPrefab = null);
     }
 }
