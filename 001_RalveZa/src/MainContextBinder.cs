@@ -552,7 +552,6 @@ namespace RalveZa
 				.To<LoadDataManifestCommand>()
 				.To<LoadPrimaryGameDataCommand>()
 				.To<LoadInitialBundlesCommand>()
-				.To<ReplaceAllAtlasesCommand>()
 				.To<InitAuthCommand>()
 				.InSequence();
 			commandBinder.Bind<LoginSuccessSignal>().To<GDPRPopupCommand>();

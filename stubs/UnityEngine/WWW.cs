@@ -21,6 +21,8 @@ namespace UnityEngine
         public byte[] bytes { get { return transfer.isDone ? transfer.data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public int bytesDownloaded { get { return bytes.Length; } }
+        // The image is not decoded: a blank placeholder texture named after the URL.
+        public Texture2D texture { get { return isDone ? new Texture2D { name = url } : null; } }
         public AssetBundle assetBundle { get { return bundle ?? (bundle = isDone && error == null ? AssetBundle.FromBytes(bytes, url) : null); } }
 
         public override bool keepWaiting { get { return !transfer.isDone; } }
