@@ -30,9 +30,9 @@ namespace RalveZa
 		protected override void addCoreComponents()
 		{
 			base.addCoreComponents();
-			// Signals, not events, drive the commands of this context.
+			// Signals, not events, drive the commands of this context; the match's MonoBehaviourCommands are added as components.
 			injectionBinder.Unbind<ICommandBinder>();
-			injectionBinder.Bind<ICommandBinder>().To<SignalCommandBinder>().ToSingleton();
+			injectionBinder.Bind<ICommandBinder>().To<MonoBehaviourSignalCommandBinder>().ToSingleton();
 			// The pools make their instances through it.
 			injectionBinder.Bind<IInstanceProvider>().Bind<IInjectionBinder>().ToValue(injectionBinder);
 		}
