@@ -1,7 +1,7 @@
 // Stand-in of the game's server (not rebuilt): the calls about the account and the connection: login (an account
 // per provider and access token, made on a first device login when the client allows it; a session token per
-// login), heartbeat, analytics and support (taken and counted), device registration, friends, the leaderboard
-// (every player, by pvp cred) and purchases, which are answered unpaid.
+// login), heartbeat, analytics and support (taken and counted), device registration, friends and the leaderboard
+// (every player, by pvp cred).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,6 @@ namespace GameServer
             methods["device/register"] = Taken;
             methods["friends/get"] = Server.PlayerOnly(call => With(Server.Ok(), "friends", new JArray()));
             methods["leaderboard/get"] = Server.PlayerOnly(Leaderboard);
-            methods["purchase"] = call => Server.Fail("payment_required", "The purchase was not paid");
         }
 
         static JObject With(JObject reply, string field, JToken value)

@@ -40,6 +40,8 @@ namespace GameServer
             new AccountCalls(this).Register(methods);
             new ItemCalls(this).Register(methods);
             new MatchCalls(this).Register(methods);
+            new ShopCalls(this).Register(methods);
+            new ProfileCalls(this).Register(methods);
             listener.Prefixes.Add(baseUrl);
         }
 

@@ -1,0 +1,120 @@
+// Stand-in of the game's server (not rebuilt): the shop and the calls about what a player buys: the shop's entries
+// (shop.json in the content folder: { "product_catalog_version", "items": [entries as the client reads them] }),
+// purchases and item activation. A purchase is paid from the player's balance, with the entry's price or one of
+// its currencies; a store's receipt is not verified here, so a purchase paid through a store is answered unpaid.
+// What a purchase grants goes to the balance whose template it names, else becomes an item tagged as the game
+// data's product catalog tags its product.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public class ShopCalls
+    {
+        public const string SHOP = "shop.json";
+        public const string RECEIPT_PREFIX = "receipt-";
+
+        readonly Server server;
+
+        public ShopCalls(Server server)
+        {
+            this.server = server;
+        }
+
+        public void Register(Dictionary<string, Func<Call, JObject>> methods)
+        {
+            methods["product_entry/get"] = ProductEntries;
+            methods["purchase"] = Server.PlayerOnly(Purchase);
+            methods["item/activate"] = Server.PlayerOnly(Activate);
+        }
+
+        JObject Shop()
+        {
+            string file = Path.Combine(server.content.root, SHOP);
+            return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+        }
+
+        static IEnumerable<JObject> Entries(JObject shop)
+        {
+            return ((JArray)shop["items"] ?? new JArray()).Cast<JObject>();
+        }
+
+        static Dictionary<string, int> Price(JToken price)
+        {
+            return price is JObject ? price.ToObject<Dictionary<string, int>>() : new Dictionary<string, int>();
+        }
+
+        /// <summary>The entries of the ids asked for, or bearing any of the tags asked for; with neither, all.</summary>
+        JObject ProductEntries(Call call)
+        {
+            List<string> ids = call.List("product_entry_ids");
+            List<string> tags = call.List("tag_ids");
+            JObject shop = Shop();
+            JObject reply = Server.Ok();
+            reply["items"] = new JArray(Entries(shop).Where(e => (ids.Count == 0 || ids.Contains((string)e["id"]))
+                && (tags.Count == 0 || Player.Tags(e).Any(tags.Contains))));
+            reply["product_catalog_version"] = shop["product_catalog_version"];
+            return reply;
+        }
+
+        JObject Purchase(Call call)
+        {
+            JObject entry = Entries(Shop()).FirstOrDefault(e => (string)e["id"] == call.Text("shop_entry_id"));
+            if (entry == null) return Server.Fail("entry_not_found", "No shop entry " + call.Text("shop_entry_id"));
+            Dictionary<string, int> payment = Price(call.data["payment"]);
+            if (payment.Keys.Any(k => k.StartsWith(RECEIPT_PREFIX))) return Server.Fail("payment_required", "The purchase was not paid");
+            Dictionary<string, int> price = Price(entry["price"]);
+            if (payment.Any(p => !price.ContainsKey(p.Key) || price[p.Key] != p.Value) || (payment.Count == 0 && price.Values.Any(v => v > 0)))
+                return Server.Fail("invalid_payment", "The payment is not the price of " + (string)entry["id"]);
+            long quantity = Math.Max(1, (long?)call.data["quantity"] ?? 1);
+            if (!call.player.Pay(payment.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => (int)(p.Value * quantity))))
+                return Server.Fail("insufficient_funds", "Not enough currency");
+
+            JArray granted = new JArray();
+            foreach (JToken record in (JArray)entry["product_records"] ?? new JArray())
+            {
+                string id = (string)record["id"];
+                long amount = ((long?)record["quantity"] ?? 1) * quantity;
+                JObject balance = call.player.Currency().FirstOrDefault(c => (string)c["template_id"] == id);
+                if (balance != null)
+                {
+                    balance["quantity"] = (long)balance["quantity"] + amount;
+                    balance["date_updated"] = Player.Now();
+                    granted.Add(new JObject { ["template_id"] = id, ["tag_ids"] = balance["tag_ids"].DeepClone(), ["quantity"] = amount });
+                }
+                else
+                {
+                    granted.Add(call.player.AddItem(CatalogTags(id), amount, null, id));
+                }
+            }
+            JObject reply = Server.Ok();
+            reply["inventory_items"] = granted;
+            reply["updated_inventory_items"] = new JArray();
+            reply["currency_balance"] = new JArray(call.player.Currency());
+            return reply;
+        }
+
+        List<string> CatalogTags(string productId)
+        {
+            byte[] data = server.content.Get("data/product-catalog.json");
+            JToken product = data == null ? null : JArray.Parse(Encoding.UTF8.GetString(data)).FirstOrDefault(p => (string)p["id"] == productId);
+            return product == null || product["tag_ids"] == null ? new List<string>() : product["tag_ids"].Select(t => (string)t).ToList();
+        }
+
+        /// <summary>Records when the item was activated in its metadata.</summary>
+        JObject Activate(Call call)
+        {
+            JObject item = call.player.Item(call.Text("item_id"));
+            if (item == null) return Server.Fail("item_not_found", "No item " + call.Text("item_id"));
+            item["metadata"]["activated"] = Player.Now().ToString();
+            item["date_updated"] = Player.Now();
+            JObject reply = Server.Ok();
+            reply["items"] = new JArray(item);
+            return reply;
+        }
+    }
+}
