@@ -37,7 +37,7 @@ namespace RalveZa.Tests
             }
         }
 
-        private static void StartTriggers(params string[] scripts)
+        private static InjectionBinder StartTriggers(params string[] scripts)
         {
             PlayerLoop.fixedTimeStep = true;
 
@@ -54,6 +54,8 @@ namespace RalveZa.Tests
             binder.Bind<StopTriggerEventSignal>().ToSingleton();
             binder.Bind<GenericEnumTriggerEventSignal>().ToSingleton();
             binder.Bind<GenericStringTriggerEventSignal>().ToSingleton();
+            binder.Bind<ITriggerIDService>().To<UITriggerIDService>().ToSingleton();
+            binder.Bind<IUITutorialService>().To<UITutorialService>().ToSingleton();
 
             ITriggerDataProvider triggerData = binder.GetInstance<ITriggerDataProvider>();
             triggerData.Init(null);
@@ -68,6 +70,7 @@ namespace RalveZa.Tests
             triggerService.Init();
             ((ITriggerInitializer)triggerService).InitializeTriggers(new GameObject("triggerContainer"), new GameObject("actionContainer"),
                 triggerScripts, TriggerGroupNames.MATCH_TRIGGERS, binder.GetInstance<ITriggerDataLoader>());
+            return binder;
         }
 
         [Fact]
@@ -101,6 +104,26 @@ namespace RalveZa.Tests
 
             Assert.Equal(0, PlayerPrefs.GetInt("in_block" + run));
             Assert.Equal(2, PlayerPrefs.GetInt("after_block" + run));
+        }
+
+        [Fact]
+        public void TutorialPointsAtAWidgetWithItsMessageThenRemovesThePointer()
+        {
+            string id = "button_battle" + Guid.NewGuid();
+            InjectionBinder binder = StartTriggers(@"{""id"": ""tutorial"", ""type"": ""universal_match"", ""actions"": [
+                {""action"": ""PointAtUIElement"", ""params"": [{""value"": """ + id + @"""}, {""value"": ""up""}, {""value"": ""TUTORIAL_BATTLE""}]},
+                {""action"": ""WaitXSeconds"", ""params"": [{""value"": 1.0}]},
+                {""action"": ""RemovePointAtUI"", ""params"": [{""value"": """ + id + @"""}]}]}");
+            GameObject button = new GameObject(id);
+            binder.GetInstance<ITriggerIDService>().RegisterTriggerID(id, button);
+
+            PlayerLoop.Run(15);
+            Transform message = button.transform.Find("TutorialPointer/TutorialMessage");
+            Assert.Equal(new Vector3(0f, 100f, 0f), message.localPosition);
+            Assert.Equal("TUTORIAL_BATTLE", message.GetComponent<UILabel>().text);
+
+            PlayerLoop.Run(30);
+            Assert.Equal(0, button.transform.childCount);
         }
     }
 }
