@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Linq;
+using RalveZa.Spark;
+using RalveZa.Spark.Data;
+using RalveZa.Spark.Impl;
+using strange.extensions.injector.api;
+using strange.extensions.pool.api;
+using strange.extensions.pool.impl;
+using UnityEngine;
+using Xunit;
+
+namespace RalveZa.Tests
+{
+    /// <summary>
+    /// The CPU player's turn on the test match: an agent of a spark asset whose attack actions all
+    /// weigh 1 plays p1's turn through SparkAgentService, whose commands run as CpuPlayerController
+    /// runs them.
+    /// </summary>
+    [Collection("BattleCore")]
+    public class SparkAgentTests
+    {
+        /// <summary>
+        /// The weight graph of the test asset: every candidate weighs the same.
+        /// </summary>
+        public class EqualWeight : SparkNode<float>
+        {
+            public override float GetValue()
+            {
+                return 1f;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the AI's crash reports.
+        /// </summary>
+        private class CrashReports : IClientMatchDebuggerService
+        {
+            public readonly List<string> messages = new List<string>();
+
+            public void SendDebugReport(DebugReportReason debugReportReason, string message, bool delaySend)
+            {
+                messages.Add(message);
+            }
+        }
+
+        [Fact]
+        public void CpuTurnAttacksWithEachUnitThatCanThenEndsTheTurn()
+        {
+            TestMatch m = new TestMatch();
+            ICrossContextInjectionBinder binder = m.context.injectionBinder;
+            binder.Bind<ICrossContextInjectionBinder>().ToValue(binder).ToName(GameSceneInjection.MATCH_INJECTION_BINDER);
+            binder.Bind<WeightedActionNode>().To<WeightedActionNode>();
+            binder.Bind<SparkActionParams>().To<SparkActionParams>();
+            binder.Bind<IPool<WeightedActionNode>>().To<Pool<WeightedActionNode>>().ToSingleton();
+            binder.Bind<IPool<SparkActionParams>>().To<Pool<SparkActionParams>>().ToSingleton();
+            CrashReports crashReports = new CrashReports();
+            binder.Bind<IClientMatchDebuggerService>().ToValue(crashReports);
+            binder.Bind<AICommandGeneratedSignal>().ToSingleton();
+            binder.Bind<AICommandExecutedSignal>().ToSingleton();
+
+            GameProperties.sparkAssetToLoad = "spark/test-agent";
+            SparkAsset asset = Resources.Load<SparkAsset>(GameProperties.sparkAssetToLoad);
+            asset.strategies.Add((SparkStrategy)ScriptableObject.CreateInstance(typeof(SparkStrategy)));
+            AttackSparkActionNode attack = (AttackSparkActionNode)ScriptableObject.CreateInstance(typeof(AttackSparkActionNode));
+            attack.Init("Attack");
+            attack.rootNode = (EqualWeight)ScriptableObject.CreateInstance(typeof(EqualWeight));
+            attack.rootNode.Init("Weight");
+            asset.actionNodes.Add(attack);
+
+            SparkAgentService spark = new GameObject("spark").AddComponent<SparkAgentService>();
+            binder.Bind<ISparkAgentService>().ToValue(spark);
+            binder.injector.Inject(spark);
+
+            List<IPlayerCommand> executed = new List<IPlayerCommand>();
+            var executedSignal = binder.GetInstance<AICommandExecutedSignal>();
+            binder.GetInstance<AICommandGeneratedSignal>().AddListener(command =>
+                m.commands.Execute(command, done =>
+                {
+                    executed.Add(command);
+                    executedSignal.Dispatch(command);
+                }));
+
+            PlayerStateModel cpu = m.Player("p1");
+            spark.ReInit();
+            spark.Think(cpu, m.match, commands => { });
+            PlayerLoop.fixedTimeStep = true;
+            PlayerLoop.Run(200);
+
+            Assert.Empty(crashReports.messages);
+            Assert.Equal(3, executed.Count);
+            Assert.All(executed.Take(2), command => Assert.IsType<AttackUnitPlayerCommand>(command));
+            Assert.IsType<EndTurnPlayerCommand>(executed.Last());
+            Assert.Equal(new[] { 1, 3 }, executed.Take(2).Cast<AttackUnitPlayerCommand>().Select(command => command.selectedUnitUid).OrderBy(uid => uid));
+            Assert.False(m.Unit(1).canAttack() || m.Unit(3).canAttack());
+            Assert.True(m.Unit(2).hp < 10 || m.Unit(4).hp < 3);
+        }
+    }
+}
