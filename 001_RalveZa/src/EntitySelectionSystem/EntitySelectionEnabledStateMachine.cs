@@ -21,7 +21,7 @@ namespace RalveZa.EntitySelectionSystem
 		/// </summary>
 		public TState AddState<TState>(TState state, EntitySelectionBlackboard stateData) where TState : IState<EntitySelectionBlackboard>
 		{
-			return (TState)AddState((IState<EntitySelectionBlackboard>)state, stateData);
+			return (TState)base.AddState((IState<EntitySelectionBlackboard>)state, stateData);
 		}
 
 		public override void OnEnter(StateTransitionData transitionData)
