@@ -129,7 +129,7 @@ namespace RalveZa
 			injectionBinder.Bind<IProductService>().To<ProductService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IPurchaseService>().To<PurchaseService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IActivateService>().To<ActivateService>().ToSingleton().CrossContext();
-			injectionBinder.Bind<IIAPService>().To<IAPService>().ToSingleton().CrossContext();
+			injectionBinder.Bind<IIAPService>().To<AndroidIAPService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IAcceleratorService>().To<AcceleratorService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IXPService>().To<XPService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IFeatureLockingService>().To<FeatureLockingService>().ToSingleton().CrossContext();

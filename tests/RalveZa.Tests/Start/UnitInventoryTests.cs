@@ -1,13 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using strange.extensions.promise.impl;
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 namespace RalveZa.Tests
@@ -19,43 +13,6 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class UnitInventoryTests
     {
-        /// <summary>
-        /// Sends each request to the server stand-in and answers it at once, with the post data
-        /// NetworkService sends, to the method's path.
-        /// </summary>
-        private class ServerNetwork : INetworkService
-        {
-            private readonly HttpClient http = new HttpClient();
-            private readonly string baseUrl;
-            public string sessionToken;
-
-            public ServerNetwork(string baseUrl) { this.baseUrl = baseUrl; }
-
-            public void ExecuteRequest<TResponse>(NetworkRequestVO<TResponse> requestVO) where TResponse : NetworkResponseVO, new()
-            {
-                var form = new FormUrlEncodedContent(NetworkUtil.CreatePostData(requestVO, sessionToken));
-                TResponse response = NetworkUtil.ParseResponse(http.PostAsync(baseUrl + requestVO.method, form).Result.Content.ReadAsStringAsync().Result, requestVO);
-                (response.IsFail() ? requestVO.onFailure : requestVO.onSuccess)?.Invoke(response);
-            }
-
-            public void ExecuteRequestOnRepeat<TResponse>(NetworkRequestVO<TResponse> requestVO, float frequency, bool immediate) where TResponse : NetworkResponseVO, new() { ExecuteRequest(requestVO); }
-
-            public void SendInstantNetworkRequest<TResponse>(NetworkRequestVO<TResponse> requestVO) where TResponse : NetworkResponseVO, new() { ExecuteRequest(requestVO); }
-
-            public Promise<DownloadHandler> Download(string url) { throw new NotSupportedException(); }
-
-            public NetworkConnectionController connectionController { get { return null; } }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static void Grant(ServerNetwork network, string tag, string templateId, int quantity)
         {
             network.ExecuteRequest(new CreateItemRequestVO(new List<string> { tag }, quantity, null, templateId));
@@ -65,13 +22,10 @@ namespace RalveZa.Tests
         public void TheUnitsAndSkinsThePlayerOwnsAreReadFromTheItemInventoryAndFollowItsUpdates()
         {
             var data = new TestMatch();
-            using (var server = new GameServer.Server(Path.Combine(PlayerLoop.resourcesPath, "Server"), "127.0.0.1", FreePort()))
+            using (var server = new GameServer.Server(Path.Combine(PlayerLoop.resourcesPath, "Server"), "127.0.0.1", ServerNetwork.FreePort()))
             {
                 server.Start();
-                var network = new ServerNetwork(server.baseUrl);
-                var login = new LoginRequestVO(TurboLoginType.DEVICE.id, "device-1") { cmds = new List<string> { "allow-account-autocreate" } };
-                login.onSuccess = response => network.sessionToken = response.session_token;
-                network.ExecuteRequest(login);
+                var network = ServerNetwork.LogIn(server.baseUrl, "device-1");
                 Grant(network, InventoryCategory.UNITDATA.id, "unit_tank_0", 1);
                 Grant(network, InventoryCategory.BUILDINGDATA.id, "unit_hq_0", 1);
                 Grant(network, InventoryCategory.UNITSKIN.id, "default", 2);
