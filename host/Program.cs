@@ -5,6 +5,8 @@
 // as the first argument. What happens is logged to the console.
 using System;
 using System.IO;
+using System.Reflection;
+using strange.extensions.context.impl;
 using UnityEngine;
 
 namespace RalveZa.Host
@@ -43,16 +45,34 @@ namespace RalveZa.Host
         /// <summary>The scene table; the first scene registered, the boot scene, is the one the player starts.</summary>
         public static void RegisterScenes()
         {
-            PlayerLoop.RegisterScene(GameScene.MAIN.id, () => new GameObject("MainRoot").AddComponent<MainRoot>());
+            PlayerLoop.RegisterScene(GameScene.MAIN.id, () => CreateRoot<MainRoot>(null));
             PlayerLoop.RegisterScene(GameScene.INTRO.id, () => { });
             PlayerLoop.RegisterScene(GameScene.EMPTY.id, () => { });
-            PlayerLoop.RegisterScene(GameScene.UI.id, () => new GameObject("UISceneRoot").AddComponent<UISceneRoot>());
-            PlayerLoop.RegisterScene(GameScene.MATCH.id, () =>
+            PlayerLoop.RegisterScene(GameScene.UI.id, () => CreateRoot<UISceneRoot>(null));
+            PlayerLoop.RegisterScene(GameScene.MATCH.id, () => CreateRoot<MatchSceneRoot>(GameScene.MATCH._contextView));
+        }
+
+        /// <summary>
+        /// A scene's root as a loaded scene holds it: its ContextView, whose fields that the scene sets (the
+        /// components and objects it refers to) are set to blank ones on children named after the fields; the root
+        /// is made inactive and activated once it stands, so that Awake comes after, as when Unity loads a scene.
+        /// </summary>
+        public static T CreateRoot<T>(string tag) where T : ContextView
+        {
+            GameObject root = new GameObject(typeof(T).Name);
+            if (tag != null) root.tag = tag;
+            root.SetActive(false);
+            T view = root.AddComponent<T>();
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
-                GameObject matchRoot = new GameObject("MatchSceneRoot");
-                matchRoot.tag = GameScene.MATCH._contextView;
-                matchRoot.AddComponent<MatchSceneRoot>();
-            });
+                bool component = typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
+                if (!component && field.FieldType != typeof(GameObject)) continue;
+                GameObject child = new GameObject(field.Name);
+                child.transform.SetParent(root.transform);
+                field.SetValue(view, !component ? (object)child : field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType));
+            }
+            root.SetActive(true);
+            return view;
         }
 
         static string RepositoryRoot()

@@ -129,7 +129,7 @@ namespace RalveZa
 			injectionBinder.Bind<IProductService>().To<ProductService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IPurchaseService>().To<PurchaseService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IActivateService>().To<ActivateService>().ToSingleton().CrossContext();
-			injectionBinder.Bind<IIAPService>().To<IAPService>().ToSingleton().CrossContext();
+			injectionBinder.Bind<IIAPService>().To<AndroidIAPService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IAcceleratorService>().To<AcceleratorService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IXPService>().To<XPService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<IFeatureLockingService>().To<FeatureLockingService>().ToSingleton().CrossContext();
@@ -541,17 +541,17 @@ namespace RalveZa
 				.To<StartTapdaqCommand>()
 				.To<StartFBCommand>()
 				.To<StartUpsightCommand>()
-				.To<InitGameQualitySettingsCommand>()
 				.To<StartMainServicesCommand>()
 				.To<LoadLogoCommand>()
 				.To<DownloadObbCommand>()
 				.To<LoadManifestsCommand>()
 				.To<LoadConfigDataCommand>()
-				.To<LoadLocalizationDataCommand>()
 				.To<LoadGameIntroCommand>()
 				.To<LoadDataManifestCommand>()
+				.To<LoadLocalizationDataCommand>()
 				.To<LoadPrimaryGameDataCommand>()
 				.To<LoadInitialBundlesCommand>()
+				.To<InitGameQualitySettingsCommand>()
 				.To<InitAuthCommand>()
 				.InSequence();
 			commandBinder.Bind<LoginSuccessSignal>().To<GDPRPopupCommand>();
@@ -613,9 +613,14 @@ namespace RalveZa
 			injectionBinder.Bind<ITapScreenService>().ToValue(contextView.AddComponent<TapScreenService>()).CrossContext();
 			injectionBinder.Bind<ILocalNotificationService>().ToValue(contextView.AddComponent<AndroidLocalNotificationService>()).CrossContext();
 			injectionBinder.Bind<IRemoteNotificationService>().ToValue(contextView.AddComponent<AndroidRemoteNotificationService>()).CrossContext();
-			// Views: they register with this context, and are injected, as they wake.
-			injectionBinder.Bind<IMessageService>().ToValue(contextView.AddComponent<UIMessageService>()).CrossContext();
-			injectionBinder.Bind<IBadgesService>().ToValue(contextView.AddComponent<UIBadgesService>()).CrossContext();
+			// Views: they register with this context, and are injected, as they wake; each one's mediator takes the
+			// other, so both are bound before they wake, on the root's child that holds them.
+			GameObject views = new GameObject("views");
+			views.SetActive(false);
+			views.transform.SetParent(contextView.transform);
+			injectionBinder.Bind<IMessageService>().ToValue(views.AddComponent<UIMessageService>()).CrossContext();
+			injectionBinder.Bind<IBadgesService>().ToValue(views.AddComponent<UIBadgesService>()).CrossContext();
+			views.SetActive(true);
 		}
 	}
 }

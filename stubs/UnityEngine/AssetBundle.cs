@@ -1,6 +1,8 @@
 // Stand-in of the Unity engine (not rebuilt): AssetBundle and Caching. Unity's bundle format is not read
-// here: a bundle's bytes are taken as a zip archive of its assets, where a text file (Resources' extensions)
-// is a TextAsset; other bytes make one TextAsset. An asset the bundle lacks is a blank GameObject placeholder.
+// here: a bundle's bytes are taken as a zip archive of its assets, where an image (.png, .jpg, .tga) is a blank
+// Texture2D, a prefab (.prefab: the full names of its components, one a line) a blank GameObject with those
+// components, and any other file a TextAsset; other bytes make one TextAsset. An asset the bundle lacks is a blank
+// GameObject placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +13,7 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
+        static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".tga" };
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         Object main;
 
@@ -27,7 +30,11 @@ namespace UnityEngine
                     {
                         MemoryStream content = new MemoryStream();
                         using (Stream s = entry.Open()) s.CopyTo(content);
-                        TextAsset asset = new TextAsset(content.ToArray()) { name = Path.GetFileNameWithoutExtension(entry.Name) };
+                        string assetName = Path.GetFileNameWithoutExtension(entry.Name);
+                        string extension = Path.GetExtension(entry.Name).ToLowerInvariant();
+                        Object asset = imageExtensions.Contains(extension) ? Resources.Placeholder(typeof(Texture2D), assetName)
+                            : extension == ".prefab" ? (Object)Prefab(assetName, new TextAsset(content.ToArray()).text)
+                            : new TextAsset(content.ToArray()) { name = assetName };
                         bundle.assets[entry.FullName] = asset;
                         bundle.assets[Path.ChangeExtension(entry.FullName, null)] = asset;
                         bundle.assets[entry.Name] = asset;
@@ -38,6 +45,19 @@ namespace UnityEngine
             else bundle.main = new TextAsset(bytes) { name = bundle.name };
             Caching.cached.Add(url ?? "");
             return bundle;
+        }
+
+        // A prefab: a blank GameObject outside the scene with the components named, one type's full name a line.
+        static GameObject Prefab(string name, string components)
+        {
+            GameObject prefab = new GameObject(name, true);
+            foreach (string line in components.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && l[0] != '#'))
+            {
+                Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(line)).FirstOrDefault(t => t != null);
+                if (type == null) Debug.LogError("Prefab " + name + ": no component type " + line);
+                else prefab.AddComponent(type);
+            }
+            return prefab;
         }
 
         public Object mainAsset { get { return main ?? (main = Resources.Placeholder(typeof(GameObject), name)); } }

@@ -15,17 +15,17 @@ namespace UnityEngine
 
         public WWW(string url) { transfer = new WebTransfer(url, "GET", null, null); this.url = url; }
 
-        public bool isDone { get { return transfer.isDone; } }
-        public float progress { get { return transfer.isDone ? 1f : 0f; } }
-        public string error { get { return transfer.isDone ? transfer.error ?? transfer.httpError : null; } }
-        public byte[] bytes { get { return transfer.isDone ? transfer.data : new byte[0]; } }
+        public bool isDone { get { return transfer.finished; } }
+        public float progress { get { return transfer.finished ? 1f : 0f; } }
+        public string error { get { return transfer.finished ? transfer.error ?? transfer.httpError : null; } }
+        public byte[] bytes { get { return transfer.finished ? transfer.data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public int bytesDownloaded { get { return bytes.Length; } }
         // The image is not decoded: a blank placeholder texture named after the URL.
         public Texture2D texture { get { return isDone ? new Texture2D { name = url } : null; } }
         public AssetBundle assetBundle { get { return bundle ?? (bundle = isDone && error == null ? AssetBundle.FromBytes(bytes, url) : null); } }
 
-        public override bool keepWaiting { get { return !transfer.isDone; } }
+        public override bool keepWaiting { get { return !transfer.finished; } }
 
         public void Dispose() { }
     }

@@ -73,9 +73,20 @@ namespace UnityEngine
             if (tasks.Length > 0) Task.WaitAll(tasks, timeout);
         }
 
+        // Done as soon as the transfer has ended, as Unity's isDone is, so that code spinning on it (waiting for the
+        // transfer within one frame) ends; its completion is then taken at once.
+        internal bool finished
+        {
+            get
+            {
+                if (!isDone && task.IsCompleted) Poll();
+                return isDone;
+            }
+        }
+
         internal override void Poll()
         {
-            if (!task.IsCompleted) return;
+            if (isDone || !task.IsCompleted) return;
             isDone = true;
             if (completed != null) completed();
         }

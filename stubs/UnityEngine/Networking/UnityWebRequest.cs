@@ -38,7 +38,7 @@ namespace UnityEngine.Networking
             return transfer;
         }
 
-        public bool isDone { get { return transfer != null && transfer.isDone; } }
+        public bool isDone { get { return transfer != null && transfer.finished; } }
         // A transport failure only, as UnityWebRequest of that time: an error status's body is the download.
         public string error { get { return isDone ? transfer.error : null; } }
         public bool isError { get { return error != null; } }

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Threading;
+using RalveZa.Host;
+using strange.extensions.context.impl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace RalveZa.Tests
+{
+    /// <summary>
+    /// The start as the host makes it (host/Program.cs): the server stand-in on the settings' address, the scene
+    /// table, the boot scene's MainRoot; then frames of the player loop, through StartSignal, the config and data
+    /// loads and the login the server answers, into the menu scene's context, from which a mission's match is
+    /// created on the server and made the client's current match, on its map from the served data.
+    /// </summary>
+    [Collection("BattleCore")]
+    public class StartTests
+    {
+        [Fact]
+        public void TheStartLogsInThroughTheServerReachesTheMenuFromWhichAMissionMatchIsMade()
+        {
+            PlayerLoop.fixedTimeStep = true;
+            PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+            Context.firstContext = null;
+            using (GameServer.Server server = StartServer())
+            {
+                Program.RegisterScenes();
+                // The boot scene, as the player starts (another test may have started the player loop already).
+                SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
+                for (int frames = 0; frames < 1500 && UISceneRoot.instance == null; frames += 10) PlayerLoop.Run(10);
+
+                Assert.Single(server.store.players);
+                UISceneContext menu = Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
+                Assert.NotNull(menu.injectionBinder.GetInstance<IUnitTraitService>());
+
+                MatchVO started = null;
+                menu.injectionBinder.GetInstance<IMatchService>().CreateMissionMatch("mission_1", true).Then(match => started = match);
+                for (int frames = 0; frames < 300 && started == null; frames += 10) PlayerLoop.Run(10);
+
+                Assert.Contains(started.match_id, server.store.matches.Keys);
+                MatchModel current = menu.injectionBinder.GetInstance<ICurrentMatchService>().currentMatch;
+                Assert.Equal(started.match_id, current.id);
+                Assert.Equal("map_1", current.map.id);
+            }
+        }
+
+        // The settings' port may be held a moment by another run of the program on this machine.
+        private static GameServer.Server StartServer()
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try { return Program.StartServer(null); }
+                catch (HttpListenerException) when (attempt < 60) { Thread.Sleep(1000); }
+            }
+        }
+    }
+}
