@@ -25,6 +25,7 @@ namespace RalveZa.Tests
             PlayerLoop.fixedTimeStep = true;
             PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
             Context.firstContext = null;
+            GameProperties.Load();
             using (GameServer.Server server = StartServer())
             {
                 Program.RegisterScenes();
