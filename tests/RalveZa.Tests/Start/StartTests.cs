@@ -49,7 +49,7 @@ namespace RalveZa.Tests
         }
 
         // The settings' port may be held a moment by another run of the program on this machine.
-        private static GameServer.Server StartServer()
+        internal static GameServer.Server StartServer()
         {
             for (int attempt = 0; ; attempt++)
             {
