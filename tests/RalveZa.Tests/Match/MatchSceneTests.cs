@@ -79,7 +79,10 @@ namespace RalveZa.Tests
                 }
                 Assert.Equal(new Point2(1, 1), match.state.playerStates[user].units[0].currentTile.position);
 
+                // The scenes go with the test, so the next start finds no menu standing.
                 UnityEngine.Object.Destroy(MatchSceneRoot.instance.gameObject);
+                UnityEngine.Object.Destroy(UISceneRoot.instance.gameObject);
+                UnityEngine.Object.Destroy((GameObject)Context.firstContext.contextView);
                 PlayerLoop.Run(1);
             }
         }
