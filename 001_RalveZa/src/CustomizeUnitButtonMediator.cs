@@ -3,7 +3,7 @@ using UnityEngine;
 namespace RalveZa
 {
     /// <summary>
-    /// Turns a click on the customize button into a CustomizeUnitSignal carrying the view's unit.
+    /// Turns a click on the customize button into a CustomizeUnitSignal carrying the view's unit as an EntityUpgrade.
     /// </summary>
     public class CustomizeUnitButtonMediator : ListenerMediator
     {
@@ -32,8 +32,7 @@ namespace RalveZa
                 view.button.presentableView.HideView();
             }
 
-            // The dispatched unit is null if Init was never called.
-            customizeUnitSignal.Dispatch(view.unit);
+            customizeUnitSignal.Dispatch(new EntityUpgrade(view.unit));
         }
     }
 }

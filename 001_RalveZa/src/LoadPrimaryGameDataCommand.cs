@@ -27,15 +27,16 @@ namespace RalveZa
         [Inject] public IGameIntroService gameIntroService { get; set; }
         [Inject] public ITriggerDataProvider triggerDataProvider { get; set; }
         [Inject] public IManifestFileDataProvider manifestFileData { get; set; }
+        [Inject] public ICampaignDataProvider campaignData { get; set; }
 
         [Inject] public DataLoadTimedoutSignal dataLoadTimedoutSignal { get; set; }
 
         /// <summary>
-        /// Must equal the number of CheckCompleteStatus callbacks wired in Execute: twelve
-        /// providers, all match data and upgrade data make 14. Adding a provider without raising it
+        /// Must equal the number of CheckCompleteStatus callbacks wired in Execute: thirteen
+        /// providers, all match data and upgrade data make 15. Adding a provider without raising it
         /// releases early; a callback that never fires stalls loading.
         /// </summary>
-        private const int TOTAL_DATA_PROVIDERS_COUNT = 14;
+        private const int TOTAL_DATA_PROVIDERS_COUNT = 15;
         private int currentDataCompleteCount = 0;
 
         public override void Execute()
@@ -59,6 +60,7 @@ namespace RalveZa
             sparkProfileData.Init(() => CheckCompleteStatus("sparkProfile"));
             sparkBehaviorData.Init(() => CheckCompleteStatus("sparkBehavior"));
             sensoTrainingDataProvider.Init(() => CheckCompleteStatus("sensoTrainingData"));
+            campaignData.Init(() => CheckCompleteStatus("campaignData"));
 
             // Match data loads only after the trigger collection arrives and counts once; the
             // trigger load itself is not counted.

@@ -35,7 +35,7 @@ namespace RalveZa {
 
 	public class ForceUnitRefreshSignal : Signal { }
 
-	public class CustomizeUnitSignal : Signal<UnitModel> { 
+	public class CustomizeUnitSignal : Signal<EntityUpgrade> { 
 	}
 
 	public class TryUnitSignal : Signal<UnitModel> {

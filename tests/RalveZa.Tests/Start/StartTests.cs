@@ -36,6 +36,7 @@ namespace RalveZa.Tests
                 Assert.Single(server.store.players);
                 UISceneContext menu = Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
                 Assert.NotNull(menu.injectionBinder.GetInstance<IUnitTraitService>());
+                Assert.Contains("campaign_1", menu.injectionBinder.GetInstance<ICampaignService>().mainCampaign.Keys);
 
                 MatchVO started = null;
                 menu.injectionBinder.GetInstance<IMatchService>().CreateMissionMatch("mission_1", true).Then(match => started = match);
