@@ -204,7 +204,7 @@ namespace RalveZa
 
 		private void InitialDeck()
 		{
-			
+			SetupInitialDecks();
 		}
 
 		private void SetupInitialDecks(bool useFirstDeckAsTemplate = false)
@@ -232,8 +232,7 @@ namespace RalveZa
 			
 			for (int i = deckCollection.unitDecks.Count; i < GameProperties.unitsMaxDeckSlots; i++)
 			{
-				// New decks reuse the template deck's lists as passed; whether they are copied
-				// depends on UnitDeckVO.
+				// New decks get copies of the template deck's lists (UnitDeckVO copies them).
 				UnitDeckVO newDeck = new UnitDeckVO(defaultDeck.sensoClasses, defaultDeck.unitClasses, defaultDeck.supers);
 				// Names are 1-based by slot, e.g. slot index 2 becomes "My Deck 3".
 				newDeck.deckName = String.Format("My Deck {0}", i + 1);

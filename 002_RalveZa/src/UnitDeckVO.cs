@@ -19,9 +19,10 @@ namespace RalveZa
 
 		public UnitDeckVO(List<string> sensoClasses, List<string> unitClasses, List<string> supers)
 		{
-			this.sensoClasses = sensoClasses;
-			this.unitClasses = unitClasses;
-			this.supers = supers;
+			// Each deck keeps its own lists: decks made from one template change apart.
+			this.sensoClasses = new List<string>(sensoClasses);
+			this.unitClasses = new List<string>(unitClasses);
+			this.supers = new List<string>(supers);
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in of the game's server (not rebuilt): the calls about the account and the connection: login (an account
 // per provider and access token, made on a first device login when the client allows it; a session token per
-// login), heartbeat, analytics and support (taken and counted), device registration, friends and the leaderboard
-// (every player, by pvp cred).
+// login), heartbeat, analytics and support (taken and counted), device registration, friends and the leaderboards
+// (those of the game data's "leaderboard" list in play now; every player, by pvp cred).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,8 +11,6 @@ namespace GameServer
 {
     public class AccountCalls
     {
-        public const string LEADERBOARD_PVP = "pvp";
-
         readonly Server server;
 
         public AccountCalls(Server server)
@@ -139,8 +137,17 @@ namespace GameServer
             reply["scores"] = new JArray(ranked.Skip(offset).Take(count > 0 ? count : ranked.Count).Select(score));
             reply["scores_myrank"] = new JArray(new JObject { ["rankNumber"] = ranked.IndexOf(call.player) + 1, ["score"] = score(call.player) });
             reply["offset_index"] = offset;
-            reply["available_leaderboard_ids"] = new JArray(LEADERBOARD_PVP);
+            reply["available_leaderboard_ids"] = new JArray(InPlay().Select(board => board["id"]));
             return reply;
+        }
+
+        /// <summary>The leaderboards of the game data whose time has begun and not ended (an end of 0 never comes).</summary>
+        IEnumerable<JToken> InPlay()
+        {
+            byte[] data = server.content.Get("data/leaderboard.json");
+            long now = Player.Now();
+            return (data == null ? new JArray() : JArray.Parse(System.Text.Encoding.UTF8.GetString(data)))
+                .Where(board => ((long?)board["date_begin"] ?? 0) <= now && ((long?)board["date_end"] ?? 0) is long end && (end == 0 || end > now));
         }
     }
 }

@@ -22,31 +22,43 @@ namespace RalveZa.Tests
         [Fact]
         public void TheStartLogsInThroughTheServerReachesTheMenuFromWhichAMissionMatchIsMade()
         {
-            PlayerLoop.fixedTimeStep = true;
-            PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
-            Context.firstContext = null;
-            GameProperties.Load();
             using (GameServer.Server server = StartServer())
             {
-                Program.RegisterScenes();
-                // The boot scene, as the player starts (another test may have started the player loop already).
-                SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
-                for (int frames = 0; frames < 1500 && UISceneRoot.instance == null; frames += 10) PlayerLoop.Run(10);
+                UISceneContext menu = StartToMenu();
 
                 Assert.Single(server.store.players);
-                UISceneContext menu = Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
                 Assert.NotNull(menu.injectionBinder.GetInstance<IUnitTraitService>());
                 Assert.Contains("campaign_1", menu.injectionBinder.GetInstance<ICampaignService>().mainCampaign.Keys);
 
                 MatchVO started = null;
                 menu.injectionBinder.GetInstance<IMatchService>().CreateMissionMatch("mission_1", true).Then(match => started = match);
-                for (int frames = 0; frames < 300 && started == null; frames += 10) PlayerLoop.Run(10);
+                Run(300, () => started != null);
 
                 Assert.Contains(started.match_id, server.store.matches.Keys);
                 MatchModel current = menu.injectionBinder.GetInstance<ICurrentMatchService>().currentMatch;
                 Assert.Equal(started.match_id, current.id);
                 Assert.Equal("map_1", current.map.id);
             }
+        }
+
+        /// <summary>The program started as the host starts it, run into the menu scene's context.</summary>
+        internal static UISceneContext StartToMenu()
+        {
+            PlayerLoop.fixedTimeStep = true;
+            PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+            Context.firstContext = null;
+            GameProperties.Load();
+            UISceneRoot before = UISceneRoot.instance;
+            Program.RegisterScenes();
+            // The boot scene, as the player starts (another test may have started the player loop already).
+            SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
+            Run(1500, () => UISceneRoot.instance != before);
+            return Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
+        }
+
+        internal static void Run(int frames, Func<bool> until)
+        {
+            for (int frame = 0; frame < frames && !until(); frame += 10) PlayerLoop.Run(10);
         }
 
         // The settings' port may be held a moment by another run of the program on this machine.
