@@ -52,7 +52,7 @@ namespace RalveZa.Tests
             Program.RegisterScenes();
             // The boot scene, as the player starts (another test may have started the player loop already).
             SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
-            Run(1500, () => UISceneRoot.instance != before);
+            Run(1500, () => UISceneRoot.instance != before && UISceneRoot.instance.context != null);
             return Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
         }
 
