@@ -2,7 +2,8 @@
 // player, or pass and play), get (all, active, archived or by id; fetching a finished match archives it for the
 // player), update (turn actions, snapshot, next player, settings, metadata, a paid unlock; refused when the
 // update_sequence is not the match's), complete, delete, and the matchmaker, which pairs two players of one queue
-// into a PvP match. The other players of a match hear of it through notification items.
+// into a PvP match (on the map asked for, else the game data's first). The other players of a match hear of it
+// through notification items.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -187,6 +188,14 @@ namespace GameServer
             return Matches();
         }
 
+        /// <summary>The map the matchmaker gives a match when the players asked for none: the game data's first.</summary>
+        string FirstMap()
+        {
+            string maps = System.IO.Path.Combine(server.content.root, "data", "map");
+            string first = System.IO.Directory.GetFiles(maps, "*.json").OrderBy(f => f, StringComparer.Ordinal).First();
+            return (string)JObject.Parse(System.IO.File.ReadAllText(first))["id"];
+        }
+
         /// <summary>
         /// metadata says what to do: "get" the queues, "enter" one (the second player to wait in a queue gets a PvP
         /// match with the first, and both hear of it), "cancel" or "cancel_check" the wait.
@@ -198,7 +207,7 @@ namespace GameServer
             JObject reply = Server.Ok();
             if (metadata.ContainsKey("get"))
             {
-                reply["available_queues"] = new JArray(new JObject { ["name"] = "PvP", ["description"] = "Player vs Player", ["match_queue"] = DEFAULT_QUEUE });
+                reply["available_queues"] = new JArray(new JObject { ["id"] = DEFAULT_QUEUE, ["name"] = "PvP", ["description"] = "Player vs Player", ["match_queue"] = DEFAULT_QUEUE });
             }
             else if (metadata.ContainsKey("enter"))
             {
@@ -208,7 +217,7 @@ namespace GameServer
                 {
                     waiting.Remove(queue);
                     Player other = server.store.players[otherId];
-                    JObject match = NewMatch(PVP, call.Text("map_id"), null, null, call.Map("metadata"), Seat(other, "accepted"), Seat(call.player, "accepted"));
+                    JObject match = NewMatch(PVP, string.IsNullOrEmpty(call.Text("map_id")) ? FirstMap() : call.Text("map_id"), null, null, call.Map("metadata"), Seat(other, "accepted"), Seat(call.player, "accepted"));
                     Notify(match, null, "match_created");
                 }
                 else

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace RalveZa.Tests
+{
+    /// <summary>
+    /// The matchmaker on the server stand-in pairs two players of one queue; the player in the menu hears of the
+    /// match through the notifications it polls, which the match service fetches and the matchmaker hands on.
+    /// </summary>
+    [Collection("BattleCore")]
+    public class MatchmakerTests
+    {
+        [Fact]
+        public void TwoPlayersInTheQueueGetAPvPMatchOnAMapThatReachesTheMatchmakersCaller()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                var menu = StartTests.StartToMenu();
+                var first = ServerNetwork.LogIn(server.baseUrl, "device-first");
+                first.ExecuteRequest(new EnterMatchmakerRequestVO(new MatchmakerModel { matchQueue = "pvp", metadata = new Dictionary<string, string> { { "enter", "" } } }));
+
+                var matchmaker = menu.injectionBinder.GetInstance<IMatchmakerService>();
+                matchmaker.RetrieveMatchmakerQueues();
+                StartTests.Run(100, () => matchmaker.GetMatchmakerQueues() != null);
+                MatchVO found = null;
+                var model = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP };
+                matchmaker.EnterMatchmaking(model, null, match => found = match, error => Assert.Fail(error));
+                menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
+                StartTests.Run(300, () => found != null);
+
+                Assert.Equal(first.login.turbo_user_id, found.players[0].id);
+                Assert.Equal("map_1", found.map_id);
+                Assert.NotNull(found.match_settings);
+                Assert.False(matchmaker.IsInMatchMakingState());
+            }
+        }
+    }
+}
