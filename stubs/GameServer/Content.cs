@@ -59,6 +59,13 @@ namespace GameServer
             return null;
         }
 
+        /// <summary>The ids of the game data's maps (data/map/), in order.</summary>
+        public IEnumerable<string> Maps()
+        {
+            string maps = Path.Combine(root, "data", "map");
+            return Directory.Exists(maps) ? Directory.GetFiles(maps).Select(Path.GetFileNameWithoutExtension).OrderBy(id => id) : Enumerable.Empty<string>();
+        }
+
         public JObject NewPlayer()
         {
             byte[] start = Read("new-player.json");

@@ -2,7 +2,8 @@
 // player, or pass and play), get (all, active, archived or by id; fetching a finished match archives it for the
 // player), update (turn actions, snapshot, next player, settings, metadata, a paid unlock; refused when the
 // update_sequence is not the match's), complete, delete, and the matchmaker, which pairs two players of one queue
-// into a PvP match. The other players of a match hear of it through notification items.
+// into a PvP match, run by the battle process at the address its metadata names (this server: BattleCalls). The other
+// players of a match hear of it through notification items; a push that nudges them is recorded, not delivered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,7 @@ namespace GameServer
             methods["match/complete"] = Server.PlayerOnly(Complete);
             methods["match/delete"] = Server.PlayerOnly(Delete);
             methods["matchmaker"] = Server.PlayerOnly(Matchmaker);
+            methods["notification/push"] = Server.PlayerOnly(Push);
         }
 
         static JObject Matches(params JObject[] matches)
@@ -73,6 +75,12 @@ namespace GameServer
                 ["match_reward_currency"] = new JObject(), ["metadata"] = JObject.FromObject(metadata),
                 ["item_inventory_server_url"] = server.baseUrl, ["turns"] = 0, ["date_updated"] = GameServer.Player.Now()
             };
+            if (type == PVP)
+            {
+                Uri battleProcess = new Uri(server.baseUrl);
+                match["metadata"]["battle_process_host"] = battleProcess.Host;
+                match["metadata"]["battle_process_port"] = battleProcess.Port.ToString();
+            }
             server.store.matches[(string)match["match_id"]] = match;
             return match;
         }
@@ -187,9 +195,20 @@ namespace GameServer
             return Matches();
         }
 
+        /// <summary>Records a push to each other player of the caller's match (a device service delivers it; not rebuilt).</summary>
+        JObject Push(Call call)
+        {
+            JObject match = Own(call);
+            if (match == null) return Server.Fail("match_not_found", "No match " + call.Text("match_id"));
+            foreach (JObject seat in match["players"].Where(p => (string)p["id"] != call.player.id))
+                server.store.pushes.Add(new JObject { ["to"] = seat["id"], ["from"] = call.player.id, ["match_id"] = match["match_id"], ["date"] = GameServer.Player.Now() });
+            return Server.Ok();
+        }
+
         /// <summary>
         /// metadata says what to do: "get" the queues, "enter" one (the second player to wait in a queue gets a PvP
-        /// match with the first, and both hear of it), "cancel" or "cancel_check" the wait.
+        /// match with the first, on the map asked for or else the game data's first, and both hear of it), "cancel" or
+        /// "cancel_check" the wait.
         /// </summary>
         JObject Matchmaker(Call call)
         {
@@ -208,7 +227,8 @@ namespace GameServer
                 {
                     waiting.Remove(queue);
                     Player other = server.store.players[otherId];
-                    JObject match = NewMatch(PVP, call.Text("map_id"), null, null, call.Map("metadata"), Seat(other, "accepted"), Seat(call.player, "accepted"));
+                    string mapId = string.IsNullOrEmpty(call.Text("map_id")) ? server.content.Maps().FirstOrDefault() : call.Text("map_id");
+                    JObject match = NewMatch(PVP, mapId, null, null, call.Map("metadata"), Seat(other, "accepted"), Seat(call.player, "accepted"));
                     Notify(match, null, "match_created");
                 }
                 else

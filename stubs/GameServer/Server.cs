@@ -42,6 +42,7 @@ namespace GameServer
             new MatchCalls(this).Register(methods);
             new ShopCalls(this).Register(methods);
             new ProfileCalls(this).Register(methods);
+            new BattleCalls(this).Register(methods);
             listener.Prefixes.Add(baseUrl);
         }
 

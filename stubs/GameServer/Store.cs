@@ -1,5 +1,5 @@
 // Stand-in of the game's server (not rebuilt): everything it keeps: players, the accounts and session tokens that
-// lead to them, matches (as the client's MatchVO JSON) and the matchmaker's queue. Saved as JSON after each call
+// lead to them, matches (as the client's MatchVO JSON), the matchmaker's queue and the pushes sent. Saved as JSON after each call
 // when it was given a file.
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,8 @@ namespace GameServer
         public Dictionary<string, JObject> matches = new Dictionary<string, JObject>();
         /// <summary>Match queue to the id of the player waiting in it.</summary>
         public Dictionary<string, string> waiting = new Dictionary<string, string>();
+        /// <summary>The push notifications sent to players (delivered by a device service, not rebuilt).</summary>
+        public List<JObject> pushes = new List<JObject>();
         public int nextId;
 
         [JsonIgnore] string file;

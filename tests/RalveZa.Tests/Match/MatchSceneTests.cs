@@ -19,7 +19,7 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class MatchSceneTests
     {
-        private static void Run(int frames, Func<bool> until)
+        internal static void Run(int frames, Func<bool> until)
         {
             for (int run = 0; run < frames && !until(); run++) PlayerLoop.Run(1);
             Assert.True(until());
