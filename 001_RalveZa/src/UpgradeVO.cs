@@ -7,7 +7,7 @@ namespace RalveZa
     /// An upgrade of the catalog: what it needs and uses up, what it grants, and how long it takes.
     /// </summary>
     [ZeroFormattable]
-    public class UpgradeVO
+    public class UpgradeVO : IIdentifiable
     {
         [Index(0)]
         public virtual string id { get; set; }

@@ -1,6 +1,7 @@
 // Stand-in of the game's server (not rebuilt): the calls about a player's items: get (by ids, by tags, the currency
 // balance, or the app manifests, which need no session), create, update, delete, notifications (with the server's
-// time), counted events, achievements (each claimed once), quests and upgrades (paid from the balance), and gacha
+// time), counted events, achievements (each claimed once, giving its reward entries), quests (activated, bought or
+// redeemed, giving their rewards), upgrades (paid with items and currency, giving their output entries), and gacha
 // crates (opened once, giving the items their data lists under "rewards").
 using System;
 using System.Collections.Generic;
@@ -14,12 +15,17 @@ namespace GameServer
         public const string APP_MANIFESTS = "get-app-manifests";
         public const string NOTIFICATION = "notification";
         public const string SERVER_TIME = "server_time";
+        public const string ACHIEVEMENTS = "achievements";
+        public const string QUEST_READY = "quest_state_ready";
+        public const string QUEST_COMPLETED = "quest_state_completed";
 
         readonly Server server;
+        readonly ShopCalls shop;
 
         public ItemCalls(Server server)
         {
             this.server = server;
+            shop = new ShopCalls(server);
         }
 
         public void Register(Dictionary<string, Func<Call, JObject>> methods)
@@ -120,27 +126,62 @@ namespace GameServer
             return reply;
         }
 
+        /// <summary>The entry of the id in a game data list (data/<file>.json), or null.</summary>
+        JToken Data(string file, string id)
+        {
+            byte[] data = server.content.Get("data/" + file + ".json");
+            return data == null ? null : JArray.Parse(System.Text.Encoding.UTF8.GetString(data)).FirstOrDefault(u => (string)u["id"] == id);
+        }
+
+        /// <summary>
+        /// Claims an achievement of the game data once: its reward entries (shop entries) are given, and the claim is
+        /// kept in the player's achievements item, whose list (every claim) is answered.
+        /// </summary>
         JObject ClaimAchievement(Call call)
         {
             string id = call.Text("achievement_id");
-            if (call.player.claimedAchievements.Contains(id)) return Server.Fail("already_claimed", "Achievement " + id + " was claimed");
-            call.player.claimedAchievements.Add(id);
+            JToken achievement = Data("achievement", id);
+            if (achievement == null) return Server.Fail("achievement_not_found", "No achievement " + id);
+            JObject item = call.player.Tagged(new[] { ACHIEVEMENTS }).FirstOrDefault() ?? call.player.AddItem(new[] { ACHIEVEMENTS }, 1, "[]", null);
+            JArray claimed = JArray.Parse((string)item["data"]);
+            if (claimed.Any(a => (string)a["achievement_id"] == id)) return Server.Fail("already_claimed", "Achievement " + id + " was claimed");
+            claimed.Add(new JObject { ["achievement_id"] = id, ["total"] = 1 });
+            item["data"] = claimed.ToString(Newtonsoft.Json.Formatting.None);
+            Touch(item);
+            JArray rewards = new JArray();
+            foreach (JToken entry in achievement["reward_entry_ids"] ?? new JArray())
+                foreach (JToken reward in shop.Grant(call.player, (shop.Entry((string)entry) ?? new JObject())["product_records"])) rewards.Add(reward);
             JObject reply = Items("currency_balance", call.player.Currency());
-            reply["achievements"] = new JArray(new JObject { ["achievement_id"] = id, ["total"] = 1 });
-            reply["reward_items"] = new JArray();
+            reply["achievements"] = claimed;
+            reply["reward_items"] = rewards;
             return reply;
         }
 
-        /// <summary>Pays the quest's price and records its actions in the quest item's metadata.</summary>
+        /// <summary>
+        /// Acts on the quest item (its data is the quest): "activate" activates it; "purchase" pays its price and
+        /// completes it; with no action, a ready quest is redeemed (completed). A completed quest gives its rewards.
+        /// </summary>
         JObject Quest(Call call)
         {
             JObject item = call.player.Item(call.Text("item_id"));
             if (item == null) return Server.Fail("item_not_found", "No quest " + call.Text("item_id"));
-            JObject payment = call.data["payment"] as JObject;
-            if (!call.player.Pay(payment == null ? null : payment.ToObject<Dictionary<string, int>>())) return Server.Fail("insufficient_funds", "Not enough currency");
-            foreach (KeyValuePair<string, string> action in call.Map("actions")) item["metadata"][action.Key] = action.Value;
+            JObject quest = JObject.Parse((string)item["data"]);
+            Dictionary<string, string> actions = call.Map("actions");
+            bool complete = actions.ContainsKey("purchase") || (actions.Count == 0 && (string)quest["state"] == QUEST_READY);
+            if ((string)quest["state"] == QUEST_COMPLETED || (actions.Count == 0 && !complete)) return Server.Fail("quest_not_ready", "Quest " + call.Text("item_id") + " is not ready");
+            JObject price = quest["price"] as JObject;
+            if (actions.ContainsKey("purchase") && !call.player.Pay(price == null ? null : price.ToObject<Dictionary<string, int>>())) return Server.Fail("insufficient_funds", "Not enough currency");
+            if (actions.ContainsKey("activate")) quest["activated"] = true;
+            JArray rewards = new JArray();
+            if (complete)
+            {
+                quest["state"] = QUEST_COMPLETED;
+                foreach (JToken records in quest["reward_records"] ?? new JArray())
+                    foreach (JToken reward in shop.Grant(call.player, records)) rewards.Add(reward);
+            }
+            item["data"] = quest.ToString(Newtonsoft.Json.Formatting.None);
             JObject reply = Items("updated_inventory_items", new[] { Touch(item) });
-            reply["inventory_items"] = new JArray();
+            reply["inventory_items"] = rewards;
             return Items("currency_balance", call.player.Currency(), reply);
         }
 
@@ -161,20 +202,31 @@ namespace GameServer
         }
 
         /// <summary>
-        /// An upgrade of the game data's "upgrade" list: its input (currency by tag) is paid, and the player gets an
-        /// item recording it.
+        /// An upgrade of the game data's "upgrade" list: its input items (by template) are used up and its input
+        /// currency (by tag) paid, and the player gets its output reward entries (shop entries).
         /// </summary>
         JObject Upgrade(Call call)
         {
             string id = call.Text("upgrade_id");
-            byte[] data = server.content.Get("data/upgrade.json");
-            JToken upgrade = data == null ? null : JArray.Parse(System.Text.Encoding.UTF8.GetString(data)).FirstOrDefault(u => (string)u["id"] == id);
+            JToken upgrade = Data("upgrade", id);
             if (upgrade == null) return Server.Fail("upgrade_not_found", "No upgrade " + id);
+            List<KeyValuePair<JObject, long>> used = new List<KeyValuePair<JObject, long>>();
+            foreach (JToken record in upgrade["input_product_records"] ?? new JArray())
+            {
+                JObject owned = call.player.items.FirstOrDefault(i => (string)i["template_id"] == (string)record["id"] && (long)i["quantity"] >= (long)record["quantity"]);
+                if (owned == null) return Server.Fail("insufficient_items", "Not enough " + (string)record["id"]);
+                used.Add(new KeyValuePair<JObject, long>(owned, (long)record["quantity"]));
+            }
             JObject input = upgrade["input_tag_records"] as JObject;
             if (!call.player.Pay(input == null ? null : input.ToObject<Dictionary<string, int>>())) return Server.Fail("insufficient_funds", "Not enough currency");
-            JObject reply = Items("items", new[] { call.player.AddItem(new[] { "entity_upgrade" }, 1, null, id) });
-            reply["updated_inventory_items"] = new JArray();
-            reply["deleted_inventory_items"] = new JArray();
+            foreach (KeyValuePair<JObject, long> use in used) Touch(use.Key)["quantity"] = (long)use.Key["quantity"] - use.Value;
+            call.player.items.RemoveAll(i => used.Any(u => u.Key == i) && (long)i["quantity"] == 0);
+            JArray outputs = new JArray();
+            foreach (JToken entry in upgrade["output_reward_entry_ids"] ?? new JArray())
+                foreach (JToken output in shop.Grant(call.player, (shop.Entry((string)entry) ?? new JObject())["product_records"])) outputs.Add(output);
+            JObject reply = Items("items", outputs.Cast<JObject>());
+            reply["updated_inventory_items"] = new JArray(used.Where(u => (long)u.Key["quantity"] > 0).Select(u => u.Key));
+            reply["deleted_inventory_items"] = new JArray(used.Where(u => (long)u.Key["quantity"] == 0).Select(u => u.Key));
             return Items("currency_balance", call.player.Currency(), reply);
         }
     }

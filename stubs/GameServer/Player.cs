@@ -1,6 +1,6 @@
 // Stand-in of the game's server (not rebuilt): what it keeps of a player: the profile, the inventory items (the
 // currency balance among them: items tagged "currency-balance" whose quantity is the amount), and the events and
-// achievements it has counted.
+// achievements it has counted (claimed achievements are an item of theirs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,6 @@ namespace GameServer
         public int secondaryColorIndex = 1;
         public List<JObject> items = new List<JObject>();
         public Dictionary<string, long> events = new Dictionary<string, long>();
-        public List<string> claimedAchievements = new List<string>();
         public int nextItem;
 
         public static long Now()

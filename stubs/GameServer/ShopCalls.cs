@@ -63,7 +63,7 @@ namespace GameServer
 
         JObject Purchase(Call call)
         {
-            JObject entry = Entries(Shop()).FirstOrDefault(e => (string)e["id"] == call.Text("shop_entry_id"));
+            JObject entry = Entry(call.Text("shop_entry_id"));
             if (entry == null) return Server.Fail("entry_not_found", "No shop entry " + call.Text("shop_entry_id"));
             Dictionary<string, int> payment = Price(call.data["payment"]);
             if (payment.Keys.Any(k => k.StartsWith(RECEIPT_PREFIX))) return Server.Fail("payment_required", "The purchase was not paid");
@@ -74,12 +74,31 @@ namespace GameServer
             if (!call.player.Pay(payment.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => (int)(p.Value * quantity))))
                 return Server.Fail("insufficient_funds", "Not enough currency");
 
+            JObject reply = Server.Ok();
+            reply["inventory_items"] = Grant(call.player, entry["product_records"], quantity);
+            reply["updated_inventory_items"] = new JArray();
+            reply["currency_balance"] = new JArray(call.player.Currency());
+            return reply;
+        }
+
+        /// <summary>The shop entry of the id, or null.</summary>
+        public JObject Entry(string id)
+        {
+            return Entries(Shop()).FirstOrDefault(e => (string)e["id"] == id);
+        }
+
+        /// <summary>
+        /// Gives the player each product record (times the quantity): a currency's to its balance, any other as an
+        /// item; answers what was given.
+        /// </summary>
+        public JArray Grant(Player player, JToken records, long quantity = 1)
+        {
             JArray granted = new JArray();
-            foreach (JToken record in (JArray)entry["product_records"] ?? new JArray())
+            foreach (JToken record in (JArray)records ?? new JArray())
             {
                 string id = (string)record["id"];
                 long amount = ((long?)record["quantity"] ?? 1) * quantity;
-                JObject balance = call.player.Currency().FirstOrDefault(c => (string)c["template_id"] == id);
+                JObject balance = player.Currency().FirstOrDefault(c => (string)c["template_id"] == id);
                 if (balance != null)
                 {
                     balance["quantity"] = (long)balance["quantity"] + amount;
@@ -88,14 +107,10 @@ namespace GameServer
                 }
                 else
                 {
-                    granted.Add(call.player.AddItem(CatalogTags(id), amount, null, id));
+                    granted.Add(player.AddItem(CatalogTags(id), amount, null, id));
                 }
             }
-            JObject reply = Server.Ok();
-            reply["inventory_items"] = granted;
-            reply["updated_inventory_items"] = new JArray();
-            reply["currency_balance"] = new JArray(call.player.Currency());
-            return reply;
+            return granted;
         }
 
         List<string> CatalogTags(string productId)
