@@ -20,8 +20,6 @@ namespace RalveZa.Tests
                 first.ExecuteRequest(new EnterMatchmakerRequestVO(new MatchmakerModel { matchQueue = "pvp", metadata = new Dictionary<string, string> { { "enter", "" } } }));
 
                 var matchmaker = menu.injectionBinder.GetInstance<IMatchmakerService>();
-                matchmaker.RetrieveMatchmakerQueues();
-                StartTests.Run(100, () => matchmaker.GetMatchmakerQueues() != null);
                 MatchVO found = null;
                 var model = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP };
                 matchmaker.EnterMatchmaking(model, null, match => found = match, error => Assert.Fail(error));
