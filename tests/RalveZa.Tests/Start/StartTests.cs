@@ -46,6 +46,8 @@ namespace RalveZa.Tests
         {
             PlayerLoop.fixedTimeStep = true;
             PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+            // The program an earlier test started goes, as a player quitting it (its contexts would go on polling).
+            foreach (ContextView view in UnityEngine.Object.FindObjectsOfType<ContextView>()) UnityEngine.Object.DestroyImmediate(view.gameObject);
             Context.firstContext = null;
             GameProperties.Load();
             UISceneRoot before = UISceneRoot.instance;
