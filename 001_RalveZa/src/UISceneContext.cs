@@ -221,6 +221,7 @@ namespace RalveZa
 			commandBinder.Bind<ShowMultiplayerBattleSignal>().To<ShowMultiplayerBattleCommand>().Pooled();
             commandBinder.Bind<ShowCustomizeSignal>().To<ShowCustomizeCommand>().Pooled();
             commandBinder.Bind<CampaignNodeSelectedSignal>().To<CampaignNodeSelectedCommand>().Pooled();
+            commandBinder.Bind<EnterCampaignMatchSignal>().To<EnterCampaignMatchCommand>();
 			commandBinder.Bind<ShowGachaOpenSignal>().To<ShowGachaOpenCommand>().Pooled();
 			commandBinder.Bind<ShowGachaCardRevealSignal>().To<ShowGachaCardRevealCommand>().Pooled();
             commandBinder.Bind<ShowShopSignal>().To<ShowShopCommand>().Pooled();
