@@ -66,6 +66,13 @@ namespace GameServer
             return Directory.Exists(maps) ? Directory.GetFiles(maps).Select(Path.GetFileNameWithoutExtension).OrderBy(id => id) : Enumerable.Empty<string>();
         }
 
+        /// <summary>The entry of the id in a game data list (data/<file>.json), or null.</summary>
+        public JToken Data(string file, string id)
+        {
+            byte[] data = Get("data/" + file + ".json");
+            return data == null ? null : JArray.Parse(Encoding.UTF8.GetString(data)).FirstOrDefault(u => (string)u["id"] == id);
+        }
+
         public JObject NewPlayer()
         {
             byte[] start = Read("new-player.json");

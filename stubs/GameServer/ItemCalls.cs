@@ -126,13 +126,6 @@ namespace GameServer
             return reply;
         }
 
-        /// <summary>The entry of the id in a game data list (data/<file>.json), or null.</summary>
-        JToken Data(string file, string id)
-        {
-            byte[] data = server.content.Get("data/" + file + ".json");
-            return data == null ? null : JArray.Parse(System.Text.Encoding.UTF8.GetString(data)).FirstOrDefault(u => (string)u["id"] == id);
-        }
-
         /// <summary>
         /// Claims an achievement of the game data once: its reward entries (shop entries) are given, and the claim is
         /// kept in the player's achievements item, whose list (every claim) is answered.
@@ -140,7 +133,7 @@ namespace GameServer
         JObject ClaimAchievement(Call call)
         {
             string id = call.Text("achievement_id");
-            JToken achievement = Data("achievement", id);
+            JToken achievement = server.content.Data("achievement", id);
             if (achievement == null) return Server.Fail("achievement_not_found", "No achievement " + id);
             JObject item = call.player.Tagged(new[] { ACHIEVEMENTS }).FirstOrDefault() ?? call.player.AddItem(new[] { ACHIEVEMENTS }, 1, "[]", null);
             JArray claimed = JArray.Parse((string)item["data"]);
@@ -208,7 +201,7 @@ namespace GameServer
         JObject Upgrade(Call call)
         {
             string id = call.Text("upgrade_id");
-            JToken upgrade = Data("upgrade", id);
+            JToken upgrade = server.content.Data("upgrade", id);
             if (upgrade == null) return Server.Fail("upgrade_not_found", "No upgrade " + id);
             List<KeyValuePair<JObject, long>> used = new List<KeyValuePair<JObject, long>>();
             foreach (JToken record in upgrade["input_product_records"] ?? new JArray())

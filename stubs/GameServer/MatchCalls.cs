@@ -1,9 +1,10 @@
 // Stand-in of the game's server (not rebuilt): the calls about matches: create (against the CPU, a mission's AI, a
 // player, or pass and play), get (all, active, archived or by id; fetching a finished match archives it for the
 // player), update (turn actions, snapshot, next player, settings, metadata, a paid unlock; refused when the
-// update_sequence is not the match's), complete, delete, and the matchmaker, which pairs two players of one queue
-// into a PvP match, run by the battle process at the address its metadata names (this server: BattleCalls). The other
-// players of a match hear of it through notification items; a push that nudges them is recorded, not delivered.
+// update_sequence is not the match's), complete (once: each player gets what the match gives it, MatchRewards),
+// delete, and the matchmaker, which pairs two players of one queue into a PvP match, run by the battle process at the
+// address its metadata names (this server: BattleCalls). The other players of a match hear of it through
+// notification items; a push that nudges them is recorded, not delivered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,10 +18,12 @@ namespace GameServer
         public const string DEFAULT_QUEUE = "pvp";
 
         readonly Server server;
+        readonly MatchRewards rewards;
 
         public MatchCalls(Server server)
         {
             this.server = server;
+            rewards = new MatchRewards(server);
         }
 
         public void Register(Dictionary<string, Func<Call, JObject>> methods)
@@ -174,6 +177,7 @@ namespace GameServer
             if (match == null) return Server.Fail("match_not_found", "No match " + call.Text("match_id"));
             int sequence = (int?)call.data["update_sequence"] ?? 0;
             if (sequence != 0 && sequence != (int)match["update_sequence"]) return Server.Fail("invalid_update_sequence", "The match was updated since");
+            bool completed = ((string)match["state"]).StartsWith("completed");
             match["state"] = call.Text("state");
             match["winner_id"] = call.Text("winner_id");
             match["is_surrender"] = (bool?)call.data["is_surrender"] ?? false;
@@ -181,9 +185,23 @@ namespace GameServer
             Advance(match);
             Notify(match, call.player.id, "match_completed");
             JObject reply = Matches(match);
-            reply["currency_balance"] = new JArray(call.player.Currency());
             reply["inventory_items"] = new JArray();
             reply["updated_inventory_items"] = new JArray();
+            // Each player of the match gets its rewards: the caller in the answer, the others by a notification.
+            foreach (JObject seat in completed ? new JArray() : match["players"])
+            {
+                Player player;
+                if (!server.store.players.TryGetValue((string)seat["id"], out player)) continue;
+                JArray updated;
+                JArray given = rewards.Give(player, match, out updated);
+                if (player == call.player)
+                {
+                    reply["inventory_items"] = given;
+                    reply["updated_inventory_items"] = updated;
+                }
+                else if (given.Count > 0) MatchRewards.Notify(player, given, updated);
+            }
+            reply["currency_balance"] = new JArray(call.player.Currency());
             return reply;
         }
 
