@@ -69,8 +69,14 @@ namespace GameServer
         /// <summary>The entry of the id in a game data list (data/<file>.json), or null.</summary>
         public JToken Data(string file, string id)
         {
+            return List(file).FirstOrDefault(u => (string)u["id"] == id);
+        }
+
+        /// <summary>The entries of a game data list (data/<file>.json).</summary>
+        public IEnumerable<JToken> List(string file)
+        {
             byte[] data = Get("data/" + file + ".json");
-            return data == null ? null : JArray.Parse(Encoding.UTF8.GetString(data)).FirstOrDefault(u => (string)u["id"] == id);
+            return data == null ? Enumerable.Empty<JToken>() : JArray.Parse(Encoding.UTF8.GetString(data));
         }
 
         public JObject NewPlayer()

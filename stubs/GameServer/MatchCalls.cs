@@ -16,6 +16,8 @@ namespace GameServer
     {
         public const string PVP = "pvp";
         public const string DEFAULT_QUEUE = "pvp";
+        // The tag of the PvP missions in the game data (the client's MissionVO.PVP_MATCH_META_KEY).
+        public const string PVP_MISSION_TAG = "match_pvp";
 
         readonly Server server;
         readonly MatchRewards rewards;
@@ -245,8 +247,12 @@ namespace GameServer
                 {
                     waiting.Remove(queue);
                     Player other = server.store.players[otherId];
-                    string mapId = string.IsNullOrEmpty(call.Text("map_id")) ? server.content.Maps().FirstOrDefault() : call.Text("map_id");
-                    JObject match = NewMatch(PVP, mapId, null, null, call.Map("metadata"), Seat(other, "accepted"), Seat(call.player, "accepted"));
+                    // A queue's match is the game data's first PvP mission (its results and rewards are the mission's),
+                    // on the map asked for, else the mission's, else the first map.
+                    JToken mission = server.content.List("mission").FirstOrDefault(m => m["tag_ids"].Any(t => (string)t == PVP_MISSION_TAG));
+                    string mapId = call.Text("map_id");
+                    if (string.IsNullOrEmpty(mapId)) mapId = mission != null ? (string)mission["map_id"] : server.content.Maps().FirstOrDefault();
+                    JObject match = NewMatch(PVP, mapId, mission == null ? null : (string)mission["id"], null, call.Map("metadata"), Seat(other, "accepted"), Seat(call.player, "accepted"));
                     Notify(match, null, "match_created");
                 }
                 else

@@ -28,6 +28,7 @@ namespace RalveZa.Tests
 
                 Assert.Equal(first.login.turbo_user_id, found.players[0].id);
                 Assert.Equal("map_1", found.map_id);
+                Assert.Equal("pvp_1", found.match_template_id);
                 Assert.NotNull(found.match_settings);
                 Assert.False(matchmaker.IsInMatchMakingState());
             }
