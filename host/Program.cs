@@ -37,7 +37,8 @@ namespace RalveZa.Host
         {
             GameServer.Server server = new GameServer.Server(Path.Combine(PlayerLoop.resourcesPath, "Server"), GameProperties.serverHost, int.Parse(GameProperties.serverPorts[0].Trim()), stateFile);
             server.log = line => Console.WriteLine("[server] " + line);
-            server.Start();
+            // A listener that could not start is closed, or its address stays taken in this process.
+            try { server.Start(); } catch { server.Dispose(); throw; }
             Console.WriteLine("Host: server stand-in at " + server.baseUrl);
             return server;
         }

@@ -46,8 +46,11 @@ namespace RalveZa.Tests
         {
             PlayerLoop.fixedTimeStep = true;
             PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
-            // The program an earlier test started goes, as a player quitting it (its contexts would go on polling).
+            // The program an earlier test started goes, as a player quitting it (its contexts would go on polling),
             foreach (ContextView view in UnityEngine.Object.FindObjectsOfType<ContextView>()) UnityEngine.Object.DestroyImmediate(view.gameObject);
+            // with the runner of its services' coroutines (CoroutineUtil), which outlives the scenes.
+            GameObject runner = GameObject.Find("CoroutineUtil");
+            if (runner != null) UnityEngine.Object.DestroyImmediate(runner);
             Context.firstContext = null;
             GameProperties.Load();
             UISceneRoot before = UISceneRoot.instance;
