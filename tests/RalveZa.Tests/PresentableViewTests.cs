@@ -6,6 +6,8 @@ namespace RalveZa.Tests
     [Collection("PlayerLoop")]
     public class PresentableViewTests
     {
+        public PresentableViewTests() { StartTests.EndProgram(); }
+
         private static FadePresentableView NewFadeView()
         {
             PlayerLoop.fixedTimeStep = true;

@@ -11,6 +11,8 @@ namespace RalveZa.Tests
 {
     public class TriggerSystemTests
     {
+        public TriggerSystemTests() { StartTests.EndProgram(); }
+
         /// <summary>
         /// The trigger data as the data container hands it over: one script a file.
         /// </summary>

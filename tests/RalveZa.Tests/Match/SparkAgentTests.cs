@@ -19,6 +19,8 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class SparkAgentTests
     {
+        public SparkAgentTests() { StartTests.EndProgram(); }
+
         /// <summary>
         /// The weight graph of the test asset: every candidate weighs the same.
         /// </summary>

@@ -46,11 +46,6 @@ namespace RalveZa.Tests
         {
             PlayerLoop.fixedTimeStep = true;
             PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
-            // The program an earlier test started goes, as a player quitting it (its contexts would go on polling),
-            foreach (ContextView view in UnityEngine.Object.FindObjectsOfType<ContextView>()) UnityEngine.Object.DestroyImmediate(view.gameObject);
-            // with the runner of its services' coroutines (CoroutineUtil), which outlives the scenes.
-            GameObject runner = GameObject.Find("CoroutineUtil");
-            if (runner != null) UnityEngine.Object.DestroyImmediate(runner);
             Context.firstContext = null;
             GameProperties.Load();
             UISceneRoot before = UISceneRoot.instance;
@@ -61,6 +56,18 @@ namespace RalveZa.Tests
             return Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
         }
 
+        /// <summary>
+        /// The program an earlier test started goes, as a player quitting it: left running, its services would go
+        /// on polling the next test's server with their session, or a closed port, retrying without end.
+        /// </summary>
+        internal static void EndProgram()
+        {
+            foreach (ContextView view in UnityEngine.Object.FindObjectsOfType<ContextView>()) UnityEngine.Object.DestroyImmediate(view.gameObject);
+            // The runner of the services' coroutines (CoroutineUtil) outlives the scenes.
+            GameObject runner = GameObject.Find("CoroutineUtil");
+            if (runner != null) UnityEngine.Object.DestroyImmediate(runner);
+        }
+
         internal static void Run(int frames, Func<bool> until)
         {
             for (int frame = 0; frame < frames && !until(); frame += 10) PlayerLoop.Run(10);
@@ -69,6 +76,7 @@ namespace RalveZa.Tests
         // The settings' port may be held a moment by another run of the program on this machine.
         internal static GameServer.Server StartServer()
         {
+            EndProgram();
             for (int attempt = 0; ; attempt++)
             {
                 try { return Program.StartServer(null); }
