@@ -77,6 +77,8 @@ namespace RalveZa.Tests
         internal static GameServer.Server StartServer()
         {
             EndProgram();
+            // The settings as the program reads them (another test may have loaded others).
+            GameProperties.Load();
             for (int attempt = 0; ; attempt++)
             {
                 try { return Program.StartServer(null); }
