@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using RalveZa.Host;
-using strange.extensions.context.impl;
 using strange.extensions.injector.api;
-using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace RalveZa.Tests
@@ -25,17 +20,9 @@ namespace RalveZa.Tests
         [Fact]
         public void TwoPlayersOfAPvPMatchExchangeTheirCommandsThroughTheBattleProcessItsMetadataNames()
         {
-            PlayerLoop.fixedTimeStep = true;
-            PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-pvp-" + Guid.NewGuid().ToString("N"));
-            Context.firstContext = null;
-            GameProperties.Load();
-            UISceneRoot earlierMenu = UISceneRoot.instance;
             using (GameServer.Server server = StartTests.StartServer())
             {
-                Program.RegisterScenes();
-                SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
-                Run(1500, () => UISceneRoot.instance != earlierMenu && UISceneRoot.instance.context != null);
-                ICrossContextInjectionBinder menu = ((UISceneContext)UISceneRoot.instance.context).injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
                 ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
                 IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
                 var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
@@ -67,10 +54,6 @@ namespace RalveZa.Tests
 
                 sender.Stop();
                 receiver.Stop();
-                if (MatchSceneRoot.instance != null) UnityEngine.Object.Destroy(MatchSceneRoot.instance.gameObject);
-                UnityEngine.Object.Destroy(UISceneRoot.instance.gameObject);
-                UnityEngine.Object.Destroy((GameObject)Context.firstContext.contextView);
-                PlayerLoop.Run(1);
             }
         }
     }

@@ -1,11 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
-using RalveZa.Host;
-using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace RalveZa.Tests
@@ -28,17 +24,9 @@ namespace RalveZa.Tests
         [Fact]
         public void APracticeMatchMadeFromTheMenuStartsTheBattleFlowWhichSetsThePlayersUpAndInitialisesTheMatch()
         {
-            PlayerLoop.fixedTimeStep = true;
-            PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-match-" + Guid.NewGuid().ToString("N"));
-            Context.firstContext = null;
-            GameProperties.Load();
-            UISceneRoot earlierMenu = UISceneRoot.instance;
             using (GameServer.Server server = StartTests.StartServer())
             {
-                Program.RegisterScenes();
-                SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
-                Run(1500, () => UISceneRoot.instance != earlierMenu && UISceneRoot.instance.context != null);
-                ICrossContextInjectionBinder menu = ((UISceneContext)UISceneRoot.instance.context).injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
                 ICurrentMatchService currentMatchService = menu.GetInstance<ICurrentMatchService>();
                 string user = menu.GetInstance<IUserModel>().id;
 
@@ -78,12 +66,6 @@ namespace RalveZa.Tests
                     Assert.Equal("GRUNT", player.units.Single().unitClass);
                 }
                 Assert.Equal(new Point2(1, 1), match.state.playerStates[user].units[0].currentTile.position);
-
-                // The scenes go with the test, so the next start finds no menu standing.
-                UnityEngine.Object.Destroy(MatchSceneRoot.instance.gameObject);
-                UnityEngine.Object.Destroy(UISceneRoot.instance.gameObject);
-                UnityEngine.Object.Destroy((GameObject)Context.firstContext.contextView);
-                PlayerLoop.Run(1);
             }
         }
     }

@@ -53,6 +53,7 @@ namespace RalveZa.Tests
             // The boot scene, as the player starts (another test may have started the player loop already).
             SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
             Run(1500, () => UISceneRoot.instance != before && UISceneRoot.instance.context != null);
+            Assert.NotSame(before, UISceneRoot.instance);
             return Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
         }
 
