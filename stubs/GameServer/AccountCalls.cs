@@ -144,9 +144,8 @@ namespace GameServer
         /// <summary>The leaderboards of the game data whose time has begun and not ended (an end of 0 never comes).</summary>
         IEnumerable<JToken> InPlay()
         {
-            byte[] data = server.content.Get("data/leaderboard.json");
             long now = Player.Now();
-            return (data == null ? new JArray() : JArray.Parse(System.Text.Encoding.UTF8.GetString(data)))
+            return server.content.List("leaderboard")
                 .Where(board => ((long?)board["date_begin"] ?? 0) <= now && ((long?)board["date_end"] ?? 0) is long end && (end == 0 || end > now));
         }
     }

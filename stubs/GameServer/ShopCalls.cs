@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -115,8 +114,7 @@ namespace GameServer
 
         List<string> CatalogTags(string productId)
         {
-            byte[] data = server.content.Get("data/product-catalog.json");
-            JToken product = data == null ? null : JArray.Parse(Encoding.UTF8.GetString(data)).FirstOrDefault(p => (string)p["id"] == productId);
+            JToken product = server.content.Data("product-catalog", productId);
             return product == null || product["tag_ids"] == null ? new List<string>() : product["tag_ids"].Select(t => (string)t).ToList();
         }
 
