@@ -112,7 +112,7 @@ namespace GameServer
             JObject other = opponent != null ? Seat(opponent, "noresponse")
                 : new JObject { ["id"] = opponentId ?? call.player.id + "-local", ["name"] = opponentId ?? call.player.name, ["state"] = "accepted", ["archived"] = false, ["level"] = 1, ["primaryColorIndex"] = 1, ["secondaryColorIndex"] = 0 };
             JObject match = NewMatch(type, call.Text("map_id"), call.Text("match_template_id"), call.Text("match_settings"), call.Map("metadata"), Seat(call.player, "creator"), other);
-            Notify(match, call.player.id, "match_created_invite");
+            Notify(match, call.player.id, "match_direct_challenge_invite");
             return Matches(match);
         }
 
@@ -167,7 +167,7 @@ namespace GameServer
             return reply;
         }
 
-        static void Advance(JObject match)
+        public static void Advance(JObject match)
         {
             match["update_sequence"] = (int)match["update_sequence"] + 1;
             match["date_updated"] = GameServer.Player.Now();
@@ -179,32 +179,44 @@ namespace GameServer
             if (match == null) return Server.Fail("match_not_found", "No match " + call.Text("match_id"));
             int sequence = (int?)call.data["update_sequence"] ?? 0;
             if (sequence != 0 && sequence != (int)match["update_sequence"]) return Server.Fail("invalid_update_sequence", "The match was updated since");
-            bool completed = ((string)match["state"]).StartsWith("completed");
-            match["state"] = call.Text("state");
-            match["winner_id"] = call.Text("winner_id");
-            match["is_surrender"] = (bool?)call.data["is_surrender"] ?? false;
+            JArray updated;
+            JArray given = Complete(match, call.Text("state"), call.Text("winner_id"), (bool?)call.data["is_surrender"] ?? false, call.player, out updated);
             if (call.Text("state") == "completed-declined") PlayerOf(match, call.player.id)["state"] = "declined";
-            Advance(match);
-            Notify(match, call.player.id, "match_completed");
             JObject reply = Matches(match);
-            reply["inventory_items"] = new JArray();
-            reply["updated_inventory_items"] = new JArray();
-            // Each player of the match gets its rewards: the caller in the answer, the others by a notification.
+            reply["inventory_items"] = given;
+            reply["updated_inventory_items"] = updated;
+            reply["currency_balance"] = new JArray(call.player.Currency());
+            return reply;
+        }
+
+        /// <summary>
+        /// Ends the match in the state; the first time, each player gets its rewards: the caller's (when a player
+        /// calls) are answered, the others hear of them and of the match by notifications.
+        /// </summary>
+        public JArray Complete(JObject match, string state, string winnerId, bool surrender, Player caller, out JArray callerUpdated)
+        {
+            bool completed = ((string)match["state"]).StartsWith("completed");
+            match["state"] = state;
+            match["winner_id"] = winnerId;
+            match["is_surrender"] = surrender;
+            Advance(match);
+            Notify(match, caller == null ? null : caller.id, "match_completed");
+            JArray callerGiven = new JArray();
+            callerUpdated = new JArray();
             foreach (JObject seat in completed ? new JArray() : match["players"])
             {
                 Player player;
                 if (!server.store.players.TryGetValue((string)seat["id"], out player)) continue;
                 JArray updated;
                 JArray given = rewards.Give(player, match, out updated);
-                if (player == call.player)
+                if (player == caller)
                 {
-                    reply["inventory_items"] = given;
-                    reply["updated_inventory_items"] = updated;
+                    callerGiven = given;
+                    callerUpdated = updated;
                 }
                 else if (given.Count > 0) MatchRewards.Notify(player, given, updated);
             }
-            reply["currency_balance"] = new JArray(call.player.Currency());
-            return reply;
+            return callerGiven;
         }
 
         JObject Delete(Call call)

@@ -10,7 +10,7 @@ namespace RalveZa.Tests
     /// A quick PvP match from the menu, as LoadQuickMatchCommand enters the matchmaker once its loading screen stands
     /// (a view of the art, blank here): paired with a second player, the match loads, and the main context's
     /// BattleNetworkService starts on the battle process its metadata names (the server stand-in). The second
-    /// player's service, injected alike under that player's key, receives the command the first one sends.
+    /// player's service, injected alike under that player's key, plays the other side through the battle process.
     /// </summary>
     [Collection("BattleCore")]
     public class BattleNetworkTests
@@ -18,13 +18,14 @@ namespace RalveZa.Tests
         private static void Run(int frames, Func<bool> until) { MatchSceneTests.Run(frames, until); }
 
         [Fact]
-        public void TwoPlayersOfAPvPMatchExchangeTheirCommandsThroughTheBattleProcessItsMetadataNames()
+        public void TwoPlayersOfAPvPMatchSetItUpPlayThroughTheBattleProcessAndEndIt()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
                 ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
                 IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
+                string user = menu.GetInstance<IUserModel>().id;
                 var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
                 ServerNetwork other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
                 other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
@@ -33,27 +34,44 @@ namespace RalveZa.Tests
                 Run(300, () => server.store.matches.Count > 0);
                 // What the match notification's poll brings (an earlier start left standing may take the notification).
                 menu.GetInstance<IMatchService>().RetrieveMatchesWithMatchIds(server.store.matches.Keys.ToList());
-                IBattleNetworkService sender = menu.GetInstance<IBattleNetworkService>();
-                Run(900, () => sender.isRunning);
-                Assert.Equal(server.baseUrl, sender.battleProcessURL);
+                IBattleNetworkService network = menu.GetInstance<IBattleNetworkService>();
+                Run(900, () => network.isRunning);
+                Assert.Equal(server.baseUrl, network.battleProcessURL);
 
-                var receiver = new BattleNetworkService();
-                menu.injector.Inject(receiver);
-                receiver.userModel = new UserModel { id = other.login.turbo_user_id };
-                receiver.battleNetworkMessageSignal = new BattleNetworkMessageSignal();
+                // The second player's side of the battle process.
+                var opponent = new BattleNetworkService();
+                menu.injector.Inject(opponent);
+                opponent.userModel = new UserModel { id = other.login.turbo_user_id };
+                opponent.battleNetworkMessageSignal = new BattleNetworkMessageSignal();
                 var received = new List<BattleNetworkMessage>();
-                receiver.battleNetworkMessageSignal.AddListener((message, processed) => { received.Add(message); processed(); });
-                receiver.OnLoadCurrentMatch(current.currentMatch.vo);
-                sender.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "{\"uid\":1}", 0) { commandNr = 1 });
-                Run(300, () => received.Count > 0);
+                opponent.battleNetworkMessageSignal.AddListener((message, processed) => { received.Add(message); processed(); });
+                opponent.OnLoadCurrentMatch(current.currentMatch.vo);
 
-                BattleNetworkMessage command = Assert.Single(received);
-                Assert.Equal(BattleNetworkMessageType.PlayerCommand, command.messageType);
-                Assert.Equal("{\"uid\":1}", command.data);
-                Assert.Equal(1, command.commandNr);
+                // What LoadCurrentMatchCommand does once its loading screen stands, then the HUD's transition.
+                menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
+                Run(300, () => MatchSceneRoot.instance != null && !current.matchSceneIsLoading);
+                ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+                IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
+                flow.ChangeState<BattleFlowPlayerSetupState>();
+                Assert.IsType<BattleFlowPlayerSetupWaitState>(flow.currentState);
 
-                sender.Stop();
-                receiver.Stop();
+                // Setup: once both loadouts are in, the battle process sends both the players' settings.
+                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, "null"));
+                Run(600, () => flow.currentState is BattleFlowInitSceneState && received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
+                MatchModel match = current.currentMatch;
+                Assert.True(match.vo.playerSetupDone);
+                Assert.Equal("inprogress", (string)server.store.matches[match.id]["state"]);
+                Assert.Equal(match.settings.playerMatchSettings[user].unitClassIdToUnitDataRefs, received.Single(m => m.messageType == BattleNetworkMessageType.MatchSetupDone).GetData<MatchSetupDoneData>().playerSettings[user].unitClassIdToUnitDataRefs);
+
+                // The second player surrenders: the match is the first one's, whose rewards reach it, and both hear its end.
+                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
+                IBattleNetworkMessageService messages = scene.GetInstance<IBattleNetworkMessageService>();
+                Run(600, () => messages.gameOverStateData != null && menu.GetInstance<IMatchService>().matchRewardData != null);
+                Assert.Equal("completed-surrender", (string)server.store.matches[match.id]["state"]);
+                Assert.Equal(user, messages.gameOverStateData.winnerId);
+                Assert.Equal("[gameover," + user + ",5]", received.Last().data);
+
+                opponent.Stop();
             }
         }
     }
