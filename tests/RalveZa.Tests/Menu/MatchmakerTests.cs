@@ -5,7 +5,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The matchmaker on the server stand-in pairs two players of one queue; the player in the menu hears of the
-    /// match through the notifications it polls, which the match service fetches and the matchmaker hands on.
+    /// match through the notifications it polls, which the match service fetches and the matchmaker hands on. A
+    /// player's challenge reaches the challenged player as an invite.
     /// </summary>
     [Collection("BattleCore")]
     public class MatchmakerTests
@@ -31,6 +32,27 @@ namespace RalveZa.Tests
                 Assert.Equal("pvp_1", found.match_template_id);
                 Assert.NotNull(found.match_settings);
                 Assert.False(matchmaker.IsInMatchMakingState());
+            }
+        }
+
+        [Fact]
+        public void AChallengeFromAnotherPlayerReachesThePlayerAsAnInvite()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                var menu = StartTests.StartToMenu();
+                var challenger = ServerNetwork.LogIn(server.baseUrl, "device-challenger");
+                MatchVO invite = null;
+                menu.injectionBinder.GetInstance<ShowDirectInviteNotificationSignal>().AddListener(match => invite = match);
+
+                MatchVO challenge = null;
+                var request = new CreateMatchRequestVO(MatchType.PVP, "map_1", menu.injectionBinder.GetInstance<IUserModel>().id, null, new Dictionary<string, string>(), "pvp_1");
+                request.onSuccess = response => challenge = response.matches[0];
+                challenger.ExecuteRequest(request);
+                menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
+                StartTests.Run(300, () => invite != null);
+
+                Assert.Equal(challenge.match_id, invite.match_id);
             }
         }
     }
