@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RalveZa.BundlePipeline;
 using UnityEngine;
 namespace RalveZa
 {
@@ -8,5 +9,10 @@ namespace RalveZa
 	public class MapTextureLibraryBundle : ScriptableObject
 	{
 		public List<MapTextureItemVO> textureItemVOs;
+
+		class Loader : BundleAssetLoader<MapTextureLibraryBundle>
+		{
+			public Loader() : base("map_texture_library", (asset, bundle) => asset as MapTextureLibraryBundle) { }
+		}
 	}
 }

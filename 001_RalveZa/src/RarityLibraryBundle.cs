@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RalveZa.BundlePipeline;
 using UnityEngine;
 
 namespace RalveZa
@@ -10,5 +11,10 @@ namespace RalveZa
 	{
 		public RarityLibraryBundle() {}
 		public List<RarityVO> rarityVOs;
+
+		class Loader : BundleAssetLoader<RarityLibraryBundle>
+		{
+			public Loader() : base("rarity_library", (asset, bundle) => asset as RarityLibraryBundle) { }
+		}
 	}
 }
