@@ -56,6 +56,7 @@ namespace RalveZa.Tests
             binder.Bind<StopTriggerEventSignal>().ToSingleton();
             binder.Bind<GenericEnumTriggerEventSignal>().ToSingleton();
             binder.Bind<GenericStringTriggerEventSignal>().ToSingleton();
+            binder.Bind<BattleFlowPlayerTurnStateEnteredSignal>().ToSingleton();
             binder.Bind<ITriggerIDService>().To<UITriggerIDService>().ToSingleton();
             binder.Bind<IUITutorialService>().To<UITutorialService>().ToSingleton();
 

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using RalveZa.TriggerSystem.Impl.Actions;
+using RalveZa.TriggerSystem.Impl.Events;
+using strange.extensions.injector.api;
 using UnityEngine;
 
 namespace RalveZa.TriggerSystem.Impl
@@ -9,16 +11,26 @@ namespace RalveZa.TriggerSystem.Impl
     /// One trigger at run time: its actions run one after another, each to its end. An action
     /// deeper than the logic action before it belongs to that action's block (an If's body). A
     /// trigger with no events runs once, from the first frame after its activation; one with
-    /// events runs each time one of them is dispatched, unless it is running already. Other
-    /// actions reach it by name through the goto, break and stop signals.
+    /// events runs each time one of them is dispatched, unless it is running already. An event
+    /// that names a player is written as its name, a dot and the PlayerTypeEnum it hears
+    /// ("PlayerTurnStateEntered.Any"). Other actions reach it by name through the goto, break and
+    /// stop signals.
     /// </summary>
     public class SwfTrigger : MonoBehaviour
     {
+        /// <summary>
+        /// A player's turn state is entered (BattleFlowPlayerTurnStateEnteredSignal): the player is
+        /// the match's current one.
+        /// </summary>
+        public const string PLAYER_TURN_STATE_ENTERED = "PlayerTurnStateEntered";
+
         [Inject] public GotoTriggerEventSignal gotoTriggerEventSignal { get; set; }
         [Inject] public BreakTriggerEventSignal breakTriggerEventSignal { get; set; }
         [Inject] public StopTriggerEventSignal stopTriggerEventSignal { get; set; }
         [Inject] public GenericEnumTriggerEventSignal genericEnumTriggerEventSignal { get; set; }
         [Inject] public GenericStringTriggerEventSignal genericStringTriggerEventSignal { get; set; }
+        [Inject] public BattleFlowPlayerTurnStateEnteredSignal playerTurnStateEnteredSignal { get; set; }
+        [Inject(GameSceneInjection.INJECTION_BINDER)] public ICrossContextInjectionBinder injectionBinder { get; set; }
 
         public string triggerName { get; private set; }
 
@@ -56,6 +68,7 @@ namespace RalveZa.TriggerSystem.Impl
             stopTriggerEventSignal.AddListener(OnStop);
             genericEnumTriggerEventSignal.AddListener(OnGenericEnumEvent);
             genericStringTriggerEventSignal.AddListener(OnEvent);
+            playerTurnStateEnteredSignal.AddListener(OnPlayerTurnStateEntered);
 
             isActive = true;
             if (hasStarted && events.Count == 0)
@@ -255,6 +268,24 @@ namespace RalveZa.TriggerSystem.Impl
             }
         }
 
+        private void OnPlayerTurnStateEntered()
+        {
+            MatchModel match = injectionBinder.GetInstance<ICurrentMatchService>().currentMatch;
+            OnPlayerEvent(PLAYER_TURN_STATE_ENTERED, match.state.currentPlayerState.id);
+        }
+
+        /// <summary>
+        /// The player is the local one when it is the user, else the opponent.
+        /// </summary>
+        private void OnPlayerEvent(string triggerEvent, string playerId)
+        {
+            PlayerTypeEnum player = playerId == injectionBinder.GetInstance<IUserModel>().id ? PlayerTypeEnum.Local : PlayerTypeEnum.Opponent;
+            if (events.Contains(triggerEvent + "." + player) || events.Contains(triggerEvent + "." + PlayerTypeEnum.Any))
+            {
+                Run();
+            }
+        }
+
         private void RemoveListeners()
         {
             gotoTriggerEventSignal.RemoveListener(OnGoto);
@@ -262,6 +293,7 @@ namespace RalveZa.TriggerSystem.Impl
             stopTriggerEventSignal.RemoveListener(OnStop);
             genericEnumTriggerEventSignal.RemoveListener(OnGenericEnumEvent);
             genericStringTriggerEventSignal.RemoveListener(OnEvent);
+            playerTurnStateEnteredSignal.RemoveListener(OnPlayerTurnStateEntered);
         }
 
         private void OnDestroy()
