@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using strange.extensions.injector.api;
 using Xunit;
 
@@ -56,12 +57,15 @@ namespace RalveZa.Tests
                 Assert.IsType<BattleFlowPlayerSetupWaitState>(flow.currentState);
 
                 // Setup: once both loadouts are in, the battle process sends both the players' settings.
-                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, "null"));
+                // The second player's loadout is a new player's deck, as the first one's.
+                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, JsonConvert.SerializeObject(menu.GetInstance<IDeckCollectionService>().currentDeck)));
                 Run(600, () => flow.currentState is BattleFlowInitSceneState && received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
                 MatchModel match = current.currentMatch;
                 Assert.True(match.vo.playerSetupDone);
                 Assert.Equal("inprogress", (string)server.store.matches[match.id]["state"]);
-                Assert.Equal(match.settings.playerMatchSettings[user].unitClassIdToUnitDataRefs, received.Single(m => m.messageType == BattleNetworkMessageType.MatchSetupDone).GetData<MatchSetupDoneData>().playerSettings[user].unitClassIdToUnitDataRefs);
+                // Each side has both players' settings: the first one has the second one's deck, the second one the first one's.
+                Assert.Equal(new[] { "SENSO_REVENGE" }, match.settings.playerMatchSettings[other.login.turbo_user_id].unitDeck.sensoClasses);
+                Assert.Equal(new[] { "SENSO_REVENGE" }, received.Single(m => m.messageType == BattleNetworkMessageType.MatchSetupDone).GetData<MatchSetupDoneData>().playerSettings[user].deck.sensoClasses);
 
                 // The second player surrenders: the match is the first one's, whose rewards reach it, and both hear its end.
                 opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
