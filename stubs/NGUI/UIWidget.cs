@@ -32,7 +32,7 @@ public class UIWidget : UIRect
     public int depth;
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public float aspectRatio = 1f;
-    public UIDrawCall drawCall;
+    [System.NonSerialized] public UIDrawCall drawCall;
 
     private Color mColor = Color.white;
     private int mWidth = 100;

@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine (not rebuilt): AssetBundle and Caching. Unity's bundle format is not read
 // here: a bundle's bytes are taken as a zip archive of its assets, where an image (.png, .jpg, .tga) is a blank
-// Texture2D, a prefab (.prefab: the full names of its components, one a line) a blank GameObject with those
-// components, and any other file a TextAsset; other bytes make one TextAsset. An asset the bundle lacks is a blank
+// Texture2D, a prefab (.prefab, in the placeholder text of Placeholders.cs: its components, their field values
+// and its children) a blank GameObject tree, and any other file a TextAsset; other bytes make one TextAsset. An asset the bundle lacks is a blank
 // GameObject placeholder.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,7 @@ namespace UnityEngine
             bool zip = bytes.Length > 3 && bytes[0] == 'P' && bytes[1] == 'K';
             if (zip)
             {
+                List<Action> fieldsToSet = new List<Action>();
                 using (ZipArchive archive = new ZipArchive(new MemoryStream(bytes), ZipArchiveMode.Read))
                     foreach (ZipArchiveEntry entry in archive.Entries.Where(e => e.Name.Length > 0))
                     {
@@ -33,7 +34,7 @@ namespace UnityEngine
                         string assetName = Path.GetFileNameWithoutExtension(entry.Name);
                         string extension = Path.GetExtension(entry.Name).ToLowerInvariant();
                         Object asset = imageExtensions.Contains(extension) ? Resources.Placeholder(typeof(Texture2D), assetName)
-                            : extension == ".prefab" ? (Object)Prefab(assetName, new TextAsset(content.ToArray()).text)
+                            : extension == ".prefab" ? (Object)bundle.Prefab(assetName, new TextAsset(content.ToArray()).text, fieldsToSet)
                             : new TextAsset(content.ToArray()) { name = assetName };
                         bundle.assets[entry.FullName] = asset;
                         bundle.assets[Path.ChangeExtension(entry.FullName, null)] = asset;
@@ -41,22 +42,19 @@ namespace UnityEngine
                         bundle.assets[asset.name] = asset;
                         if (bundle.main == null) bundle.main = asset;
                     }
+                foreach (Action setFields in fieldsToSet) setFields();
             }
             else bundle.main = new TextAsset(bytes) { name = bundle.name };
             Caching.cached.Add(url ?? "");
             return bundle;
         }
 
-        // A prefab: a blank GameObject outside the scene with the components named, one type's full name a line.
-        static GameObject Prefab(string name, string components)
+        // A prefab: a blank GameObject tree outside the scene; its fields are set once all the bundle's assets are
+        // read, as "@name" names another of them.
+        GameObject Prefab(string name, string text, List<Action> fieldsToSet)
         {
-            GameObject prefab = new GameObject(name, true);
-            foreach (string line in components.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && l[0] != '#'))
-            {
-                Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(line)).FirstOrDefault(t => t != null);
-                if (type == null) Debug.LogError("Prefab " + name + ": no component type " + line);
-                else prefab.AddComponent(type);
-            }
+            GameObject prefab;
+            fieldsToSet.Add(Placeholders.Read(name, text, true, (n, t) => { Object a; return assets.TryGetValue(n, out a) ? a : null; }, out prefab));
             return prefab;
         }
 

@@ -1,6 +1,7 @@
 // Stand-in of the Unity engine (not rebuilt): UnityEngine.Resources, read from the folder the host sets
 // (PlayerLoop.resourcesPath; default: the repository's Resources/). A text file (.txt, .json, .bytes, .xml,
-// .csv, .yaml, .html, .htm, .fnt) is a TextAsset. Art and prefabs are not shipped: a request for any other
+// .csv, .yaml, .html, .htm, .fnt) is a TextAsset; a .prefab file a GameObject tree and a .asset file a
+// ScriptableObject, both in the placeholder text of Placeholders.cs. Art is not shipped: a request for any other
 // type gets a blank placeholder of that type (a prefab: a blank GameObject, kept out of the scene).
 using System;
 using System.Collections.Generic;
@@ -23,7 +24,9 @@ namespace UnityEngine
             Object asset;
             if (loaded.TryGetValue(key, out asset) && asset != null) return asset;
             string file = FindFile(path);
+            string extension = file == null ? null : Path.GetExtension(file).ToLowerInvariant();
             if (file != null && IsText(file) && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) asset = ReadText(file);
+            else if (extension == ".prefab" || extension == ".asset") asset = Placeholders.ObjectOf(ReadPlaceholder(path, file), systemTypeInstance);
             else if (systemTypeInstance == typeof(TextAsset)) asset = null;
             else asset = Placeholder(systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance, Path.GetFileName(path));
             loaded[key] = asset;
@@ -88,6 +91,22 @@ namespace UnityEngine
                 .FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".meta"));
         }
 
+        // A .prefab or .asset file, read once (its text's "@name" is a file of the same folder).
+        static Object ReadPlaceholder(string path, string file)
+        {
+            Object asset;
+            if (loaded.TryGetValue(file, out asset)) return asset;
+            string name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file);
+            string folder = Path.GetDirectoryName(path.Replace('\\', '/'));
+            Func<string, Type, Object> sibling = (n, t) => Load(string.IsNullOrEmpty(folder) ? n : folder + "/" + n, t);
+            if (Path.GetExtension(file).ToLowerInvariant() == ".asset") return loaded[file] = Placeholders.ReadAsset(name, text, sibling);
+            GameObject prefab;
+            Action setFields = Placeholders.Read(name, text, true, sibling, out prefab);
+            loaded[file] = prefab;
+            setFields();
+            return prefab;
+        }
+
         static bool IsText(string file) { return textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()); }
 
         static TextAsset ReadText(string file)
@@ -101,7 +120,13 @@ namespace UnityEngine
         internal static Object Placeholder(Type type, string name)
         {
             if (type == typeof(GameObject)) return new GameObject(name, true);
-            if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddComponent(type);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject go = new GameObject(name, true);
+                Component component = go.AddComponent(type);
+                Placeholders.Blank(go);
+                return component;
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type)) { ScriptableObject so = ScriptableObject.CreateInstance(type); so.name = name; return so; }
             if (type.IsAbstract) return null;
             Object asset = (Object)Activator.CreateInstance(type, true);
