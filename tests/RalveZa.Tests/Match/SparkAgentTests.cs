@@ -12,25 +12,14 @@ using Xunit;
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The CPU player's turn on the test match: an agent of a spark asset whose attack actions all
-    /// weigh 1 plays p1's turn through SparkAgentService, whose commands run as CpuPlayerController
-    /// runs them.
+    /// The CPU player's turn on the test match: an agent of the program's spark asset (the setting
+    /// spark.assetToLoad names it) plays p1's turn through SparkAgentService, whose commands run as
+    /// CpuPlayerController runs them.
     /// </summary>
     [Collection("BattleCore")]
     public class SparkAgentTests
     {
         public SparkAgentTests() { StartTests.EndProgram(); }
-
-        /// <summary>
-        /// The weight graph of the test asset: every candidate weighs the same.
-        /// </summary>
-        public class EqualWeight : SparkNode<float>
-        {
-            public override float GetValue()
-            {
-                return 1f;
-            }
-        }
 
         /// <summary>
         /// Keeps the AI's crash reports.
@@ -60,14 +49,7 @@ namespace RalveZa.Tests
             binder.Bind<AICommandGeneratedSignal>().ToSingleton();
             binder.Bind<AICommandExecutedSignal>().ToSingleton();
 
-            GameProperties.sparkAssetToLoad = "spark/test-agent";
-            SparkAsset asset = Resources.Load<SparkAsset>(GameProperties.sparkAssetToLoad);
-            asset.strategies.Add((SparkStrategy)ScriptableObject.CreateInstance(typeof(SparkStrategy)));
-            AttackSparkActionNode attack = (AttackSparkActionNode)ScriptableObject.CreateInstance(typeof(AttackSparkActionNode));
-            attack.Init("Attack");
-            attack.rootNode = (EqualWeight)ScriptableObject.CreateInstance(typeof(EqualWeight));
-            attack.rootNode.Init("Weight");
-            asset.actionNodes.Add(attack);
+            GameProperties.Load();
 
             SparkAgentService spark = new GameObject("spark").AddComponent<SparkAgentService>();
             binder.Bind<ISparkAgentService>().ToValue(spark);
