@@ -89,6 +89,7 @@ namespace RalveZa
             armyLineSaveManager.Init();
             initIAPSignal.Dispatch();
             saveUserNameItemSignal.Dispatch();
+            grantUnlockAcknowledgementItemSignal.Dispatch();
             questService.Init();
             playerColorService.Init();
             messagePortalService.Init();
