@@ -42,7 +42,8 @@ namespace RalveZa.Tests
                 };
                 units.Init();
 
-                Assert.Equal(new[] { "TANK" }, units.sortedUnits.Select(unit => unit.unitClass));
+                // A new player starts with the grunt and the tank (new-player.json).
+                Assert.Equal(new[] { "GRUNT", "TANK" }, units.sortedUnits.Select(unit => unit.unitClass));
                 Assert.Equal("unit_hq_0", units.ownedBuildings["HQ"].id);
                 Assert.Equal(2, units.NumberOfUnitSkinsOwned("default"));
                 Assert.NotNull(units.skinDataLookup["default"].itemVO);
@@ -50,9 +51,9 @@ namespace RalveZa.Tests
                 Assert.True(units.IsUnitNewlyDiscovered("TANK"));
                 Assert.False(units.IsUnitOwned("TANK"));
 
-                inventory.AddItemToCache(new ItemVO { item_id = "granted", template_id = "unit_grunt_0", tag_ids = new List<string> { InventoryCategory.UNITDATA.id }, quantity = 1 });
+                inventory.AddItemToCache(new ItemVO { item_id = "granted", template_id = "unit_truck_0", tag_ids = new List<string> { InventoryCategory.UNITDATA.id }, quantity = 1 });
 
-                Assert.Contains("GRUNT", units.ownedUnits.Keys);
+                Assert.Contains("TRUCK", units.ownedUnits.Keys);
             }
         }
     }
