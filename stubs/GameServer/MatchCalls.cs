@@ -4,7 +4,8 @@
 // update_sequence is not the match's), complete (once: each player gets what the match gives it, MatchRewards),
 // delete, and the matchmaker, which pairs two players of one queue into a PvP match, run by the battle process at the
 // address its metadata names (this server: BattleCalls). The other players of a match hear of it through
-// notification items; a push that nudges them is recorded, not delivered.
+// notification items; a push that nudges them is recorded, not delivered. A match made from a mission
+// gets the mission's tags in its metadata.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -111,7 +112,11 @@ namespace GameServer
             // An opponent who is no player of this server is the CPU or a mission's AI, there from the start.
             JObject other = opponent != null ? Seat(opponent, "noresponse")
                 : new JObject { ["id"] = opponentId ?? call.player.id + "-local", ["name"] = opponentId ?? call.player.name, ["state"] = "accepted", ["archived"] = false, ["level"] = 1, ["primaryColorIndex"] = 1, ["secondaryColorIndex"] = 0 };
-            JObject match = NewMatch(type, call.Text("map_id"), call.Text("match_template_id"), call.Text("match_settings"), call.Map("metadata"), Seat(call.player, "creator"), other);
+            // The mission's tags go into the metadata, where the client reads the match's kind (no_deck, match_practice...).
+            Dictionary<string, string> metadata = call.Map("metadata");
+            JToken mission = server.content.Data("mission", call.Text("match_template_id"));
+            foreach (string tag in (mission?["tag_ids"] ?? new JArray()).Select(t => (string)t).Where(t => !metadata.ContainsKey(t))) metadata[tag] = "true";
+            JObject match = NewMatch(type, call.Text("map_id"), call.Text("match_template_id"), call.Text("match_settings"), metadata, Seat(call.player, "creator"), other);
             Notify(match, call.player.id, "match_created_invite");
             return Matches(match);
         }
