@@ -1,46 +1,97 @@
 using System.Linq;
 using strange.extensions.injector.api;
+using UnityEngine;
 using Xunit;
 
 namespace RalveZa.Tests
 {
     /// <summary>
     /// The served missions as a new player meets them from the menu: what it owns from the start fights its first
-    /// campaign mission, and the battle creation screen's services offer the CPU and its practice mission.
+    /// campaign mission and, with its deck, the practice mission that has a loadout; the CPU and its practice mission
+    /// are offered in the menu.
     /// </summary>
     [Collection("BattleCore")]
     public class MissionMatchTests
     {
+        /// <summary>
+        /// The mission's CPU match made from the menu, then the battle flow as MatchSceneTests takes it: the players'
+        /// setup, the map, the match's state.
+        /// </summary>
+        private static MatchModel Start(ICrossContextInjectionBinder menu, string missionId)
+        {
+            ICurrentMatchService currentMatchService = menu.GetInstance<ICurrentMatchService>();
+            menu.GetInstance<CreateMatchSignal>().Dispatch(new CreateMatchSignalParam(menu.GetInstance<IMissionDataProvider>()[missionId], null, true));
+            MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
+            menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
+            MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
+            ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+            IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
+            flow.ChangeState<BattleFlowPlayerSetupState>();
+            scene.GetInstance<InitMatchSceneSignal>().Dispatch(currentMatchService.currentMatch);
+            flow.ChangeState<BattleFlowInitMatchState>();
+            return currentMatchService.currentMatch;
+        }
+
         [Fact]
         public void ANewPlayersFirstMissionIsSetUpWithItsOwnHqAndUnitsAndTheMissionsTags()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
-                ICurrentMatchService currentMatchService = menu.GetInstance<ICurrentMatchService>();
                 string user = menu.GetInstance<IUserModel>().id;
+                MatchModel match = Start(menu, "mission_1");
 
-                menu.GetInstance<CreateMatchSignal>().Dispatch(new CreateMatchSignalParam(menu.GetInstance<IMissionDataProvider>()["mission_1"], null, true));
-                MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
-                MatchModel match = currentMatchService.currentMatch;
                 Assert.True(match.vo.metadata.ContainsKey(MissionVO.TAG_ID_NO_DECK));
                 Assert.True(match.vo.metadata.ContainsKey(MissionVO.TAG_ID_MATCH_CAMPAIGN));
-
-                // The battle flow as MatchSceneTests takes it: the scene, the CPU match's players (no loadout), the map, the state.
-                menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
-                MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
-                ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
-                IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
-                flow.ChangeState<BattleFlowPlayerSetupState>();
-                match = currentMatchService.currentMatch;
                 Assert.Null(match.settings.playerMatchSettings[user].unitDeck);
-                Assert.Equal("unit_senso_revenge_0", match.settings.playerMatchSettings[user].unitClassIdToUnitDataRefs["SENSO_REVENGE"]);
-                scene.GetInstance<InitMatchSceneSignal>().Dispatch(match);
-                flow.ChangeState<BattleFlowInitMatchState>();
-
                 PlayerStateModel player = match.state.playerStates[user];
                 Assert.Equal("unit_hq_0", player.Hq.associatedUnitBuilding.id);
                 Assert.Equal(new[] { "unit_grunt_0", "unit_tank_0" }, player.units.Select(unit => unit.id).OrderBy(id => id));
+            }
+        }
+
+        [Fact]
+        public void ANewPlayersDeckFightsTheLoadoutMissionWithItsUnitsAndItsSuperpowersOnTheHq()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                string user = menu.GetInstance<IUserModel>().id;
+                MatchModel match = Start(menu, "practice_deck_1");
+
+                PlayerMatchSettingsModel settings = match.settings.playerMatchSettings[user];
+                Assert.Equal(new[] { "SENSO_REVENGE" }, settings.unitDeck.sensoClasses);
+                Assert.Equal("unit_senso_revenge_0", settings.unitClassIdToUnitDataRefs["SENSO_REVENGE"]);
+                Assert.All(settings.unitDeck.unitClasses, unitClass => Assert.True(settings.unitClassIdToUnitDataRefs.ContainsKey(unitClass)));
+                Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" },
+                    match.state.playerStates[user].Hq.associatedUnitBuilding.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
+                Assert.Contains("JET", match.state.playerStates[user].units.Select(unit => unit.unitClass));
+            }
+        }
+
+        [Fact]
+        public void TheBattleCreationOffersTheCpuAndItsPracticeMissionWhichTheRandomMissionButtonMakesAPracticeMatchOf()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                IMissionDataProvider missions = menu.GetInstance<IMissionDataProvider>();
+                // The bots BattleCreationMediator lists: shown in the friends list, with a practice mission.
+                Assert.Contains(menu.GetInstance<ISparkProfileDataProvider>().GetListData(),
+                    bot => bot.displaysInFriendsList && missions.Filter(MissionVO.PRACTICE_MODE_META_KEY, bot.id).Any(mission => mission.id == "practice_1"));
+
+                // The menu's random mission button, clicked.
+                GameObject go = new GameObject("random mission");
+                go.SetActive(false);
+                go.transform.SetParent(UISceneRoot.instance.transform);
+                RandomMissionButtonView view = go.AddComponent<RandomMissionButtonView>();
+                view.button = go.AddComponent<BasicButtonView>();
+                go.SetActive(true);
+                view.button.onClickedSignal.Dispatch(view.button);
+
+                IMatchService matches = menu.GetInstance<IMatchService>();
+                MatchSceneTests.Run(300, () => matches.GetPracticeMatches().Count == 1);
+                Assert.Equal("practice_1", matches.GetPracticeMatches()[0].match_template_id);
             }
         }
     }

@@ -33,10 +33,14 @@ namespace RalveZa.Tests
         private T Get<T>() { return context.injectionBinder.GetInstance<T>(); }
 
         // A player's settings as the client adds them to a new match: each unit class's data, and the deck.
-        private const string PlayerSettings = "{ \"unitClassIdToUnitDataRefs\": { \"HQ\": \"unit_hq_0\", \"GRUNT\": \"unit_grunt_0\", \"TANK\": \"unit_tank_0\", \"ARTILLERY\": \"unit_artillery_0\" },"
+        private const string PlayerSettings = "{ \"unitClassIdToUnitDataRefs\": { \"HQ\": \"unit_hq_0\", \"GRUNT\": \"unit_grunt_0\", \"TANK\": \"unit_tank_0\", \"ARTILLERY\": \"unit_artillery_0\", \"JET\": \"unit_jet_0\" },"
             + " \"deck\": { \"sensoClasses\": [], \"unitClasses\": [\"GRUNT\", \"TANK\", \"ARTILLERY\"], \"supers\": [] } }";
 
-        private MatchModel Start(string settingsId, string mapId)
+        // The settings of a player with a deck (a mission with a loadout), as the client adds them for a new player.
+        private const string DeckSettings = "{ \"unitClassIdToUnitDataRefs\": { \"HQ\": \"unit_hq_0\", \"GRUNT\": \"unit_grunt_0\", \"JET\": \"unit_jet_0\","
+            + " \"comp_superpower_bomb_0\": \"comp_superpower_bomb_0\" }, \"deck\": { \"sensoClasses\": [], \"unitClasses\": [\"GRUNT\", \"JET\"], \"supers\": [\"comp_superpower_bomb_0\"] } }";
+
+        private MatchModel Start(string settingsId, string mapId, string playerSettings = PlayerSettings)
         {
             var vo = new MatchVO
             {
@@ -45,7 +49,7 @@ namespace RalveZa.Tests
                 match_settings = JsonConvert.SerializeObject(Get<IMatchSettingsDataProvider>()[settingsId]),
                 metadata = new Dictionary<string, string>
                 {
-                    { MatchVO.PLAYER_MATCH_SETTINGS_PREFIX + "p1", PlayerSettings },
+                    { MatchVO.PLAYER_MATCH_SETTINGS_PREFIX + "p1", playerSettings },
                     { MatchVO.PLAYER_MATCH_SETTINGS_PREFIX + "p2", PlayerSettings }
                 }
             };
@@ -70,6 +74,34 @@ namespace RalveZa.Tests
                 Assert.NotNull(match.state.playerStates["p1"].Hq);
                 Assert.NotNull(match.state.playerStates["p2"].Hq);
             }
+        }
+
+        [Fact]
+        public void OnTheDeckMissionTheGruntLoadsIntoTheJetAndIsUnloadedAndTheDecksBombStrikes()
+        {
+            MissionVO mission = Get<IMissionDataProvider>()["practice_deck_1"];
+            Assert.True(mission.loadout_enabled);
+            MatchModel match = Start(mission.match_settings_id, mission.map_id, DeckSettings);
+            var commands = Get<IPlayerCommandService>();
+            IUnitModelFactory units = Get<IUnitModelFactory>();
+            commands.SetCommandContainer(match.turnActions);
+            commands.Execute(commands.CreatePlayerCommand<StartNewTurnPlayerCommand>());
+            UnitModel grunt = units.GetModel(1), enemy = units.GetModel(2), jet = units.GetModel(3);
+
+            var load = commands.CreatePlayerCommand<LoadUnitPlayerCommand>().Init(jet.uid);
+            load.InitMovement(grunt.uid, new List<int> { grunt.currentTile.uid, jet.currentTile.uid });
+            commands.Execute(load);
+            Assert.Contains(grunt, jet.loadedUnits);
+            var unload = commands.CreatePlayerCommand<UnloadUnitPlayerCommand>().Init(grunt.uid, match.map.grid.GetTileAt(2, 2).uid);
+            unload.InitMovement(jet.uid, null);
+            commands.Execute(unload);
+            Assert.Same(grunt, match.map.grid.GetTileAt(2, 2).unit);
+
+            var bomb = commands.CreatePlayerCommand<SuperPowerBombPlayerCommand>();
+            bomb.InitSuperPower(match.state.playerStates["p1"].Hq.uid, "comp_superpower_bomb_0");
+            commands.Execute(bomb.Init(enemy.currentTile.uid));
+            Assert.Equal(10 - 4, enemy.hp);
+            Assert.Contains("comp_superpower_bomb_0", match.state.playerStates["p1"].usedSuperPowers);
         }
     }
 }
