@@ -67,6 +67,13 @@ namespace RalveZa.Tests
                 Assert.Equal(new[] { "SENSO_REVENGE" }, match.settings.playerMatchSettings[other.login.turbo_user_id].unitDeck.sensoClasses);
                 Assert.Equal(new[] { "SENSO_REVENGE" }, received.Single(m => m.messageType == BattleNetworkMessageType.MatchSetupDone).GetData<MatchSetupDoneData>().playerSettings[user].deck.sensoClasses);
 
+                // Once the map's grid stands, the match's state: the second player's HQ from what it owns, with its deck's superpowers.
+                scene.GetInstance<InitMatchSceneSignal>().Dispatch(match);
+                flow.ChangeState<BattleFlowInitMatchState>();
+                UnitModel hq = match.state.playerStates[other.login.turbo_user_id].Hq.associatedUnitBuilding;
+                Assert.Equal("unit_hq_0", hq.id);
+                Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" }, hq.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
+
                 // The second player surrenders: the match is the first one's, whose rewards reach it, and both hear its end.
                 opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
                 IBattleNetworkMessageService messages = scene.GetInstance<IBattleNetworkMessageService>();
