@@ -11,42 +11,55 @@ namespace RalveZa.Tests
     /// A quick PvP match from the menu, as LoadQuickMatchCommand enters the matchmaker once its loading screen stands
     /// (a view of the art, blank here): paired with a second player, the match loads, and the main context's
     /// BattleNetworkService starts on the battle process its metadata names (the server stand-in). The second
-    /// player's service, injected alike under that player's key, plays the other side through the battle process.
+    /// player's service, injected alike under that player's key, plays the other side through the battle process,
+    /// which sets the match up with both players' loadouts and ends it, by a surrender or for the winner of a
+    /// game-over command.
     /// </summary>
     [Collection("BattleCore")]
     public class BattleNetworkTests
     {
         private static void Run(int frames, Func<bool> until) { MatchSceneTests.Run(frames, until); }
 
+        /// <summary>
+        /// The program's player and a second one paired by the matchmaker: the program's BattleNetworkService runs on
+        /// the match, and the second player's service, injected alike under its key, answers what it receives.
+        /// </summary>
+        private static BattleNetworkService Pair(GameServer.Server server, ICrossContextInjectionBinder menu, out ServerNetwork other, List<BattleNetworkMessage> received)
+        {
+            ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
+            IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
+            var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
+            other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
+            other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
+
+            matchmaker.EnterMatchmaking(queue, () => { }, match => current.LoadCurrentMatch(match), error => { });
+            Run(300, () => server.store.matches.Count > 0);
+            // What the match notification's poll brings (an earlier start left standing may take the notification).
+            menu.GetInstance<IMatchService>().RetrieveMatchesWithMatchIds(server.store.matches.Keys.ToList());
+            IBattleNetworkService network = menu.GetInstance<IBattleNetworkService>();
+            Run(900, () => network.isRunning);
+            Assert.Equal(server.baseUrl, network.battleProcessURL);
+
+            var opponent = new BattleNetworkService();
+            menu.injector.Inject(opponent);
+            opponent.userModel = new UserModel { id = other.login.turbo_user_id };
+            opponent.battleNetworkMessageSignal = new BattleNetworkMessageSignal();
+            opponent.battleNetworkMessageSignal.AddListener((message, processed) => { received.Add(message); processed(); });
+            opponent.OnLoadCurrentMatch(current.currentMatch.vo);
+            return opponent;
+        }
+
         [Fact]
-        public void TwoPlayersOfAPvPMatchSetItUpPlayThroughTheBattleProcessAndEndIt()
+        public void TwoPlayersOfAPvPMatchSetItUpThroughTheBattleProcessUntilOneSurrenders()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
                 ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
-                IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
                 string user = menu.GetInstance<IUserModel>().id;
-                var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
-                ServerNetwork other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
-                other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
-
-                matchmaker.EnterMatchmaking(queue, () => { }, match => current.LoadCurrentMatch(match), error => { });
-                Run(300, () => server.store.matches.Count > 0);
-                // What the match notification's poll brings (an earlier start left standing may take the notification).
-                menu.GetInstance<IMatchService>().RetrieveMatchesWithMatchIds(server.store.matches.Keys.ToList());
-                IBattleNetworkService network = menu.GetInstance<IBattleNetworkService>();
-                Run(900, () => network.isRunning);
-                Assert.Equal(server.baseUrl, network.battleProcessURL);
-
-                // The second player's side of the battle process.
-                var opponent = new BattleNetworkService();
-                menu.injector.Inject(opponent);
-                opponent.userModel = new UserModel { id = other.login.turbo_user_id };
-                opponent.battleNetworkMessageSignal = new BattleNetworkMessageSignal();
                 var received = new List<BattleNetworkMessage>();
-                opponent.battleNetworkMessageSignal.AddListener((message, processed) => { received.Add(message); processed(); });
-                opponent.OnLoadCurrentMatch(current.currentMatch.vo);
+                ServerNetwork other;
+                BattleNetworkService opponent = Pair(server, menu, out other, received);
 
                 // What LoadCurrentMatchCommand does once its loading screen stands, then the HUD's transition.
                 menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
@@ -82,6 +95,31 @@ namespace RalveZa.Tests
                 Assert.Equal(user, messages.gameOverStateData.winnerId);
                 Assert.Equal("[gameover," + user + ",5]", received.Last().data);
 
+                opponent.Stop();
+            }
+        }
+
+        [Fact]
+        public void AMatchWonInPlayIsCompletedForTheWinnerOfItsGameOverCommandOnceThatPlayerIsInGameOver()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                ServerNetwork other;
+                BattleNetworkService opponent = Pair(server, menu, out other, new List<BattleNetworkMessage>());
+                var heard = new List<BattleNetworkMessage>();
+                menu.GetInstance<BattleNetworkMessageSignal>().AddListener((message, processed) => { heard.Add(message); processed(); });
+
+                // The second player destroys the first one's HQ: its game-over command, then its game-over state.
+                string winner = other.login.turbo_user_id;
+                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "[gameover," + winner + ",0]", 2) { commandNr = 9 });
+                Run(300, () => heard.Any(m => m.messageType == BattleNetworkMessageType.PlayerCommand));
+                Assert.Equal("inprogress", (string)server.store.matches.Values.Single()["state"]);
+                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.InGameOverState));
+                Run(300, () => heard.Any(m => m.messageType == BattleNetworkMessageType.GameOverState));
+
+                Assert.Equal("completed-victory", (string)server.store.matches.Values.Single()["state"]);
+                Assert.Equal(winner, heard.Last().GetData<GameOverStateData>().winnerId);
                 opponent.Stop();
             }
         }
