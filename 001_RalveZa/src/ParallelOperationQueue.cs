@@ -42,13 +42,20 @@ namespace RalveZa
             }
         }
 
+        // An operation that ends by an exception has ended too.
         IEnumerator Run(IEnumerator operation)
         {
-            while (operation.MoveNext())
+            try
             {
-                yield return operation.Current;
+                while (operation.MoveNext())
+                {
+                    yield return operation.Current;
+                }
             }
-            runningCount--;
+            finally
+            {
+                runningCount--;
+            }
         }
     }
 }
