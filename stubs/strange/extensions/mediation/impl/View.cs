@@ -1,6 +1,6 @@
 // Replaces StrangeIoC (a small working stand-in, not the library): a MonoBehaviour that registers with its context
-// when it wakes (the context of the nearest context view up its Transform tree, else the
-// first context) and leaves it when it is destroyed.
+// when it wakes (the context of the nearest context view up its Transform tree; when none stands yet, it tries
+// again in Start, and then falls back to the first context) and leaves it when it is destroyed.
 using strange.extensions.context.impl;
 using UnityEngine;
 
@@ -12,12 +12,12 @@ namespace strange.extensions.mediation.impl
 
 		protected virtual void Awake()
 		{
-			Register();
+			Register(false);
 		}
 
 		protected virtual void Start()
 		{
-			Register();
+			Register(true);
 		}
 
 		protected virtual void OnDestroy()
@@ -29,7 +29,7 @@ namespace strange.extensions.mediation.impl
 			}
 		}
 
-		private void Register()
+		private void Register(bool finalTry)
 		{
 			if (registeredContext != null)
 			{
@@ -44,7 +44,7 @@ namespace strange.extensions.mediation.impl
 					context = view.context as Context;
 				}
 			}
-			registeredContext = context ?? Context.firstContext;
+			registeredContext = context ?? (finalTry ? Context.firstContext : null);
 			if (registeredContext != null)
 			{
 				registeredContext.AddView(this);
