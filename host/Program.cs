@@ -1,12 +1,10 @@
 // The start: does the host's (Unity's) part and no more. It points the engine stand-in at Resources/ and at a data
 // folder (.data/, beside them), starts the server stand-in on the address and port the settings name, fills the
 // scene table with the scenes of GameScene (the boot scene "main": its root with MainRoot; "ui" and "match": their
-// roots with their ContextViews; the others empty), and runs frames until Application.Quit or the frame count given
+// roots with their ContextViews; each with the blank objects that host/Scenes/<scene>.prefab names; the others empty), and runs frames until Application.Quit or the frame count given
 // as the first argument. What happens is logged to the console.
 using System;
 using System.IO;
-using System.Reflection;
-using strange.extensions.context.impl;
 using UnityEngine;
 
 namespace RalveZa.Host
@@ -46,34 +44,21 @@ namespace RalveZa.Host
         /// <summary>The scene table; the first scene registered, the boot scene, is the one the player starts.</summary>
         public static void RegisterScenes()
         {
-            PlayerLoop.RegisterScene(GameScene.MAIN.id, () => CreateRoot<MainRoot>(null));
+            PlayerLoop.RegisterScene(GameScene.MAIN.id, () => CreateScene(GameScene.MAIN.id));
             PlayerLoop.RegisterScene(GameScene.INTRO.id, () => { });
             PlayerLoop.RegisterScene(GameScene.EMPTY.id, () => { });
-            PlayerLoop.RegisterScene(GameScene.UI.id, () => CreateRoot<UISceneRoot>(null));
-            PlayerLoop.RegisterScene(GameScene.MATCH.id, () => CreateRoot<MatchSceneRoot>(GameScene.MATCH._contextView));
+            PlayerLoop.RegisterScene(GameScene.UI.id, () => CreateScene(GameScene.UI.id));
+            PlayerLoop.RegisterScene(GameScene.MATCH.id, () => CreateScene(GameScene.MATCH.id));
         }
 
         /// <summary>
-        /// A scene's root as a loaded scene holds it: its ContextView, whose fields that the scene sets (the
-        /// components and objects it refers to) are set to blank ones on children named after the fields; the root
-        /// is made inactive and activated once it stands, so that Awake comes after, as when Unity loads a scene.
+        /// A scene's objects as a loaded scene holds them, blank: its root with its ContextView, the fields the scene
+        /// sets and the objects that its code looks up, read from the scene's placeholder text (host/Scenes/name.prefab)
+        /// by the engine stand-in, which gives their null fields blank objects and then activates the root.
         /// </summary>
-        public static T CreateRoot<T>(string tag) where T : ContextView
+        public static GameObject CreateScene(string name)
         {
-            GameObject root = new GameObject(typeof(T).Name);
-            if (tag != null) root.tag = tag;
-            root.SetActive(false);
-            T view = root.AddComponent<T>();
-            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-            {
-                bool component = typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract;
-                if (!component && field.FieldType != typeof(GameObject)) continue;
-                GameObject child = new GameObject(field.Name);
-                child.transform.SetParent(root.transform);
-                field.SetValue(view, !component ? (object)child : field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType));
-            }
-            root.SetActive(true);
-            return view;
+            return Placeholders.CreateScene(name, File.ReadAllText(Path.Combine(RepositoryRoot(), "host", "Scenes", name + ".prefab")));
         }
 
         static string RepositoryRoot()

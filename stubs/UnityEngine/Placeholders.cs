@@ -4,12 +4,13 @@
 //   Full.Type.Name            a component on the object
 //     field = <JSON value>    a field (public or [SerializeField]) of the component above
 //   > Child                   a child object; the lines indented under it are its own
+//   UnityEngine.GameObject    the object itself, whose tag, layer and active (false: made inactive) lines set
 // A value for a UnityEngine.Object field is a string: "@name" another asset (of the same bundle, or a file of the
 // same Resources folder), "." or "./a/b" an object of this prefab (its root, or a path of child names), anything
 // else a Resources path. An asset's text is its ScriptableObject's type name, then its field lines.
 // Blank fields: a placeholder's null serialized fields of the game's component types get a blank child named after
 // the field with that component (a GameObject or Transform field: a plain child), lists and arrays empty ones,
-// serializable classes new instances, to a few levels.
+// serializable classes new instances, to a few levels; strings are empty, as Unity serializes them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -83,6 +84,7 @@ namespace UnityEngine
                 }
                 Type type = FindType(content);
                 if (type == null) { Debug.LogError("Placeholder " + name + ": no type " + content); continue; }
+                if (type == typeof(GameObject)) { last[at] = at; continue; }
                 if (typeof(ScriptableObject).IsAssignableFrom(type) && at == top && !last.ContainsKey(top))
                 {
                     last[top] = Activator.CreateInstance(type, true);
@@ -100,6 +102,7 @@ namespace UnityEngine
             {
                 foreach (FieldLine f in lines)
                 {
+                    if (f.target is GameObject && f.name == "active") { ((GameObject)f.target).activeFlag = f.value.GetBoolean(); continue; }
                     MemberInfo member = FindMember(f.target.GetType(), f.name);
                     if (member == null) { Debug.LogError("Placeholder " + name + ": " + f.target.GetType().FullName + " has no field " + f.name); continue; }
                     try { SetMember(f.target, member, Value(f.value, MemberType(member), top, findAsset)); }
@@ -125,8 +128,8 @@ namespace UnityEngine
 
         /// <summary>
         /// A scene's placeholder objects, read from its text as a prefab's: the root, named name, and its children,
-        /// in the scene; "@name" and other references are Resources paths. The root is activated once all is set,
-        /// so that Awake comes after, as when Unity loads a scene.
+        /// in the scene, with their blank fields; "@name" and other references are Resources paths. The root is
+        /// activated once all is set, so that Awake comes after, as when Unity loads a scene.
         /// </summary>
         public static GameObject CreateScene(string name, string text)
         {
@@ -251,6 +254,7 @@ namespace UnityEngine
 
         static object BlankValue(Type type, string name, GameObject owner, int depth, int nesting)
         {
+            if (type == typeof(string)) return "";
             if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             bool own = type.Assembly != engine;
