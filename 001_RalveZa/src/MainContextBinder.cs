@@ -583,7 +583,7 @@ namespace RalveZa
 			commandBinder.Bind<UpdateBalanceSignal>().To<UpdateBalanceCommand>();
 			commandBinder.Bind<UpdateBalanceFromServerSignal>().To<UpdateBalanceFromServerCommand>();
 			commandBinder.Bind<UpdateAcceleratorSignal>().To<UpdateAcceleratorCommand>();
-			commandBinder.Bind<PurchaseSignal>().To<PurchaseCommand>();
+			commandBinder.Bind<PurchaseSignal>().To<PurchaseCommand>().Pooled();
 			commandBinder.Bind<UpgradeUnitButtonClickedSignal>().To<UpgradeUnitCommand>();
 			commandBinder.Bind<MatchOperationSignal>().To<MatchOperationCommand>();
 			commandBinder.Bind<LoadQuickMatchSignal>().To<LoadQuickMatchCommand>();

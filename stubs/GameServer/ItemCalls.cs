@@ -2,7 +2,7 @@
 // balance, or the app manifests, which need no session), create, update, delete, notifications (with the server's
 // time), counted events, achievements (each claimed once, giving its reward entries), quests (activated, bought or
 // redeemed, giving their rewards), upgrades (paid with items and currency, giving their output entries), and gacha
-// crates (opened once, giving the items their data lists under "rewards").
+// crates (opened once, giving the product records their data lists under "rewards").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -178,7 +178,10 @@ namespace GameServer
             return Items("currency_balance", call.player.Currency(), reply);
         }
 
-        /// <summary>Opens one crate of the item: the crate is used up and its rewards become the player's items.</summary>
+        /// <summary>
+        /// Opens one crate of the item: the crate is used up and the player gets its rewards (product records: a
+        /// currency's to its balance, the rest as items).
+        /// </summary>
         JObject OpenGacha(Call call)
         {
             JObject crate = call.player.Item(call.Text("item_id"));
@@ -186,10 +189,8 @@ namespace GameServer
             crate["quantity"] = (long)crate["quantity"] - 1;
             if ((long)crate["quantity"] == 0) call.player.items.Remove(crate);
             JToken contents = string.IsNullOrEmpty((string)crate["data"]) ? null : JToken.Parse((string)crate["data"]);
-            List<JObject> rewards = new List<JObject>();
-            foreach (JToken reward in contents is JObject && contents["rewards"] is JArray ? (JArray)contents["rewards"] : new JArray())
-                rewards.Add(call.player.AddItem(reward["tag_ids"].Select(t => (string)t), (long?)reward["quantity"] ?? 1, (string)reward["data"], (string)reward["template_id"]));
-            JObject reply = Items("inventory_items", rewards);
+            JArray rewards = shop.Grant(call.player, contents is JObject ? contents["rewards"] : null);
+            JObject reply = Items("inventory_items", rewards.Cast<JObject>());
             reply["updated_inventory_items"] = new JArray(Touch(crate));
             return Items("currency_balance", call.player.Currency(), reply);
         }

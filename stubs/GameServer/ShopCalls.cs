@@ -3,7 +3,8 @@
 // purchases and item activation. A purchase is paid from the player's balance, with the entry's price or one of
 // its currencies; a store's receipt is not verified here, so a purchase paid through a store is answered unpaid.
 // What a purchase grants goes to the balance whose template it names, else becomes an item tagged as the game
-// data's product catalog tags its product.
+// data's product catalog tags its product; a gacha pack of the game data's gacha-info is drawn as it is granted
+// (its contents are the item's data, which gacha/open gives).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,8 +17,13 @@ namespace GameServer
     {
         public const string SHOP = "shop.json";
         public const string RECEIPT_PREFIX = "receipt-";
+        public const string CURRENCY_SOFT = "currency_soft";
+        // The item kinds of a unit's skin and of a senso's (the client's inventory categories), which begin their ids.
+        public const string UNIT_SKIN = "unit_skin";
+        public const string SENSO_SKIN = "unit_senso_skin";
 
         readonly Server server;
+        readonly Random random = new Random();
 
         public ShopCalls(Server server)
         {
@@ -104,12 +110,38 @@ namespace GameServer
                     balance["date_updated"] = Player.Now();
                     granted.Add(new JObject { ["template_id"] = id, ["tag_ids"] = balance["tag_ids"].DeepClone(), ["quantity"] = amount });
                 }
+                else if (server.content.Data("gacha-info", id) is JToken gacha)
+                {
+                    for (long pack = 0; pack < amount; pack++) granted.Add(player.AddItem(CatalogTags(id), 1, Draw(gacha), id));
+                }
                 else
                 {
                     granted.Add(player.AddItem(CatalogTags(id), amount, null, id));
                 }
             }
             return granted;
+        }
+
+        /// <summary>
+        /// A pack of the gacha data, drawn: its coins (soft currency) and its cards, each a unit skin of the unit data
+        /// (a visual id of the skin kind) at random, its epics and rares among the skins of units of that rarity, its
+        /// sensos among the senso skins (any skin when there is none); as the pack's data, { "rewards": [records] }.
+        /// </summary>
+        string Draw(JToken gacha)
+        {
+            List<KeyValuePair<string, string>> skins = server.content.List("unit")
+                .SelectMany(unit => ((JObject)unit["visual_ids"] ?? new JObject()).Properties().Select(v => new KeyValuePair<string, string>(v.Name, (string)unit["rarity_id"])))
+                .Where(skin => skin.Key.StartsWith(UNIT_SKIN) || skin.Key.StartsWith(SENSO_SKIN)).GroupBy(skin => skin.Key).Select(g => g.First()).ToList();
+            JArray rewards = new JArray(new JObject { ["id"] = CURRENCY_SOFT, ["quantity"] = (int?)gacha["coins"] ?? 0 });
+            int epics = (int?)gacha["epics"] ?? 0, rares = (int?)gacha["rares"] ?? 0, sensos = (int?)gacha["sensos"] ?? 0;
+            for (int card = 0; card < ((int?)gacha["cards"] ?? 0) && skins.Count > 0; card++)
+            {
+                Func<KeyValuePair<string, string>, bool> kind = card < epics ? s => s.Value == "epic" : card < epics + rares ? s => s.Value == "rare"
+                    : card < epics + rares + sensos ? s => s.Key.StartsWith(SENSO_SKIN) : (Func<KeyValuePair<string, string>, bool>)(s => s.Key.StartsWith(UNIT_SKIN));
+                List<KeyValuePair<string, string>> pool = skins.Where(kind).DefaultIfEmpty(skins[random.Next(skins.Count)]).ToList();
+                rewards.Add(new JObject { ["id"] = pool[random.Next(pool.Count)].Key, ["quantity"] = 1 });
+            }
+            return new JObject { ["rewards"] = rewards }.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         List<string> CatalogTags(string productId)

@@ -7,12 +7,13 @@ using Xunit;
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The shop and profiles as the main context binds them, over the server stand-in.
+    /// The shop, as its cells' purchase signal (PurchaseCommand) buys from the menu after the start, and profiles as
+    /// the main context binds them, over the server stand-in.
     /// </summary>
     [Collection("PlayerLoop")]
     public class ShopTests
     {
-        private class Rewards : IRewardsHandler
+        internal class Rewards : IRewardsHandler
         {
             public readonly List<string> granted = new List<string>();
             public void HandleRewards(string productId, long quantity) { granted.Add(productId + " x" + quantity); }
@@ -25,37 +26,52 @@ namespace RalveZa.Tests
             return server;
         }
 
-        [Fact]
-        public void AShopEntryIsBoughtWithCurrencyThroughThePurchaseCommandAndAStoreReceiptIsAnsweredUnpaid()
+        /// <summary>The shop's entries of the tags a shop cell lists, each as a cell's purchase data, its rewards to the handler.</summary>
+        internal static Dictionary<string, PurchaseEntryData> ShopEntries(UISceneContext menu, IRewardsHandler rewards)
         {
-            using (var menu = new MenuScene())
-            using (var server = StartServer())
+            GetProductEntryResponseVO shop = null;
+            menu.injectionBinder.GetInstance<IProductService>().RequestProductEntriesByTags(new List<string> { "shop_entry", "shop_store", "shop_cards" }, (response, success) => shop = response);
+            StartTests.Run(300, () => shop != null);
+            return shop.items.ToDictionary(e => e.id, e => new PurchaseEntryData(e.id, e.product_records, e.price, 1) { rewardsHandler = rewards });
+        }
+
+        [Fact]
+        public void ShopEntriesAreBoughtWithCurrencyUntilItIsShortAndAnInAppPurchaseIsAnsweredUnpaidAndInputComesBackEachTime()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
             {
-                var network = ServerNetwork.LogIn(server.baseUrl, "device-shop");
-                ((ProductService)menu.Get<IProductService>()).networkService = network;
-                var purchases = (PurchaseService)menu.Get<IPurchaseService>();
-                purchases.networkService = network;
-                var user = menu.Get<IUserModel>();
-                menu.Get<UpdateBalanceSignal>().Dispatch(network.login.currency_balance, false);
-                Assert.Equal(1000, user.softBalance);
-
-                ProductEntryVO entry = null;
-                menu.Get<IProductService>().RequestProductEntriesByTags(new List<string> { "shop_entry" }, (response, success) => entry = response.items.Single());
-                Assert.Same(entry, menu.Get<IProductService>().GetCachedProduct("soft_currency_pack"));
+                var menu = StartTests.StartToMenu();
+                var user = menu.injectionBinder.GetInstance<IUserModel>();
+                var input = menu.injectionBinder.GetInstance<IInputService>();
+                var purchase = menu.injectionBinder.GetInstance<PurchaseSignal>();
                 var rewards = new Rewards();
-                var purchase = new PurchaseEntryData(entry.id, entry.product_records, entry.price, 1) { rewardsHandler = rewards };
-                menu.Get<PurchaseSignal>().Dispatch(purchase);
+                var entries = ShopEntries(menu, rewards);
+                var completed = new List<bool>();
+                menu.injectionBinder.GetInstance<PurchaseCompleteSignal>().AddListener((items, success) => completed.Add(success));
 
-                Assert.Equal(new[] { "currency_soft x500" }, rewards.granted);
-                Assert.Equal(1500, user.softBalance);
-                Assert.Equal(90, user.hardBalance);
-                Assert.False(purchases.ValidatePayment(new Dictionary<string, int> { { CurrencyType.CURRENCY_HARD_ID, 91 } }));
+                for (int i = 1; i <= 10; i++)
+                {
+                    purchase.Dispatch(entries["soft_currency_pack"]);
+                    StartTests.Run(300, () => completed.Count == i);
+                }
+                Assert.Equal(Enumerable.Repeat("currency_soft x500", 10), rewards.granted);
+                Assert.Equal(6000, user.softBalance);
+                Assert.Equal(0, user.hardBalance);
+                // What PurchaseCommand checks before it asks the server (short, it shows the insufficient funds message).
+                Assert.False(menu.injectionBinder.GetInstance<IPurchaseService>().ValidatePayment(entries["soft_currency_pack"].price));
+                Assert.True(input.GetInputState());
 
-                bool? paid = null;
-                var store = new PurchaseEntryData { shopEntryId = "hard_currency_pack", quantity = 1, payment = new Dictionary<string, int> { { CurrencyType.platformReceipt, 0 } } };
-                purchases.RequestPurchase(store, (response, success) => paid = success);
-                Assert.False(paid);
-                Assert.Equal(90, (long)server.store.players[network.login.turbo_user_id].Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_HARD_ID)["quantity"]);
+                purchase.Dispatch(entries["card_tank_1"]);
+                StartTests.Run(300, () => completed.Count == 11);
+                Assert.Equal("unit_skin_tank x5", rewards.granted.Last());
+                Assert.Equal(5, menu.injectionBinder.GetInstance<IUnitInventoryService>().NumberOfUnitSkinsOwned("unit_skin_tank"));
+
+                purchase.Dispatch(entries["hard_currency_pack"]);
+                Assert.False(input.GetInputState());
+                StartTests.Run(300, () => completed.Count == 12);
+                Assert.False(completed.Last());
+                Assert.True(input.GetInputState());
+                Assert.Equal(0, (long)server.store.players.Values.Single().Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_HARD_ID)["quantity"]);
             }
         }
 
