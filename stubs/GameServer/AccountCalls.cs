@@ -1,7 +1,8 @@
 // Stand-in of the game's server (not rebuilt): the calls about the account and the connection: login (an account
 // per provider and access token, made on a first device login when the client allows it; a session token per
 // login), heartbeat, analytics and support (taken and counted), device registration, friends and the leaderboards
-// (those of the game data's "leaderboard" list in play now; every player, by pvp cred).
+// (those of the game data's "leaderboard" list in play now; every player, by pvp cred). A login starts the player's
+// daily quest cycle when none runs (Progress).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,6 +92,7 @@ namespace GameServer
 
             string session = call.token ?? Guid.NewGuid().ToString("N");
             if (call.token == null) store.sessions[session] = player.id;
+            new Progress(server).DailyQuests(player);
             List<string> wanted = call.List("return_items_tag_ids");
             JObject reply = Server.Ok();
             reply["session_token"] = session;

@@ -1,8 +1,8 @@
 // Stand-in of the game's server (not rebuilt): the calls about a player's items: get (by ids, by tags, the currency
 // balance, or the app manifests, which need no session), create, update, delete, notifications (with the server's
-// time), counted events, achievements (each claimed once, giving its reward entries), quests (activated, bought or
-// redeemed, giving their rewards), upgrades (paid with items and currency, giving their output entries), and gacha
-// crates (opened once, giving the product records their data lists under "rewards").
+// time), counted events, achievements (each claimed once when earned, giving its reward entries), quests (activated,
+// bought or redeemed when done, giving their rewards), upgrades (paid with items and currency, giving their output
+// entries), and gacha crates (opened once, giving the product records their data lists under "rewards").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,9 +116,7 @@ namespace GameServer
             foreach (JToken e in (JArray)call.data["events"] ?? new JArray())
             {
                 string id = (string)e["event_id"];
-                long total;
-                call.player.events.TryGetValue(id, out total);
-                call.player.events[id] = total + ((long?)e["total"] ?? 0);
+                Progress.Count(call.player, id, (long?)e["total"] ?? 0);
                 totals.Add(new JObject { ["event_id"] = id, ["total"] = call.player.events[id] });
             }
             JObject reply = Server.Ok();
@@ -127,14 +125,17 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Claims an achievement of the game data once: its reward entries (shop entries) are given, and the claim is
-        /// kept in the player's achievements item, whose list (every claim) is answered.
+        /// Claims an achievement of the game data once, when the player's counts reach its prerequisite events: its reward
+        /// entries (shop entries) are given, and the claim is kept in the player's achievements item, whose list (every
+        /// claim) is answered.
         /// </summary>
         JObject ClaimAchievement(Call call)
         {
             string id = call.Text("achievement_id");
             JToken achievement = server.content.Data("achievement", id);
             if (achievement == null) return Server.Fail("achievement_not_found", "No achievement " + id);
+            if ((achievement["prerequisite_events"] ?? new JArray()).Any(e => Progress.Total(call.player, (string)e["event_id"]) < (long)e["total"]))
+                return Server.Fail("achievement_not_earned", "Achievement " + id + " is not earned");
             JObject item = call.player.Tagged(new[] { ACHIEVEMENTS }).FirstOrDefault() ?? call.player.AddItem(new[] { ACHIEVEMENTS }, 1, "[]", null);
             JArray claimed = JArray.Parse((string)item["data"]);
             if (claimed.Any(a => (string)a["achievement_id"] == id)) return Server.Fail("already_claimed", "Achievement " + id + " was claimed");
@@ -152,7 +153,8 @@ namespace GameServer
 
         /// <summary>
         /// Acts on the quest item (its data is the quest): "activate" activates it; "purchase" pays its price and
-        /// completes it; with no action, a ready quest is redeemed (completed). A completed quest gives its rewards.
+        /// completes it; with no action, a ready quest whose goals are reached is redeemed (completed). A completed quest
+        /// gives its rewards.
         /// </summary>
         JObject Quest(Call call)
         {
@@ -160,7 +162,7 @@ namespace GameServer
             if (item == null) return Server.Fail("item_not_found", "No quest " + call.Text("item_id"));
             JObject quest = JObject.Parse((string)item["data"]);
             Dictionary<string, string> actions = call.Map("actions");
-            bool complete = actions.ContainsKey("purchase") || (actions.Count == 0 && (string)quest["state"] == QUEST_READY);
+            bool complete = actions.ContainsKey("purchase") || (actions.Count == 0 && (string)quest["state"] == QUEST_READY && Progress.Fulfilled(quest));
             if ((string)quest["state"] == QUEST_COMPLETED || (actions.Count == 0 && !complete)) return Server.Fail("quest_not_ready", "Quest " + call.Text("item_id") + " is not ready");
             JObject price = quest["price"] as JObject;
             if (actions.ContainsKey("purchase") && !call.player.Pay(price == null ? null : price.ToObject<Dictionary<string, int>>())) return Server.Fail("insufficient_funds", "Not enough currency");

@@ -1,7 +1,8 @@
 // Stand-in of the game's server (not rebuilt): the calls about matches: create (against the CPU, a mission's AI, a
 // player, or pass and play), get (all, active, archived or by id; fetching a finished match archives it for the
 // player), update (turn actions, snapshot, next player, settings, metadata, a paid unlock; refused when the
-// update_sequence is not the match's), complete (once: each player gets what the match gives it, MatchRewards),
+// update_sequence is not the match's), complete (once: each player gets what the match gives it, MatchRewards, and
+// what it counts, Progress),
 // delete, and the matchmaker, which pairs two players of one queue into a PvP match, run by the battle process at the
 // address its metadata names (this server: BattleCalls). The other players of a match hear of it through
 // notification items; a push that nudges them is recorded, not delivered.
@@ -21,11 +22,13 @@ namespace GameServer
 
         readonly Server server;
         readonly MatchRewards rewards;
+        readonly Progress progress;
 
         public MatchCalls(Server server)
         {
             this.server = server;
             rewards = new MatchRewards(server);
+            progress = new Progress(server);
         }
 
         public void Register(Dictionary<string, Func<Call, JObject>> methods)
@@ -196,6 +199,7 @@ namespace GameServer
                 if (!server.store.players.TryGetValue((string)seat["id"], out player)) continue;
                 JArray updated;
                 JArray given = rewards.Give(player, match, out updated);
+                foreach (JToken item in progress.MatchCompleted(player, match)) updated.Add(item);
                 if (player == call.player)
                 {
                     reply["inventory_items"] = given;
