@@ -2,7 +2,8 @@
 //   config.properties          the config (properties the client loads over its defaults)
 //   data/<id>.<ext>            game data; the data manifest lists each file under its id (its path less the
 //                              extension), version 1, variation "a", hashed by its content (stored by the
-//                              client as <id>/<hash>.json)
+//                              client as <id>/<hash>.json); an entry with "window_days" is served as in play
+//                              from the current day for that many days (Windowed)
 //   bundles.json               the bundles: [{ "name", "assetType", "downloadPriority", "files": [...] }], each file
 //                              under bundles/; a bundle is served as a zip of its files (as the engine stand-in
 //                              reads bundles), under a guid made of its name and content
@@ -55,7 +56,8 @@ namespace GameServer
             if (path == "data/manifest.json") return Json(DataManifest());
             if (path == "bundles/manifest.json") return Json(BundleManifest());
             if (path.StartsWith("bundles/bundles/")) return Bundle(Path.GetFileNameWithoutExtension(path));
-            if (path == "config.properties" || path.StartsWith("data/")) return Read(path);
+            if (path.StartsWith("data/")) return Windowed(Read(path));
+            if (path == "config.properties") return Read(path);
             return null;
         }
 
@@ -96,6 +98,25 @@ namespace GameServer
             return Encoding.UTF8.GetBytes(value.ToString(Formatting.None));
         }
 
+        /// <summary>
+        /// A data list's entries with "window_days" are served in play from the start of the current day (UTC) for
+        /// that many days: their date_begin (and date_pending) is that start, their date_end the window's end.
+        /// </summary>
+        static byte[] Windowed(byte[] data)
+        {
+            if (data == null || !Encoding.UTF8.GetString(data).Contains("\"window_days\"")) return data;
+            JArray list = JArray.Parse(Encoding.UTF8.GetString(data));
+            const long day = 24 * 60 * 60 * 1000;
+            long start = Player.Now() - Player.Now() % day;
+            foreach (JObject entry in list.OfType<JObject>().Where(e => e["window_days"] != null))
+            {
+                entry["date_begin"] = start;
+                if (entry["date_pending"] != null) entry["date_pending"] = start;
+                entry["date_end"] = start + (long)entry["window_days"] * day;
+            }
+            return Json(list);
+        }
+
         static string Hash(byte[] bytes)
         {
             using (SHA1 sha = SHA1.Create()) return string.Concat(sha.ComputeHash(bytes).Select(b => b.ToString("x2")));
@@ -117,7 +138,7 @@ namespace GameServer
                 foreach (string file in Directory.GetFiles(data, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
                 {
                     string relative = Path.GetRelativePath(data, file).Replace('\\', '/');
-                    string hash = Hash(File.ReadAllBytes(file));
+                    string hash = Hash(Windowed(File.ReadAllBytes(file)));
                     string id = relative.Substring(0, relative.Length - Path.GetExtension(relative).Length);
                     files.Add(new JObject
                     {
