@@ -136,9 +136,10 @@ namespace GameServer
             int epics = (int?)gacha["epics"] ?? 0, rares = (int?)gacha["rares"] ?? 0, sensos = (int?)gacha["sensos"] ?? 0;
             for (int card = 0; card < ((int?)gacha["cards"] ?? 0) && skins.Count > 0; card++)
             {
-                Func<KeyValuePair<string, string>, bool> kind = card < epics ? s => s.Value == "epic" : card < epics + rares ? s => s.Value == "rare"
-                    : card < epics + rares + sensos ? s => s.Key.StartsWith(SENSO_SKIN) : (Func<KeyValuePair<string, string>, bool>)(s => s.Key.StartsWith(UNIT_SKIN));
-                List<KeyValuePair<string, string>> pool = skins.Where(kind).DefaultIfEmpty(skins[random.Next(skins.Count)]).ToList();
+                string rarity = card < epics ? "epic" : card < epics + rares ? "rare" : null;
+                string kind = card >= epics + rares && card < epics + rares + sensos ? SENSO_SKIN : UNIT_SKIN;
+                List<KeyValuePair<string, string>> pool = skins.Where(s => rarity != null ? s.Value == rarity : s.Key.StartsWith(kind)).ToList();
+                if (pool.Count == 0) pool = skins;
                 rewards.Add(new JObject { ["id"] = pool[random.Next(pool.Count)].Key, ["quantity"] = 1 });
             }
             return new JObject { ["rewards"] = rewards }.ToString(Newtonsoft.Json.Formatting.None);
