@@ -1,10 +1,11 @@
 // Stand-in of the game's server (not rebuilt): what a player's play counts. Events: a total an event id, kept in
 // Player.events and in the player's events item (a list of { event_id, total }, which the client reads). Daily
-// quests: each cycle (to the next midnight UTC, kept in the player's quest cycle timer item) the player gets a quest
-// item for each achievement of the game data tagged "quest" (its prerequisite events are the quest's goals, its
-// reward entries the quest's rewards), each told by a quest_created notification. A completed match counts, for its
-// winner, match_won and the mission's id; each counted event advances the winner's open quests that have it as a goal
-// (told by a quest_updated notification).
+// quests: each cycle (to the next midnight UTC, kept in the player's quest cycle timer item: when it expires, in
+// milliseconds, and its length, a day in seconds, as the client reads them) the player gets a quest item for each
+// achievement of the game data tagged "quest" (its prerequisite events are the quest's goals, its reward entries the
+// quest's rewards), each told by a quest_created notification. A completed match counts, for its winner, match_won
+// and the mission's id; each counted event advances the winner's open quests that have it as a goal (told by a
+// quest_updated notification).
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -98,7 +99,7 @@ namespace GameServer
             JObject timer = player.Tagged(new[] { QUEST_TIMER }).FirstOrDefault();
             if (timer != null && (long)JObject.Parse((string)timer["data"])["quest_cycle_time_expires"] > now) return;
             player.items.RemoveAll(i => i == timer || (Player.Tags(i).Contains(QUEST_MANAGER) && (string)JObject.Parse((string)i["data"])["type"] == QUEST_DAILY));
-            JObject cycle = new JObject { ["quest_cycle_time_expires"] = now - now % DAY + DAY, ["quest_cycle_time_length"] = DAY };
+            JObject cycle = new JObject { ["quest_cycle_time_expires"] = now - now % DAY + DAY, ["quest_cycle_time_length"] = DAY / 1000 };
             player.AddItem(new[] { QUEST_TIMER }, 1, cycle.ToString(Formatting.None), QUEST_TIMER);
             foreach (JToken achievement in server.content.List("achievement").Where(a => a["tag_ids"].Any(t => (string)t == QUEST_TAG)))
             {
