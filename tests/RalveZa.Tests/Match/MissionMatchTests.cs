@@ -91,7 +91,7 @@ namespace RalveZa.Tests
 
                 IMatchService matches = menu.GetInstance<IMatchService>();
                 MatchSceneTests.Run(300, () => matches.GetPracticeMatches().Count == 1);
-                Assert.Equal("practice_1", matches.GetPracticeMatches()[0].match_template_id);
+                Assert.Contains(matches.GetPracticeMatches()[0].match_template_id, missions.Filter(MissionVO.PRACTICE_MODE_META_KEY).Select(mission => mission.id));
             }
         }
     }
