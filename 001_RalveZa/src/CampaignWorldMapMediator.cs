@@ -23,6 +23,7 @@ namespace RalveZa
 			CampaignMapSceneView campaignMapScene = BackgroundScenes.campaignMap;
 			campaignMapScene.CutToShot(campaignMapScene.overviewShot);
 			campaignMapScene.campaignView.GetComponent<BasePresentableView>().PresentView();
+			campaignMapScene.campaignView.collectionView.ShowMainCampaign();
 		}
 
 		void OnPresented()

@@ -32,8 +32,6 @@ namespace RalveZa.Tests
 
                 menu.GetInstance<CreateMatchSignal>().Dispatch(new CreateMatchSignalParam(menu.GetInstance<IMissionDataProvider>()["practice_1"], null, true));
                 Run(300, () => currentMatchService.currentMatch != null);
-                // What LoadCurrentMatchCommand does once its loading screen stands.
-                menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
                 Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
 
                 ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
