@@ -1,5 +1,5 @@
 // Replaces StrangeIoC (a small working stand-in, not the library): what every signal does. Listeners run in the
-// order they were added (a listener added twice runs twice), then those added once, which
+// order they were added (a listener is added once: adding it again does nothing), then those added once, which
 // are dropped as they run.
 using System;
 using strange.extensions.signal.api;
@@ -40,12 +40,17 @@ namespace strange.extensions.signal.impl
 
 		protected void Add(Delegate listener)
 		{
-			listeners = Delegate.Combine(listeners, listener);
+			listeners = AddUnique(listeners, listener);
 		}
 
 		protected void AddOnceListener(Delegate listener)
 		{
-			onceListeners = Delegate.Combine(onceListeners, listener);
+			onceListeners = AddUnique(onceListeners, listener);
+		}
+
+		static Delegate AddUnique(Delegate list, Delegate listener)
+		{
+			return list != null && Array.IndexOf(list.GetInvocationList(), listener) >= 0 ? list : Delegate.Combine(list, listener);
 		}
 
 		protected void Remove(Delegate listener)
