@@ -3,6 +3,7 @@
 // MomentumAndSpring, springs back within the view, then reports onDragFinished.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement
