@@ -1,4 +1,5 @@
-// Stand-in of the Unity engine (not rebuilt): UnityEngine.Application, the running player: its platform,
+// Stand-in of the Unity engine (not rebuilt): UnityEngine.Application, the running player: the Android player (the
+// platform whose services the program binds: billing, native dialogs, notifications, each a stand-in here), its
 // folders (set by the host through PlayerLoop), and Quit, which ends the player loop.
 using System;
 using System.IO;
@@ -9,7 +10,7 @@ namespace UnityEngine
     {
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string identifier { get { return "RalveZa"; } }
         public static string persistentDataPath { get { return PlayerLoop.persistentDataPath; } }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar); } }
