@@ -53,7 +53,7 @@ namespace GameServer
             JObject item = new JObject
             {
                 ["item_id"] = id + "-" + (++nextItem),
-                ["template_id"] = templateId,
+                ["template_id"] = templateId ?? "",
                 ["tag_ids"] = new JArray(tags.ToArray()),
                 ["date_created"] = now,
                 ["date_updated"] = now,
