@@ -1,10 +1,12 @@
 // Stand-in of the game's server (not rebuilt): the calls about matches: create (against the CPU, a mission's AI, a
 // player, or pass and play), get (all, active, archived or by id; fetching a finished match archives it for the
 // player), update (turn actions, snapshot, next player, settings, metadata, a paid unlock; refused when the
-// update_sequence is not the match's), complete (once: each player gets what the match gives it, MatchRewards),
+// update_sequence is not the match's), complete (once: each player gets what the match gives it, MatchRewards, and
+// what it counts, Progress),
 // delete, and the matchmaker, which pairs two players of one queue into a PvP match, run by the battle process at the
 // address its metadata names (this server: BattleCalls). The other players of a match hear of it through
-// notification items; a push that nudges them is recorded, not delivered.
+// notification items; a push that nudges them is recorded, not delivered. A match made from a mission
+// gets the mission's tags in its metadata.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,11 +23,13 @@ namespace GameServer
 
         readonly Server server;
         readonly MatchRewards rewards;
+        readonly Progress progress;
 
         public MatchCalls(Server server)
         {
             this.server = server;
             rewards = new MatchRewards(server);
+            progress = new Progress(server);
         }
 
         public void Register(Dictionary<string, Func<Call, JObject>> methods)
@@ -111,7 +115,11 @@ namespace GameServer
             // An opponent who is no player of this server is the CPU or a mission's AI, there from the start.
             JObject other = opponent != null ? Seat(opponent, "noresponse")
                 : new JObject { ["id"] = opponentId ?? call.player.id + "-local", ["name"] = opponentId ?? call.player.name, ["state"] = "accepted", ["archived"] = false, ["level"] = 1, ["primaryColorIndex"] = 1, ["secondaryColorIndex"] = 0 };
-            JObject match = NewMatch(type, call.Text("map_id"), call.Text("match_template_id"), call.Text("match_settings"), call.Map("metadata"), Seat(call.player, "creator"), other);
+            // The mission's tags go into the metadata, where the client reads the match's kind (no_deck, match_practice...).
+            Dictionary<string, string> metadata = call.Map("metadata");
+            JToken mission = server.content.Data("mission", call.Text("match_template_id"));
+            foreach (string tag in (mission?["tag_ids"] ?? new JArray()).Select(t => (string)t).Where(t => !metadata.ContainsKey(t))) metadata[tag] = "true";
+            JObject match = NewMatch(type, call.Text("map_id"), call.Text("match_template_id"), call.Text("match_settings"), metadata, Seat(call.player, "creator"), other);
             Notify(match, call.player.id, "match_created_invite");
             return Matches(match);
         }
@@ -196,6 +204,7 @@ namespace GameServer
                 if (!server.store.players.TryGetValue((string)seat["id"], out player)) continue;
                 JArray updated;
                 JArray given = rewards.Give(player, match, out updated);
+                foreach (JToken item in progress.MatchCompleted(player, match)) updated.Add(item);
                 if (player == call.player)
                 {
                     reply["inventory_items"] = given;
