@@ -22,7 +22,6 @@ namespace RalveZa.Tests
             ICurrentMatchService currentMatchService = menu.GetInstance<ICurrentMatchService>();
             menu.GetInstance<CreateMatchSignal>().Dispatch(new CreateMatchSignalParam(menu.GetInstance<IMissionDataProvider>()[missionId], null, true));
             MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
-            menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
             MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
             ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
             IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
