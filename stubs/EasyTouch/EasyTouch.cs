@@ -1,6 +1,6 @@
 // Stand-in for EasyTouch 4's gesture manager (the global EasyTouch component): it holds its settings
-// and cameras, and its gesture events, which no touch screen raises here. The component that a scene
-// would hold is made the first time it is needed; it reports itself ready when it starts.
+// and cameras, and its gesture events, which no touch screen raises here. The component is the one a scene
+// holds, else it is made the first time it is needed; it reports itself ready when it starts.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -37,14 +37,11 @@ public class EasyTouch : MonoBehaviour
     public List<ECamera> touchCameras = new List<ECamera>();
     public bool enableTwist = true;
 
-    /// <summary>
-    /// Raised when the EasyTouch component starts; subscribing makes the component if there is none.
-    /// </summary>
+    /// <summary>Raised when the EasyTouch component starts.</summary>
     public static event Action On_EasyTouchIsReady
     {
         add
         {
-            EasyTouch ensured = instance;
             isReady += value;
         }
         remove
