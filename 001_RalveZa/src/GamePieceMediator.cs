@@ -15,6 +15,9 @@ namespace RalveZa
         [Inject]
         public IStateMachine<UnitStateBlackboard> unitStateMachine { get; set; }
 
+        [Inject]
+        public VisualUnitSelectedSignal visualUnitSelectedSignal { get; set; }
+
         public GamePieceModel associatedModel;
         public abstract void Init(GamePieceModel gamePieceModel);
 
@@ -29,6 +32,7 @@ namespace RalveZa
         {
             base.OnRegister();
             playerTurnEnded.AddListener(OnPlayerTurnEnded);
+            visualUnitSelectedSignal.AddListener(OnVisualUnitSelected);
         }
 
         /// <summary>
@@ -40,6 +44,18 @@ namespace RalveZa
             if (playerTurnEnded != null)
             {
                 playerTurnEnded.RemoveListener(OnPlayerTurnEnded);
+                visualUnitSelectedSignal.RemoveListener(OnVisualUnitSelected);
+            }
+        }
+
+        /// <summary>
+        /// The selection of this piece's tile selects the piece.
+        /// </summary>
+        private void OnVisualUnitSelected(TileModel tile)
+        {
+            if (associatedModel != null && tile == associatedModel.currentTile)
+            {
+                unitSelected.Dispatch();
             }
         }
 
