@@ -67,6 +67,10 @@ namespace RalveZa
 
 			namedThemes=new Dictionary<Themes, Dictionary<string,Material>>();
 			namedArrows=new Dictionary<string, Dictionary<string,Material>>();
+			// The themes the grid draws with (highlighted tiles, the plain path arrow) start with its
+			// own materials.
+			CreateNamedTheme(Themes.Highlight, defaultBase, defaultTickCorner, defaultTickEdge);
+			CreateNamedArrow(Themes.Plain, defaultBase, defaultBase, defaultTickCorner, defaultBase);
 
 			activeArrow=new List<GameObject>();
 			arrowSurface=new GameObject();
