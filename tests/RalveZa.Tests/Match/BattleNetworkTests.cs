@@ -61,8 +61,7 @@ namespace RalveZa.Tests
                 ServerNetwork other;
                 BattleNetworkService opponent = Pair(server, menu, out other, received);
 
-                // What LoadCurrentMatchCommand does once its loading screen stands, then the HUD's transition.
-                menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
+                // The match scene that LoadCurrentMatchCommand loads, then the HUD's transition.
                 Run(300, () => MatchSceneRoot.instance != null && !current.matchSceneIsLoading);
                 ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
                 IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
