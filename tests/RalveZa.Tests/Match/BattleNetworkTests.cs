@@ -50,7 +50,7 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void TwoPlayersOfAPvPMatchSetItUpThroughTheBattleProcessUntilOneSurrenders()
+        public void TwoPlayersOfAPvPMatchSetItUpPlayATurnEachThroughTheBattleProcessUntilOneSurrenders()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
@@ -86,12 +86,28 @@ namespace RalveZa.Tests
                 Assert.Equal("unit_hq_0", hq.id);
                 Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" }, hq.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
 
+                // The first turn is the second player's, whose senso the match settings deployed; the first player's
+                // device plays the end of turn that it sends, and starts its own turn.
+                string second = other.login.turbo_user_id;
+                Run(900, () => flow.currentState is BattleFlowPlayerTurnState);
+                Assert.Equal(second, match.state.currentPlayerState.id);
+                Assert.Equal(new[] { "unit_senso_revenge_0" }, match.state.playerStates[second].hqDeployedUnits);
+                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "[end,]", 0) { commandNr = 1 });
+                Run(900, () => flow.currentState is BattleFlowPlayerTurnState && match.state.currentPlayerState.id == user);
+
+                // The first player ends its turn as the HUD's end turn button does; the second one receives it.
+                scene.GetInstance<EndTurnSignal>().Dispatch();
+                Run(900, () => received.Any(m => m.data == "[end,]"));
+                Assert.Equal(2, received.Single(m => m.data == "[end,]").commandNr);
+                Assert.Equal(1, received.Single(m => m.data == "[end,]").turnNr);
+
                 // The second player surrenders: the match is the first one's, whose rewards reach it, and both hear its end.
                 opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
                 IBattleNetworkMessageService messages = scene.GetInstance<IBattleNetworkMessageService>();
-                Run(600, () => messages.gameOverStateData != null && menu.GetInstance<IMatchService>().matchRewardData != null);
+                Run(900, () => flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null);
                 Assert.Equal("completed-surrender", (string)server.store.matches[match.id]["state"]);
                 Assert.Equal(user, messages.gameOverStateData.winnerId);
+                Assert.Equal(user, match.state.winnerId);
                 Assert.Equal("[gameover," + user + ",5]", received.Last().data);
 
                 opponent.Stop();
