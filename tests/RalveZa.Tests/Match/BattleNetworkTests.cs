@@ -20,17 +20,31 @@ namespace RalveZa.Tests
     {
         private static void Run(int frames, Func<bool> until) { MatchSceneTests.Run(frames, until); }
 
-        /// <summary>
-        /// The program's player and a second one paired by the matchmaker: the program's BattleNetworkService runs on
-        /// the match, and the second player's service, injected alike under its key, answers what it receives.
-        /// </summary>
-        private static BattleNetworkService Pair(GameServer.Server server, ICrossContextInjectionBinder menu, out ServerNetwork other, List<BattleNetworkMessage> received)
+        /// <summary>The two sides of a PvP match: the program's match scene, and the second player's service.</summary>
+        private class PvPMatch
         {
+            public ServerNetwork other;
+            public BattleNetworkService opponent;
+            public readonly List<BattleNetworkMessage> received = new List<BattleNetworkMessage>();
+            public ICrossContextInjectionBinder scene;
+            public IStateMachine<BattleFlowBlackboard> flow;
+            public MatchModel match;
+        }
+
+        /// <summary>
+        /// The program's player and a second one paired by the matchmaker, to the first turn: the program's
+        /// BattleNetworkService runs on the match, and the second player's service, injected alike under its key, sends
+        /// a new player's deck as its loadout; the battle flow takes the transitions that wait on the art (the HUD, the
+        /// map's grid) and, once the battle process has set the match up, initialises the match and starts its turn.
+        /// </summary>
+        private static PvPMatch StartToFirstTurn(GameServer.Server server, ICrossContextInjectionBinder menu)
+        {
+            var pvp = new PvPMatch();
             ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
             IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
             var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
-            other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
-            other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
+            pvp.other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
+            pvp.other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
 
             matchmaker.EnterMatchmaking(queue, () => { }, match => current.LoadCurrentMatch(match), error => { });
             Run(300, () => server.store.matches.Count > 0);
@@ -40,13 +54,28 @@ namespace RalveZa.Tests
             Run(900, () => network.isRunning);
             Assert.Equal(server.baseUrl, network.battleProcessURL);
 
-            var opponent = new BattleNetworkService();
-            menu.injector.Inject(opponent);
-            opponent.userModel = new UserModel { id = other.login.turbo_user_id };
-            opponent.battleNetworkMessageSignal = new BattleNetworkMessageSignal();
-            opponent.battleNetworkMessageSignal.AddListener((message, processed) => { received.Add(message); processed(); });
-            opponent.OnLoadCurrentMatch(current.currentMatch.vo);
-            return opponent;
+            pvp.opponent = new BattleNetworkService();
+            menu.injector.Inject(pvp.opponent);
+            pvp.opponent.userModel = new UserModel { id = pvp.other.login.turbo_user_id };
+            pvp.opponent.battleNetworkMessageSignal = new BattleNetworkMessageSignal();
+            pvp.opponent.battleNetworkMessageSignal.AddListener((message, processed) => { pvp.received.Add(message); processed(); });
+            pvp.opponent.OnLoadCurrentMatch(current.currentMatch.vo);
+
+            // The match scene that LoadCurrentMatchCommand loads, then the HUD's transition.
+            Run(300, () => MatchSceneRoot.instance != null && !current.matchSceneIsLoading);
+            pvp.scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+            pvp.flow = pvp.scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
+            pvp.flow.ChangeState<BattleFlowPlayerSetupState>();
+            Assert.IsType<BattleFlowPlayerSetupWaitState>(pvp.flow.currentState);
+
+            pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, JsonConvert.SerializeObject(menu.GetInstance<IDeckCollectionService>().currentDeck)));
+            Run(600, () => pvp.flow.currentState is BattleFlowInitSceneState && pvp.received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
+            pvp.match = current.currentMatch;
+            // Once the map's grid stands.
+            pvp.scene.GetInstance<InitMatchSceneSignal>().Dispatch(pvp.match);
+            pvp.flow.ChangeState<BattleFlowInitMatchState>();
+            Run(900, () => pvp.flow.currentState is BattleFlowPlayerTurnState);
+            return pvp;
         }
 
         [Fact]
@@ -55,87 +84,69 @@ namespace RalveZa.Tests
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
-                ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
                 string user = menu.GetInstance<IUserModel>().id;
-                var received = new List<BattleNetworkMessage>();
-                ServerNetwork other;
-                BattleNetworkService opponent = Pair(server, menu, out other, received);
+                PvPMatch pvp = StartToFirstTurn(server, menu);
+                string second = pvp.other.login.turbo_user_id;
+                List<BattleNetworkMessage> received = pvp.received;
+                MatchModel match = pvp.match;
 
-                // The match scene that LoadCurrentMatchCommand loads, then the HUD's transition.
-                Run(300, () => MatchSceneRoot.instance != null && !current.matchSceneIsLoading);
-                ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
-                IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
-                flow.ChangeState<BattleFlowPlayerSetupState>();
-                Assert.IsType<BattleFlowPlayerSetupWaitState>(flow.currentState);
-
-                // Setup: once both loadouts are in, the battle process sends both the players' settings.
-                // The second player's loadout is a new player's deck, as the first one's.
-                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, JsonConvert.SerializeObject(menu.GetInstance<IDeckCollectionService>().currentDeck)));
-                Run(600, () => flow.currentState is BattleFlowInitSceneState && received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
-                MatchModel match = current.currentMatch;
+                // Setup: each side has both players' settings, the first one the second one's deck, the second one the
+                // first one's, and the match stands on them: the second player's HQ from what it owns, with its deck's
+                // superpowers.
                 Assert.True(match.vo.playerSetupDone);
                 Assert.Equal("inprogress", (string)server.store.matches[match.id]["state"]);
-                // Each side has both players' settings: the first one has the second one's deck, the second one the first one's.
-                Assert.Equal(new[] { "SENSO_REVENGE" }, match.settings.playerMatchSettings[other.login.turbo_user_id].unitDeck.sensoClasses);
+                Assert.Equal(new[] { "SENSO_REVENGE" }, match.settings.playerMatchSettings[second].unitDeck.sensoClasses);
                 Assert.Equal(new[] { "SENSO_REVENGE" }, received.Single(m => m.messageType == BattleNetworkMessageType.MatchSetupDone).GetData<MatchSetupDoneData>().playerSettings[user].deck.sensoClasses);
-
-                // Once the map's grid stands, the match's state: the second player's HQ from what it owns, with its deck's superpowers.
-                scene.GetInstance<InitMatchSceneSignal>().Dispatch(match);
-                flow.ChangeState<BattleFlowInitMatchState>();
-                UnitModel hq = match.state.playerStates[other.login.turbo_user_id].Hq.associatedUnitBuilding;
+                UnitModel hq = match.state.playerStates[second].Hq.associatedUnitBuilding;
                 Assert.Equal("unit_hq_0", hq.id);
                 Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" }, hq.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
 
                 // The first turn is the second player's, whose senso the match settings deployed; the first player's
                 // device plays the end of turn that it sends, and starts its own turn.
-                string second = other.login.turbo_user_id;
-                Run(900, () => flow.currentState is BattleFlowPlayerTurnState);
                 Assert.Equal(second, match.state.currentPlayerState.id);
                 Assert.Equal(new[] { "unit_senso_revenge_0" }, match.state.playerStates[second].hqDeployedUnits);
-                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "[end,]", 0) { commandNr = 1 });
-                Run(900, () => flow.currentState is BattleFlowPlayerTurnState && match.state.currentPlayerState.id == user);
+                pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "[end,]", 0) { commandNr = 1 });
+                Run(900, () => pvp.flow.currentState is BattleFlowPlayerTurnState && match.state.currentPlayerState.id == user);
 
                 // The first player ends its turn as the HUD's end turn button does; the second one receives it.
-                scene.GetInstance<EndTurnSignal>().Dispatch();
+                pvp.scene.GetInstance<EndTurnSignal>().Dispatch();
                 Run(900, () => received.Any(m => m.data == "[end,]"));
                 Assert.Equal(2, received.Single(m => m.data == "[end,]").commandNr);
                 Assert.Equal(1, received.Single(m => m.data == "[end,]").turnNr);
 
                 // The second player surrenders: the match is the first one's, whose rewards reach it, and both hear its end.
-                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
-                IBattleNetworkMessageService messages = scene.GetInstance<IBattleNetworkMessageService>();
-                Run(900, () => flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null);
+                pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
+                Run(900, () => pvp.flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null);
                 Assert.Equal("completed-surrender", (string)server.store.matches[match.id]["state"]);
-                Assert.Equal(user, messages.gameOverStateData.winnerId);
+                Assert.Equal(user, pvp.scene.GetInstance<IBattleNetworkMessageService>().gameOverStateData.winnerId);
                 Assert.Equal(user, match.state.winnerId);
                 Assert.Equal("[gameover," + user + ",5]", received.Last().data);
 
-                opponent.Stop();
+                pvp.opponent.Stop();
             }
         }
 
         [Fact]
-        public void AMatchWonInPlayIsCompletedForTheWinnerOfItsGameOverCommandOnceThatPlayerIsInGameOver()
+        public void AMatchWonInPlayIsCompletedForTheWinnerOfItsGameOverCommandOnceALoserIsInGameOver()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
-                ServerNetwork other;
-                BattleNetworkService opponent = Pair(server, menu, out other, new List<BattleNetworkMessage>());
-                var heard = new List<BattleNetworkMessage>();
-                menu.GetInstance<BattleNetworkMessageSignal>().AddListener((message, processed) => { heard.Add(message); processed(); });
+                PvPMatch pvp = StartToFirstTurn(server, menu);
+                string winner = pvp.other.login.turbo_user_id;
 
-                // The second player destroys the first one's HQ: its game-over command, then its game-over state.
-                string winner = other.login.turbo_user_id;
-                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "[gameover," + winner + ",0]", 2) { commandNr = 9 });
-                Run(300, () => heard.Any(m => m.messageType == BattleNetworkMessageType.PlayerCommand));
-                Assert.Equal("inprogress", (string)server.store.matches.Values.Single()["state"]);
-                opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.InGameOverState));
-                Run(300, () => heard.Any(m => m.messageType == BattleNetworkMessageType.GameOverState));
+                // The second player destroys the first one's HQ in its turn: its game-over command ends the match on the
+                // first player's device, whose game-over state completes the match on the server for the winner.
+                pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerCommand, "[gameover," + winner + ",0]", 0) { commandNr = 1 });
+                Run(900, () => pvp.flow.currentState is BattleFlowGameOverState && pvp.received.Any(m => m.messageType == BattleNetworkMessageType.GameOverState));
 
-                Assert.Equal("completed-victory", (string)server.store.matches.Values.Single()["state"]);
-                Assert.Equal(winner, heard.Last().GetData<GameOverStateData>().winnerId);
-                opponent.Stop();
+                Assert.Equal("completed-victory", (string)server.store.matches[pvp.match.id]["state"]);
+                Assert.Equal(winner, pvp.received.Last().GetData<GameOverStateData>().winnerId);
+                Assert.Equal(winner, pvp.scene.GetInstance<IBattleNetworkMessageService>().gameOverStateData.winnerId);
+                // Each player's rewards: the loser's reach the program, the winner hears of its own.
+                Run(300, () => menu.GetInstance<IMatchService>().matchRewardData != null);
+                Assert.Contains("currency_soft", server.store.players[winner].Tagged(new[] { GameServer.MatchRewards.INVENTORY_UPDATED }).Single()["metadata"]["inventory_items_added"].ToString());
+                pvp.opponent.Stop();
             }
         }
     }
