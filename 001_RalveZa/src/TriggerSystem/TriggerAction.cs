@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using RalveZa.TriggerSystem.Impl;
+using RalveZa.TriggerSystem.Impl.ValueProviders;
 using UnityEngine;
 
 namespace RalveZa.TriggerSystem
@@ -20,6 +22,10 @@ namespace RalveZa.TriggerSystem
         {
             actionParameters = new TriggerParameters(parameters);
             this.dataBank = dataBank;
+            foreach (DataBankEntryValueProvider entry in parameters.OfType<DataBankEntryValueProvider>())
+            {
+                entry.dataBank = dataBank;
+            }
         }
 
         public abstract IEnumerator Execute();
