@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using strange.extensions.command.api;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
+using strange.extensions.signal.impl;
 using UnityEngine;
 using RalveZa.BundlePipeline;
 using RalveZa.TriggerSystem;
@@ -564,6 +565,8 @@ namespace RalveZa
 				.InSequence();
 			commandBinder.Bind<AssociateLoginCompleteSignal>().To<ReInitInventoryCommand>();
 			commandBinder.Bind<ReloadInitialScreenSignal>().To<LoadInitialScreenCommand>();
+			// The name screen closes once its name is confirmed, onto the screen the start would show.
+			commandBinder.Bind<UserNameConfirmedSignal>().To<LoadInitialScreenCommand>();
 			commandBinder.Bind<StartDelayedSignal>().To<StartDelayedCommand>();
 			commandBinder.Bind<InitAuthSignal>().To<InitAuthCommand>();
 			commandBinder.Bind<AddCoreCamerasSignal>().To<AddCoreCamerasCommand>();
@@ -601,7 +604,11 @@ namespace RalveZa
 		{
 			injectionBinder.Bind<IAudioService>().Bind<IAttackEffectsAudioService>().ToValue(contextView.AddComponent<AudioService>()).CrossContext();
 			injectionBinder.Bind<IAuthService>().ToValue(contextView.AddComponent<AuthService>()).CrossContext();
-			injectionBinder.Bind<IPauseDetectionService>().ToValue(contextView.AddComponent<PauseDetectionService>()).CrossContext();
+			PauseDetectionService pauseDetection = contextView.AddComponent<PauseDetectionService>();
+			injectionBinder.Bind<IPauseDetectionService>().ToValue(pauseDetection).CrossContext();
+			// Each pause and resume of the application runs PauseApplicationCommand with the paused flag.
+			injectionBinder.Bind<Signal<bool>>().ToValue(pauseDetection.pauseSignal);
+			commandBinder.Bind<Signal<bool>>().To<PauseApplicationCommand>();
 			injectionBinder.Bind<IRuntimeBundleStorage>().ToValue(contextView.AddComponent<RuntimeBundleStorage>()).CrossContext();
 			injectionBinder.Bind<IBundleService>().ToValue(contextView.AddComponent<BundleService>()).CrossContext();
 			injectionBinder.Bind<IBundleUpdaterService>().ToValue(contextView.AddComponent<BundleUpdaterService>()).CrossContext();

@@ -2,7 +2,8 @@
 // balance, or the app manifests, which need no session), create, update, delete, notifications (with the server's
 // time), counted events, achievements (each claimed once, giving its reward entries), quests (activated, bought or
 // redeemed, giving their rewards), upgrades (paid with items and currency, giving their output entries), and gacha
-// crates (opened once, giving the items their data lists under "rewards").
+// crates (opened once, giving the items their data lists under "rewards"). The data of the user-name item is the
+// player's name, which the login answers: an empty one is refused.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,7 @@ namespace GameServer
         public const string ACHIEVEMENTS = "achievements";
         public const string QUEST_READY = "quest_state_ready";
         public const string QUEST_COMPLETED = "quest_state_completed";
+        public const string USER_NAME = "name_turbo_username";
 
         readonly Server server;
         readonly ShopCalls shop;
@@ -86,6 +88,11 @@ namespace GameServer
         {
             JObject item = call.player.Item(call.Text("item_id"));
             if (item == null) return Server.Fail("item_not_found", "No item " + call.Text("item_id"));
+            if (GameServer.Player.Tags(item).Contains(USER_NAME))
+            {
+                if (string.IsNullOrWhiteSpace(call.Text("data"))) return Server.Fail("invalid_name", "A name can't be empty");
+                call.player.name = call.Text("data");
+            }
             if (call.Text("data") != null) item["data"] = call.Text("data");
             List<string> tags = GameServer.Player.Tags(item).Except(call.List("remove_tag_ids")).ToList();
             tags.AddRange(call.List("add_tag_ids").Where(t => !tags.Contains(t)));

@@ -41,11 +41,14 @@ namespace RalveZa.Tests
             }
         }
 
-        /// <summary>The program started as the host starts it, run into the menu scene's context.</summary>
-        internal static UISceneContext StartToMenu()
+        /// <summary>
+        /// The program started as the host starts it, run into the menu scene's context; on a new device unless the
+        /// data folder of an earlier start is given.
+        /// </summary>
+        internal static UISceneContext StartToMenu(string persistentDataPath = null)
         {
             PlayerLoop.fixedTimeStep = true;
-            PlayerLoop.persistentDataPath = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+            PlayerLoop.persistentDataPath = persistentDataPath ?? Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
             Context.firstContext = null;
             GameProperties.Load();
             UISceneRoot before = UISceneRoot.instance;
