@@ -37,8 +37,9 @@ namespace RalveZa.Tests
             MatchModel match = currentMatchService.currentMatch;
             scene.GetInstance<InitMatchSceneSignal>().Dispatch(match);
             flow.ChangeState<BattleFlowInitMatchState>();
-            // Once the units' views and the HUD stand: the start of the player's turn, which the scripts hear.
-            scene.GetInstance<GenericStringTriggerEventSignal>().Dispatch("PlayerTurnStateEntered.Local");
+            // Once the units' views and the HUD stand, the turn starts; as it waits (WaitForStartNewTurnCommand, once the
+            // loading screen is hidden) the scripts hear the player's turn state entered.
+            scene.GetInstance<BattleFlowPlayerTurnStateEnteredSignal>().Dispatch();
             return scene;
         }
 
