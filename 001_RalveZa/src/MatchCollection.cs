@@ -24,8 +24,8 @@ namespace RalveZa
 		public void RemoveAndUpdate(List<MatchVO> matchesToUpdate)
         {
 			// Keys are copied to a list first, because removing while enumerating the live
-			// dictionary would throw.
-			var matchIds = this.Dictionary.Keys.ToList();
+			// collection would throw (its dictionary stands only once a match was added).
+			var matchIds = this.Select(match => match.match_id).ToList();
 
 			foreach (var key in matchIds)
 			{

@@ -81,7 +81,8 @@ namespace GameServer
         {
             List<string> tags = call.List("tag_ids");
             if (tags.Count == 0) return Server.Fail("invalid_item", "An item needs a tag");
-            return Items("items", new[] { call.player.AddItem(tags, (long?)call.data["quantity"] ?? 1, call.Text("data"), call.Text("template_id")) });
+            // An item made from its tags alone (a keycard) has an empty template, which the client looks up in its catalog.
+            return Items("items", new[] { call.player.AddItem(tags, (long?)call.data["quantity"] ?? 1, call.Text("data"), call.Text("template_id") ?? "") });
         }
 
         JObject Update(Call call)

@@ -1,5 +1,8 @@
 using RalveZa.TriggerSystem;
+using System;
+using System.IO;
 using strange.extensions.injector.api;
+using UnityEngine;
 using Xunit;
 
 namespace RalveZa.Tests
@@ -37,10 +40,19 @@ namespace RalveZa.Tests
             MatchModel match = currentMatchService.currentMatch;
             scene.GetInstance<InitMatchSceneSignal>().Dispatch(match);
             flow.ChangeState<BattleFlowInitMatchState>();
-            // Once the units' views and the HUD stand, the turn starts; as it waits (WaitForStartNewTurnCommand, once the
-            // loading screen is hidden) the scripts hear the player's turn state entered.
-            scene.GetInstance<BattleFlowPlayerTurnStateEnteredSignal>().Dispatch();
             return scene;
+        }
+
+        /// <summary>
+        /// Once the units' views and the HUD stand, the turn starts; as it waits (WaitForStartNewTurnCommand, once the
+        /// loading screen is hidden) the scripts hear the player's turn state entered. Once the turn's script starts the
+        /// player's controller (StartPlayerController), the controller takes the turn's commands (as it does when it
+        /// starts, which needs the menu's navigation).
+        /// </summary>
+        private static void StartTurn(ICrossContextInjectionBinder scene)
+        {
+            scene.GetInstance<BattleFlowPlayerTurnStateEnteredSignal>().Dispatch();
+            scene.GetInstance<IPlayerCommandService>().SetCommandContainer(scene.GetInstance<ICurrentMatchService>().currentMatch.turnActions);
         }
 
         [Fact]
@@ -52,6 +64,7 @@ namespace RalveZa.Tests
                 SpotlightMoveToTileParams spotlight = null;
                 menu.GetInstance<SpotlightOverlayOnTileSignal>().AddListener(tile => spotlight = tile);
                 ICrossContextInjectionBinder scene = StartTutorialMatch(menu);
+                StartTurn(scene);
                 MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
                 PlayerStateModel player = match.state.playerStates[0];
                 UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
@@ -63,12 +76,41 @@ namespace RalveZa.Tests
 
                 // The spotlight overlay's end of its move, which the script waits for.
                 spotlight.onComplete();
-                // Once the turn's start is over (its script's StartPlayerController), the player's controller takes
-                // the turn's commands (as it does when it starts, which needs the menu's navigation).
-                scene.GetInstance<IPlayerCommandService>().SetCommandContainer(match.turnActions);
                 MatchSceneTests.Run(120, () => grunt.currentTile.position.x == 2);
                 Assert.Same(grunt, match.map.grid.GetTileAt(2, 1).unit);
                 Assert.Null(match.map.grid.GetTileAt(1, 1).unit);
+            }
+        }
+    
+        [Fact]
+        public void ANewPlayersTutorialPointsAtTheEndTurnButtonWhoseClickGrantsItsKeycardWhichTheNextStartReads()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                string device = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu(device).injectionBinder;
+                ICrossContextInjectionBinder scene = StartTutorialMatch(menu);
+                MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
+                // The match HUD's end turn button, registered by its trigger id as the HUD stands (the served match_hud
+                // placeholder does not hold it yet).
+                GameObject endTurn = new GameObject("end_turn");
+                menu.GetInstance<ITriggerIDService>().RegisterTriggerID("button_end_turn", endTurn);
+                StartTurn(scene);
+
+                MatchSceneTests.Run(30, () => endTurn.transform.Find("TutorialPointer/TutorialMessage") != null);
+                Assert.Equal("End your turn here", endTurn.transform.Find("TutorialPointer/TutorialMessage").GetComponent<UILabel>().text);
+
+                // The button's click (its TriggerIDComponent).
+                menu.GetInstance<UITriggerPressedSignal>().Dispatch("button_end_turn");
+                IInventoryService inventory = menu.GetInstance<IInventoryService>();
+                MatchSceneTests.Run(300, () => match.state.winnerId != null);
+                Assert.True(inventory.isFtueComplete);
+                Assert.Equal(0, endTurn.transform.childCount);
+                Assert.Equal(menu.GetInstance<IUserModel>().id, match.state.winnerId);
+
+                // The next start: the keycard stands, so no tutorial is loaded.
+                StartTests.EndProgram();
+                Assert.True(StartTests.StartToMenu(device).injectionBinder.GetInstance<IInventoryService>().isFtueComplete);
             }
         }
     }
