@@ -1,4 +1,3 @@
-using RalveZa.TriggerSystem;
 using System;
 using System.IO;
 using strange.extensions.injector.api;
@@ -9,7 +8,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The tutorial a new player is given: the served FTUE mission (the campaign service's next FTUE mission), made
-    /// as the tutorial's intro starts it and played in the match scene, whose scripts run at the player's turn.
+    /// as the start makes it once the tutorial's intro is skipped, and played in the match scene, whose scripts run
+    /// at the player's turn.
     /// Where a state of the battle flow waits on what the blank art lacks, the test takes the transition it would
     /// take next (as MatchSceneTests does).
     /// </summary>
@@ -24,10 +24,10 @@ namespace RalveZa.Tests
             string mission = menu.GetInstance<ICampaignService>().NextFtueMissionId();
             Assert.Equal("ftue_1", mission);
 
-            // What the global triggers' load does once the menu's navigation stands (LoadUISceneCommand).
-            menu.GetInstance<ITriggerService>().Init();
-            // What the tutorial intro's start button does (FtueIntroMediator).
-            menu.GetInstance<IMatchService>().CreateMissionMatch(mission, false);
+            // The start shows a new player home (the tutorial's intro is not skipped).
+            MatchSceneTests.Run(300, () => menu.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
+            // What the start does for a new player once the tutorial's intro is skipped (LoadInitialScreenCommand).
+            menu.GetInstance<IMatchService>().CreateMissionMatch(mission, true);
             MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
             menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
             MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
@@ -81,9 +81,9 @@ namespace RalveZa.Tests
                 Assert.Null(match.map.grid.GetTileAt(1, 1).unit);
             }
         }
-    
+
         [Fact]
-        public void ANewPlayersTutorialPointsAtTheEndTurnButtonWhoseClickGrantsItsKeycardWhichTheNextStartReads()
+        public void ANewPlayersTutorialPointsAtTheEndTurnButtonWhoseClickGrantsItsKeycardAfterWhichTheNextStartShowsHome()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
@@ -91,26 +91,28 @@ namespace RalveZa.Tests
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu(device).injectionBinder;
                 ICrossContextInjectionBinder scene = StartTutorialMatch(menu);
                 MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
-                // The match HUD's end turn button, registered by its trigger id as the HUD stands (the served match_hud
-                // placeholder does not hold it yet).
-                GameObject endTurn = new GameObject("end_turn");
-                menu.GetInstance<ITriggerIDService>().RegisterTriggerID("button_end_turn", endTurn);
+                // The match HUD's end turn button, registered by its trigger id as the HUD stands.
+                MatchSceneTests.Run(100, () => menu.GetInstance<ITriggerIDService>().DoesIDExist("button_end_turn"));
+                GameObject endTurn = menu.GetInstance<ITriggerIDService>().GetWidgetByID("button_end_turn");
                 StartTurn(scene);
 
                 MatchSceneTests.Run(30, () => endTurn.transform.Find("TutorialPointer/TutorialMessage") != null);
                 Assert.Equal("End your turn here", endTurn.transform.Find("TutorialPointer/TutorialMessage").GetComponent<UILabel>().text);
 
-                // The button's click (its TriggerIDComponent).
-                menu.GetInstance<UITriggerPressedSignal>().Dispatch("button_end_turn");
+                // The button's click, which reaches its trigger id (once the loading screen is gone, the input service
+                // lets it through).
+                endTurn.GetComponent<TriggerIDComponent>().OnClick();
                 IInventoryService inventory = menu.GetInstance<IInventoryService>();
                 MatchSceneTests.Run(300, () => match.state.winnerId != null);
                 Assert.True(inventory.isFtueComplete);
-                Assert.Equal(0, endTurn.transform.childCount);
+                Assert.Null(endTurn.transform.Find("TutorialPointer"));
                 Assert.Equal(menu.GetInstance<IUserModel>().id, match.state.winnerId);
 
-                // The next start: the keycard stands, so no tutorial is loaded.
+                // The next start: the keycard stands, so no tutorial is loaded, and home shows.
                 StartTests.EndProgram();
-                Assert.True(StartTests.StartToMenu(device).injectionBinder.GetInstance<IInventoryService>().isFtueComplete);
+                ICrossContextInjectionBinder next = StartTests.StartToMenu(device).injectionBinder;
+                Assert.True(next.GetInstance<IInventoryService>().isFtueComplete);
+                MatchSceneTests.Run(300, () => next.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
             }
         }
     }
