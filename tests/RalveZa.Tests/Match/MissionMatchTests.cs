@@ -27,7 +27,6 @@ namespace RalveZa.Tests
                 Assert.True(match.vo.metadata.ContainsKey(MissionVO.TAG_ID_MATCH_CAMPAIGN));
 
                 // The battle flow as MatchSceneTests takes it: the scene, the CPU match's players (no loadout), the map, the state.
-                menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
                 MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
                 ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
                 IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();

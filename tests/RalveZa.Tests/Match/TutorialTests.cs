@@ -29,7 +29,6 @@ namespace RalveZa.Tests
             // What the start does for a new player once the tutorial's intro is skipped (LoadInitialScreenCommand).
             menu.GetInstance<IMatchService>().CreateMissionMatch(mission, true);
             MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
-            menu.GetInstance<LoadSceneSignal>().Dispatch(GameScene.MATCH);
             MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
 
             ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
@@ -44,14 +43,13 @@ namespace RalveZa.Tests
         }
 
         /// <summary>
-        /// Once the units' views and the HUD stand, the turn starts; as it waits (WaitForStartNewTurnCommand, once the
-        /// loading screen is hidden) the scripts hear the player's turn state entered. Once the turn's script starts the
-        /// player's controller (StartPlayerController), the controller takes the turn's commands (as it does when it
-        /// starts, which needs the menu's navigation).
+        /// Once the units' views stand, the turn starts; as it waits (WaitForStartNewTurnCommand) the scripts hear the
+        /// player's turn state entered. Once the turn's script has played the HUD's turn transition (which the blank
+        /// HUD does not end) and started the player's controller, the controller takes the turn's commands.
         /// </summary>
         private static void StartTurn(ICrossContextInjectionBinder scene)
         {
-            scene.GetInstance<BattleFlowPlayerTurnStateEnteredSignal>().Dispatch();
+            scene.GetInstance<IStateMachine<BattleFlowBlackboard>>().ChangeState<BattleFlowStartNewTurnState>();
             scene.GetInstance<IPlayerCommandService>().SetCommandContainer(scene.GetInstance<ICurrentMatchService>().currentMatch.turnActions);
         }
 
@@ -99,9 +97,8 @@ namespace RalveZa.Tests
                 MatchSceneTests.Run(30, () => endTurn.transform.Find("TutorialPointer/TutorialMessage") != null);
                 Assert.Equal("End your turn here", endTurn.transform.Find("TutorialPointer/TutorialMessage").GetComponent<UILabel>().text);
 
-                // The button's click, which reaches its trigger id (once the loading screen is gone, the input service
-                // lets it through).
-                endTurn.GetComponent<TriggerIDComponent>().OnClick();
+                // The button's click, through the input service.
+                UICamera.Notify(endTurn, "OnClick", null);
                 IInventoryService inventory = menu.GetInstance<IInventoryService>();
                 MatchSceneTests.Run(300, () => match.state.winnerId != null);
                 Assert.True(inventory.isFtueComplete);
