@@ -110,6 +110,25 @@ namespace RalveZa.Tests
         }
 
         [Fact]
+        public void ValueProvidersReadACounterFromTheDataBankAndNameASignalByItsType()
+        {
+            string key = "lives" + Guid.NewGuid();
+            InjectionBinder binder = StartTriggers(@"{""id"": ""counter"", ""type"": ""universal_match"", ""actions"": [
+                {""action"": ""DecreaseCounter"", ""params"": [{""value"": """ + key + @"""}]},
+                {""action"": ""DecreaseCounter"", ""params"": [{""value"": """ + key + @"""}]},
+                {""action"": ""SetPlayerPrefsInt"", ""params"": [{""value"": """ + key + @"""}, {""func"": ""DataBankValue"", ""params"": [{""value"": """ + key + @"""}]}]},
+                {""action"": ""DispatchSimpleSignal"", ""params"": [{""func"": ""Type"", ""params"": [{""value"": ""RalveZa.UserNameConfirmedSignal""}]}]}]}");
+            bool dispatched = false;
+            binder.Bind<UserNameConfirmedSignal>().ToSingleton();
+            binder.GetInstance<UserNameConfirmedSignal>().AddListener(() => dispatched = true);
+
+            PlayerLoop.Run(5);
+
+            Assert.Equal(-2, PlayerPrefs.GetInt(key));
+            Assert.True(dispatched);
+        }
+
+        [Fact]
         public void TutorialPointsAtAWidgetWithItsMessageThenRemovesThePointer()
         {
             string id = "button_battle" + Guid.NewGuid();
