@@ -7,43 +7,49 @@ using Xunit;
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The player's account and the application's pauses, from the program's start: the name a new player gives
-    /// (the name item of new-player.json, which SaveUserNameItemCommand keeps, updated as CreateUserNameMediator
-    /// updates it), read back at the next start on the same device; a pause and resume of the application
+    /// The player's account and the application's pauses, from the program's start: the name a new player gives on
+    /// the name screen (the name item of new-player.json, which SaveUserNameItemCommand keeps, is updated by
+    /// CreateUserNameMediator), read back at the next start on the same device; a pause and resume of the application
     /// (OnApplicationPause, as the engine sends it to the boot scene's root), which run PauseApplicationCommand.
     /// </summary>
     [Collection("BattleCore")]
     public class AccountTests
     {
         [Fact]
-        public void ANameGivenToTheNameItemIsReadBackAtTheNextStartAndAnEmptyOneIsRefused()
+        public void ANameGivenOnTheNameScreenIsReadBackAtTheNextStartAndAnEmptyOneIsRefused()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 string device = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu(device).injectionBinder;
-                ItemVO nameItem = menu.GetInstance<IUserModel>().turboUserNameItem;
-                Assert.Contains("name_turbo_username", nameItem.tag_ids);
+                INavigationService navigation = menu.GetInstance<INavigationService>();
+                MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Contains("name_turbo_username", menu.GetInstance<IUserModel>().turboUserNameItem.tag_ids);
+                navigation.PushView(ViewId.CREATE_USER_NAME);
+                StartTests.Run(100, () => false);
+                CreateUserNameView view = UnityEngine.Object.FindObjectOfType<CreateUserNameView>();
 
-                Assert.False(SubmitName(menu, nameItem, " ").ack);
-                Assert.True(SubmitName(menu, nameItem, "Ralve ").ack);
+                view.nameInput.value = " ";
+                view.nameInput.Submit();
+                StartTests.Run(100, () => false);
+                Assert.True(view.statusLabel.gameObject.activeSelf);
+                Assert.False(view.nameInputDoneButton.isEnabled);
+
+                view.nameInput.value = "Ralve";
+                view.nameInput.Submit();
+                StartTests.Run(100, () => !view.statusLabel.gameObject.activeSelf);
+                Assert.True(view.nameInputDoneButton.isEnabled);
+                UICamera.Notify(view.nameInputDoneButton.gameObject, "OnClick", null);
+                StartTests.Run(100, () => false);
+                UICamera.Notify(view.pictureSelectDoneButton.gameObject, "OnClick", null);
+                // The confirmed name closes the screen onto the one the start shows.
+                MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Equal("Ralve", menu.GetInstance<IUserModel>().username);
 
                 StartTests.EndProgram();
                 Assert.Equal("Ralve", StartTests.StartToMenu(device).injectionBinder.GetInstance<IUserModel>().username);
                 Assert.Single(server.store.players);
             }
-        }
-
-        /// <summary>What the name screen sends when its name is submitted (CreateUserNameMediator.OnValidateName).</summary>
-        private static ItemResponseVO SubmitName(ICrossContextInjectionBinder menu, ItemVO nameItem, string name)
-        {
-            ItemResponseVO answer = null;
-            UpdateItemRequestVO update = new UpdateItemRequestVO(nameItem.item_id, name.Trim());
-            update.onSuccess = response => answer = response;
-            update.onFailure = response => answer = response;
-            menu.GetInstance<INetworkService>().ExecuteRequest(update);
-            StartTests.Run(300, () => answer != null);
-            return answer;
         }
 
         [Fact]
