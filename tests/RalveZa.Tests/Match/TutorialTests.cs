@@ -8,8 +8,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The tutorial a new player is given: the served FTUE mission (the campaign service's next FTUE mission), made
-    /// as the start makes it once the tutorial's intro is skipped, and played in the match scene, whose scripts run
-    /// at the player's turn.
+    /// by the start button of the tutorial's intro and played in the match scene, whose scripts run at the player's
+    /// turn.
     /// Where a state of the battle flow waits on what the blank art lacks, the test takes the transition it would
     /// take next (as MatchSceneTests does).
     /// </summary>
@@ -24,10 +24,13 @@ namespace RalveZa.Tests
             string mission = menu.GetInstance<ICampaignService>().NextFtueMissionId();
             Assert.Equal("ftue_1", mission);
 
-            // The start shows a new player home (the tutorial's intro is not skipped).
-            MatchSceneTests.Run(300, () => menu.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
-            // What the start does for a new player once the tutorial's intro is skipped (LoadInitialScreenCommand).
-            menu.GetInstance<IMatchService>().CreateMissionMatch(mission, true);
+            // The start shows a new player home; the tutorial's menu button (FtueMenuMediator) leads to its intro,
+            // whose start button makes the tutorial's match.
+            INavigationService navigation = menu.GetInstance<INavigationService>();
+            MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+            menu.GetInstance<GoToFTUESignal>().Dispatch();
+            MatchSceneTests.Run(100, () => navigation.IsViewOnTop(ViewId.FTUE_INTRO));
+            UICamera.Notify(UnityEngine.Object.FindObjectOfType<FtueIntroView>().startButton.gameObject, "OnClick", null);
             MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
             MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
 
