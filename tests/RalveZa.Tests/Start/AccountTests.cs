@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using strange.extensions.injector.api;
+using UnityEngine;
+using Xunit;
+
+namespace RalveZa.Tests
+{
+    /// <summary>
+    /// The player's account and the application's pauses, from the program's start: the name a new player gives on
+    /// the name screen (the name item of new-player.json, which SaveUserNameItemCommand keeps, is updated by
+    /// CreateUserNameMediator), read back at the next start on the same device; a pause and resume of the application
+    /// (OnApplicationPause, as the engine sends it to the boot scene's root), which run PauseApplicationCommand.
+    /// </summary>
+    [Collection("BattleCore")]
+    public class AccountTests
+    {
+        [Fact]
+        public void ANameGivenOnTheNameScreenIsReadBackAtTheNextStartAndAnEmptyOneIsRefused()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                string device = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu(device).injectionBinder;
+                INavigationService navigation = menu.GetInstance<INavigationService>();
+                MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Contains("name_turbo_username", menu.GetInstance<IUserModel>().turboUserNameItem.tag_ids);
+                navigation.PushView(ViewId.CREATE_USER_NAME);
+                StartTests.Run(100, () => false);
+                CreateUserNameView view = UnityEngine.Object.FindObjectOfType<CreateUserNameView>();
+
+                view.nameInput.value = " ";
+                view.nameInput.Submit();
+                StartTests.Run(100, () => false);
+                Assert.True(view.statusLabel.gameObject.activeSelf);
+                Assert.False(view.nameInputDoneButton.isEnabled);
+
+                view.nameInput.value = "Ralve";
+                view.nameInput.Submit();
+                StartTests.Run(100, () => !view.statusLabel.gameObject.activeSelf);
+                Assert.True(view.nameInputDoneButton.isEnabled);
+                UICamera.Notify(view.nameInputDoneButton.gameObject, "OnClick", null);
+                StartTests.Run(100, () => false);
+                UICamera.Notify(view.pictureSelectDoneButton.gameObject, "OnClick", null);
+                // The confirmed name closes the screen onto the one the start shows.
+                MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Equal("Ralve", menu.GetInstance<IUserModel>().username);
+
+                StartTests.EndProgram();
+                Assert.Equal("Ralve", StartTests.StartToMenu(device).injectionBinder.GetInstance<IUserModel>().username);
+                Assert.Single(server.store.players);
+            }
+        }
+
+        [Fact]
+        public void APauseLowersTheFrameRateAndAResumeSetsThePlayersOne()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                StartTests.StartToMenu();
+                GameObject main = UnityEngine.Object.FindObjectOfType<MainRoot>().gameObject;
+                int frameRate = Application.targetFrameRate;
+
+                main.SendMessage("OnApplicationPause", true, SendMessageOptions.RequireReceiver);
+                Assert.Equal(30, Application.targetFrameRate);
+
+                // The player's battery saving, which the resume applies.
+                PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, 1);
+                main.SendMessage("OnApplicationPause", false, SendMessageOptions.RequireReceiver);
+                PlayerLoop.Run(2);
+                Assert.Equal(GameProperties.batterySaveFrameRate, Application.targetFrameRate);
+                // The frames of the next tests last as long as before.
+                Application.targetFrameRate = frameRate;
+            }
+        }
+    }
+}
