@@ -452,7 +452,7 @@ namespace RalveZa.EntitySelectionSystem
 				} 
 			}
 			
-			Animator ghostAnim = ghostGo.GetComponentInChildren<Animator>();
+			Animator ghostAnim = ghostGo.GetComponentInChildren<Animator>(true);
 			
 			// A speed of zero freezes the ghost's animation in its current pose.
 			ghostAnim.speed = 0;
