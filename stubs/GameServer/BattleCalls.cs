@@ -20,20 +20,21 @@ namespace GameServer
 {
     public class BattleCalls
     {
-        // BattleNetworkMessageType: the kinds relayed (PlayerCommand, the visual group below 0x100) and the transport.
+        // BattleNetworkMessageType: the kinds relayed (PlayerCommand, the visual group below 0x100), the game's and the
+        // setup's that the process handles, and the transport.
         public const int PLAYER_COMMAND = 0x1000;
         public const int GAME_OVER_STATE = 0x1001;
         public const int SURRENDER = 0x1003;
         public const int IN_GAME_OVER_STATE = 0x1004;
         public const int PLAYER_LOADOUT = 0x2003;
         public const int MATCH_SETUP_DONE = 0x2004;
+        public const int NETWORK_ACK = 0x8000;
+        public const int TIME = 0x8001;
+        public const int REQ_TIME = 0x8002;
         // The match metadata key of a player's settings, before the player's id (the client's MatchVO).
         public const string PLAYER_SETTINGS = "match_player_settings_";
         // GameOverReason.Surrender, as a game-over command names it.
         public const int GAME_OVER_SURRENDER = 5;
-        public const int NETWORK_ACK = 0x8000;
-        public const int TIME = 0x8001;
-        public const int REQ_TIME = 0x8002;
 
         /// <summary>What the process keeps of one player of a match.</summary>
         class Seat
@@ -50,7 +51,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>What the process keeps of a match: its players' seats, the last command and the current turn.</summary>
+        /// <summary>What the process keeps of a match: its players' seats, the last command's number, the current turn and the winner a game-over command names.</summary>
         class Battle
         {
             public readonly Dictionary<string, Seat> seats;
