@@ -57,6 +57,7 @@ namespace RalveZa.Tests
             binder.Bind<GenericEnumTriggerEventSignal>().ToSingleton();
             binder.Bind<GenericStringTriggerEventSignal>().ToSingleton();
             binder.Bind<BattleFlowPlayerTurnStateEnteredSignal>().ToSingleton();
+            binder.Bind<HqPresentedSignal>().ToSingleton();
             binder.Bind<ITriggerIDService>().To<UITriggerIDService>().ToSingleton();
             binder.Bind<IUITutorialService>().To<UITutorialService>().ToSingleton();
 

@@ -24,12 +24,10 @@ namespace RalveZa.Tests
             string mission = menu.GetInstance<ICampaignService>().NextFtueMissionId();
             Assert.Equal("ftue_1", mission);
 
-            // The start shows a new player home; the tutorial's menu button (FtueMenuMediator) leads to its intro,
+            // The start shows a new player home, from which the served global script leads to the tutorial's intro,
             // whose start button makes the tutorial's match.
             INavigationService navigation = menu.GetInstance<INavigationService>();
-            MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
-            menu.GetInstance<GoToFTUESignal>().Dispatch();
-            MatchSceneTests.Run(100, () => navigation.IsViewOnTop(ViewId.FTUE_INTRO));
+            MatchSceneTests.Run(400, () => navigation.IsViewOnTop(ViewId.FTUE_INTRO));
             UICamera.Notify(UnityEngine.Object.FindObjectOfType<FtueIntroView>().startButton.gameObject, "OnClick", null);
             MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
             MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
@@ -112,7 +110,9 @@ namespace RalveZa.Tests
                 StartTests.EndProgram();
                 ICrossContextInjectionBinder next = StartTests.StartToMenu(device).injectionBinder;
                 Assert.True(next.GetInstance<IInventoryService>().isFtueComplete);
-                MatchSceneTests.Run(300, () => next.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
+                // Home stays: the global script stops for a user who holds the keycard.
+                StartTests.Run(400, () => false);
+                Assert.True(next.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
             }
         }
     }

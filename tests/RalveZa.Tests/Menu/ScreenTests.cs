@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +16,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                INavigationService navigation = StartTests.StartToMenu().injectionBinder.GetInstance<INavigationService>();
+                INavigationService navigation = StartTests.StartToHome(Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"))).injectionBinder.GetInstance<INavigationService>();
                 StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<HQMenuMediator>());
 

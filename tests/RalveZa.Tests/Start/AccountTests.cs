@@ -7,7 +7,7 @@ using Xunit;
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The player's account and the application's pauses, from the program's start: the name a new player gives on
+    /// The player's account and the application's pauses, from the program's start: the name a player past the tutorial gives on
     /// the name screen (the name item of new-player.json, which SaveUserNameItemCommand keeps, is updated by
     /// CreateUserNameMediator), read back at the next start on the same device; a pause and resume of the application
     /// (OnApplicationPause, as the engine sends it to the boot scene's root), which run PauseApplicationCommand.
@@ -21,7 +21,7 @@ namespace RalveZa.Tests
             using (GameServer.Server server = StartTests.StartServer())
             {
                 string device = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
-                ICrossContextInjectionBinder menu = StartTests.StartToMenu(device).injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome(device).injectionBinder;
                 INavigationService navigation = menu.GetInstance<INavigationService>();
                 MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.Contains("name_turbo_username", menu.GetInstance<IUserModel>().turboUserNameItem.tag_ids);

@@ -61,6 +61,19 @@ namespace RalveZa.Tests
         }
 
         /// <summary>
+        /// A player past the tutorial, whose start shows home: a new one is given the tutorial's keycard (the inventory's
+        /// call that the tutorial's script makes), then the program is started again on the same device.
+        /// </summary>
+        internal static UISceneContext StartToHome(string persistentDataPath)
+        {
+            bool granted = false;
+            StartToMenu(persistentDataPath).injectionBinder.GetInstance<IInventoryService>().AddKeycard("ftue_complete").Then(done => granted = done);
+            Run(300, () => granted);
+            EndProgram();
+            return StartToMenu(persistentDataPath);
+        }
+
+        /// <summary>
         /// The program an earlier test started goes, as a player quitting it: left running, its services would go
         /// on polling the next test's server with their session, or a closed port, retrying without end.
         /// </summary>

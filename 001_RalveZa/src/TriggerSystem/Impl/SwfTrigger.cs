@@ -24,12 +24,18 @@ namespace RalveZa.TriggerSystem.Impl
         /// </summary>
         public const string PLAYER_TURN_STATE_ENTERED = "PlayerTurnStateEntered";
 
+        /// <summary>
+        /// Home is presented (HqPresentedSignal).
+        /// </summary>
+        public const string HQ_PRESENTED = "HqPresented";
+
         [Inject] public GotoTriggerEventSignal gotoTriggerEventSignal { get; set; }
         [Inject] public BreakTriggerEventSignal breakTriggerEventSignal { get; set; }
         [Inject] public StopTriggerEventSignal stopTriggerEventSignal { get; set; }
         [Inject] public GenericEnumTriggerEventSignal genericEnumTriggerEventSignal { get; set; }
         [Inject] public GenericStringTriggerEventSignal genericStringTriggerEventSignal { get; set; }
         [Inject] public BattleFlowPlayerTurnStateEnteredSignal playerTurnStateEnteredSignal { get; set; }
+        [Inject] public HqPresentedSignal hqPresentedSignal { get; set; }
         [Inject(GameSceneInjection.INJECTION_BINDER)] public ICrossContextInjectionBinder injectionBinder { get; set; }
 
         public string triggerName { get; private set; }
@@ -69,6 +75,7 @@ namespace RalveZa.TriggerSystem.Impl
             genericEnumTriggerEventSignal.AddListener(OnGenericEnumEvent);
             genericStringTriggerEventSignal.AddListener(OnEvent);
             playerTurnStateEnteredSignal.AddListener(OnPlayerTurnStateEntered);
+            hqPresentedSignal.AddListener(OnHqPresented);
 
             isActive = true;
             if (hasStarted && events.Count == 0)
@@ -268,6 +275,11 @@ namespace RalveZa.TriggerSystem.Impl
             }
         }
 
+        private void OnHqPresented()
+        {
+            OnEvent(HQ_PRESENTED);
+        }
+
         private void OnPlayerTurnStateEntered()
         {
             MatchModel match = injectionBinder.GetInstance<ICurrentMatchService>().currentMatch;
@@ -294,6 +306,7 @@ namespace RalveZa.TriggerSystem.Impl
             genericEnumTriggerEventSignal.RemoveListener(OnGenericEnumEvent);
             genericStringTriggerEventSignal.RemoveListener(OnEvent);
             playerTurnStateEnteredSignal.RemoveListener(OnPlayerTurnStateEntered);
+            hqPresentedSignal.RemoveListener(OnHqPresented);
         }
 
         private void OnDestroy()
