@@ -24,7 +24,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
                 INavigationService navigation = menu.GetInstance<INavigationService>();
                 string user = menu.GetInstance<IUserModel>().id;
 

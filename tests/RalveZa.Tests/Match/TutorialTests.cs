@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -86,7 +85,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                string device = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+                string device = StartTests.NewDevice();
                 ICrossContextInjectionBinder menu = StartTests.StartToMenu(device).injectionBinder;
                 ICrossContextInjectionBinder scene = StartTutorialMatch(menu);
                 MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +15,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                INavigationService navigation = StartTests.StartToHome(Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"))).injectionBinder.GetInstance<INavigationService>();
+                INavigationService navigation = StartTests.StartToHome().injectionBinder.GetInstance<INavigationService>();
                 StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<HQMenuMediator>());
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -20,7 +19,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                string device = Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+                string device = StartTests.NewDevice();
                 ICrossContextInjectionBinder menu = StartTests.StartToHome(device).injectionBinder;
                 INavigationService navigation = menu.GetInstance<INavigationService>();
                 MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));

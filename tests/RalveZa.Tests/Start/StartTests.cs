@@ -48,7 +48,7 @@ namespace RalveZa.Tests
         internal static UISceneContext StartToMenu(string persistentDataPath = null)
         {
             PlayerLoop.fixedTimeStep = true;
-            PlayerLoop.persistentDataPath = persistentDataPath ?? Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
+            PlayerLoop.persistentDataPath = persistentDataPath ?? NewDevice();
             Context.firstContext = null;
             GameProperties.Load();
             UISceneRoot before = UISceneRoot.instance;
@@ -64,8 +64,9 @@ namespace RalveZa.Tests
         /// A player past the tutorial, whose start shows home: a new one is given the tutorial's keycard (the inventory's
         /// call that the tutorial's script makes), then the program is started again on the same device.
         /// </summary>
-        internal static UISceneContext StartToHome(string persistentDataPath)
+        internal static UISceneContext StartToHome(string persistentDataPath = null)
         {
+            persistentDataPath = persistentDataPath ?? NewDevice();
             bool granted = false;
             StartToMenu(persistentDataPath).injectionBinder.GetInstance<IInventoryService>().AddKeycard("ftue_complete").Then(done => granted = done);
             Run(300, () => granted);
@@ -83,6 +84,12 @@ namespace RalveZa.Tests
             // The runner of the services' coroutines (CoroutineUtil) outlives the scenes.
             GameObject runner = GameObject.Find("CoroutineUtil");
             if (runner != null) UnityEngine.Object.DestroyImmediate(runner);
+        }
+
+        /// <summary>The data folder of a new device.</summary>
+        internal static string NewDevice()
+        {
+            return Path.Combine(Path.GetTempPath(), "ralveza-start-" + Guid.NewGuid().ToString("N"));
         }
 
         internal static void Run(int frames, Func<bool> until)
