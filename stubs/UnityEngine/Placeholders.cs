@@ -10,7 +10,8 @@
 // else a Resources path. An asset's text is its ScriptableObject's type name, then its field lines.
 // Blank fields: a placeholder's null serialized fields of the game's component types get a blank child named after
 // the field with that component (a GameObject or Transform field: a plain child), lists and arrays empty ones,
-// serializable classes new instances, to a few levels; strings are empty, as Unity serializes them.
+// serializable classes new instances, to a few levels; strings are empty, as Unity serializes them. A field that the
+// text names (`field = null` too) is never blanked.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,6 +27,8 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         const int BlankDepth = 2;
         static readonly Assembly engine = typeof(Placeholders).Assembly;
+        // The fields that a placeholder's text names, null ones too, which are never blanked.
+        static readonly ConditionalWeakTable<object, HashSet<string>> textNamed = new ConditionalWeakTable<object, HashSet<string>>();
 
         sealed class FieldLine
         {
@@ -102,6 +105,7 @@ namespace UnityEngine
             {
                 foreach (FieldLine f in lines)
                 {
+                    textNamed.GetOrCreateValue(f.target).Add(f.name);
                     if (f.target is GameObject && f.name == "active") { ((GameObject)f.target).activeFlag = f.value.GetBoolean(); continue; }
                     MemberInfo member = FindMember(f.target.GetType(), f.name);
                     if (member == null) { Debug.LogError("Placeholder " + name + ": " + f.target.GetType().FullName + " has no field " + f.name); continue; }
@@ -246,7 +250,8 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
                     if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
-                    if (f.GetValue(target) != null) continue;
+                    HashSet<string> set;
+                    if (f.GetValue(target) != null || (textNamed.TryGetValue(target, out set) && set.Contains(f.Name))) continue;
                     object blank = BlankValue(f.FieldType, f.Name, owner, depth, nesting);
                     if (blank != null) f.SetValue(target, blank);
                 }
