@@ -49,9 +49,18 @@ namespace RalveZa.Tests
                 Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
                 int turn = match.state.currentTurn;
 
-                // The HUD's end turn: a first tap asks to confirm (a unit can still move), a second ends the turn.
-                Tap(Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton);
-                StartTests.Run(100, () => false);
+                // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
+                select.Dispatch(grunt.currentTile);
+                PlayerLoop.Run(10);
+                select.Dispatch(match.map.grid.GetTileAt(2, 3));
+                PlayerLoop.Run(10);
+                select.Dispatch(match.map.grid.GetTileAt(2, 3));
+                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && !grunt.canMove());
+                Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
+
+                // The HUD's end turn (no unit can move: no confirmation is asked).
                 Tap(Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton);
                 StartTests.Run(3000, () => match.state.currentPlayerState.id != user && FlowState() is BattleFlowPlayerTurnState);
                 Assert.Equal("spark_default", match.state.currentPlayerState.id);

@@ -1,6 +1,6 @@
 // Replaces StrangeIoC (a small working stand-in, not the library): maps view types to mediator types. A view that
-// registers is injected; the mediator bound to its type is added to the view's GameObject,
-// injected with the view under the view's own type, and its OnRegister called.
+// registers is injected; the mediator bound to its type is added to the view's GameObject (unless the object holds
+// one already), injected with the view under the view's own type, and its OnRegister called.
 using System;
 using System.Collections.Generic;
 using strange.extensions.injector.api;
@@ -37,6 +37,11 @@ namespace strange.extensions.mediation.impl
 			mediators[view] = added;
 			foreach (Type type in binding.mediators)
 			{
+				// A copy made by Instantiate holds its original's mediator already: as StrangeIoC does, it gets no other.
+				if (view.gameObject.GetComponent(type) != null)
+				{
+					continue;
+				}
 				var mediator = (Mediator)view.gameObject.AddComponent(type);
 				injectionBinder.WithValues(new[] { view.GetType() }, new object[] { view }, () => injectionBinder.injector.Inject(mediator));
 				added.Add(mediator);
