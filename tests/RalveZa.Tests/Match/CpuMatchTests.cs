@@ -19,6 +19,15 @@ namespace RalveZa.Tests
             UICamera.Notify(button.gameObject, "OnClick", null);
         }
 
+        private static void Tap(TileSelectedSignal select, params TileModel[] tiles)
+        {
+            foreach (TileModel tile in tiles)
+            {
+                select.Dispatch(tile);
+                PlayerLoop.Run(10);
+            }
+        }
+
         [Fact]
         public void APracticeMatchAgainstTheCpuPlaysFromTheMenuThroughACpuTurnToGameOverAndItsResults()
         {
@@ -52,16 +61,12 @@ namespace RalveZa.Tests
                 // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
                 TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
                 UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
-                select.Dispatch(grunt.currentTile);
-                PlayerLoop.Run(10);
-                select.Dispatch(match.map.grid.GetTileAt(2, 3));
-                PlayerLoop.Run(10);
-                select.Dispatch(match.map.grid.GetTileAt(2, 3));
-                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && !grunt.canMove());
+                Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3), match.map.grid.GetTileAt(2, 3));
+                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && EndTurn().gameObject.activeInHierarchy);
                 Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
 
                 // The HUD's end turn (no unit can move: no confirmation is asked).
-                Tap(Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton);
+                Tap(EndTurn());
                 StartTests.Run(3000, () => match.state.currentPlayerState.id != user && FlowState() is BattleFlowPlayerTurnState);
                 Assert.Equal("spark_default", match.state.currentPlayerState.id);
 
@@ -69,6 +74,22 @@ namespace RalveZa.Tests
                 StartTests.Run(6000, () => match.state.currentPlayerState.id == user && FlowState() is BattleFlowPlayerTurnState);
                 Assert.Equal(user, match.state.currentPlayerState.id);
                 Assert.Equal(turn + 2, match.state.currentTurn);
+
+                // The grunt moves within reach of the CPU's grunt, which moves to attack it in the CPU's turn.
+                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+                Tap(select, grunt.currentTile, match.map.grid.GetTileAt(4, 4), match.map.grid.GetTileAt(4, 4));
+                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(4, 4) && EndTurn().gameObject.activeInHierarchy);
+                Tap(EndTurn());
+                StartTests.Run(9000, () => match.state.currentTurn == turn + 4 && FlowState() is BattleFlowPlayerTurnState);
+                Assert.Equal(user, match.state.currentPlayerState.id);
+                Assert.Equal(1, Point2.GridDistance(enemy.currentTile.position, grunt.currentTile.position));
+                Assert.True(grunt.hp < grunt.hpMax);
+
+                // The grunt attacks the CPU's grunt through the tile selection: its tile, the enemy's twice.
+                int enemyHp = enemy.hp;
+                Tap(select, grunt.currentTile, enemy.currentTile, enemy.currentTile);
+                StartTests.Run(600, () => enemy.hp < enemyHp && !grunt.canAttack());
+                Assert.True(enemy.hp < enemyHp);
 
                 // Surrender from the pause menu, confirmed: game over, the match completed on the server, its results.
                 Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
@@ -88,6 +109,11 @@ namespace RalveZa.Tests
                 Assert.Null(MatchSceneRoot.instance);
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
             }
+        }
+
+        private static BasicButtonView EndTurn()
+        {
+            return Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton;
         }
 
         private static IState FlowState()
