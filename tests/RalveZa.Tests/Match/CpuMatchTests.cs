@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -7,9 +9,11 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// A practice match against the CPU from the menu, as a player plays it: made from the battle creation screen,
-    /// loaded behind the loading screen (a tap), the player's turn ended with the HUD's end turn button, the CPU's
-    /// turn played by the Spark agent, a surrender from the pause menu to game over and the results screen, whose
-    /// back button leads to the menu. The turns start through the served universal match script.
+    /// loaded behind the loading screen (a tap), the player's unit moved and its attack made through the tile
+    /// selection, the turns ended with the HUD's end turn button, the CPU's turns played by the Spark agent (which
+    /// moves to attack), a surrender from the pause menu to game over and the results screen, whose back button leads
+    /// to the menu; or the CPU's HQ destroyed, a win whose rewards the results show. The turns start through the
+    /// served universal match script.
     /// </summary>
     [Collection("BattleCore")]
     public class CpuMatchTests
@@ -37,25 +41,7 @@ namespace RalveZa.Tests
                 INavigationService navigation = menu.GetInstance<INavigationService>();
                 string user = menu.GetInstance<IUserModel>().id;
 
-                // The battle creation screen: the CPU, its practice_1, the create button.
-                navigation.PushModalView(ViewId.BATTLE_CREATION);
-                StartTests.Run(300, () => Object.FindObjectOfType<BattleCreationView>() != null && Object.FindObjectOfType<BattleCreationView>().friendsListView.listViewDataSource.GetView().Count > 0);
-                BattleCreationView creation = Object.FindObjectOfType<BattleCreationView>();
-                Tap(creation.friendsListView.listViewDataSource.GetView()[0].cellInput);
-                int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == "practice_1");
-                Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
-                Tap(creation.createBattleButtonView.buttonInput);
-
-                // The loading screen waits for a tap; then the first turn, the player's, starts.
-                InputDetectable screen = Object.FindObjectOfType<UISceneView>().tapGiantCollider;
-                StartTests.Run(1500, () => screen.gameObject.activeInHierarchy);
-                Tap(screen);
-                StartTests.Run(3000, () => MatchSceneRoot.instance != null && FlowState() is BattleFlowPlayerTurnState);
-                Assert.IsType<BattleFlowPlayerTurnState>(FlowState());
-                MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
-                Assert.Equal("practice_1", match.vo.match_template_id);
-                Assert.Equal(user, match.state.currentPlayerState.id);
-                Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
+                MatchModel match = StartPractice(menu);
                 int turn = match.state.currentTurn;
 
                 // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
@@ -100,6 +86,7 @@ namespace RalveZa.Tests
                 Assert.Equal("spark_default", match.winnerId);
                 Assert.True(navigation.IsViewOnTop(ViewId.RESULTS));
                 Assert.StartsWith("completed", (string)server.store.matches[match.id]["state"]);
+                Assert.Equal(10, server.store.players[user].xp);
 
                 // Back from the results to the menu.
                 MatchResultsScreenView results = Object.FindObjectOfType<MatchResultsScreenView>();
@@ -109,6 +96,65 @@ namespace RalveZa.Tests
                 Assert.Null(MatchSceneRoot.instance);
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
             }
+        }
+
+        [Fact]
+        public void DestroyingTheCpusHqWinsThePracticeMatchWhoseResultsShowItsRewards()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
+                string user = menu.GetInstance<IUserModel>().id;
+                MatchModel match = StartPractice(menu);
+
+                // The program's console command kill_hq leaves the CPU's HQ one hit point; the grunt's attack on it is
+                // the battle core's command, executed as the HUD's selection executes its commands.
+                CUDLR.Console.Run("kill_hq");
+                UnitModel hq = match.state.playerStates["spark_default"].buildings.Single().associatedUnitBuilding;
+                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
+                IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
+                AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, grunt.GetAttackComponents()[0].id);
+                attack.InitMovement(grunt.uid, null);
+                attack.commandExecuterFlags = 20L;
+                commands.Execute(attack);
+
+                // Game over, won: the match completed on the server with the first win's rewards, which the results show.
+                MatchResultsScreenView results = null;
+                StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
+                Assert.IsType<BattleFlowGameOverState>(FlowState());
+                Assert.Equal(user, match.winnerId);
+                Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
+                Assert.Equal(50, server.store.players[user].xp);
+                Assert.True(results.softRewardPresentable.gameObject.activeSelf);
+                Assert.False(results.noRewardsIndicator.activeSelf);
+            }
+        }
+
+        private static MatchModel StartPractice(ICrossContextInjectionBinder menu)
+        {
+            INavigationService navigation = menu.GetInstance<INavigationService>();
+            string user = menu.GetInstance<IUserModel>().id;
+
+            // The battle creation screen: the CPU, its practice_1, the create button.
+            navigation.PushModalView(ViewId.BATTLE_CREATION);
+            StartTests.Run(300, () => Object.FindObjectOfType<BattleCreationView>() != null && Object.FindObjectOfType<BattleCreationView>().friendsListView.listViewDataSource.GetView().Count > 0);
+            BattleCreationView creation = Object.FindObjectOfType<BattleCreationView>();
+            Tap(creation.friendsListView.listViewDataSource.GetView()[0].cellInput);
+            int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == "practice_1");
+            Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
+            Tap(creation.createBattleButtonView.buttonInput);
+
+            // The loading screen waits for a tap; then the first turn, the player's, starts.
+            InputDetectable screen = Object.FindObjectOfType<UISceneView>().tapGiantCollider;
+            StartTests.Run(1500, () => screen.gameObject.activeInHierarchy);
+            Tap(screen);
+            StartTests.Run(3000, () => MatchSceneRoot.instance != null && FlowState() is BattleFlowPlayerTurnState);
+            Assert.IsType<BattleFlowPlayerTurnState>(FlowState());
+            MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
+            Assert.Equal("practice_1", match.vo.match_template_id);
+            Assert.Equal(user, match.state.currentPlayerState.id);
+            Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
+            return match;
         }
 
         private static BasicButtonView EndTurn()
