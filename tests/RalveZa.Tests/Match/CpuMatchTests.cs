@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -7,9 +9,11 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// A practice match against the CPU from the menu, as a player plays it: made from the battle creation screen,
-    /// loaded behind the loading screen (a tap), the player's turn ended with the HUD's end turn button, the CPU's
-    /// turn played by the Spark agent, a surrender from the pause menu to game over and the results screen, whose
-    /// back button leads to the menu. The turns start through the served universal match script.
+    /// loaded behind the loading screen (a tap), the player's unit moved and its attack made through the tile
+    /// selection, the turns ended with the HUD's end turn button, the CPU's turns played by the Spark agent (which
+    /// moves to attack), a surrender from the pause menu to game over and the results screen, whose back button leads
+    /// to the menu; or the CPU's HQ destroyed, a win whose rewards the results show. The turns start through the
+    /// served universal match script.
     /// </summary>
     [Collection("BattleCore")]
     public class CpuMatchTests
@@ -17,6 +21,15 @@ namespace RalveZa.Tests
         private static void Tap(Component button)
         {
             UICamera.Notify(button.gameObject, "OnClick", null);
+        }
+
+        private static void Tap(TileSelectedSignal select, params TileModel[] tiles)
+        {
+            foreach (TileModel tile in tiles)
+            {
+                select.Dispatch(tile);
+                PlayerLoop.Run(10);
+            }
         }
 
         [Fact]
@@ -28,31 +41,18 @@ namespace RalveZa.Tests
                 INavigationService navigation = menu.GetInstance<INavigationService>();
                 string user = menu.GetInstance<IUserModel>().id;
 
-                // The battle creation screen: the CPU, its practice_1, the create button.
-                navigation.PushModalView(ViewId.BATTLE_CREATION);
-                StartTests.Run(300, () => Object.FindObjectOfType<BattleCreationView>() != null && Object.FindObjectOfType<BattleCreationView>().friendsListView.listViewDataSource.GetView().Count > 0);
-                BattleCreationView creation = Object.FindObjectOfType<BattleCreationView>();
-                Tap(creation.friendsListView.listViewDataSource.GetView()[0].cellInput);
-                int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == "practice_1");
-                Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
-                Tap(creation.createBattleButtonView.buttonInput);
-
-                // The loading screen waits for a tap; then the first turn, the player's, starts.
-                InputDetectable screen = Object.FindObjectOfType<UISceneView>().tapGiantCollider;
-                StartTests.Run(1500, () => screen.gameObject.activeInHierarchy);
-                Tap(screen);
-                StartTests.Run(3000, () => MatchSceneRoot.instance != null && FlowState() is BattleFlowPlayerTurnState);
-                Assert.IsType<BattleFlowPlayerTurnState>(FlowState());
-                MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
-                Assert.Equal("practice_1", match.vo.match_template_id);
-                Assert.Equal(user, match.state.currentPlayerState.id);
-                Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
+                MatchModel match = StartPractice(menu);
                 int turn = match.state.currentTurn;
 
-                // The HUD's end turn: a first tap asks to confirm (a unit can still move), a second ends the turn.
-                Tap(Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton);
-                StartTests.Run(100, () => false);
-                Tap(Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton);
+                // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
+                Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3), match.map.grid.GetTileAt(2, 3));
+                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && EndTurn().gameObject.activeInHierarchy);
+                Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
+
+                // The HUD's end turn (no unit can move: no confirmation is asked).
+                Tap(EndTurn());
                 StartTests.Run(3000, () => match.state.currentPlayerState.id != user && FlowState() is BattleFlowPlayerTurnState);
                 Assert.Equal("spark_default", match.state.currentPlayerState.id);
 
@@ -60,6 +60,22 @@ namespace RalveZa.Tests
                 StartTests.Run(6000, () => match.state.currentPlayerState.id == user && FlowState() is BattleFlowPlayerTurnState);
                 Assert.Equal(user, match.state.currentPlayerState.id);
                 Assert.Equal(turn + 2, match.state.currentTurn);
+
+                // The grunt moves within reach of the CPU's grunt, which moves to attack it in the CPU's turn.
+                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+                Tap(select, grunt.currentTile, match.map.grid.GetTileAt(4, 4), match.map.grid.GetTileAt(4, 4));
+                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(4, 4) && EndTurn().gameObject.activeInHierarchy);
+                Tap(EndTurn());
+                StartTests.Run(9000, () => match.state.currentTurn == turn + 4 && FlowState() is BattleFlowPlayerTurnState);
+                Assert.Equal(user, match.state.currentPlayerState.id);
+                Assert.Equal(1, Point2.GridDistance(enemy.currentTile.position, grunt.currentTile.position));
+                Assert.True(grunt.hp < grunt.hpMax);
+
+                // The grunt attacks the CPU's grunt through the tile selection: its tile, the enemy's twice.
+                int enemyHp = enemy.hp;
+                Tap(select, grunt.currentTile, enemy.currentTile, enemy.currentTile);
+                StartTests.Run(600, () => enemy.hp < enemyHp && !grunt.canAttack());
+                Assert.True(enemy.hp < enemyHp);
 
                 // Surrender from the pause menu, confirmed: game over, the match completed on the server, its results.
                 Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
@@ -70,6 +86,7 @@ namespace RalveZa.Tests
                 Assert.Equal("spark_default", match.winnerId);
                 Assert.True(navigation.IsViewOnTop(ViewId.RESULTS));
                 Assert.StartsWith("completed", (string)server.store.matches[match.id]["state"]);
+                Assert.Equal(10, server.store.players[user].xp);
 
                 // Back from the results to the menu.
                 MatchResultsScreenView results = Object.FindObjectOfType<MatchResultsScreenView>();
@@ -79,6 +96,70 @@ namespace RalveZa.Tests
                 Assert.Null(MatchSceneRoot.instance);
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
             }
+        }
+
+        [Fact]
+        public void DestroyingTheCpusHqWinsThePracticeMatchWhoseResultsShowItsRewards()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
+                string user = menu.GetInstance<IUserModel>().id;
+                MatchModel match = StartPractice(menu);
+
+                // The program's console command kill_hq leaves the CPU's HQ one hit point; the grunt's attack on it is
+                // the battle core's command, executed as the HUD's selection executes its commands.
+                CUDLR.Console.Run("kill_hq");
+                UnitModel hq = match.state.playerStates["spark_default"].buildings.Single().associatedUnitBuilding;
+                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
+                IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
+                AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, grunt.GetAttackComponents()[0].id);
+                attack.InitMovement(grunt.uid, null);
+                attack.commandExecuterFlags = 20L;
+                commands.Execute(attack);
+
+                // Game over, won: the match completed on the server with the first win's rewards, which the results show.
+                MatchResultsScreenView results = null;
+                StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
+                Assert.IsType<BattleFlowGameOverState>(FlowState());
+                Assert.Equal(user, match.winnerId);
+                Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
+                Assert.Equal(50, server.store.players[user].xp);
+                Assert.True(results.softRewardPresentable.gameObject.activeSelf);
+                Assert.False(results.noRewardsIndicator.activeSelf);
+            }
+        }
+
+        private static MatchModel StartPractice(ICrossContextInjectionBinder menu)
+        {
+            INavigationService navigation = menu.GetInstance<INavigationService>();
+            string user = menu.GetInstance<IUserModel>().id;
+
+            // The battle creation screen: the CPU, its practice_1, the create button.
+            navigation.PushModalView(ViewId.BATTLE_CREATION);
+            StartTests.Run(300, () => Object.FindObjectOfType<BattleCreationView>() != null && Object.FindObjectOfType<BattleCreationView>().friendsListView.listViewDataSource.GetView().Count > 0);
+            BattleCreationView creation = Object.FindObjectOfType<BattleCreationView>();
+            Tap(creation.friendsListView.listViewDataSource.GetView()[0].cellInput);
+            int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == "practice_1");
+            Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
+            Tap(creation.createBattleButtonView.buttonInput);
+
+            // The loading screen waits for a tap; then the first turn, the player's, starts.
+            InputDetectable screen = Object.FindObjectOfType<UISceneView>().tapGiantCollider;
+            StartTests.Run(1500, () => screen.gameObject.activeInHierarchy);
+            Tap(screen);
+            StartTests.Run(3000, () => MatchSceneRoot.instance != null && FlowState() is BattleFlowPlayerTurnState);
+            Assert.IsType<BattleFlowPlayerTurnState>(FlowState());
+            MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
+            Assert.Equal("practice_1", match.vo.match_template_id);
+            Assert.Equal(user, match.state.currentPlayerState.id);
+            Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
+            return match;
+        }
+
+        private static BasicButtonView EndTurn()
+        {
+            return Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton;
         }
 
         private static IState FlowState()
