@@ -57,8 +57,19 @@ namespace RalveZa.Tests
                 Assert.Equal(Enumerable.Repeat("currency_soft x500", 10), rewards.granted);
                 Assert.Equal(6000, user.softBalance);
                 Assert.Equal(0, user.hardBalance);
-                // What PurchaseCommand checks before it asks the server (short, it shows the insufficient funds message).
-                Assert.False(menu.injectionBinder.GetInstance<IPurchaseService>().ValidatePayment(entries["soft_currency_pack"].price));
+                // Short of currency: refused with the insufficient funds message, input back once it is answered.
+                purchase.Dispatch(entries["soft_currency_pack"]);
+                PlayerLoop.Run(30);
+                var message = Object.FindObjectOfType<MessageView>();
+                Assert.True(message.gameObject.activeInHierarchy);
+                Assert.Equal("Not enough gems. Get more in the shop?", message.messageLabel.localizedText);
+                UICamera.Notify(message.confirmButton.gameObject, "OnClick", null);
+                PlayerLoop.Run(30);
+                Assert.False(message.gameObject.activeInHierarchy);
+                Assert.Equal(10, completed.Count);
+                Assert.Equal(10, rewards.granted.Count);
+                Assert.Equal(6000, user.softBalance);
+                Assert.Equal(0, user.hardBalance);
                 Assert.True(input.GetInputState());
 
                 purchase.Dispatch(entries["card_tank_1"]);
