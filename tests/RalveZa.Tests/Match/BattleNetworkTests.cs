@@ -18,7 +18,7 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class BattleNetworkTests
     {
-        private static void Run(int frames, Func<bool> until) { MatchSceneTests.Run(frames, until); }
+        private static void Run(int frames, Func<bool> until) { StartTests.Run(frames, until); Assert.True(until()); }
 
         /// <summary>The two sides of a PvP match: the program's match scene, and the second player's service.</summary>
         private class PvPMatch
@@ -34,8 +34,8 @@ namespace RalveZa.Tests
         /// <summary>
         /// The program's player and a second one paired by the matchmaker, to the first turn: the program's
         /// BattleNetworkService runs on the match, and the second player's service, injected alike under its key, sends
-        /// a new player's deck as its loadout; the battle flow takes the transitions that wait on the art (the HUD, the
-        /// map's grid) and, once the battle process has set the match up, initialises the match and starts its turn.
+        /// a new player's deck as its loadout; past the loading screen (a tap), the battle flow waits in the setup and,
+        /// once the battle process has set the match up, initialises the match and starts its turn.
         /// </summary>
         private static PvPMatch StartToFirstTurn(GameServer.Server server, ICrossContextInjectionBinder menu)
         {
@@ -61,20 +61,17 @@ namespace RalveZa.Tests
             pvp.opponent.battleNetworkMessageSignal.AddListener((message, processed) => { pvp.received.Add(message); processed(); });
             pvp.opponent.OnLoadCurrentMatch(current.currentMatch.vo);
 
-            // The match scene that LoadCurrentMatchCommand loads, then the HUD's transition.
-            Run(300, () => MatchSceneRoot.instance != null && !current.matchSceneIsLoading);
+            // The match scene that LoadCurrentMatchCommand loads behind the loading screen, tapped: the setup waits.
+            InputDetectable screen = UnityEngine.Object.FindObjectOfType<UISceneView>().tapGiantCollider;
+            Run(1500, () => screen.gameObject.activeInHierarchy);
+            UICamera.Notify(screen.gameObject, "OnClick", null);
+            Run(900, () => CpuMatchTests.FlowState() is BattleFlowPlayerSetupWaitState);
             pvp.scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
             pvp.flow = pvp.scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
-            pvp.flow.ChangeState<BattleFlowPlayerSetupState>();
-            Assert.IsType<BattleFlowPlayerSetupWaitState>(pvp.flow.currentState);
 
             pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, JsonConvert.SerializeObject(menu.GetInstance<IDeckCollectionService>().currentDeck)));
-            Run(600, () => pvp.flow.currentState is BattleFlowInitSceneState && pvp.received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
+            Run(900, () => pvp.flow.currentState is BattleFlowPlayerTurnState && pvp.received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
             pvp.match = current.currentMatch;
-            // Once the map's grid stands.
-            pvp.scene.GetInstance<InitMatchSceneSignal>().Dispatch(pvp.match);
-            pvp.flow.ChangeState<BattleFlowInitMatchState>();
-            Run(900, () => pvp.flow.currentState is BattleFlowPlayerTurnState);
             return pvp;
         }
 

@@ -144,17 +144,26 @@ namespace RalveZa.Tests
             Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
             Tap(creation.createBattleButtonView.buttonInput);
 
-            // The loading screen waits for a tap; then the first turn, the player's, starts.
+            // The first turn, the player's, starts.
+            MatchModel match = LoadToFirstTurn(menu);
+            Assert.Equal("practice_1", match.vo.match_template_id);
+            Assert.Equal(user, match.state.currentPlayerState.id);
+            Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
+            // The map's grid, and the CPU's deck from its AI profile.
+            Assert.Equal(8 * 6, match.map.grid.Count());
+            Assert.Equal(new[] { "GRUNT", "TANK", "ARTILLERY" }, match.settings.playerMatchSettings["spark_default"].unitDeck.unitClasses);
+            return match;
+        }
+
+        /// <summary>A match made from the menu: the loading screen waits for a tap, then the battle flow runs to the first turn.</summary>
+        internal static MatchModel LoadToFirstTurn(ICrossContextInjectionBinder menu)
+        {
             InputDetectable screen = Object.FindObjectOfType<UISceneView>().tapGiantCollider;
             StartTests.Run(1500, () => screen.gameObject.activeInHierarchy);
             Tap(screen);
             StartTests.Run(3000, () => MatchSceneRoot.instance != null && FlowState() is BattleFlowPlayerTurnState);
             Assert.IsType<BattleFlowPlayerTurnState>(FlowState());
-            MatchModel match = menu.GetInstance<ICurrentMatchService>().currentMatch;
-            Assert.Equal("practice_1", match.vo.match_template_id);
-            Assert.Equal(user, match.state.currentPlayerState.id);
-            Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
-            return match;
+            return menu.GetInstance<ICurrentMatchService>().currentMatch;
         }
 
         private static BasicButtonView EndTurn()
@@ -162,7 +171,7 @@ namespace RalveZa.Tests
             return Object.FindObjectOfType<BrickAsEndTurnView>().endTurnButton;
         }
 
-        private static IState FlowState()
+        internal static IState FlowState()
         {
             return MatchSceneRoot.instance == null ? null : ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IStateMachine<BattleFlowBlackboard>>().currentState;
         }

@@ -13,22 +13,11 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class MissionMatchTests
     {
-        /// <summary>
-        /// The mission's CPU match made from the menu, then the battle flow as MatchSceneTests takes it: the players'
-        /// setup, the map, the match's state.
-        /// </summary>
+        /// <summary>The mission's CPU match made from the menu, loaded as CpuMatchTests loads it, to its first turn.</summary>
         private static MatchModel Start(ICrossContextInjectionBinder menu, string missionId)
         {
-            ICurrentMatchService currentMatchService = menu.GetInstance<ICurrentMatchService>();
             menu.GetInstance<CreateMatchSignal>().Dispatch(new CreateMatchSignalParam(menu.GetInstance<IMissionDataProvider>()[missionId], null, true));
-            MatchSceneTests.Run(300, () => currentMatchService.currentMatch != null);
-            MatchSceneTests.Run(300, () => MatchSceneRoot.instance != null && !currentMatchService.matchSceneIsLoading);
-            ICrossContextInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
-            IStateMachine<BattleFlowBlackboard> flow = scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
-            flow.ChangeState<BattleFlowPlayerSetupState>();
-            scene.GetInstance<InitMatchSceneSignal>().Dispatch(currentMatchService.currentMatch);
-            flow.ChangeState<BattleFlowInitMatchState>();
-            return currentMatchService.currentMatch;
+            return CpuMatchTests.LoadToFirstTurn(menu);
         }
 
         [Fact]
@@ -89,8 +78,8 @@ namespace RalveZa.Tests
                 view.button.onClickedSignal.Dispatch(view.button);
 
                 IMatchService matches = menu.GetInstance<IMatchService>();
-                MatchSceneTests.Run(300, () => matches.GetPracticeMatches().Count == 1);
-                Assert.Contains(matches.GetPracticeMatches()[0].match_template_id, missions.Filter(MissionVO.PRACTICE_MODE_META_KEY).Select(mission => mission.id));
+                StartTests.Run(300, () => matches.GetPracticeMatches().Count == 1);
+                Assert.Contains(Assert.Single(matches.GetPracticeMatches()).match_template_id, missions.Filter(MissionVO.PRACTICE_MODE_META_KEY).Select(mission => mission.id));
             }
         }
     }

@@ -22,7 +22,7 @@ namespace RalveZa.Tests
                 string device = StartTests.NewDevice();
                 ICrossContextInjectionBinder menu = StartTests.StartToHome(device).injectionBinder;
                 INavigationService navigation = menu.GetInstance<INavigationService>();
-                MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.Contains("name_turbo_username", menu.GetInstance<IUserModel>().turboUserNameItem.tag_ids);
                 navigation.PushView(ViewId.CREATE_USER_NAME);
                 StartTests.Run(100, () => false);
@@ -42,7 +42,8 @@ namespace RalveZa.Tests
                 StartTests.Run(100, () => false);
                 UICamera.Notify(view.pictureSelectDoneButton.gameObject, "OnClick", null);
                 // The confirmed name closes the screen onto the one the start shows.
-                MatchSceneTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.Equal("Ralve", menu.GetInstance<IUserModel>().username);
 
                 StartTests.EndProgram();
