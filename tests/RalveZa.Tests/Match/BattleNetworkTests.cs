@@ -8,8 +8,8 @@ using Xunit;
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// A quick PvP match from the menu, as LoadQuickMatchCommand enters the matchmaker once its loading screen stands
-    /// (a view of the art, blank here): paired with a second player, the match loads, and the main context's
+    /// A quick PvP match from the menu (home's battles button, the battles menu's quick match button): LoadQuickMatchCommand
+    /// enters the matchmaker once its loading screen stands; paired with a second player, the match loads, and the main context's
     /// BattleNetworkService starts on the battle process its metadata names (the server stand-in). The second
     /// player's service, injected alike under that player's key, plays the other side through the battle process,
     /// which sets the match up with both players' loadouts and ends it, by a surrender or for the winner of a
@@ -32,7 +32,7 @@ namespace RalveZa.Tests
         }
 
         /// <summary>
-        /// The program's player and a second one paired by the matchmaker, to the first turn: the program's
+        /// The program's player (past the tutorial) and a second one paired by the matchmaker, to the first turn: the program's
         /// BattleNetworkService runs on the match, and the second player's service, injected alike under its key, sends
         /// a new player's deck as its loadout; past the loading screen (a tap), the battle flow waits in the setup and,
         /// once the battle process has set the match up, initialises the match and starts its turn.
@@ -46,10 +46,14 @@ namespace RalveZa.Tests
             pvp.other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
             pvp.other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
 
-            matchmaker.EnterMatchmaking(queue, () => { }, match => current.LoadCurrentMatch(match), error => { });
+            // Home's battles button, then the battles menu's quick match button (LoadQuickMatchCommand): the loading
+            // screen, then the matchmaker.
+            INavigationService navigation = menu.GetInstance<INavigationService>();
+            Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+            UICamera.Notify(UnityEngine.GameObject.Find("home/Battles"), "OnClick", null);
+            Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+            UICamera.Notify(UnityEngine.Object.FindObjectOfType<QuickMatchButtonView>().button.gameObject, "OnClick", null);
             Run(300, () => server.store.matches.Count > 0);
-            // What the match notification's poll brings (an earlier start left standing may take the notification).
-            menu.GetInstance<IMatchService>().RetrieveMatchesWithMatchIds(server.store.matches.Keys.ToList());
             IBattleNetworkService network = menu.GetInstance<IBattleNetworkService>();
             Run(900, () => network.isRunning);
             Assert.Equal(server.baseUrl, network.battleProcessURL);
@@ -80,7 +84,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
                 string user = menu.GetInstance<IUserModel>().id;
                 PvPMatch pvp = StartToFirstTurn(server, menu);
                 string second = pvp.other.login.turbo_user_id;
@@ -128,7 +132,7 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
                 PvPMatch pvp = StartToFirstTurn(server, menu);
                 string winner = pvp.other.login.turbo_user_id;
 

@@ -1,4 +1,3 @@
-using System;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -70,7 +69,8 @@ namespace RalveZa.Tests
                 // The button's click, through the input service.
                 UICamera.Notify(endTurn, "OnClick", null);
                 IInventoryService inventory = menu.GetInstance<IInventoryService>();
-                StartTests.Run(300, () => match.state.winnerId != null);
+                StartTests.Run(300, () => match.state.winnerId != null && CpuMatchTests.FlowState() is BattleFlowGameOverState);
+                Assert.IsType<BattleFlowGameOverState>(CpuMatchTests.FlowState());
                 Assert.True(inventory.isFtueComplete);
                 Assert.Null(endTurn.transform.Find("TutorialPointer"));
                 Assert.Equal(menu.GetInstance<IUserModel>().id, match.state.winnerId);
