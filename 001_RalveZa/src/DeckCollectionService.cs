@@ -218,7 +218,7 @@ namespace RalveZa
 			{
 				List<string> defaultSensoClasses = new List<string> { "SENSO_REVENGE" };
 				List<string> defaultUnitClasses = new List<string> { "TANK", "SNIPER", "GRUNT", "MORTAR", "JET", "HEAVY", "BOMBER" };
-				List<string> defaultSupers = new List<string> { "comp_superpower_bomb_0", "comp_superpower_laser_0" };
+				List<string> defaultSupers = new List<string> { "superpower-bomb", "superpower-laser" };
 				defaultDeck = new UnitDeckVO(defaultSensoClasses, defaultUnitClasses, defaultSupers);
 			}
 			

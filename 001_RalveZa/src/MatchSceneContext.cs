@@ -125,6 +125,7 @@ namespace RalveZa
 			mediationBinder.Bind<MatchHudView>().To<MatchHudMediator>();
 			mediationBinder.Bind<MatchHudTrailAnimsView>().To<MatchHudTrailAnimsMediator>();
 			mediationBinder.Bind<HudActionsPanelView>().To<HudActionsPanelMediator>();
+			mediationBinder.Bind<RadioButtonContainerView>().To<RadioButtonContainerMediator>();
 			mediationBinder.Bind<HudDamageExchangeView>().To<HudDamageExchangeMediator>();
 			mediationBinder.Bind<HudEndTurnButtonView>().To<HudEndTurnButtonMediator>();
 			mediationBinder.Bind<HudObjectiveView>().To<HudObjectiveMediator>();

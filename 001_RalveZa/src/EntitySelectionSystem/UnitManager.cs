@@ -3,12 +3,16 @@ namespace RalveZa.EntitySelectionSystem
     /// <summary>
     /// The unit the selection works on: the selected unit, or a unit being deployed from the
     /// selected building. A deploy creates the unit on the building's tile through a player
-    /// command, undone by CleanUp unless KeepUnit was called once the player's next command began.
+    /// command, undone by CleanUp unless KeepUnit was called once the player's next command began,
+    /// and gives it the range where it may be placed.
     /// </summary>
     public class UnitManager : MoveOrActionManager
     {
         [Inject]
         public IPlayerCommandService playerCommandService { get; set; }
+
+        [Inject]
+        public ISwfUnitRangeGenerator unitRangeGenerator { get; set; }
 
         private CreateUnitPlayerCommand deployCommand;
 
@@ -37,6 +41,11 @@ namespace RalveZa.EntitySelectionSystem
             playerCommandService.Execute(deployCommand);
             tempDeployUnit = deployCommand.commandResult != null ? deployCommand.commandResult.unitCreated : null;
             tempDeployUnitBuilding = tempDeployUnit != null ? building.associatedUnitBuilding : null;
+            // The tiles it may be placed on: its range from the building, by its deploy component.
+            if (tempDeployUnit != null)
+            {
+                tempDeployUnit.activeRange = unitRangeGenerator.GetRangePaths(tempDeployUnit, tempDeployUnit.currentTile, tempDeployUnit.GetComponent<UnitDeployComponentModel>());
+            }
         }
 
         /// <summary>

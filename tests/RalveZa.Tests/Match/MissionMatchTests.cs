@@ -54,6 +54,35 @@ namespace RalveZa.Tests
                 Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" },
                     match.state.playerStates[user].Hq.associatedUnitBuilding.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
                 Assert.Contains("JET", match.state.playerStates[user].units.Select(unit => unit.unitClass));
+
+                // The factory bar's grunt, then a tile twice (its preview, then the confirmation): the grunt on the board, its cost taken.
+                PlayerStateModel player = match.state.playerStates[user];
+                RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;
+                StartTests.Run(300, () => bar.buttons.Count > 0);
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                int funds = player.funds;
+                UICamera.Notify(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT").gameObject, "OnClick", null);
+                PlayerLoop.Run(10);
+                TileModel tile = match.map.grid.GetTileAt(1, 0);
+                select.Dispatch(tile);
+                PlayerLoop.Run(10);
+                select.Dispatch(tile);
+                StartTests.Run(600, () => tile.unit != null);
+                Assert.Equal("GRUNT", tile.unit.unitClass);
+                Assert.Equal(funds - 2, player.funds);
+
+                // The deck's superpowers on the bar; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
+                Assert.Equal(new[] { "superpower-bomb", "superpower-laser" }, bar.buttons.OfType<HudSuperPowerActionButtonView>().Select(b => b.superPowerId).OrderBy(id => id));
+                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+                StartTests.Run(300, () => player.funds == funds - 2 && MatchSceneRoot.instance.context != null);
+                UICamera.Notify(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb").gameObject, "OnClick", null);
+                PlayerLoop.Run(10);
+                select.Dispatch(enemy.currentTile);
+                PlayerLoop.Run(10);
+                select.Dispatch(enemy.currentTile);
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                Assert.Equal(enemy.hpMax - 4, enemy.hp);
+                Assert.Equal(funds - 2 - 3, player.funds);
             }
         }
 

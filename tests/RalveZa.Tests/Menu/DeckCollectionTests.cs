@@ -26,22 +26,22 @@ namespace RalveZa.Tests
             using (var server = new GameServer.Server(Path.Combine(UnityEngine.PlayerLoop.resourcesPath, "Server"), "127.0.0.1", ServerNetwork.FreePort()))
             {
                 server.Start();
-                var laser = new EntityUpgrade(new SuperPowerComponentVO { type = "comp_superpower_laser_0", visual_ids = new Dictionary<string, string>() });
-                var rockets = new EntityUpgrade(new SuperPowerComponentVO { type = "comp_superpower_rockets_0", visual_ids = new Dictionary<string, string>() });
+                var laser = new EntityUpgrade(new SuperPowerComponentVO { type = "superpower-laser", visual_ids = new Dictionary<string, string>() });
+                var inspire = new EntityUpgrade(new SuperPowerComponentVO { type = "superpower-inspire", visual_ids = new Dictionary<string, string>() });
                 using (var menu = new MenuScene())
                 {
                     var decks = Decks(menu, ServerNetwork.LogIn(server.baseUrl, "device-deck"));
                     Assert.Equal(GameProperties.unitsMaxDeckSlots, decks.deckCollection.unitDecks.Count);
                     decks.UnequipUnit(laser);
-                    decks.EquipUnit(rockets);
+                    decks.EquipUnit(inspire);
                     decks.SelectNextDeck();
                 }
                 using (var menu = new MenuScene())
                 {
                     var decks = Decks(menu, ServerNetwork.LogIn(server.baseUrl, "device-deck"));
                     Assert.Equal(1, decks.deckCollection.selectedDeckCollectionIndex);
-                    Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_rockets_0" }, decks.deckCollection.unitDecks[0].supers);
-                    Assert.Contains("comp_superpower_laser_0", decks.currentDeck.supers);
+                    Assert.Equal(new[] { "superpower-bomb", "superpower-inspire" }, decks.deckCollection.unitDecks[0].supers);
+                    Assert.Contains("superpower-laser", decks.currentDeck.supers);
                 }
             }
         }
