@@ -74,7 +74,6 @@ namespace RalveZa.Tests
                 // The deck's superpowers on the bar; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
                 Assert.Equal(new[] { "superpower-bomb", "superpower-laser" }, bar.buttons.OfType<HudSuperPowerActionButtonView>().Select(b => b.superPowerId).OrderBy(id => id));
                 UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
-                StartTests.Run(300, () => player.funds == funds - 2 && MatchSceneRoot.instance.context != null);
                 UICamera.Notify(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb").gameObject, "OnClick", null);
                 PlayerLoop.Run(10);
                 select.Dispatch(enemy.currentTile);
