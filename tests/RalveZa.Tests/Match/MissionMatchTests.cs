@@ -63,7 +63,7 @@ namespace RalveZa.Tests
                 int funds = player.funds;
                 UICamera.Notify(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT").gameObject, "OnClick", null);
                 PlayerLoop.Run(10);
-                TileModel tile = match.map.grid.GetTileAt(1, 0);
+                TileModel tile = match.map.grid.GetTileAt(2, 0);
                 select.Dispatch(tile);
                 PlayerLoop.Run(10);
                 select.Dispatch(tile);
