@@ -72,6 +72,7 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => match.state.winnerId != null && CpuMatchTests.FlowState() is BattleFlowGameOverState);
                 Assert.IsType<BattleFlowGameOverState>(CpuMatchTests.FlowState());
                 Assert.True(inventory.isFtueComplete);
+                Assert.True(inventory.KeycardExists("tutorials_complete"));
                 Assert.Null(endTurn.transform.Find("TutorialPointer"));
                 Assert.Equal(menu.GetInstance<IUserModel>().id, match.state.winnerId);
 
