@@ -27,13 +27,9 @@ namespace RalveZa
 
             if (unitModel.currentTile != null)
             {
-                // Unlike the selected state, an existing activeRange is reused and only built when
-                // missing.
-                if (unitModel.activeRange == null)
-                {
-                    unitModel.activeRange = unitRangeGenerator.GetRangePaths(unitModel, unitModel.currentTile);
-                }
-
+                // Built from where the unit stands now, as the selected state does: a range kept from
+                // before a move (the selection's, or the CPU's turn start) would show it from there.
+                unitModel.activeRange = unitRangeGenerator.GetRangePaths(unitModel, unitModel.currentTile);
                 unitThreatRangeService.ShowThreatRange(unitModel.activeRange);
             }
 

@@ -50,6 +50,11 @@ namespace RalveZa.Tests
                 Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3), match.map.grid.GetTileAt(2, 3));
                 StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && EndTurn().gameObject.activeInHierarchy);
                 Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
+                // A long tap on it shows its attack range from where it now stands (its selection's range was from its start).
+                IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+                scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, true);
+                Assert.Equal(scene.GetInstance<ISwfUnitRangeGenerator>().GetRangePaths(grunt, grunt.currentTile).attackableTiles, grunt.activeRange.attackableTiles);
+                scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, false);
 
                 // The HUD's end turn (no unit can move: no confirmation is asked).
                 Tap(EndTurn());
@@ -77,7 +82,19 @@ namespace RalveZa.Tests
                 StartTests.Run(600, () => enemy.hp < enemyHp && !grunt.canAttack());
                 Assert.True(enemy.hp < enemyHp);
 
-                // Surrender from the pause menu, confirmed: game over, the match completed on the server, its results.
+                // The pause menu, from the HUD's back button (the info bar's), closed by a tap beside it (resume), opened again.
+                BasicButtonView back = Object.FindObjectOfType<BackButtonView>().button;
+                PauseMenuView pause = Object.FindObjectOfType<PauseMenuView>();
+                Tap(back);
+                StartTests.Run(60, () => pause.isOpen);
+                Tap(pause.darkPlaneInputDetectable);
+                StartTests.Run(60, () => !pause.contents.gameObject.activeSelf);
+                Assert.False(pause.isOpen || pause.contents.gameObject.activeSelf);
+                PlayerLoop.Run(30); // the back button takes one click each half second
+                Tap(back);
+                StartTests.Run(60, () => pause.isOpen);
+
+                // Its surrender, confirmed: game over, the match completed on the server, its results.
                 Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
                 PlayerLoop.Run(10);
                 Tap(Object.FindObjectOfType<GenericConfirmationDialogView>().m_yesButton);

@@ -58,6 +58,22 @@ namespace RalveZa.Tests
         }
 
         [Fact]
+        public void TheDecksArtilleryFiresAtRangeThroughTheHudsTileSelection()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                MatchModel match = Start(StartTests.StartToMenu().injectionBinder, "practice_deck_1");
+                // The artillery, three tiles from the CPU's grunt: its tile, then the grunt's twice (the preview, the confirmation).
+                UnitModel artillery = match.map.grid.GetTileAt(3, 4).unit, enemy = match.map.grid.GetTileAt(6, 4).unit;
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                foreach (TileModel tile in new[] { artillery.currentTile, enemy.currentTile, enemy.currentTile }) { select.Dispatch(tile); PlayerLoop.Run(10); }
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                Assert.Equal(enemy.hpMax - artillery.attackComponent.damage, enemy.hp);
+                Assert.Same(artillery, match.map.grid.GetTileAt(3, 4).unit);
+            }
+        }
+
+        [Fact]
         public void TheBattleCreationOffersTheCpuAndItsPracticeMissionWhichTheRandomMissionButtonMakesAPracticeMatchOf()
         {
             using (GameServer.Server server = StartTests.StartServer())
