@@ -107,8 +107,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// One call at a time: the reply of the method named by the path, or a failure when there is no such method
-        /// or the session token is unknown.
+        /// One call at a time: the reply of the method named by the path, or a failure when there is no such method.
+        /// An unknown session token is no player's: a call that needs one fails, one that needs none is answered.
         /// </summary>
         internal JObject Answer(string method, System.Collections.Specialized.NameValueCollection form)
         {
@@ -116,10 +116,9 @@ namespace GameServer
             {
                 Call call = new Call(method, JObject.Parse(string.IsNullOrEmpty(form["data"]) ? "{}" : form["data"]));
                 string token = form["session_token"];
-                if (!string.IsNullOrEmpty(token))
+                string playerId;
+                if (!string.IsNullOrEmpty(token) && store.sessions.TryGetValue(token, out playerId))
                 {
-                    string playerId;
-                    if (!store.sessions.TryGetValue(token, out playerId)) return Log(call, Fail("invalid_session", "Unknown session"));
                     call.token = token;
                     call.player = store.players[playerId];
                 }

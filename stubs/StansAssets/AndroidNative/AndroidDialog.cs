@@ -1,5 +1,6 @@
 // Stand-ins for Android Native's dialogs (AndroidDialog, AndroidMessage, AndroidDialogResult): they
-// print their text and answer their cancel button (NO), or, for a message, its closing (CLOSED).
+// print their text and stand open until a button is tapped: a dialog's first (YES) or second (NO), a
+// message's closing (CLOSED).
 using System;
 
 public enum AndroidDialogResult
@@ -18,11 +19,11 @@ public class AndroidDialog : NativePopup
         return Show<AndroidDialog>(title, message, yes, no);
     }
 
-    protected override void Cancel()
+    protected override void Answer(int button)
     {
         if (ActionComplete != null)
         {
-            ActionComplete(AndroidDialogResult.NO);
+            ActionComplete(button == 0 ? AndroidDialogResult.YES : AndroidDialogResult.NO);
         }
     }
 }
@@ -41,7 +42,7 @@ public class AndroidMessage : NativePopup
         return Show<AndroidMessage>(title, message, ok);
     }
 
-    protected override void Cancel()
+    protected override void Answer(int button)
     {
         if (ActionComplete != null)
         {

@@ -1,20 +1,29 @@
-// Part of the Stan's Assets stand-in: a native dialog, which is not rebuilt. It prints its text
-// and, on the next frame, once its caller has listened, answers its cancel button and goes away.
+// Part of the Stan's Assets stand-in: a native dialog, which is not rebuilt. It prints its text and stands open, as
+// a device's dialog does, until its user taps one of its buttons (Tap, by the button's place in the order they were
+// given); the answer reaches its caller on the next frame, and the dialog goes away.
 using UnityEngine;
 
 public abstract class NativePopup : MonoBehaviour
 {
+    int tapped = -1;
+
     protected static T Show<T>(string title, string message, params string[] buttons) where T : NativePopup
     {
         Debug.Log("[native dialog] " + title + ": " + message + " [" + string.Join(" | ", buttons) + "]");
         return new GameObject(typeof(T).Name).AddComponent<T>();
     }
 
-    void Start()
+    public void Tap(int button)
     {
-        Cancel();
+        tapped = button;
+    }
+
+    void Update()
+    {
+        if (tapped < 0) return;
+        Answer(tapped);
         Destroy(gameObject);
     }
 
-    protected abstract void Cancel();
+    protected abstract void Answer(int button);
 }

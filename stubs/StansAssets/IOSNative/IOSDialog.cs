@@ -1,5 +1,5 @@
 // Stand-ins for iOS Native's dialogs (IOSDialog, IOSMessage, IOSDialogResult): they print their
-// text and answer their cancel button (NO), or, for a message, its only button.
+// text and stand open until a button is tapped: a dialog's first (YES) or second (NO), a message's only one.
 using System;
 
 public enum IOSDialogResult
@@ -17,11 +17,11 @@ public class IOSDialog : NativePopup
         return Show<IOSDialog>(title, message, yes, no);
     }
 
-    protected override void Cancel()
+    protected override void Answer(int button)
     {
         if (OnComplete != null)
         {
-            OnComplete(IOSDialogResult.NO);
+            OnComplete(button == 0 ? IOSDialogResult.YES : IOSDialogResult.NO);
         }
     }
 }
@@ -35,7 +35,7 @@ public class IOSMessage : NativePopup
         return Show<IOSMessage>(title, message, ok);
     }
 
-    protected override void Cancel()
+    protected override void Answer(int button)
     {
         if (OnComplete != null)
         {

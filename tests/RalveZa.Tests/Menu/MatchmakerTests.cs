@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -6,7 +7,8 @@ namespace RalveZa.Tests
     /// <summary>
     /// The matchmaker on the server stand-in pairs two players of one queue; the player in the menu hears of the
     /// match through the notifications it polls, which the match service fetches and the matchmaker hands on. A
-    /// player's challenge reaches the challenged player as an invite.
+    /// player's challenge reaches the challenged player as an invite, the ui scene's popup, whose
+    /// buttons decline it or accept it and start its match.
     /// </summary>
     [Collection("BattleCore")]
     public class MatchmakerTests
@@ -36,23 +38,34 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void AChallengeFromAnotherPlayerReachesThePlayerAsAnInvite()
+        public void AChallengeShowsTheInvitePopupWhoseDeclineButtonDeclinesItAndWhoseAcceptButtonStartsTheMatch()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 var menu = StartTests.StartToMenu();
                 var challenger = ServerNetwork.LogIn(server.baseUrl, "device-challenger");
-                MatchVO invite = null;
-                menu.injectionBinder.GetInstance<ShowDirectInviteNotificationSignal>().AddListener(match => invite = match);
+                var popup = UnityEngine.Object.FindObjectOfType<MatchInviteNotificationView>();
+                Func<string> challenge = () =>
+                {
+                    MatchVO made = null;
+                    var request = new CreateMatchRequestVO(MatchType.PVP, "map_1", menu.injectionBinder.GetInstance<IUserModel>().id, null, new Dictionary<string, string>(), "pvp_1");
+                    request.onSuccess = response => made = response.matches[0];
+                    challenger.ExecuteRequest(request);
+                    menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
+                    StartTests.Run(300, () => popup.currentStyle != null && popup.currentStyle.acceptButton.isEnabled);
+                    return made.match_id;
+                };
 
-                MatchVO challenge = null;
-                var request = new CreateMatchRequestVO(MatchType.PVP, "map_1", menu.injectionBinder.GetInstance<IUserModel>().id, null, new Dictionary<string, string>(), "pvp_1");
-                request.onSuccess = response => challenge = response.matches[0];
-                challenger.ExecuteRequest(request);
-                menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
-                StartTests.Run(300, () => invite != null);
+                string declined = challenge();
+                UICamera.Notify(popup.currentStyle.declineButton.gameObject, "OnClick", null);
+                StartTests.Run(300, () => !popup.currentStyle.acceptButton.isEnabled && ((string)server.store.matches[declined]["state"]).EndsWith("declined"));
+                Assert.Equal("completed-declined", (string)server.store.matches[declined]["state"]);
 
-                Assert.Equal(challenge.match_id, invite.match_id);
+                string accepted = challenge();
+                UICamera.Notify(popup.currentStyle.acceptButton.gameObject, "OnClick", null);
+                var current = menu.injectionBinder.GetInstance<ICurrentMatchService>();
+                StartTests.Run(300, () => current.currentMatch != null);
+                Assert.Equal(accepted, current.currentMatch.id);
             }
         }
     }

@@ -43,9 +43,10 @@ namespace RalveZa.Tests
 
         /// <summary>
         /// The program started as the host starts it, run into the menu scene's context; on a new device unless the
-        /// data folder of an earlier start is given.
+        /// data folder of an earlier start is given. A new player's first start asks for the privacy consent (the boot
+        /// scene's GDPR popup): the player answers it as given, else accepts it through its button.
         /// </summary>
-        internal static UISceneContext StartToMenu(string persistentDataPath = null)
+        internal static UISceneContext StartToMenu(string persistentDataPath = null, Action<GDPRView> consent = null)
         {
             PlayerLoop.fixedTimeStep = true;
             PlayerLoop.persistentDataPath = persistentDataPath ?? NewDevice();
@@ -55,7 +56,14 @@ namespace RalveZa.Tests
             Program.RegisterScenes();
             // The boot scene, as the player starts (another test may have started the player loop already).
             SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
-            Run(1500, () => UISceneRoot.instance != before && UISceneRoot.instance.context != null);
+            Func<bool> started = () => UISceneRoot.instance != before && UISceneRoot.instance.context != null;
+            GDPRView asked = null;
+            Run(1500, () => started() || ((asked = UnityEngine.Object.FindObjectOfType<GDPRView>()) != null && asked.contents.activeSelf));
+            if (!started())
+            {
+                (consent ?? (view => UICamera.Notify(view.confirmButton.gameObject, "OnClick", null)))(asked);
+                Run(1500, started);
+            }
             Assert.NotSame(before, UISceneRoot.instance);
             return Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
         }
