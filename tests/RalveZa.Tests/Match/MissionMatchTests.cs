@@ -62,20 +62,18 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
                 IMissionDataProvider missions = menu.GetInstance<IMissionDataProvider>();
                 // The bots BattleCreationMediator lists: shown in the friends list, with a practice mission.
                 Assert.Contains(menu.GetInstance<ISparkProfileDataProvider>().GetListData(),
                     bot => bot.displaysInFriendsList && missions.Filter(MissionVO.PRACTICE_MODE_META_KEY, bot.id).Any(mission => mission.id == "practice_1"));
 
-                // The menu's random mission button, clicked.
-                GameObject go = new GameObject("random mission");
-                go.SetActive(false);
-                go.transform.SetParent(UISceneRoot.instance.transform);
-                RandomMissionButtonView view = go.AddComponent<RandomMissionButtonView>();
-                view.button = go.AddComponent<BasicButtonView>();
-                go.SetActive(true);
-                view.button.onClickedSignal.Dispatch(view.button);
+                // The battles menu's random mission button, clicked: home's Battles button opens the menu.
+                INavigationService navigation = menu.GetInstance<INavigationService>();
+                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                UICamera.Notify(GameObject.Find("home/Battles"), "OnClick", null);
+                StartTests.Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                UICamera.Notify(GameObject.Find("battles_menu/RandomMission"), "OnClick", null);
 
                 IMatchService matches = menu.GetInstance<IMatchService>();
                 StartTests.Run(300, () => matches.GetPracticeMatches().Count == 1);

@@ -52,6 +52,57 @@ namespace RalveZa.Tests
             }
         }
 
+        private static void Tap(BasicButtonView button)
+        {
+            UICamera.Notify(button.gameObject, "OnClick", null);
+            PlayerLoop.Run(10);
+        }
+
+        [Fact]
+        public void TheFirstStartAsksThePrivacyConsentWhichIsKeptSoThatAStartWithAForgottenSessionGoesOnWithoutIt()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                string device = StartTests.NewDevice();
+                GDPRView asked = null;
+                StartTests.StartToMenu(device, view =>
+                {
+                    asked = view;
+                    Tap(view.declineButton);
+                    Assert.True(view.declinePage.activeSelf);
+                    Tap(view.returnButton);
+                    Assert.True(view.disclaimerPage.activeSelf && !view.declinePage.activeSelf);
+                    Tap(view.confirmButton);
+                });
+                Assert.False(asked.contents.activeSelf);
+
+                // The server forgets the device's session: the next start logs in again, as the same player.
+                StartTests.EndProgram();
+                server.store.sessions.Clear();
+                StartTests.StartToMenu(device, view => Assert.Fail("The consent is asked again"));
+                Assert.Single(server.store.players);
+            }
+        }
+
+        [Fact]
+        public void TheAndroidBackOnHomeAsksToQuitWhichItDoesOnlyOnYes()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
+                StartTests.Run(600, () => menu.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
+                foreach (int button in new[] { 1, 0 })
+                {
+                    // The back key, as the input service reads it.
+                    menu.GetInstance<BackButtonClickedSignal>().Dispatch(BackButtonClickedCommand.EBackButtonType.Android);
+                    PlayerLoop.Run(2);
+                    UnityEngine.Object.FindObjectOfType<AndroidDialog>().Tap(button);
+                    // NO leaves the program running; YES ends the player loop.
+                    Assert.Equal(button == 1, PlayerLoop.Run(10) == 10);
+                }
+            }
+        }
+
         [Fact]
         public void APauseLowersTheFrameRateAndAResumeSetsThePlayersOne()
         {
