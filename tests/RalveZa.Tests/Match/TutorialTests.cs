@@ -1,6 +1,7 @@
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace RalveZa.Tests
 {
@@ -75,10 +76,33 @@ namespace RalveZa.Tests
                 Assert.Null(endTurn.transform.Find("TutorialPointer"));
                 Assert.Equal(menu.GetInstance<IUserModel>().id, match.state.winnerId);
 
-                // The next start: the keycard stands, so no tutorial is loaded, and home shows.
+                // Back from the results, home: the served global script opens the user name screen, which refuses an
+                // empty name, then saves the player's and returns to home.
+                MatchResultsScreenView results = Object.FindObjectOfType<MatchResultsScreenView>();
+                StartTests.Run(3000, () => results.buttonContainer.activeInHierarchy);
+                UICamera.Notify(results.backButton.gameObject, "OnClick", null);
+                INavigationService navigation = menu.GetInstance<INavigationService>();
+                StartTests.Run(3000, () => navigation.IsViewOnTop(ViewId.CREATE_USER_NAME));
+                CreateUserNameView name = Object.FindObjectOfType<CreateUserNameView>();
+                foreach (string given in new[] { " ", "Ralve" })
+                {
+                    name.nameInput.value = given;
+                    name.nameInput.Submit();
+                    StartTests.Run(100, () => name.nameInputDoneButton.isEnabled);
+                    Assert.Equal(given != " ", name.nameInputDoneButton.isEnabled);
+                }
+                UICamera.Notify(name.nameInputDoneButton.gameObject, "OnClick", null);
+                StartTests.Run(100, () => false);
+                UICamera.Notify(name.pictureSelectDoneButton.gameObject, "OnClick", null);
+                StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Equal("Ralve", menu.GetInstance<IUserModel>().username);
+
+                // The next start: the keycards stand, so no tutorial is loaded, and home shows, with the name.
                 StartTests.EndProgram();
                 ICrossContextInjectionBinder next = StartTests.StartToMenu(device).injectionBinder;
                 Assert.True(next.GetInstance<IInventoryService>().isFtueComplete);
+                Assert.Equal("Ralve", next.GetInstance<IUserModel>().username);
                 // Home stays: the global script stops for a user who holds the keycard.
                 StartTests.Run(400, () => false);
                 Assert.True(next.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));

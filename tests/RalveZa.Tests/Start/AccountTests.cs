@@ -6,52 +6,15 @@ using Xunit;
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The player's account and the application's pauses, from the program's start: the name a player past the tutorial gives on
-    /// the name screen (the name item of new-player.json, which SaveUserNameItemCommand keeps, is updated by
-    /// CreateUserNameMediator), read back at the next start on the same device; a pause and resume of the application
-    /// (OnApplicationPause, as the engine sends it to the boot scene's root), which run PauseApplicationCommand.
+    /// The player's account and the application, from the program's start: the privacy consent a new player's first
+    /// start asks (the boot scene's GDPR popup), kept for the next start, also when the server has forgotten the
+    /// device's session; the Android back on home, which quits through the native dialog's YES; a pause and resume of
+    /// the application (OnApplicationPause, as the engine sends it to the boot scene's root), which run
+    /// PauseApplicationCommand. The user name is given at the tutorial's end (TutorialTests).
     /// </summary>
     [Collection("BattleCore")]
     public class AccountTests
     {
-        [Fact]
-        public void ANameGivenOnTheNameScreenIsReadBackAtTheNextStartAndAnEmptyOneIsRefused()
-        {
-            using (GameServer.Server server = StartTests.StartServer())
-            {
-                string device = StartTests.NewDevice();
-                ICrossContextInjectionBinder menu = StartTests.StartToHome(device).injectionBinder;
-                INavigationService navigation = menu.GetInstance<INavigationService>();
-                StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
-                Assert.Contains("name_turbo_username", menu.GetInstance<IUserModel>().turboUserNameItem.tag_ids);
-                navigation.PushView(ViewId.CREATE_USER_NAME);
-                StartTests.Run(100, () => false);
-                CreateUserNameView view = UnityEngine.Object.FindObjectOfType<CreateUserNameView>();
-
-                view.nameInput.value = " ";
-                view.nameInput.Submit();
-                StartTests.Run(100, () => false);
-                Assert.True(view.statusLabel.gameObject.activeSelf);
-                Assert.False(view.nameInputDoneButton.isEnabled);
-
-                view.nameInput.value = "Ralve";
-                view.nameInput.Submit();
-                StartTests.Run(100, () => !view.statusLabel.gameObject.activeSelf);
-                Assert.True(view.nameInputDoneButton.isEnabled);
-                UICamera.Notify(view.nameInputDoneButton.gameObject, "OnClick", null);
-                StartTests.Run(100, () => false);
-                UICamera.Notify(view.pictureSelectDoneButton.gameObject, "OnClick", null);
-                // The confirmed name closes the screen onto the one the start shows.
-                StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
-                Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
-                Assert.Equal("Ralve", menu.GetInstance<IUserModel>().username);
-
-                StartTests.EndProgram();
-                Assert.Equal("Ralve", StartTests.StartToMenu(device).injectionBinder.GetInstance<IUserModel>().username);
-                Assert.Single(server.store.players);
-            }
-        }
-
         private static void Tap(BasicButtonView button)
         {
             UICamera.Notify(button.gameObject, "OnClick", null);

@@ -69,15 +69,16 @@ namespace RalveZa.Tests
         }
 
         /// <summary>
-        /// A player past the tutorial, whose start shows home: a new one is given the tutorial's keycard (the inventory's
-        /// call that the tutorial's script makes), then the program is started again on the same device.
+        /// A player past the tutorials, whose start shows home: a new one is given their keycards (the inventory's
+        /// calls that the tutorial's scripts make), then the program is started again on the same device.
         /// </summary>
         internal static UISceneContext StartToHome(string persistentDataPath = null)
         {
             persistentDataPath = persistentDataPath ?? NewDevice();
-            bool granted = false;
-            StartToMenu(persistentDataPath).injectionBinder.GetInstance<IInventoryService>().AddKeycard("ftue_complete").Then(done => granted = done);
-            Run(300, () => granted);
+            int granted = 0;
+            IInventoryService inventory = StartToMenu(persistentDataPath).injectionBinder.GetInstance<IInventoryService>();
+            foreach (string keycard in new[] { "ftue_complete", "tutorials_complete" }) inventory.AddKeycard(keycard).Then(done => granted++);
+            Run(300, () => granted == 2);
             EndProgram();
             return StartToMenu(persistentDataPath);
         }
