@@ -73,7 +73,6 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => match.state.winnerId != null && CpuMatchTests.FlowState() is BattleFlowGameOverState);
                 Assert.IsType<BattleFlowGameOverState>(CpuMatchTests.FlowState());
                 Assert.True(inventory.isFtueComplete);
-                Assert.True(inventory.KeycardExists("tutorials_complete"));
                 Assert.Null(endTurn.transform.Find("TutorialPointer"));
                 Assert.Equal(menu.GetInstance<IUserModel>().id, match.state.winnerId);
 
@@ -98,6 +97,7 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.Equal("Ralve", menu.GetInstance<IUserModel>().username);
+                Assert.True(inventory.KeycardExists("tutorials_complete"));
 
                 // The next start: the keycards stand, so no tutorial is loaded, and home shows, with the name.
                 StartTests.EndProgram();
