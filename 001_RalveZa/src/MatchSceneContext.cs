@@ -173,8 +173,9 @@ namespace RalveZa
 		{
 			base.OnRemove();
 
-			// The match's player commands go with it.
+			// The match's player commands and its network messages' listeners go with it.
 			injectionBinder.GetInstance<IPlayerCommandService>().CleanUp();
+			injectionBinder.GetInstance<IBattleNetworkMessageService>().Cleanup();
 
 			var signal = injectionBinder.GetInstance<ContextRemovedSignal>();
 			signal.Dispatch(this);

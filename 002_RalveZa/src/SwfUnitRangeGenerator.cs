@@ -294,9 +294,7 @@ namespace RalveZa
 
 					if (attack.canTargetBuildings)
 					{
-						// This removes from attackableTiles while iterating over it. It relies on
-						// how TileModelCollection handles changes during enumeration.
-						foreach (TileModel tempTile in attackableTiles)
+						foreach (TileModel tempTile in attackableTiles.ToList<TileModel>())
 						{
 							if (tempTile.unit != null && tempTile.unit.isBuilding)
 							{

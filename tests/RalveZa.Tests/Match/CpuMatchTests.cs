@@ -95,6 +95,15 @@ namespace RalveZa.Tests
                 StartTests.Run(3000, () => MatchSceneRoot.instance == null);
                 Assert.Null(MatchSceneRoot.instance);
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+
+                // A second match in the same run, mission_1 as its sector map's play makes it: its tank is selected and moved.
+                menu.GetInstance<EnterCampaignMatchSignal>().Dispatch("mission_1");
+                match = LoadToFirstTurn(menu);
+                select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                UnitModel tank = match.map.grid.GetTileAt(1, 0).unit;
+                Tap(select, tank.currentTile, match.map.grid.GetTileAt(3, 0), match.map.grid.GetTileAt(3, 0));
+                StartTests.Run(600, () => tank.currentTile == match.map.grid.GetTileAt(3, 0));
+                Assert.Equal("TANK", match.map.grid.GetTileAt(3, 0).unit.unitClass);
             }
         }
 
