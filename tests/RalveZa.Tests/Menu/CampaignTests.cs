@@ -1,31 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// A mission of the campaign data played from the sector map: its play button's signal makes the mission's
-    /// match on the server stand-in, which becomes the client's current match.
+    /// The campaign as a player plays it from home: the world map's campaign_1, then its sector map's mission_1 node and
+    /// play button make the mission's match on the server stand-in. The grunt walks onto the mission's loot over two
+    /// turns, the CPU's turn between them ends, the CPU's HQ falls to the tank, and the sector map then shows mission_1
+    /// completed and mission_2, which the campaign data unlocks with it, open.
     /// </summary>
     [Collection("BattleCore")]
     public class CampaignTests
     {
+        /// <summary>A button found by its path once the screen's input has had time to turn on.</summary>
+        private static void Tap(string button)
+        {
+            PlayerLoop.Run(60);
+            UICamera.Notify(GameObject.Find(button), "OnClick", null);
+        }
+
+        /// <summary>Home's campaign button, then the world map's campaign_1: its sector map, whose node of the mission is given.</summary>
+        private static CampaignMissionNodeView SectorMap(INavigationService navigation, string node)
+        {
+            Tap("home/Campaign");
+            StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.CAMPAIGN_WORLD_MAP));
+            Tap("CampaignMap/Campaign/Sections/Campaign1");
+            StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.CAMPAIGN_SECTOR_MAP));
+            PlayerLoop.Run(60);
+            return GameObject.Find("campaign_sector_map/Campaign/Campaign1/" + node).GetComponent<CampaignMissionNodeView>();
+        }
+
         [Fact]
-        public void TheOpenCampaignMissionIsPlayedInAMatchMadeOnTheServer()
+        public void TheFirstMissionPlayedFromTheSectorMapIsWonAndOpensTheNext()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                var menu = StartTests.StartToMenu();
-                var campaign = menu.injectionBinder.GetInstance<ICampaignService>();
-                string missionId = campaign.mainCampaign["campaign_1"].campaign_mission_ids[0];
-                Assert.Equal(CampaignNodeViewState.Ready, campaign.GetCampaignSectionState("campaign_1"));
-                Assert.NotEqual(CampaignNodeViewState.Locked, campaign.GetCampaignMissionState(missionId));
+                var menu = StartTests.StartToHome().injectionBinder;
+                var navigation = menu.GetInstance<INavigationService>();
+                string user = menu.GetInstance<IUserModel>().id;
+                Assert.Equal(CampaignNodeViewState.Locked, SectorMap(navigation, "Mission2").nodeViewState);
+                Tap("campaign_sector_map/Campaign/Campaign1/Mission1");
+                Tap("campaign_sector_map/Play");
+                MatchModel match = CpuMatchTests.LoadToFirstTurn(menu);
+                Assert.Equal("mission_1", (string)server.store.matches[match.id]["match_template_id"]);
 
-                menu.injectionBinder.GetInstance<EnterCampaignMatchSignal>().Dispatch(missionId);
-                var current = menu.injectionBinder.GetInstance<ICurrentMatchService>();
-                StartTests.Run(300, () => current.currentMatch != null);
+                // The grunt walks to the loot (at one of its group's two places) through the tile selection, over two turns.
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
+                TileModel loot = match.state.loot.Single().currentTile;
+                TileModel halfway = loot.position.x == 4 ? match.map.grid.GetTileAt(3, 2) : match.map.grid.GetTileAt(2, 3);
+                foreach (TileModel tile in new[] { grunt.currentTile, halfway, halfway }) { select.Dispatch(tile); PlayerLoop.Run(10); }
+                StartTests.Run(600, () => grunt.currentTile == halfway);
+                // The end turn, confirmed (the tank has not moved); the CPU's turn ends.
+                Tap("match_hud/EndTurn/Button");
+                Tap("match_hud/EndTurn/Button");
+                StartTests.Run(9000, () => match.state.currentTurn == 2 && CpuMatchTests.FlowState() is BattleFlowPlayerTurnState);
+                int funds = match.state.playerStates[user].funds;
+                foreach (TileModel tile in new[] { grunt.currentTile, loot, loot }) { select.Dispatch(tile); PlayerLoop.Run(10); }
+                StartTests.Run(600, () => grunt.currentTile == loot && match.state.loot.Count == 0);
+                Assert.Empty(match.state.loot);
+                Assert.Equal(funds + 5, match.state.playerStates[user].funds);
 
-                Assert.Equal(missionId, (string)server.store.matches[current.currentMatch.id]["match_template_id"]);
-                Assert.Equal("map_1", current.currentMatch.map.id);
+                // The console's kill_hq leaves the CPU's HQ one hit point; the tank's attack on it wins the match.
+                CUDLR.Console.Run("kill_hq");
+                UnitModel hq = match.state.playerStates["spark_default"].Hq.associatedUnitBuilding;
+                UnitModel tank = match.map.grid.GetTileAt(1, 0).unit;
+                IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
+                AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, tank.GetAttackComponents()[0].id);
+                attack.InitMovement(tank.uid, null);
+                attack.commandExecuterFlags = 20L;
+                commands.Execute(attack);
+                MatchResultsScreenView results = null;
+                StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
+                Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
+
+                // Back home; the sector map shows mission_1 completed and mission_2 open.
+                UICamera.Notify(results.backButton.gameObject, "OnClick", null);
+                StartTests.Run(3000, () => MatchSceneRoot.instance == null && navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Equal(CampaignNodeViewState.Ready, SectorMap(navigation, "Mission2").nodeViewState);
+                Assert.Equal(CampaignNodeViewState.Completed, GameObject.Find("campaign_sector_map/Campaign/Campaign1/Mission1").GetComponent<CampaignMissionNodeView>().nodeViewState);
             }
         }
     }
