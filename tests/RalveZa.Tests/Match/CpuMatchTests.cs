@@ -116,20 +116,8 @@ namespace RalveZa.Tests
                 string user = menu.GetInstance<IUserModel>().id;
                 MatchModel match = StartPractice(menu);
 
-                // The program's console command kill_hq leaves the CPU's HQ one hit point; the grunt's attack on it is
-                // the battle core's command, executed as the HUD's selection executes its commands.
-                CUDLR.Console.Run("kill_hq");
-                UnitModel hq = match.state.playerStates["spark_default"].buildings.Single().associatedUnitBuilding;
-                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
-                IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
-                AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, grunt.GetAttackComponents()[0].id);
-                attack.InitMovement(grunt.uid, null);
-                attack.commandExecuterFlags = 20L;
-                commands.Execute(attack);
-
                 // Game over, won: the match completed on the server with the first win's rewards, which the results show.
-                MatchResultsScreenView results = null;
-                StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
+                MatchResultsScreenView results = WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 1).unit);
                 Assert.IsType<BattleFlowGameOverState>(FlowState());
                 Assert.Equal(user, match.winnerId);
                 Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
@@ -137,6 +125,24 @@ namespace RalveZa.Tests
                 Assert.True(results.softRewardPresentable.gameObject.activeSelf);
                 Assert.False(results.noRewardsIndicator.activeSelf);
             }
+        }
+
+        /// <summary>
+        /// The program's console command kill_hq leaves the CPU's HQ one hit point; the unit's attack on it is the battle
+        /// core's command, executed as the HUD's selection executes its commands. The results of the win.
+        /// </summary>
+        internal static MatchResultsScreenView WinByAttackOnHq(MatchModel match, UnitModel unit)
+        {
+            CUDLR.Console.Run("kill_hq");
+            UnitModel hq = match.state.playerStates["spark_default"].Hq.associatedUnitBuilding;
+            IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
+            AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, unit.GetAttackComponents()[0].id);
+            attack.InitMovement(unit.uid, null);
+            attack.commandExecuterFlags = 20L;
+            commands.Execute(attack);
+            MatchResultsScreenView results = null;
+            StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
+            return results;
         }
 
         private static MatchModel StartPractice(ICrossContextInjectionBinder menu)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -64,17 +63,8 @@ namespace RalveZa.Tests
                 Assert.Empty(match.state.loot);
                 Assert.Equal(funds + 5, match.state.playerStates[user].funds);
 
-                // The console's kill_hq leaves the CPU's HQ one hit point; the tank's attack on it wins the match.
-                CUDLR.Console.Run("kill_hq");
-                UnitModel hq = match.state.playerStates["spark_default"].Hq.associatedUnitBuilding;
-                UnitModel tank = match.map.grid.GetTileAt(1, 0).unit;
-                IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
-                AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, tank.GetAttackComponents()[0].id);
-                attack.InitMovement(tank.uid, null);
-                attack.commandExecuterFlags = 20L;
-                commands.Execute(attack);
-                MatchResultsScreenView results = null;
-                StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
+                // The tank's attack on the CPU's HQ, left one hit point by kill_hq, wins the match.
+                MatchResultsScreenView results = CpuMatchTests.WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 0).unit);
                 Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
 
                 // Back home; the sector map shows mission_1 completed and mission_2 open.
