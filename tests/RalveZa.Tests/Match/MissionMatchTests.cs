@@ -82,22 +82,20 @@ namespace RalveZa.Tests
                 StartTests.Run(600, () => enemy.hp < enemy.hpMax);
                 Assert.Equal(enemy.hpMax - 4, enemy.hp);
                 Assert.Equal(funds - 2 - 3, player.funds);
-            }
-        }
 
-        [Fact]
-        public void TheDecksArtilleryFiresAtRangeThroughTheHudsTileSelection()
-        {
-            using (GameServer.Server server = StartTests.StartServer())
-            {
-                MatchModel match = Start(StartTests.StartToMenu().injectionBinder, "practice_deck_1");
-                // The artillery, three tiles from the CPU's grunt: its tile, then the grunt's twice (the preview, the confirmation).
-                UnitModel artillery = match.map.grid.GetTileAt(3, 4).unit, enemy = match.map.grid.GetTileAt(6, 4).unit;
-                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
-                foreach (TileModel tile in new[] { artillery.currentTile, enemy.currentTile, enemy.currentTile }) { select.Dispatch(tile); PlayerLoop.Run(10); }
-                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
-                Assert.Equal(enemy.hpMax - artillery.attackComponent.damage, enemy.hp);
+                // The artillery, three tiles from the CPU's grunt, fires from where it stands: its tile, then the grunt's twice.
+                UnitModel artillery = match.map.grid.GetTileAt(3, 4).unit;
+                foreach (TileModel target in new[] { artillery.currentTile, enemy.currentTile, enemy.currentTile }) { select.Dispatch(target); PlayerLoop.Run(10); }
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax - 4);
+                Assert.Equal(enemy.hpMax - 4 - artillery.attackComponent.damage, enemy.hp);
                 Assert.Same(artillery, match.map.grid.GetTileAt(3, 4).unit);
+
+                // The HUD's end turn, confirmed (units can still move): the CPU's turn passes to the player's next.
+                UICamera.Notify(GameObject.Find("match_hud/EndTurn/Button"), "OnClick", null);
+                PlayerLoop.Run(60);
+                UICamera.Notify(GameObject.Find("match_hud/EndTurn/Button"), "OnClick", null);
+                StartTests.Run(9000, () => match.state.currentTurn == 2 && CpuMatchTests.FlowState() is BattleFlowPlayerTurnState);
+                Assert.Equal(user, match.state.currentPlayerState.id);
             }
         }
 
