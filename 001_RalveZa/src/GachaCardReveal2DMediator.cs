@@ -4,7 +4,7 @@ namespace RalveZa
 {
     /// <summary>
     /// Opens the view's gacha on the server and reveals what it gave, as the 3D reveal does
-    /// (GachaItemRevealMediator): the gacha leaves the inventory and its items join it.
+    /// (GachaItemRevealMediator): the gacha leaves the inventory, its items join it and its coins the balance.
     /// </summary>
     public class GachaCardReveal2DMediator : ListenerMediator
     {
@@ -19,6 +19,9 @@ namespace RalveZa
 
         [Inject]
         public INavigationService navigationService { get; set; }
+
+        [Inject]
+        public UpdateBalanceSignal updateBalanceSignal { get; set; }
 
         protected override void RegisterListeners()
         {
@@ -37,6 +40,7 @@ namespace RalveZa
                 {
                     inventoryService.AddItemToCache(item);
                 }
+                updateBalanceSignal.Dispatch(response.currency_balance, false);
                 view.ShowRevealedItems(response.inventory_items);
             };
             request.onFailure = delegate (GachaResponseVO response)

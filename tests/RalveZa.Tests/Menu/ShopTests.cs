@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace RalveZa.Tests
@@ -13,12 +15,6 @@ namespace RalveZa.Tests
     [Collection("PlayerLoop")]
     public class ShopTests
     {
-        internal class Rewards : IRewardsHandler
-        {
-            public readonly List<string> granted = new List<string>();
-            public void HandleRewards(string productId, long quantity) { granted.Add(productId + " x" + quantity); }
-        }
-
         private static GameServer.Server StartServer()
         {
             var server = new GameServer.Server(Path.Combine(PlayerLoop.resourcesPath, "Server"), "127.0.0.1", ServerNetwork.FreePort());
@@ -26,39 +22,75 @@ namespace RalveZa.Tests
             return server;
         }
 
-        /// <summary>The shop's entries of the tags a shop cell lists, each as a cell's purchase data, its rewards to the handler.</summary>
-        internal static Dictionary<string, PurchaseEntryData> ShopEntries(UISceneContext menu, IRewardsHandler rewards)
+        /// <summary>The shop's entries of the tags a shop cell lists, each as a cell's purchase data.</summary>
+        internal static Dictionary<string, PurchaseEntryData> ShopEntries(UISceneContext menu)
         {
             GetProductEntryResponseVO shop = null;
             menu.injectionBinder.GetInstance<IProductService>().RequestProductEntriesByTags(new List<string> { "shop_entry", "shop_store", "shop_cards" }, (response, success) => shop = response);
             StartTests.Run(300, () => shop != null);
-            return shop.items.ToDictionary(e => e.id, e => new PurchaseEntryData(e.id, e.product_records, e.price, 1) { rewardsHandler = rewards });
+            return shop.items.ToDictionary(e => e.id, e => new PurchaseEntryData(e.id, e.product_records, e.price, 1));
+        }
+
+        /// <summary>The shop cell's click, then the confirm dialog's action button; the dialog.</summary>
+        internal static ConfirmDialogView Buy(string entry)
+        {
+            UICamera.Notify(Object.FindObjectsOfType<ShopItemButtonView>().First(i => i.purchaseData.shopEntryId == entry).button.gameObject, "OnClick", null);
+            PlayerLoop.Run(30);
+            var dialog = Object.FindObjectOfType<ConfirmDialogView>();
+            if (dialog.actionButton.isEnabled) UICamera.Notify(dialog.actionButton.gameObject, "OnClick", null);
+            return dialog;
         }
 
         [Fact]
-        public void ShopEntriesAreBoughtWithCurrencyUntilItIsShortAndAnInAppPurchaseIsAnsweredUnpaidAndInputComesBackEachTime()
+        public void ShopEntriesAreBoughtThroughTheConfirmDialogUntilCurrencyIsShortAndAnInAppPurchaseIsAnsweredUnpaidAndInputComesBackEachTime()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                var menu = StartTests.StartToMenu();
+                var menu = StartTests.StartToHome();
                 var user = menu.injectionBinder.GetInstance<IUserModel>();
                 var input = menu.injectionBinder.GetInstance<IInputService>();
-                var purchase = menu.injectionBinder.GetInstance<PurchaseSignal>();
-                var rewards = new Rewards();
-                var entries = ShopEntries(menu, rewards);
                 var completed = new List<bool>();
                 menu.injectionBinder.GetInstance<PurchaseCompleteSignal>().AddListener((items, success) => completed.Add(success));
+                Func<string, long> serverBalance = id => (long)server.store.players.Values.Single().Currency().Single(c => (string)c["template_id"] == id)["quantity"];
+                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Shop") != null);
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Shop"), "OnClick", null);
+                StartTests.Run(300, () => Object.FindObjectsOfType<ShopItemButtonView>().Length == 6);
 
                 for (int i = 1; i <= 10; i++)
                 {
-                    purchase.Dispatch(entries["soft_currency_pack"]);
-                    StartTests.Run(300, () => completed.Count == i);
+                    Buy("soft_currency_pack");
+                    StartTests.Run(300, () => completed.Count == i && input.GetInputState());
                 }
-                Assert.Equal(Enumerable.Repeat("currency_soft x500", 10), rewards.granted);
+                Assert.Equal(Enumerable.Repeat(true, 10), completed);
                 Assert.Equal(6000, user.softBalance);
+                Assert.Equal(0, serverBalance(CurrencyType.CURRENCY_HARD_ID));
+                Assert.Equal("6,000", Object.FindObjectOfType<InfoBarCurrencyView>().softCurrencyLabel.localizedText);
+                // Short of currency: the dialog's button is off, and its cancel closes it.
+                var dialog = Buy("soft_currency_pack");
+                Assert.False(dialog.actionButton.isEnabled);
+                UICamera.Notify(dialog.cancelInputDetectable.gameObject, "OnClick", null);
+                PlayerLoop.Run(30);
+                Assert.False(dialog.gameObject.activeInHierarchy);
+
+                // A card: its dialog stays for its unlock, the card's skins are given.
+                dialog = Buy("card_tank_1");
+                StartTests.Run(300, () => completed.Count == 11 && input.GetInputState());
+                Assert.True(completed.Last());
+                Assert.Equal(5, menu.injectionBinder.GetInstance<IUnitInventoryService>().NumberOfUnitSkinsOwned("unit_skin_tank"));
+                Assert.Equal(6000 - 80, serverBalance(CurrencyType.CURRENCY_SOFT_ID));
+                Assert.Equal("5,920", Object.FindObjectOfType<InfoBarCurrencyView>().softCurrencyLabel.localizedText);
+                UICamera.Notify(dialog.cancelInputDetectable.gameObject, "OnClick", null);
+                PlayerLoop.Run(30);
+
+                // The in-app purchase reaches the billing stand-in, which answers unpaid.
+                Buy("hard_currency_pack");
+                StartTests.Run(300, () => completed.Count == 12 && input.GetInputState());
+                Assert.False(completed.Last());
+                Assert.Equal(0, serverBalance(CurrencyType.CURRENCY_HARD_ID));
                 Assert.Equal(0, user.hardBalance);
-                // Short of currency: refused with the insufficient funds message, input back once it is answered.
-                purchase.Dispatch(entries["soft_currency_pack"]);
+
+                // Short of currency through the purchase signal: refused with the insufficient funds message.
+                menu.injectionBinder.GetInstance<PurchaseSignal>().Dispatch(ShopEntries(menu)["soft_currency_pack"]);
                 PlayerLoop.Run(30);
                 var message = Object.FindObjectOfType<MessageView>();
                 Assert.True(message.gameObject.activeInHierarchy);
@@ -66,23 +98,8 @@ namespace RalveZa.Tests
                 UICamera.Notify(message.confirmButton.gameObject, "OnClick", null);
                 PlayerLoop.Run(30);
                 Assert.False(message.gameObject.activeInHierarchy);
-                Assert.Equal(10, completed.Count);
-                Assert.Equal(10, rewards.granted.Count);
-                Assert.Equal(6000, user.softBalance);
-                Assert.Equal(0, user.hardBalance);
+                Assert.Equal(12, completed.Count);
                 Assert.True(input.GetInputState());
-
-                purchase.Dispatch(entries["card_tank_1"]);
-                StartTests.Run(300, () => completed.Count == 11);
-                Assert.Equal("unit_skin_tank x5", rewards.granted.Last());
-                Assert.Equal(5, menu.injectionBinder.GetInstance<IUnitInventoryService>().NumberOfUnitSkinsOwned("unit_skin_tank"));
-
-                purchase.Dispatch(entries["hard_currency_pack"]);
-                Assert.False(input.GetInputState());
-                StartTests.Run(300, () => completed.Count == 12);
-                Assert.False(completed.Last());
-                Assert.True(input.GetInputState());
-                Assert.Equal(0, (long)server.store.players.Values.Single().Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_HARD_ID)["quantity"]);
             }
         }
 
