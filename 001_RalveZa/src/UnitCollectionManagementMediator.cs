@@ -388,6 +388,13 @@ namespace RalveZa
 
             UnitCollectionView selectedCollection = button.gameObject.GetComponentInParent<UnitCollectionView>();
 
+            // A deck card tap is where a pending swap from the inventory is completed, before the
+            // inventory's selection is cleared below.
+            if (buttonData.collectionType == UnitCollectionType.CollectionTypeDeck) 
+            {
+                OnDeckUnitSelectionChanged(button.collectionButton);
+            }
+
             foreach (UnitCollectionView collection in GetAllCollections()) 
             {
                 if (collection != selectedCollection) 
@@ -406,12 +413,6 @@ namespace RalveZa
                         Debug.Log("this button was NOT already selected");
                     }
                 }
-            }
-
-            // A deck card tap is where a pending swap from the inventory is completed.
-            if (buttonData.collectionType == UnitCollectionType.CollectionTypeDeck) 
-            {
-                OnDeckUnitSelectionChanged(button.collectionButton);
             }
 
             button.UpdateInfoButtonLabel();

@@ -1,48 +1,66 @@
-using System.Collections.Generic;
-using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The player's decks as the deck collection service keeps them in an inventory item on the server stand-in.
+    /// The collection from the nav bar, as a player's clicks on its unit cards (UnitCollectionButtonSelectionView)
+    /// reach it: a newly found unit is recruited and its details shown, and moved into the deck in place of one there;
+    /// the deck and the unit's level are kept on the server stand-in and read back at the next start.
     /// </summary>
-    [Collection("PlayerLoop")]
+    [Collection("BattleCore")]
     public class DeckCollectionTests
     {
-        private static DeckCollectionService Decks(MenuScene menu, ServerNetwork network)
+        static UnitCollectionButtonSelectionView Card(string collection, string unitClass)
         {
-            ((InventoryService)menu.Get<IInventoryService>()).networkService = network;
-            var decks = (DeckCollectionService)menu.Get<IDeckCollectionService>();
-            decks.networkService = network;
-            decks.Init();
-            return decks;
+            return Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Single(card => card.transform.parent.parent.name == collection && card.collectionButton.buttonData.entityUpgrade.classId == unitClass);
         }
 
         [Fact]
-        public void ANewPlayersDecksAreMadeAndASwapInOneDeckIsSavedAndReadBackAtTheNextLogin()
+        public void AFoundUnitIsRecruitedByItsCardAndMovedIntoTheDeckInPlaceOfOneThereWhichIsKeptAtTheNextStart()
         {
-            GameProperties.Load();
-            using (var server = new GameServer.Server(Path.Combine(UnityEngine.PlayerLoop.resourcesPath, "Server"), "127.0.0.1", ServerNetwork.FreePort()))
+            using (GameServer.Server server = StartTests.StartServer())
             {
-                server.Start();
-                var laser = new EntityUpgrade(new SuperPowerComponentVO { type = "comp_superpower_laser_0", visual_ids = new Dictionary<string, string>() });
-                var rockets = new EntityUpgrade(new SuperPowerComponentVO { type = "comp_superpower_rockets_0", visual_ids = new Dictionary<string, string>() });
-                using (var menu = new MenuScene())
+                string device = StartTests.NewDevice();
+                var menu = StartTests.StartToHome(device);
+                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Shop") != null);
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Shop"), "OnClick", null);
+                StartTests.Run(300, () => Object.FindObjectsOfType<ShopItemButtonView>().Length == 6);
+                // The artillery's and the tank's cards make them found units (level 0 with cards).
+                foreach (string cards in new[] { "card_artillery_1", "card_tank_1" })
                 {
-                    var decks = Decks(menu, ServerNetwork.LogIn(server.baseUrl, "device-deck"));
-                    Assert.Equal(GameProperties.unitsMaxDeckSlots, decks.deckCollection.unitDecks.Count);
-                    decks.UnequipUnit(laser);
-                    decks.EquipUnit(rockets);
-                    decks.SelectNextDeck();
+                    var dialog = ShopTests.Buy(cards);
+                    StartTests.Run(300, () => menu.injectionBinder.GetInstance<IUnitInventoryService>().NumberOfUnitSkinsOwned(cards.Replace("card_", "unit_skin_").Replace("_1", "")) == 5);
+                    UICamera.Notify(dialog.cancelInputDetectable.gameObject, "OnClick", null);
+                    PlayerLoop.Run(30);
                 }
-                using (var menu = new MenuScene())
-                {
-                    var decks = Decks(menu, ServerNetwork.LogIn(server.baseUrl, "device-deck"));
-                    Assert.Equal(1, decks.deckCollection.selectedDeckCollectionIndex);
-                    Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_rockets_0" }, decks.deckCollection.unitDecks[0].supers);
-                    Assert.Contains("comp_superpower_laser_0", decks.currentDeck.supers);
-                }
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
+                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 13);
+                var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
+
+                // A found unit's card recruits it (its next level), then shows it, its info and use-in-deck buttons.
+                UICamera.Notify(Card("Inventory", "ARTILLERY").gameObject, "OnClick", null);
+                StartTests.Run(300, () => collection.currentUnitNameLabel.localizedText == "Artillery level 1");
+                var artillery = Card("Inventory", "ARTILLERY");
+                Assert.True(artillery.useInDeckButton.gameObject.activeInHierarchy && artillery.infoButton.gameObject.activeInHierarchy);
+                UICamera.Notify(artillery.infoButton.gameObject, "OnClick", null);
+                Assert.True(collection.infoUpgradeWindow.gameObject.activeInHierarchy);
+
+                UICamera.Notify(Card("Inventory", "ARTILLERY").gameObject, "OnClick", null);
+                UICamera.Notify(artillery.useInDeckButton.gameObject, "OnClick", null);
+                UICamera.Notify(Card("Deck", "TANK").gameObject, "OnClick", null);
+                var deck = menu.injectionBinder.GetInstance<IDeckCollectionService>();
+                Assert.Equal(new[] { "SNIPER", "GRUNT", "MORTAR", "JET", "HEAVY", "BOMBER", "ARTILLERY" }, deck.currentDeck.unitClasses);
+                PlayerLoop.Run(60);
+
+                StartTests.EndProgram();
+                menu = StartTests.StartToMenu(device);
+                StartTests.Run(300, () => menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck != null);
+                Assert.Equal(new[] { "SNIPER", "GRUNT", "MORTAR", "JET", "HEAVY", "BOMBER", "ARTILLERY" }, menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck.unitClasses);
+                StartTests.Run(300, () => menu.injectionBinder.GetInstance<IEntityUpgradeService>().GetCurrentUpgradeLevelForClass("ARTILLERY") != null);
+                Assert.Equal("unit_artillery_1", menu.injectionBinder.GetInstance<IEntityUpgradeService>().GetCurrentUpgradeLevelForClass("ARTILLERY").entityId);
+                Assert.DoesNotContain(server.store.players.Values.Single().items, item => (string)item["template_id"] == "unit_artillery_0");
             }
         }
     }

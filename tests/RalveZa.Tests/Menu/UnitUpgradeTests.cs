@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -6,7 +5,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The player's tank upgraded from the menu: the upgrade button's signal asks the server stand-in for the
-    /// tank's next level, which is paid for and given, and becomes the tank's level in the upgrade service.
+    /// tank's next level, which is paid for and given in place of the level it replaces, and becomes the tank's level in
+    /// the upgrade service, at the next start too.
     /// </summary>
     [Collection("BattleCore")]
     public class UnitUpgradeTests
@@ -16,11 +16,9 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                var menu = StartTests.StartToMenu();
+                string device = StartTests.NewDevice();
+                var menu = StartTests.StartToMenu(device);
                 var upgrades = menu.injectionBinder.GetInstance<IEntityUpgradeService>();
-                var tank = new CreateItemRequestVO(new List<string> { InventoryCategory.ENTITY_UPGRADE.id }, 1, null, "unit_tank_0");
-                tank.onSuccess = response => menu.injectionBinder.GetInstance<IInventoryService>().AddItemsToCache(response.items);
-                menu.injectionBinder.GetInstance<INetworkService>().ExecuteRequest(tank);
                 StartTests.Run(300, () => upgrades.GetCurrentUpgradeLevelForClass("TANK") != null);
 
                 UnitUpgradedSignalParams upgraded = null;
@@ -31,6 +29,11 @@ namespace RalveZa.Tests
                 Assert.True(upgraded.success);
                 Assert.Equal("unit_tank_1", upgrades.GetCurrentUpgradeLevelForClass("TANK").entityId);
                 Assert.Equal(900L, (long)server.store.players.Values.Single().Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_SOFT_ID)["quantity"]);
+                // The upgrade used up the level it replaces, so the next start reads the new level.
+                StartTests.EndProgram();
+                upgrades = StartTests.StartToMenu(device).injectionBinder.GetInstance<IEntityUpgradeService>();
+                StartTests.Run(300, () => upgrades.GetCurrentUpgradeLevelForClass("TANK") != null);
+                Assert.Equal("unit_tank_1", upgrades.GetCurrentUpgradeLevelForClass("TANK").entityId);
             }
         }
     }
