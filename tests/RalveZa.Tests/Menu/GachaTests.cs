@@ -7,7 +7,7 @@ namespace RalveZa.Tests
     /// <summary>
     /// A gacha pack of the shop bought through the confirm dialog and opened by the card reveal that follows
     /// (GachaRequestVO): it gives what the gacha data draws for it, its coins to the balance and its cards among the
-    /// unit data's skins.
+    /// unit data's skins. Then one bought and opened on the opening screen from home's gacha button.
     /// </summary>
     [Collection("BattleCore")]
     public class GachaTests
@@ -33,6 +33,21 @@ namespace RalveZa.Tests
                 var skins = menu.injectionBinder.GetInstance<IUnitDataProvider>().skinVisualLookup.Keys;
                 Assert.Equal(gacha.cards, menu.injectionBinder.GetInstance<IInventoryService>().GetItemsByTagId(new[] { InventoryCategory.UNITSKIN.id }).Count(card => skins.Contains(card.template_id)));
                 Assert.Empty(player.Tagged(new[] { InventoryCategory.GACHA.id }));
+
+                // The opening screen, from home: its buy button gives a box, a tap on the box opens it on the server.
+                UICamera.Notify(reveal.dismissInputDetectable.gameObject, "OnClick", null);
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Home"), "OnClick", null);
+                StartTests.Run(300, () => menu.injectionBinder.GetInstance<INavigationService>().IsViewOnTop(ViewId.HEADQUARTERS));
+                UICamera.Notify(GameObject.Find("home/Gacha"), "OnClick", null);
+                GachaItemRevealView box = null;
+                StartTests.Run(300, () => (box = Object.FindObjectOfType<GachaItemRevealView>()) != null && box.buyButton.purchaseEntryData != null);
+                Assert.Equal(0, box.numOwnedGachas);
+                UICamera.Notify(box.buyButton.purchaseButton.gameObject, "OnClick", null);
+                StartTests.Run(300, () => box.numOwnedGachas == 1);
+                UICamera.Notify(box.inputDetectable.gameObject, "OnPress", true);
+                UICamera.Notify(box.inputDetectable.gameObject, "OnPress", false);
+                StartTests.Run(300, () => !player.Tagged(new[] { InventoryCategory.GACHA.id }).Any());
+                Assert.Equal(1000 - 200 + 2 * gacha.coins, (long)player.Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_SOFT_ID)["quantity"]);
             }
         }
     }
