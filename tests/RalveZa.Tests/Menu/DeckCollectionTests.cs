@@ -6,7 +6,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The collection from the nav bar, as a player's clicks on its unit cards (UnitCollectionButtonSelectionView)
-    /// reach it: a newly found unit is recruited and its details shown, and moved into the deck in place of one there;
+    /// reach it: a unit's skin is recruited on its customization, the unit is then recruited and its details shown, and
+    /// moved into the deck in place of one there;
     /// the deck and the unit's level are kept on the server stand-in and read back at the next start.
     /// </summary>
     [Collection("BattleCore")]
@@ -27,17 +28,26 @@ namespace RalveZa.Tests
                 StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Shop") != null);
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Shop"), "OnClick", null);
                 StartTests.Run(300, () => Object.FindObjectsOfType<ShopItemButtonView>().Length == 6);
-                // The artillery's and the tank's cards make them found units (level 0 with cards).
-                foreach (string cards in new[] { "card_artillery_1", "card_tank_1" })
-                {
-                    var dialog = ShopTests.Buy(cards);
-                    StartTests.Run(300, () => menu.injectionBinder.GetInstance<IUnitInventoryService>().NumberOfUnitSkinsOwned(cards.Replace("card_", "unit_skin_").Replace("_1", "")) == 5);
-                    UICamera.Notify(dialog.cancelInputDetectable.gameObject, "OnClick", null);
-                    PlayerLoop.Run(30);
-                }
+                // The tank's cards make it a found unit (level 0 with cards).
+                UICamera.Notify(ShopTests.Buy("card_tank_1").cancelInputDetectable.gameObject, "OnClick", null);
+                var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
+                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_tank") == 5);
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
                 StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 13);
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
+
+                // The artillery's customization (as its customize button opens it) lists its skin, recruited by the
+                // action button at the price of the card that sells it.
+                menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(Card("Inventory", "ARTILLERY").collectionButton.buttonData.entityUpgrade);
+                UnitCustomizationMenuView customization = null;
+                StartTests.Run(100, () => (customization = Object.FindObjectOfType<UnitCustomizationMenuView>()) != null && customization.skinIds != null);
+                Assert.Equal(new[] { "unit_skin_artillery" }, customization.skinIds);
+                Assert.Equal(0, customization.focussedSkinIndex);
+                UICamera.Notify(customization.infoPanel.actionButton.gameObject, "OnClick", null);
+                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5);
+                Assert.Equal(1000 - 80 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
+                UICamera.Notify(GameObject.Find("info_bar/BackButton"), "OnClick", null);
+                PlayerLoop.Run(30);
 
                 // A found unit's card recruits it (its next level), then shows it, its info and use-in-deck buttons.
                 UICamera.Notify(Card("Inventory", "ARTILLERY").gameObject, "OnClick", null);
