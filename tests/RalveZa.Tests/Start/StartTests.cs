@@ -43,9 +43,10 @@ namespace RalveZa.Tests
 
         /// <summary>
         /// The program started as the host starts it, run into the menu scene's context; on a new device unless the
-        /// data folder of an earlier start is given.
+        /// data folder of an earlier start is given. A new player's first start asks for the privacy consent (the boot
+        /// scene's GDPR popup): the player answers it as given, else accepts it through its button.
         /// </summary>
-        internal static UISceneContext StartToMenu(string persistentDataPath = null)
+        internal static UISceneContext StartToMenu(string persistentDataPath = null, Action<GDPRView> consent = null)
         {
             PlayerLoop.fixedTimeStep = true;
             PlayerLoop.persistentDataPath = persistentDataPath ?? NewDevice();
@@ -55,21 +56,29 @@ namespace RalveZa.Tests
             Program.RegisterScenes();
             // The boot scene, as the player starts (another test may have started the player loop already).
             SceneManager.LoadScene(GameScene.MAIN.id, LoadSceneMode.Additive);
-            Run(1500, () => UISceneRoot.instance != before && UISceneRoot.instance.context != null);
+            Func<bool> started = () => UISceneRoot.instance != before && UISceneRoot.instance.context != null;
+            GDPRView asked = null;
+            Run(1500, () => started() || ((asked = UnityEngine.Object.FindObjectOfType<GDPRView>()) != null && asked.contents.activeSelf));
+            if (!started())
+            {
+                (consent ?? (view => UICamera.Notify(view.confirmButton.gameObject, "OnClick", null)))(asked);
+                Run(1500, started);
+            }
             Assert.NotSame(before, UISceneRoot.instance);
             return Assert.IsType<UISceneContext>(UISceneRoot.instance.context);
         }
 
         /// <summary>
-        /// A player past the tutorial, whose start shows home: a new one is given the tutorial's keycard (the inventory's
-        /// call that the tutorial's script makes), then the program is started again on the same device.
+        /// A player past the tutorials, whose start shows home: a new one is given their keycards (the inventory's
+        /// calls that the tutorial's scripts make), then the program is started again on the same device.
         /// </summary>
         internal static UISceneContext StartToHome(string persistentDataPath = null)
         {
             persistentDataPath = persistentDataPath ?? NewDevice();
-            bool granted = false;
-            StartToMenu(persistentDataPath).injectionBinder.GetInstance<IInventoryService>().AddKeycard("ftue_complete").Then(done => granted = done);
-            Run(300, () => granted);
+            int granted = 0;
+            IInventoryService inventory = StartToMenu(persistentDataPath).injectionBinder.GetInstance<IInventoryService>();
+            foreach (string keycard in new[] { "ftue_complete", "tutorials_complete" }) inventory.AddKeycard(keycard).Then(done => granted++);
+            Run(300, () => granted == 2);
             EndProgram();
             return StartToMenu(persistentDataPath);
         }
