@@ -89,7 +89,17 @@ namespace RalveZa.Tests
                 StartTests.Run(600, () => enemy.hp < enemy.hpMax - 4);
                 Assert.Equal(enemy.hpMax - 4 - artillery.attackComponent.damage, enemy.hp);
                 Assert.Same(artillery, match.map.grid.GetTileAt(3, 4).unit);
+            }
+        }
 
+        [Fact]
+        public void TheDeckMissionsTurnPassesToTheCpuAndBack()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                string user = menu.GetInstance<IUserModel>().id;
+                MatchModel match = Start(menu, "practice_deck_1");
                 // The HUD's end turn, confirmed (units can still move): the CPU's turn passes to the player's next.
                 UICamera.Notify(GameObject.Find("match_hud/EndTurn/Button"), "OnClick", null);
                 PlayerLoop.Run(60);
