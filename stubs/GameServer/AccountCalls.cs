@@ -139,12 +139,12 @@ namespace GameServer
             reply["scores"] = new JArray(ranked.Skip(offset).Take(count > 0 ? count : ranked.Count).Select(score));
             reply["scores_myrank"] = new JArray(new JObject { ["rankNumber"] = ranked.IndexOf(call.player) + 1, ["score"] = score(call.player) });
             reply["offset_index"] = offset;
-            reply["available_leaderboard_ids"] = new JArray(InPlay().Select(board => board["id"]));
+            reply["available_leaderboard_ids"] = new JArray(InPlay(server).Select(board => board["id"]));
             return reply;
         }
 
         /// <summary>The leaderboards of the game data whose time has begun and not ended (an end of 0 never comes).</summary>
-        IEnumerable<JToken> InPlay()
+        internal static IEnumerable<JToken> InPlay(Server server)
         {
             long now = Player.Now();
             return server.content.List("leaderboard")

@@ -3,7 +3,10 @@
 // win, a surrender, a loss), an amount [min, max] of each reward type: the player's item of that tag gains it (a
 // currency's balance, "xp"); a first win also draws one reward entry (a shop entry) of each group of
 // match_reward_table_first_win, by weight. Experience raises the player's level as data/experience.json counts it,
-// and each level reached gives its reward entries and tells the player by a level_changed notification.
+// and each level reached gives its reward entries and tells the player by a level_changed notification. Cred
+// ("pvp_cred", never below 0) is the player's pvp_cred: its change is told by a pvp_cred_updated notification, the tier
+// of data/cred.json that it enters by pvp_tier_updated, and each prize of the season in play whose star power it
+// passes becomes the player's leaderboard reward quest (quest_created and leaderboard_reward notifications).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +18,7 @@ namespace GameServer
     public class MatchRewards
     {
         public const string XP = "xp";
+        public const string PVP_CRED = "pvp_cred";
         public const string INVENTORY_UPDATED = "inventory_updated";
         public const string LEVEL_CHANGED = "level_changed";
 
@@ -41,6 +45,7 @@ namespace GameServer
             bool won = (string)match["winner_id"] == player.id;
             bool firstWin = won && !server.store.matches.Values.Any(m => m != match && (string)m["winner_id"] == player.id
                 && (string)m["match_template_id"] == (string)mission["id"]);
+            int cred = player.pvp_cred;
             string table = firstWin ? "match_reward_first_win" : won ? "match_reward_win" : (bool)match["is_surrender"] ? "match_reward_surrender" : "match_reward_loss";
             foreach (JProperty reward in (mission[table] as JObject ?? new JObject()).Properties())
             {
@@ -53,6 +58,7 @@ namespace GameServer
                 foreach (JToken group in mission["match_reward_table_first_win"] ?? new JArray())
                     foreach (JToken reward in Grant(player, Draw((JArray)group))) given.Add(reward);
             foreach (JToken reward in LevelUp(player)) given.Add(reward);
+            if (player.pvp_cred != cred) CredChanged(player, cred);
             return given;
         }
 
@@ -63,7 +69,29 @@ namespace GameServer
             item["quantity"] = (long)item["quantity"] + amount;
             item["date_updated"] = Player.Now();
             if (tag == XP) player.xp = (int)(long)item["quantity"];
+            if (tag == PVP_CRED) item["quantity"] = player.pvp_cred = (int)Math.Max(0, (long)item["quantity"]);
             return item;
+        }
+
+        /// <summary>Tells the player of its cred, and of the tier and the season's prizes that the cred, once before, now reaches.</summary>
+        void CredChanged(Player player, int before)
+        {
+            player.AddItem(new[] { ItemCalls.NOTIFICATION, "pvp_cred_updated" }, 1, player.pvp_cred.ToString(), null);
+            int tier = server.content.List("cred").Where(t => (int)t["cred_entrance_requirement"] <= player.pvp_cred).Select(t => (int)t["tier"]).DefaultIfEmpty(0).Max();
+            if (tier != player.pvp_tier) player.AddItem(new[] { ItemCalls.NOTIFICATION, "pvp_tier_updated" }, 1, (player.pvp_tier = tier).ToString(), null);
+            foreach (JToken season in AccountCalls.InPlay(server).Where(board => (string)board["type"] == "season"))
+                foreach (JToken prize in season["reward_ids"].Where(r => (long)r["starpower"] >= before && (long)r["starpower"] < player.pvp_cred))
+                {
+                    JObject quest = new JObject
+                    {
+                        ["id"] = season["id"], ["type"] = "quest_leaderboard_reward", ["state"] = ItemCalls.QUEST_READY, ["activated"] = false, ["time_lock"] = 0,
+                        ["progress_goals"] = new JObject(), ["progress_tracked"] = new JObject(), ["price"] = new JObject(), ["metadata"] = new JObject(),
+                        ["reward_records"] = new JArray { (shop.Entry((string)prize["reward"]) ?? new JObject())["product_records"] ?? new JArray() }
+                    };
+                    string itemId = (string)player.AddItem(new[] { Progress.QUEST_MANAGER }, 1, quest.ToString(Newtonsoft.Json.Formatting.None), (string)season["id"])["item_id"];
+                    player.AddItem(new[] { ItemCalls.NOTIFICATION, "quest_created" }, 1, itemId, null);
+                    player.AddItem(new[] { ItemCalls.NOTIFICATION, "leaderboard_reward" }, 1, itemId, null);
+                }
         }
 
         /// <summary>One reward entry id of the group, drawn by weight.</summary>

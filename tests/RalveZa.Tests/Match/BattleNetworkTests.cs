@@ -122,6 +122,10 @@ namespace RalveZa.Tests
                 Assert.Equal(user, pvp.scene.GetInstance<IBattleNetworkMessageService>().gameOverStateData.winnerId);
                 Assert.Equal(user, match.state.winnerId);
                 Assert.Equal("[gameover," + user + ",5]", received.Last().data);
+                // The winner's cred rises (its notification read), the one who surrendered keeps none: the ranked board's order.
+                menu.GetInstance<INotificationService>().ForceNotificationPull();
+                Run(300, () => menu.GetInstance<IUserModel>().cred == 25);
+                Assert.Equal(0, server.store.players[second].pvp_cred);
 
                 pvp.opponent.Stop();
             }
