@@ -3,7 +3,7 @@ public class UISprite : UIBasicSprite
 {
     public UIAtlas atlas;
 
-    private string mSpriteName;
+    [UnityEngine.SerializeField] private string mSpriteName;
 
     public string spriteName
     {

@@ -23,44 +23,44 @@ namespace RalveZa.Tests
             StartTests.Run(300, () => won != null);
         }
 
+        /// <summary>Home's daily quests button, on the program started on the device: the quest's cell.</summary>
+        static DailyQuestCellView OpenDailyQuests(UISceneContext menu)
+        {
+            var navigation = menu.injectionBinder.GetInstance<INavigationService>();
+            StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS) && menu.injectionBinder.GetInstance<IQuestService>().DailyQuests().Count > 0);
+            UICamera.Notify(UnityEngine.GameObject.Find("home/DailyQuests"), "OnClick", null);
+            StartTests.Run(300, () => UnityEngine.Object.FindObjectOfType<DailyQuestCellView>() != null);
+            Assert.True(navigation.IsViewOnTop(ViewId.DAILY_QUEST));
+            return UnityEngine.Object.FindObjectOfType<DailyQuestCellView>();
+        }
+
         [Fact]
-        public void TheDailyQuestAdvancedByWinsIsRedeemedOnceForItsRewardAndIsThenCompleted()
+        public void HomesDailyQuestsListTheQuestAdvancedByWinsWhoseCellRedeemsItOnceMet()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                var menu = StartTests.StartToMenu();
+                string device = StartTests.NewDevice();
+                var menu = StartTests.StartToHome(device);
                 var quests = menu.injectionBinder.GetInstance<IQuestService>();
-                var notifications = menu.injectionBinder.GetInstance<INotificationService>();
-                StartTests.Run(300, () => quests.DailyQuests().Count > 0);
                 QuestVO daily = quests.DailyQuests().Single();
                 Assert.Equal("quest_win_2", daily.id);
-                Assert.Equal(0, daily.progress_tracked[GameServer.Progress.MATCH_WON]);
-                string itemId = daily.item_id;
-                bool? redeemed = null;
-                List<ItemVO> balance = null;
-                QuestRedeemedHandler redeem = (currency, items, quest, success) => { redeemed = success; balance = currency; };
+                // Not met yet, its cell's click redeems nothing.
+                UICamera.Notify(OpenDailyQuests(menu).gameObject, "OnClick", null);
+                StartTests.Run(100, () => false);
+                Assert.Equal(QuestConstants.QUEST_STATE_READY, quests.GetQuestForItem(daily.item_id).state);
 
+                // Two wins meet it: the program started again lists it met, and its cell's click redeems it.
                 WinMatch(menu);
-                notifications.ForceNotificationPull();
-                StartTests.Run(300, () => quests.GetQuestForItem(itemId).progress_tracked[GameServer.Progress.MATCH_WON] == 1);
-                quests.RedeemQuest(itemId, redeem);
-                StartTests.Run(300, () => redeemed != null);
-                Assert.False(redeemed);
+                WinMatch(menu);
+                StartTests.EndProgram();
+                menu = StartTests.StartToMenu(device);
+                quests = menu.injectionBinder.GetInstance<IQuestService>();
+                UICamera.Notify(OpenDailyQuests(menu).gameObject, "OnClick", null);
+                StartTests.Run(300, () => quests.GetQuestForItem(daily.item_id).state == QuestConstants.QUEST_STATE_COMPLETED);
 
-                WinMatch(menu);
-                notifications.ForceNotificationPull();
-                StartTests.Run(300, () => quests.GetQuestForItem(itemId).isQuestProgressFulfilled);
-                redeemed = null;
-                quests.RedeemQuest(itemId, redeem);
-                StartTests.Run(300, () => redeemed != null);
-                Assert.True(redeemed);
-                Assert.Equal(110, balance.Single(c => c.template_id == CurrencyType.CURRENCY_HARD_ID).quantity);
-                Assert.Equal(QuestConstants.QUEST_STATE_COMPLETED, quests.GetQuestForItem(itemId).state);
+                Assert.Equal(QuestConstants.QUEST_STATE_COMPLETED, quests.GetQuestForItem(daily.item_id).state);
+                Assert.Equal(110, (long)server.store.players[menu.injectionBinder.GetInstance<IUserModel>().id].Tagged(new[] { CurrencyType.CURRENCY_HARD_ID }).Single()["quantity"]);
                 Assert.Empty(quests.DailyQuests());
-                redeemed = null;
-                quests.RedeemQuest(itemId, redeem);
-                StartTests.Run(300, () => redeemed != null);
-                Assert.False(redeemed);
             }
         }
     }
