@@ -91,6 +91,7 @@ namespace RalveZa
             saveUserNameItemSignal.Dispatch();
             grantUnlockAcknowledgementItemSignal.Dispatch();
             questService.Init();
+            leaderboardService.Init();
             playerColorService.Init();
             messagePortalService.Init();
             xpService.Init();

@@ -1,25 +1,42 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The leaderboards as the menu asks for them, once the program has started and logged in.
+    /// The leaderboards as the nav bar's Leaderboards button opens them, once the program has started and logged in:
+    /// their ranked tab lists the players by cred (the
+    /// player alone here, with none); the casual tab, the tournament running now, shows the player's row with the prize
+    /// of its rank.
     /// </summary>
     [Collection("BattleCore")]
     public class LeaderboardTests
     {
         [Fact]
-        public void TheRankedLeaderboardInPlayRanksThePlayersAndFindsThePlayer()
+        public void TheNavBarsLeaderboardsRankedTabListsThePlayersRowWithItsCred()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                var leaderboards = StartTests.StartToMenu().injectionBinder.GetInstance<ILeaderboardService>();
-                LeaderboardModel model = null;
-                leaderboards.RefreshActiveLeaderboards().Then(vos => leaderboards.GetInitialLeaderboardScores(LeaderboardService.LEADERBOARD_TYPE_RANKED, (m, success) => model = m));
-                StartTests.Run(300, () => model != null);
+                var menu = StartTests.StartToHome();
+                var navigation = menu.injectionBinder.GetInstance<INavigationService>();
+                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Leaderboards"), "OnClick", null);
+                StartTests.Run(300, () => navigation.IsViewOnTop(ViewId.LEADERBOARD));
+                Assert.True(navigation.IsViewOnTop(ViewId.LEADERBOARD));
+                LeaderboardView view = Object.FindObjectOfType<LeaderboardView>();
+                UICamera.Notify(view.secondLeaderboardInputDetectable.gameObject, "OnClick", null);
+                StartTests.Run(300, () => view.gridView.GetComponentInChildren<LeaderboardScoreCellView>() != null);
 
-                Assert.Equal("Ranked", model.leaderboardVO.name);
-                Assert.True(model.containsUser);
+                LeaderboardScoreCellView row = view.gridView.GetComponentsInChildren<LeaderboardScoreCellView>().Single();
+                Assert.Equal(server.store.players[menu.injectionBinder.GetInstance<IUserModel>().id].name, row.userIdLabel.localizedText);
+                Assert.Equal("0", row.scoreLabel.localizedText);
+
+                UICamera.Notify(view.firstLeaderboardInputDetectable.gameObject, "OnClick", null);
+                StartTests.Run(300, () => view.strikesLocalPlayerScore.userIdLabel.localizedText == row.userIdLabel.localizedText);
+                Assert.Equal(row.userIdLabel.localizedText, view.strikesLocalPlayerScore.userIdLabel.localizedText);
+                LeaderboardVO tournament = menu.injectionBinder.GetInstance<ILeaderboardService>().GetCachedLeaderboard(LeaderboardService.LEADERBOARD_TYPE_CASUAL).leaderboardVO;
+                Assert.InRange(menu.injectionBinder.GetInstance<IServerTimeService>().GetServerTimeSinceEpoch(), tournament.date_begin, tournament.date_end - 1);
             }
         }
     }

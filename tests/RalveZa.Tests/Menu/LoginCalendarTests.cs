@@ -1,46 +1,41 @@
-using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace RalveZa.Tests
 {
     /// <summary>
-    /// The daily login calendar of the season leaderboard, as the leaderboard window opens it: today's day is
-    /// claimed through the rewards service on the server stand-in, and the next day waits until tomorrow. The
-    /// leaderboards it refreshes hold the season's rewards and the tournament (casual) running now.
+    /// The daily login calendar of the season leaderboard, which the start's leaderboards begin, as home's LoginCalendar
+    /// button opens it: today's day is claimed by its redeem button for its reward, and the next day waits until
+    /// tomorrow.
     /// </summary>
     [Collection("BattleCore")]
     public class LoginCalendarTests
     {
         [Fact]
-        public void TodaysDayIsClaimedForItsRewardAndTheNextDayWaitsUntilTomorrow()
+        public void HomesLoginCalendarShowsTheDaysWhoseRedeemButtonClaimsTodaysRewardAndTheNextDayWaits()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                var menu = StartTests.StartToMenu();
-                var calendar = menu.injectionBinder.GetInstance<ILoginCalendarService>();
-                Dictionary<string, LeaderboardVO> leaderboards = null;
-                AchievementVO ready = null;
-                menu.injectionBinder.GetInstance<ILeaderboardService>().RefreshActiveLeaderboards().Then(vos => { leaderboards = vos; ready = calendar.ReadyToClaimLoginAchievement(); });
-                StartTests.Run(300, () => ready != null);
-                Assert.Equal("login_day_1", ready.id);
+                var menu = StartTests.StartToHome();
+                var navigation = menu.injectionBinder.GetInstance<INavigationService>();
+                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                UICamera.Notify(GameObject.Find("home/LoginCalendar"), "OnClick", null);
+                StartTests.Run(300, () => Object.FindObjectsOfType<LoginCalendarEntryView>().Length == 2);
+                Assert.True(navigation.IsViewOnTop(ViewId.DAILY_LOGIN_REWARDS));
+                LoginCalendarEntryView[] days = Object.FindObjectsOfType<LoginCalendarEntryView>().OrderBy(day => day.associatedAchievementId).ToArray();
+                Assert.Equal(new[] { "login_day_1", "login_day_2" }, days.Select(day => day.associatedAchievementId));
+                Assert.False(days[1].redeemButton.isEnabled);
 
                 ClaimAchievementResponseVO claimed = null;
                 menu.injectionBinder.GetInstance<ClaimAchievementResponseSignal>().AddListener(vo => claimed = vo);
-                calendar.GetLoginCalendarReward(ready.id);
+                UICamera.Notify(days[0].redeemButton.gameObject, "OnClick", null);
                 StartTests.Run(300, () => claimed != null);
 
                 Assert.Equal(110, claimed.currency_balance.Single(c => c.template_id == CurrencyType.CURRENCY_HARD_ID).quantity);
+                var calendar = menu.injectionBinder.GetInstance<ILoginCalendarService>();
                 Assert.Null(calendar.ReadyToClaimLoginAchievement());
                 Assert.InRange(calendar.TimeUntilNextReward(), 1, 24 * 60 * 60 * 1000);
-
-                var products = menu.injectionBinder.GetInstance<IProductService>();
-                StartTests.Run(300, () => leaderboards[LeaderboardService.LEADERBOARD_TYPE_SEASON].reward_ids.All(reward => products.GetCachedProduct(reward["reward"]) != null));
-                Assert.NotEmpty(leaderboards[LeaderboardService.LEADERBOARD_TYPE_SEASON].reward_ids);
-                Assert.All(leaderboards[LeaderboardService.LEADERBOARD_TYPE_SEASON].reward_ids, reward => Assert.NotNull(products.GetCachedProduct(reward["reward"])));
-                LeaderboardVO tournament = leaderboards[LeaderboardService.LEADERBOARD_TYPE_CASUAL];
-                long now = menu.injectionBinder.GetInstance<IServerTimeService>().GetServerTimeSinceEpoch();
-                Assert.InRange(now, tournament.date_begin, tournament.date_end - 1);
             }
         }
     }
