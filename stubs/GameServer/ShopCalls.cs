@@ -4,7 +4,8 @@
 // its currencies; a store's receipt is not verified here, so a purchase paid through a store is answered unpaid.
 // What a purchase grants goes to the balance whose template it names, else becomes an item tagged as the game
 // data's product catalog tags its product; a gacha pack of the game data's gacha-info is drawn as it is granted
-// (its contents are the item's data, which gacha/open gives).
+// (its contents are the item's data, which gacha/open gives). An entry that an inbox message of the player names as
+// its attachment (its data's metadata "product_entry_id") is collected once a message: then refused.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,7 @@ namespace GameServer
         public const string SHOP = "shop.json";
         public const string RECEIPT_PREFIX = "receipt-";
         public const string CURRENCY_SOFT = "currency_soft";
+        public const string INBOX_MESSAGE = "inbox_message";
         // The item kinds of a unit's skin and of a senso's (the client's inventory categories), which begin their ids.
         public const string UNIT_SKIN = "unit_skin";
         public const string SENSO_SKIN = "unit_senso_skin";
@@ -75,10 +77,15 @@ namespace GameServer
             Dictionary<string, int> price = Price(entry["price"]);
             if (payment.Any(p => !price.ContainsKey(p.Key) || price[p.Key] != p.Value) || (payment.Count == 0 && price.Values.Any(v => v > 0)))
                 return Server.Fail("invalid_payment", "The payment is not the price of " + (string)entry["id"]);
+            List<JObject> messages = call.player.Tagged(new[] { INBOX_MESSAGE })
+                .Where(m => (string)JObject.Parse((string)m["data"] ?? "{}")["metadata"]?["product_entry_id"] == (string)entry["id"]).ToList();
+            JObject message = messages.FirstOrDefault(m => m["metadata"]["collected"] == null);
+            if (messages.Count > 0 && message == null) return Server.Fail("already_collected", "The attachment of the message was collected");
             long quantity = Math.Max(1, (long?)call.data["quantity"] ?? 1);
             if (!call.player.Pay(payment.Where(p => p.Value > 0).ToDictionary(p => p.Key, p => (int)(p.Value * quantity))))
                 return Server.Fail("insufficient_funds", "Not enough currency");
 
+            if (message != null) message["metadata"]["collected"] = Player.Now().ToString();
             JObject reply = Server.Ok();
             reply["inventory_items"] = Grant(call.player, entry["product_records"], quantity);
             reply["updated_inventory_items"] = new JArray();
