@@ -69,7 +69,7 @@ namespace GameServer
             item["quantity"] = (long)item["quantity"] + amount;
             item["date_updated"] = Player.Now();
             if (tag == XP) player.xp = (int)(long)item["quantity"];
-            if (tag == PVP_CRED) item["quantity"] = player.pvp_cred = (int)Math.Max(0, (long)item["quantity"]);
+            if (tag == PVP_CRED) item["quantity"] = player.pvp_cred = (int)Math.Max(0, player.pvp_cred + amount);
             return item;
         }
 
