@@ -54,6 +54,50 @@ namespace RalveZa.Tests
                 Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" },
                     match.state.playerStates[user].Hq.associatedUnitBuilding.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
                 Assert.Contains("JET", match.state.playerStates[user].units.Select(unit => unit.unitClass));
+
+                // The factory bar's grunt, then a tile twice (its preview, then the confirmation): the grunt on the board, its cost taken.
+                PlayerStateModel player = match.state.playerStates[user];
+                RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;
+                StartTests.Run(300, () => bar.buttons.Count > 0);
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                int funds = player.funds;
+                UICamera.Notify(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT").gameObject, "OnClick", null);
+                PlayerLoop.Run(10);
+                TileModel tile = match.map.grid.GetTileAt(2, 0);
+                select.Dispatch(tile);
+                PlayerLoop.Run(10);
+                select.Dispatch(tile);
+                StartTests.Run(600, () => tile.unit != null);
+                Assert.Equal("GRUNT", tile.unit.unitClass);
+                Assert.Equal(funds - 2, player.funds);
+
+                // The deck's superpowers on the bar; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
+                Assert.Equal(new[] { "superpower-bomb", "superpower-laser" }, bar.buttons.OfType<HudSuperPowerActionButtonView>().Select(b => b.superPowerId).OrderBy(id => id));
+                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+                UICamera.Notify(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb").gameObject, "OnClick", null);
+                PlayerLoop.Run(10);
+                select.Dispatch(enemy.currentTile);
+                PlayerLoop.Run(10);
+                select.Dispatch(enemy.currentTile);
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                Assert.Equal(enemy.hpMax - 4, enemy.hp);
+                Assert.Equal(funds - 2 - 3, player.funds);
+            }
+        }
+
+        [Fact]
+        public void TheDecksArtilleryFiresAtRangeThroughTheHudsTileSelection()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                MatchModel match = Start(StartTests.StartToMenu().injectionBinder, "practice_deck_1");
+                // The artillery, three tiles from the CPU's grunt: its tile, then the grunt's twice (the preview, the confirmation).
+                UnitModel artillery = match.map.grid.GetTileAt(3, 4).unit, enemy = match.map.grid.GetTileAt(6, 4).unit;
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                foreach (TileModel tile in new[] { artillery.currentTile, enemy.currentTile, enemy.currentTile }) { select.Dispatch(tile); PlayerLoop.Run(10); }
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                Assert.Equal(enemy.hpMax - artillery.attackComponent.damage, enemy.hp);
+                Assert.Same(artillery, match.map.grid.GetTileAt(3, 4).unit);
             }
         }
 
@@ -62,20 +106,18 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
                 IMissionDataProvider missions = menu.GetInstance<IMissionDataProvider>();
                 // The bots BattleCreationMediator lists: shown in the friends list, with a practice mission.
                 Assert.Contains(menu.GetInstance<ISparkProfileDataProvider>().GetListData(),
                     bot => bot.displaysInFriendsList && missions.Filter(MissionVO.PRACTICE_MODE_META_KEY, bot.id).Any(mission => mission.id == "practice_1"));
 
-                // The menu's random mission button, clicked.
-                GameObject go = new GameObject("random mission");
-                go.SetActive(false);
-                go.transform.SetParent(UISceneRoot.instance.transform);
-                RandomMissionButtonView view = go.AddComponent<RandomMissionButtonView>();
-                view.button = go.AddComponent<BasicButtonView>();
-                go.SetActive(true);
-                view.button.onClickedSignal.Dispatch(view.button);
+                // The battles menu's random mission button, clicked: home's Battles button opens the menu.
+                INavigationService navigation = menu.GetInstance<INavigationService>();
+                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                UICamera.Notify(GameObject.Find("home/Battles"), "OnClick", null);
+                StartTests.Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                UICamera.Notify(GameObject.Find("battles_menu/RandomMission"), "OnClick", null);
 
                 IMatchService matches = menu.GetInstance<IMatchService>();
                 StartTests.Run(300, () => matches.GetPracticeMatches().Count == 1);
