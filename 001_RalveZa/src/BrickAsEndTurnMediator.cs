@@ -146,8 +146,8 @@ public class BrickAsEndTurnMediator : ListenerMediator
     {
         if (currentMatchService != null && currentMatchService.currentMatch != null)
         {
-            if (currentMatchService.currentMatch.state.currentPlayerState.id != matchPlayers.localPlayer.id &&
-                visible)
+            if (visible &&
+                currentMatchService.currentMatch.state.currentPlayerState.id != matchPlayers.localPlayer.id)
             {
                 return;
             }
