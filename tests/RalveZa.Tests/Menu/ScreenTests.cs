@@ -10,23 +10,105 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class ScreenTests
     {
+        static void Click(GameObject button, Func<bool> until = null)
+        {
+            UICamera.Notify(button, "OnClick", null);
+            StartTests.Run(100, until ?? (() => false));
+        }
+
+        static INavigationService Home(UISceneContext menu)
+        {
+            INavigationService navigation = menu.injectionBinder.GetInstance<INavigationService>();
+            StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+            return navigation;
+        }
+
         [Fact]
         public void HomeOpensAfterTheStartAndItsBattlesButtonOpensTheBattlesMenuFromWhichBackReturnsHome()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                INavigationService navigation = StartTests.StartToHome().injectionBinder.GetInstance<INavigationService>();
-                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                INavigationService navigation = Home(StartTests.StartToHome());
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<HQMenuMediator>());
 
-                UICamera.Notify(GameObject.Find("home/Battles"), "OnClick", null);
-                StartTests.Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                Click(GameObject.Find("home/Battles"), () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
                 Assert.True(navigation.IsViewOnTop(ViewId.BATTLESMENU));
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<BattlesMenuMediator>());
 
-                UICamera.Notify(GameObject.Find("info_bar/BackButton"), "OnClick", null);
-                StartTests.Run(100, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+
+                // The info bar's profile button opens the player's profile from the server; back closes it.
+                PlayerProfileDetailView profile = GameObject.Find("info_bar/ProfileDetail").GetComponent<PlayerProfileDetailView>();
+                Click(GameObject.Find("info_bar/Profile/Button"));
+                Assert.Equal("Player 1", profile.detailPlayerNameLabel.localizedText);
+                Click(GameObject.Find("info_bar/BackButton"));
+                Assert.False(profile.info.activeInHierarchy);
+                Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+
+                // The world map's lock (no level unlocks it) tells its level in the contextual dialog.
+                Click(GameObject.Find("home/Campaign"), () => navigation.IsViewOnTop(ViewId.CAMPAIGN_WORLD_MAP));
+                Click(GameObject.Find("campaign_world_map/Lock"), () => navigation.IsViewOnTop(ViewId.CONTEXTUAL_DIALOG));
+                Assert.Equal("UNLOCK_AT_LEVEL", navigation.GetTopViewMeta().view.GetComponent<ContextualDialogView>().descriptionLabel.localizedText);
+            }
+        }
+
+        [Fact]
+        public void TheSettingsTogglesTurnSoundAndMusicOffAndTheChosenLanguageIsKeptAcrossAStart()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                string device = StartTests.NewDevice();
+                INavigationService navigation = Home(StartTests.StartToHome(device));
+                Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.GAME_SETTINGS));
+                GameSettingsView settings = navigation.GetTopViewMeta().view.GetComponent<GameSettingsView>();
+                Click(settings.SoundFxInputDetectable.gameObject);
+                Click(settings.MusicInputDetectable.gameObject);
+                Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsInt.AUDIO_SOUNDFX_ON.key));
+                Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsInt.AUDIO_MUSIC_ON.key));
+                Click(settings.languageSettingsInputDetectable.gameObject);
+                Click(settings.languageSettingsView.frenchInputDetectable.gameObject, () => PlayerPrefs.GetString("Language") == "fr");
+                Assert.Equal("fr", PlayerPrefs.GetString("Language"));
+
+                StartTests.EndProgram();
+                navigation = Home(StartTests.StartToMenu(device));
+                Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.GAME_SETTINGS));
+                settings = navigation.GetTopViewMeta().view.GetComponent<GameSettingsView>();
+                Assert.False(settings.soundCheckbox.value);
+                Click(settings.languageSettingsInputDetectable.gameObject);
+                Assert.True(settings.languageSettingsView.frenchToggle.value);
+                // Only English is served: the French choice shows the default language.
+                Assert.Equal("en", Localization.language);
+            }
+        }
+
+        [Fact]
+        public void AWonMatchShowsTheLevelUpUntilItsOkAndItsAchievementIsClaimedFromItsCell()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                UISceneContext menu = StartTests.StartToHome();
+                INavigationService navigation = Home(menu);
+                var opponent = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
+                MatchVO created = null;
+                menu.injectionBinder.GetInstance<IMatchService>().CreatePVPMatch(menu.injectionBinder.GetInstance<IMissionDataProvider>()["pvp_1"], opponent.login.turbo_user_id, match => created = match, error => Assert.Fail(error));
+                StartTests.Run(300, () => created != null);
+                opponent.ExecuteRequest(new CompleteMatchRequestVO(created.match_id, MatchServerState.COMPLETED_SURRENDER, menu.injectionBinder.GetInstance<IUserModel>().id, true));
+                menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
+                LevelUpView levelUp = GameObject.Find("level_up").GetComponent<LevelUpView>();
+                StartTests.Run(300, () => levelUp.presentable.isVisible);
+                Assert.Equal("2", levelUp.levelLabel.localizedText);
+                Click(levelUp.okButton.gameObject);
+                Assert.False(levelUp.presentable.isVisible);
+
+                // The achievements' mediator lists them on its screen's enable, the first one coming before its injection.
+                Click(GameObject.Find("home/Achievements"), () => navigation.IsViewOnTop(ViewId.ACHIEVEMENTS));
+                Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Click(GameObject.Find("home/Achievements"), () => navigation.IsViewOnTop(ViewId.ACHIEVEMENTS));
+                NewAchievementsCellView cell = navigation.GetTopViewMeta().view.GetComponentInChildren<NewAchievementsCellView>();
+                var rewards = menu.injectionBinder.GetInstance<IRewardsService>();
+                Click(cell.collectButton.gameObject, () => rewards.IsClaimedAchievement(cell.associatedAchievementVo));
+                Assert.True(rewards.IsClaimedAchievement(cell.associatedAchievementVo));
             }
         }
     }
