@@ -36,16 +36,19 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 13);
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
 
-                // The artillery's customization (as its customize button opens it) lists its skin, recruited by the
-                // action button at the price of the card that sells it.
+                // The artillery's customization (dispatched by hand: nothing gives a customize button its unit) lists
+                // its skin, recruited by the action button at the price of the card that sells it, and equipped.
                 menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(Card("Inventory", "ARTILLERY").collectionButton.buttonData.entityUpgrade);
                 UnitCustomizationMenuView customization = null;
                 StartTests.Run(100, () => (customization = Object.FindObjectOfType<UnitCustomizationMenuView>()) != null && customization.skinIds != null);
                 Assert.Equal(new[] { "unit_skin_artillery" }, customization.skinIds);
                 Assert.Equal(0, customization.focussedSkinIndex);
+                string equipped = null;
+                menu.injectionBinder.GetInstance<UnitEquippedSignal>().AddListener((skin, recruited) => equipped = skin + recruited);
                 UICamera.Notify(customization.infoPanel.actionButton.gameObject, "OnClick", null);
-                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5);
+                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5 && equipped != null);
                 Assert.Equal(1000 - 80 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
+                Assert.Equal("unit_skin_artilleryTrue", equipped);
                 UICamera.Notify(GameObject.Find("info_bar/BackButton"), "OnClick", null);
                 PlayerLoop.Run(30);
 
