@@ -101,6 +101,7 @@ namespace RalveZa {
             RegisterListener<InputDetectable>(view.firstLeaderboardInputDetectable.inputClickSignal, OnFirstLeaderboard);
             RegisterListener<InputDetectable>(view.secondLeaderboardInputDetectable.inputClickSignal, OnSecondLeaderboard);
             RegisterListener<InputDetectable>(view.loginCalendarInputDetectable.inputClickSignal, OnLoginCalendar);
+            RegisterListener<InputDetectable>(view.claimPrizeInputDetectable.inputClickSignal, OnClaimPrize);
         }
 
         protected override void OnConfigReady() {
@@ -126,6 +127,8 @@ namespace RalveZa {
             leaderboardService.RefreshActiveLeaderboards().Then((Dictionary<string, LeaderboardVO> leaderboardVOs) => {
                 if (view.isTournamentWindow) {
                     ShowCasualLeaderboard();   
+                } else if (leaderboardService.IsPrizeReadyToClaim()) {
+                    view.ShowClaimPanel(leaderboardService.GetPrizeRank(), leaderboardService.GetPrizeInfoString());
                 } else if (loginCalendarService.IsLoginCalendarRewardReady()) {
                     OnLoginCalendar(null);
                 } else {
@@ -256,6 +259,20 @@ namespace RalveZa {
             view.loginCalendarTabHighlight.SetActive(true);
             currentLeaderboardType = LeaderboardService.LEADERBOARD_TYPE_SEASON;
             this.SetupCurrentModel(LeaderboardService.LEADERBOARD_TYPE_SEASON, true, true);
+        }
+
+        /// <summary>
+        /// The claim panel's button redeems the prize; the balance goes to the info bar with a trail, the nav bar's
+        /// button loses its marker and the ranked board shows.
+        /// </summary>
+        private void OnClaimPrize(InputDetectable input) {
+            view.claimPrizeInputDetectable.GetComponent<BasicButtonView>().SetButtonEnabled(false);
+            leaderboardService.ClaimPrize((balance, items, rewardRecords, success) => {
+                trailsService.SetUpdateBalance(balance);
+                trailsService.PlayProfileTrail(view.currencyPrefab, TrailType.HardCurrency, dupSource: true);
+                leaderboardResetButtonSignal.Dispatch();
+                ShowRankedLeaderboard();
+            });
         }
 
         private void OnSelectLeaderboard(int index) {

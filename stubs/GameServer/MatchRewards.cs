@@ -6,7 +6,8 @@
 // and each level reached gives its reward entries and tells the player by a level_changed notification. Cred
 // ("pvp_cred", never below 0) is the player's pvp_cred: its change is told by a pvp_cred_updated notification, the tier
 // of data/cred.json that it enters by pvp_tier_updated, and each prize of the season in play whose star power it
-// passes becomes the player's leaderboard reward quest (quest_created and leaderboard_reward notifications).
+// passes becomes the player's leaderboard reward quest (quest_created and leaderboard_reward notifications), which
+// tracks the player's rank on the ranked board then.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,7 +86,7 @@ namespace GameServer
                     JObject quest = new JObject
                     {
                         ["id"] = season["id"], ["type"] = "quest_leaderboard_reward", ["state"] = ItemCalls.QUEST_READY, ["activated"] = false, ["time_lock"] = 0,
-                        ["progress_goals"] = new JObject(), ["progress_tracked"] = new JObject(), ["price"] = new JObject(), ["metadata"] = new JObject(),
+                        ["progress_goals"] = new JObject(), ["progress_tracked"] = new JObject { ["rank"] = server.store.players.Values.Count(p => p.pvp_cred > player.pvp_cred) + 1 }, ["price"] = new JObject(), ["metadata"] = new JObject(),
                         ["reward_records"] = new JArray { (shop.Entry((string)prize["reward"]) ?? new JObject())["product_records"] ?? new JArray() }
                     };
                     string itemId = (string)player.AddItem(new[] { Progress.QUEST_MANAGER }, 1, quest.ToString(Newtonsoft.Json.Formatting.None), (string)season["id"])["item_id"];

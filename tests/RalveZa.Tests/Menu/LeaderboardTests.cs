@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,7 @@ namespace RalveZa.Tests
     /// The leaderboards as the nav bar's Leaderboards button opens them, once the program has started and logged in:
     /// their ranked tab lists the players by cred (the
     /// player alone here, with none); the casual tab, the tournament running now, shows the player's row with the prize
-    /// of its rank.
+    /// of its rank. A season prize that the player's cred passes shows in the claim panel, whose button claims it.
     /// </summary>
     [Collection("BattleCore")]
     public class LeaderboardTests
@@ -37,6 +38,37 @@ namespace RalveZa.Tests
                 Assert.Equal(row.userIdLabel.localizedText, view.strikesLocalPlayerScore.userIdLabel.localizedText);
                 LeaderboardVO tournament = menu.injectionBinder.GetInstance<ILeaderboardService>().GetCachedLeaderboard(LeaderboardService.LEADERBOARD_TYPE_CASUAL).leaderboardVO;
                 Assert.InRange(menu.injectionBinder.GetInstance<IServerTimeService>().GetServerTimeSinceEpoch(), tournament.date_begin, tournament.date_end - 1);
+            }
+        }
+
+        [Fact]
+        public void ASeasonPrizeThatTheCredPassesIsClaimedByTheClaimPanelsButton()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                var menu = StartTests.StartToHome();
+                GameServer.Player player = server.store.players[menu.injectionBinder.GetInstance<IUserModel>().id];
+                // Five PvP matches that a second player surrenders, completed as its device does: 125 cred, past the season's 100.
+                ServerNetwork other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
+                for (int match = 0; match < 5; match++)
+                {
+                    var create = new CreateMatchRequestVO(MatchType.PVP, "map_1", player.id, null, new Dictionary<string, string>(), "pvp_1");
+                    create.onSuccess = created => other.ExecuteRequest(new CompleteMatchRequestVO(created.matches[0].match_id, MatchServerState.COMPLETED_SURRENDER, player.id, true));
+                    other.ExecuteRequest(create);
+                }
+                var leaderboards = menu.injectionBinder.GetInstance<ILeaderboardService>();
+                menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
+                StartTests.Run(300, () => leaderboards.IsPrizeReadyToClaim());
+                long hard = (long)player.Tagged(new[] { CurrencyType.CURRENCY_HARD_ID }).Single()["quantity"];
+
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Leaderboards"), "OnClick", null);
+                LeaderboardView view = null;
+                StartTests.Run(300, () => (view = Object.FindObjectOfType<LeaderboardView>()) != null && view.claimPrizePanel.activeSelf);
+                Assert.True(view.claimPrizePanel.activeSelf);
+                UICamera.Notify(view.claimPrizeInputDetectable.gameObject, "OnClick", null);
+                StartTests.Run(300, () => !leaderboards.IsPrizeReadyToClaim() && view.gridView.gameObject.activeSelf);
+                Assert.False(leaderboards.IsPrizeReadyToClaim());
+                Assert.Equal(hard + 10, (long)player.Tagged(new[] { CurrencyType.CURRENCY_HARD_ID }).Single()["quantity"]);
             }
         }
     }
