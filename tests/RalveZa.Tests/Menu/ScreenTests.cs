@@ -144,6 +144,14 @@ namespace RalveZa.Tests
                 StartTests.Run(100, () => done != null);
                 Assert.False(done);
                 Assert.Equal(110, hard());
+
+                // The progression's news opens it: a button for each tier, whose click shows the tier's units.
+                MessagePortalEntryView news = Array.Find(UnityEngine.Object.FindObjectsOfType<MessagePortalEntryView>(), entry => entry.headlineLabel.localizedText == "Progression");
+                Click(news.buttonInputDetectable.gameObject, () => navigation.IsViewOnTop(ViewId.PROGRESSION));
+                TierProgressionView progression = navigation.GetTopViewMeta().view.GetComponent<TierProgressionView>();
+                Click(progression.progressionRewardViews[1].baseButton.gameObject);
+                Assert.Equal("Veteran", progression.tierRewardsView.tierTitleLabel.localizedText);
+                Assert.Equal(3, progression.tierRewardsView.unitContainerGrid.transform.childCount);
             }
         }
     }
