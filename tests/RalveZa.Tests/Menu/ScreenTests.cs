@@ -145,13 +145,15 @@ namespace RalveZa.Tests
                 Assert.False(done);
                 Assert.Equal(110, hard());
 
-                // The progression's news opens it: a button for each tier, whose click shows the tier's units.
+                // The progression's news opens it: a button for each tier, whose click lists the tier's units; a unit's card opens its info.
                 MessagePortalEntryView news = Array.Find(UnityEngine.Object.FindObjectsOfType<MessagePortalEntryView>(), entry => entry.headlineLabel.localizedText == "Progression");
                 Click(news.buttonInputDetectable.gameObject, () => navigation.IsViewOnTop(ViewId.PROGRESSION));
                 TierProgressionView progression = navigation.GetTopViewMeta().view.GetComponent<TierProgressionView>();
                 Click(progression.progressionRewardViews[1].baseButton.gameObject);
                 Assert.Equal("Veteran", progression.tierRewardsView.tierTitleLabel.localizedText);
                 Assert.Equal(3, progression.tierRewardsView.unitContainerGrid.transform.childCount);
+                Click(progression.tierRewardsView.unitContainerGrid.transform.GetChild(0).gameObject);
+                Assert.True(progression.infoUpgradeWindow.IsMoreInfoOpen());
             }
         }
     }
