@@ -1,6 +1,8 @@
 // Stand-in of the Unity engine (not rebuilt): Animator and the animation assets. It holds its parameters
 // and the state it was told to play. With no clips here a played state lasts no time: it is the current
-// state in the frame it is played and the next one, then the animator is in no state.
+// state in the frame it is played and the next one, then the animator is in no state. A controller (an editor
+// asset, here a placeholder .asset) holds only its transitions: a trigger set on an animator whose controller
+// has a transition for it plays that transition's state, which then stays current until another is played.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -28,8 +30,8 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            bool playing = state != null && Time.frameCount <= stateFrame + 1;
-            return new AnimatorStateInfo(playing ? state : null, playing ? 0f : 1f);
+            bool playing = Time.frameCount <= stateFrame + 1, held = runtimeAnimatorController != null && runtimeAnimatorController.transitions.Length > 0;
+            return new AnimatorStateInfo(state != null && (playing || held) ? state : null, playing ? 0f : 1f);
         }
 
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
@@ -37,7 +39,12 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+        public void SetTrigger(string name)
+        {
+            AnimatorTransition transition = runtimeAnimatorController == null ? null : runtimeAnimatorController.transitions.FirstOrDefault(t => t.trigger == name);
+            if (transition != null) Play(transition.state);
+            else parameters[StringToHash(name)] = true;
+        }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is bool && (bool)v; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is float ? (float)v : 0f; }
@@ -73,7 +80,18 @@ namespace UnityEngine
         public int nameHash { get { return 0; } }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    // A controller's transitions, each from any state: the trigger that takes it and the state it leads to.
+    public class RuntimeAnimatorController : ScriptableObject
+    {
+        public AnimatorTransition[] transitions = new AnimatorTransition[0];
+    }
+
+    [System.Serializable]
+    public class AnimatorTransition
+    {
+        public string trigger;
+        public string state;
+    }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {

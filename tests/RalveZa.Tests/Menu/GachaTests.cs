@@ -46,7 +46,13 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => box.numOwnedGachas == 1);
                 UICamera.Notify(box.inputDetectable.gameObject, "OnPress", true);
                 UICamera.Notify(box.inputDetectable.gameObject, "OnPress", false);
-                StartTests.Run(300, () => !player.Tagged(new[] { InventoryCategory.GACHA.id }).Any());
+                StartTests.Run(300, () => box.modelScalerView.HasUnit());
+                Assert.Empty(player.Tagged(new[] { InventoryCategory.GACHA.id }));
+                Assert.True(box.rewardCollectInputDetectable.gameObject.activeSelf);
+                // Its collect ends the opening: the box is shown again, none owned.
+                UICamera.Notify(box.rewardCollectInputDetectable.gameObject, "OnClick", null);
+                StartTests.Run(300, () => box.boxParent.gameObject.activeSelf && !box.rewardRoot.activeSelf);
+                Assert.Equal(0, box.numOwnedGachas);
                 Assert.Equal(1000 - 200 + 2 * gacha.coins, (long)player.Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_SOFT_ID)["quantity"]);
             }
         }
