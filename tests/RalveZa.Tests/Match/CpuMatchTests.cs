@@ -23,7 +23,8 @@ namespace RalveZa.Tests
             UICamera.Notify(button.gameObject, "OnClick", null);
         }
 
-        private static void Tap(TileSelectedSignal select, params TileModel[] tiles)
+        /// <summary>Taps on tiles through the HUD's tile selection, ten frames apart.</summary>
+        internal static void Tap(TileSelectedSignal select, params TileModel[] tiles)
         {
             foreach (TileModel tile in tiles)
             {

@@ -64,9 +64,7 @@ namespace RalveZa.Tests
                 UICamera.Notify(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT").gameObject, "OnClick", null);
                 PlayerLoop.Run(10);
                 TileModel tile = match.map.grid.GetTileAt(2, 0);
-                select.Dispatch(tile);
-                PlayerLoop.Run(10);
-                select.Dispatch(tile);
+                CpuMatchTests.Tap(select, tile, tile);
                 StartTests.Run(600, () => tile.unit != null);
                 Assert.Equal("GRUNT", tile.unit.unitClass);
                 Assert.Equal(funds - 2, player.funds);
@@ -76,16 +74,14 @@ namespace RalveZa.Tests
                 UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
                 UICamera.Notify(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb").gameObject, "OnClick", null);
                 PlayerLoop.Run(10);
-                select.Dispatch(enemy.currentTile);
-                PlayerLoop.Run(10);
-                select.Dispatch(enemy.currentTile);
+                CpuMatchTests.Tap(select, enemy.currentTile, enemy.currentTile);
                 StartTests.Run(600, () => enemy.hp < enemy.hpMax);
                 Assert.Equal(enemy.hpMax - 4, enemy.hp);
                 Assert.Equal(funds - 2 - 3, player.funds);
 
                 // The artillery, three tiles from the CPU's grunt, fires from where it stands: its tile, then the grunt's twice.
                 UnitModel artillery = match.map.grid.GetTileAt(3, 4).unit;
-                foreach (TileModel target in new[] { artillery.currentTile, enemy.currentTile, enemy.currentTile }) { select.Dispatch(target); PlayerLoop.Run(10); }
+                CpuMatchTests.Tap(select, artillery.currentTile, enemy.currentTile, enemy.currentTile);
                 StartTests.Run(600, () => enemy.hp < enemy.hpMax - 4);
                 Assert.Equal(enemy.hpMax - 4 - artillery.attackComponent.damage, enemy.hp);
                 Assert.Same(artillery, match.map.grid.GetTileAt(3, 4).unit);

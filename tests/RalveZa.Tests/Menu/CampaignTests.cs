@@ -52,14 +52,14 @@ namespace RalveZa.Tests
                 UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
                 TileModel loot = match.state.loot.Single().currentTile;
                 TileModel halfway = loot.position.x == 4 ? match.map.grid.GetTileAt(3, 2) : match.map.grid.GetTileAt(2, 3);
-                foreach (TileModel tile in new[] { grunt.currentTile, halfway, halfway }) { select.Dispatch(tile); PlayerLoop.Run(10); }
+                CpuMatchTests.Tap(select, grunt.currentTile, halfway, halfway);
                 StartTests.Run(600, () => grunt.currentTile == halfway);
                 // The end turn, confirmed (the tank has not moved); the CPU's turn ends.
                 Tap("match_hud/EndTurn/Button");
                 Tap("match_hud/EndTurn/Button");
                 StartTests.Run(9000, () => match.state.currentTurn == 2 && CpuMatchTests.FlowState() is BattleFlowPlayerTurnState);
                 int funds = match.state.playerStates[user].funds;
-                foreach (TileModel tile in new[] { grunt.currentTile, loot, loot }) { select.Dispatch(tile); PlayerLoop.Run(10); }
+                CpuMatchTests.Tap(select, grunt.currentTile, loot, loot);
                 StartTests.Run(600, () => grunt.currentTile == loot && match.state.loot.Count == 0);
                 Assert.Empty(match.state.loot);
                 Assert.Equal(funds + 5, match.state.playerStates[user].funds);
