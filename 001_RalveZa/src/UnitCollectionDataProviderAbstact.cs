@@ -46,9 +46,8 @@ namespace RalveZa
       unitCollectionButtonData.numberOfUnitSkinsRequiredForNextUpgrade = this.entityUpgradeService.GetNumberOfSkinsRequiredForNextUpgrade(classId);
       unitCollectionButtonData.isNew = this.unitInventoryService.IsUnitNewlyDiscovered(classId);
       unitCollectionButtonData.upgradeAvailability = upgradeAvailability;
-      // Inventory entries always count as in use; deck entries check whether the deck holds the
-      // class.
-      unitCollectionButtonData.alreadyInUse = (this.GetCollectionType() == UnitCollectionType.CollectionTypeDeck) ? this.deckCollectionService.ContainsClass(currentUpgradeLevelForClass.classId) : true;
+      // In use when the current deck holds the class.
+      unitCollectionButtonData.alreadyInUse = this.deckCollectionService.ContainsClass(currentUpgradeLevelForClass.classId);
       unitCollectionButtonData.collectionType = this.GetCollectionType();
       unitCollectionButtonData.rarityColors = this.rarityColorService.GetRarityColors(currentUpgradeLevelForClass.rarityId);
       // If several tiers unlock the class, the last matching tier in the list wins; with none,

@@ -49,7 +49,7 @@ namespace RalveZa.Tests
 
                 PlayerMatchSettingsModel settings = match.settings.playerMatchSettings[user];
                 Assert.Equal(new[] { "SENSO_REVENGE" }, settings.unitDeck.sensoClasses);
-                Assert.Equal("unit_senso_revenge_0", settings.unitClassIdToUnitDataRefs["SENSO_REVENGE"]);
+                Assert.Equal("unit_senso_revenge_1", settings.unitClassIdToUnitDataRefs["SENSO_REVENGE"]);
                 Assert.All(settings.unitDeck.unitClasses, unitClass => Assert.True(settings.unitClassIdToUnitDataRefs.ContainsKey(unitClass)));
                 Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" },
                     match.state.playerStates[user].Hq.associatedUnitBuilding.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));

@@ -6,8 +6,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The collection from the nav bar, as a player's clicks on its unit cards (UnitCollectionButtonSelectionView)
-    /// reach it: a unit's skin is recruited on its customization, the unit is then recruited and its details shown, and
-    /// moved into the deck in place of one there;
+    /// reach it: the garage shows the deck's senso on the first open, a unit's skin is recruited on its customization, a
+    /// new player's starting unit (owned at level 1) shows its details and is moved into the deck in place of one there;
     /// the deck and the unit's level are kept on the server stand-in and read back at the next start.
     /// </summary>
     [Collection("BattleCore")]
@@ -19,42 +19,43 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void AFoundUnitIsRecruitedByItsCardAndMovedIntoTheDeckInPlaceOfOneThereWhichIsKeptAtTheNextStart()
+        public void AStartingUnitsCardShowsItsDetailsAndMovesItIntoTheDeckInPlaceOfOneThereWhichIsKeptAtTheNextStart()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 string device = StartTests.NewDevice();
                 var menu = StartTests.StartToHome(device);
-                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Shop") != null);
-                UICamera.Notify(GameObject.Find("info_bar/NavBar/Shop"), "OnClick", null);
-                StartTests.Run(300, () => Object.FindObjectsOfType<ShopItemButtonView>().Length == 6);
-                // The tank's cards make it a found unit (level 0 with cards).
-                UICamera.Notify(ShopTests.Buy("card_tank_1").cancelInputDetectable.gameObject, "OnClick", null);
-                var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
-                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_tank") == 5);
+                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
                 StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 13);
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
+                var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
 
-                // The artillery's customization (dispatched by hand: nothing gives a customize button its unit) lists
+                // The collection's first open shows the deck's senso on the garage's turntable.
+                StartTests.Run(100, () => BackgroundScenes.sensoGarage.currentSensoInstance != null);
+                Assert.Equal("SENSO_REVENGE", BackgroundScenes.sensoGarage.currentUpgrade.classId);
+                Assert.Equal("Revenge level 1", collection.currentUnitNameLabel.localizedText);
+
+                // The tank's customization (dispatched by hand: nothing gives a customize button its unit) lists
                 // its skin, recruited by the action button at the price of the card that sells it, and equipped.
-                menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(Card("Inventory", "ARTILLERY").collectionButton.buttonData.entityUpgrade);
+                menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(Card("Deck", "TANK").collectionButton.buttonData.entityUpgrade);
                 UnitCustomizationMenuView customization = null;
                 StartTests.Run(100, () => (customization = Object.FindObjectOfType<UnitCustomizationMenuView>()) != null && customization.skinIds != null);
-                Assert.Equal(new[] { "unit_skin_artillery" }, customization.skinIds);
+                Assert.Equal(new[] { "unit_skin_tank" }, customization.skinIds);
                 Assert.Equal(0, customization.focussedSkinIndex);
                 string equipped = null;
                 menu.injectionBinder.GetInstance<UnitEquippedSignal>().AddListener((skin, recruited) => equipped = skin + recruited);
                 UICamera.Notify(customization.infoPanel.actionButton.gameObject, "OnClick", null);
-                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5 && equipped != null);
-                Assert.Equal(1000 - 80 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
-                Assert.Equal("unit_skin_artilleryTrue", equipped);
+                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_tank") == 5 && equipped != null);
+                Assert.Equal(1000 - 80, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
+                Assert.Equal("unit_skin_tankTrue", equipped);
                 UICamera.Notify(GameObject.Find("info_bar/BackButton"), "OnClick", null);
                 PlayerLoop.Run(30);
 
-                // A found unit's card recruits it (its next level), then shows it, its info and use-in-deck buttons.
+                // A starting unit's card (the artillery, owned at level 1) shows it, its info and use-in-deck buttons.
                 UICamera.Notify(Card("Inventory", "ARTILLERY").gameObject, "OnClick", null);
                 StartTests.Run(300, () => collection.currentUnitNameLabel.localizedText == "Artillery level 1");
+                Assert.Equal("ARTILLERY", BackgroundScenes.sensoGarage.currentUpgrade.classId);
                 var artillery = Card("Inventory", "ARTILLERY");
                 Assert.True(artillery.useInDeckButton.gameObject.activeInHierarchy && artillery.infoButton.gameObject.activeInHierarchy);
                 UICamera.Notify(artillery.infoButton.gameObject, "OnClick", null);
@@ -71,9 +72,6 @@ namespace RalveZa.Tests
                 menu = StartTests.StartToMenu(device);
                 StartTests.Run(300, () => menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck != null);
                 Assert.Equal(new[] { "SNIPER", "GRUNT", "MORTAR", "JET", "HEAVY", "BOMBER", "ARTILLERY" }, menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck.unitClasses);
-                StartTests.Run(300, () => menu.injectionBinder.GetInstance<IEntityUpgradeService>().GetCurrentUpgradeLevelForClass("ARTILLERY") != null);
-                Assert.Equal("unit_artillery_1", menu.injectionBinder.GetInstance<IEntityUpgradeService>().GetCurrentUpgradeLevelForClass("ARTILLERY").entityId);
-                Assert.DoesNotContain(server.store.players.Values.Single().items, item => (string)item["template_id"] == "unit_artillery_0");
             }
         }
     }

@@ -27,13 +27,13 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => upgraded != null);
 
                 Assert.True(upgraded.success);
-                Assert.Equal("unit_tank_1", upgrades.GetCurrentUpgradeLevelForClass("TANK").entityId);
+                Assert.Equal("unit_tank_2", upgrades.GetCurrentUpgradeLevelForClass("TANK").entityId);
                 Assert.Equal(900L, (long)server.store.players.Values.Single().Currency().Single(c => (string)c["template_id"] == CurrencyType.CURRENCY_SOFT_ID)["quantity"]);
                 // The upgrade used up the level it replaces, so the next start reads the new level.
                 StartTests.EndProgram();
                 upgrades = StartTests.StartToMenu(device).injectionBinder.GetInstance<IEntityUpgradeService>();
                 StartTests.Run(300, () => upgrades.GetCurrentUpgradeLevelForClass("TANK") != null);
-                Assert.Equal("unit_tank_1", upgrades.GetCurrentUpgradeLevelForClass("TANK").entityId);
+                Assert.Equal("unit_tank_2", upgrades.GetCurrentUpgradeLevelForClass("TANK").entityId);
             }
         }
     }

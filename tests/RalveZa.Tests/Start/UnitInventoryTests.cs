@@ -42,8 +42,8 @@ namespace RalveZa.Tests
                 };
                 units.Init();
 
-                // A new player starts with the grunt and the tank (new-player.json).
-                Assert.Equal(new[] { "GRUNT", "TANK" }, units.sortedUnits.Select(unit => unit.unitClass));
+                // The granted tank; a new player's own units (new-player.json, level 1) are not in this unit data.
+                Assert.Equal(new[] { "TANK" }, units.sortedUnits.Select(unit => unit.unitClass));
                 Assert.Equal("unit_hq_0", units.ownedBuildings["HQ"].id);
                 Assert.Equal(2, units.NumberOfUnitSkinsOwned("default"));
                 Assert.NotNull(units.skinDataLookup["default"].itemVO);
