@@ -5,7 +5,7 @@ namespace RalveZa.EntitySelectionSystem
 	/// runs, the player's taps on the board reach the selection as the Player* signals;
 	/// DisableEntitySelectionSignal returns the selection to its disabled state.
 	/// </summary>
-	public class EntitySelectionEnabledStateMachine : GameStateMachine<EntitySelectionBlackboard>
+	public class EntitySelectionEnabledStateMachine : GameStateMachine<EntitySelectionBlackboard>, IStateMachine<EntitySelectionBlackboard>
 	{
 		[Inject]
 		public TileSelectedSignal tileSelectedSignal { get; set; }
@@ -22,6 +22,17 @@ namespace RalveZa.EntitySelectionSystem
 		public TState AddState<TState>(TState state, EntitySelectionBlackboard stateData) where TState : IState<EntitySelectionBlackboard>
 		{
 			return (TState)base.AddState((IState<EntitySelectionBlackboard>)state, stateData);
+		}
+
+		/// <summary>
+		/// A stopped machine enters no state: UnselectEntity, after a command that ended the turn, finds it stopped.
+		/// </summary>
+		public new void ChangeState<TState>() where TState : IState
+		{
+			if (isRunning)
+			{
+				base.ChangeState<TState>();
+			}
 		}
 
 		public override void OnEnter(StateTransitionData transitionData)

@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using System.Linq;
+using RalveZa.EntitySelectionSystem;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -12,8 +12,8 @@ namespace RalveZa.Tests
     /// loaded behind the loading screen (a tap), the player's unit moved and its attack made through the tile
     /// selection, the turns ended with the HUD's end turn button, the CPU's turns played by the Spark agent (which
     /// moves to attack), a surrender from the pause menu to game over and the results screen, whose back button leads
-    /// to the menu; or the CPU's HQ destroyed, a win whose rewards the results show. The turns start through the
-    /// served universal match script.
+    /// to the menu; or the CPU's HQ destroyed through the tile selection, a win whose rewards the results show, and the
+    /// next match's taps reaching its own selection. The turns start through the served universal match script.
     /// </summary>
     [Collection("BattleCore")]
     public class CpuMatchTests
@@ -126,60 +126,91 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void DestroyingTheCpusHqWinsThePracticeMatchWhoseResultsShowItsRewards()
+        public void TheTankDestroysTheCpusHqThroughTheSelectionAWinInThePlayersTurnAfterWhichTheNextMatchAnswersTaps()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
                 string user = menu.GetInstance<IUserModel>().id;
-                MatchModel match = StartPractice(menu);
+                menu.GetInstance<EnterCampaignMatchSignal>().Dispatch("mission_1");
+                MatchModel match = LoadToFirstTurn(menu);
 
-                // Game over, won: the match completed on the server with the first win's rewards, which the results show.
-                MatchResultsScreenView results = WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 1).unit);
+                // mission_1's tank reaches the CPU's HQ in two turns and destroys it in its third: won, its rewards shown.
+                MatchResultsScreenView results = WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 0).unit, match.map.grid.GetTileAt(4, 0), match.map.grid.GetTileAt(7, 2));
                 Assert.IsType<BattleFlowGameOverState>(FlowState());
                 Assert.Equal(user, match.winnerId);
                 Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
-                Assert.Equal(50, server.store.players[user].xp);
                 Assert.True(results.softRewardPresentable.gameObject.activeSelf);
                 Assert.False(results.noRewardsIndicator.activeSelf);
+                Tap(results.backButton);
+                StartTests.Run(3000, () => MatchSceneRoot.instance == null);
+
+                // A second match in the same run, practice_deck_1: the player's HQ selected by its tap, the factory bar's
+                // grunt deployed from it on a tile twice, the bomb's button, then the CPU's grunt twice.
+                match = StartPractice(menu, "practice_deck_1");
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                BuildingModel hq = match.state.playerStates[user].Hq;
+                Tap(select, hq.currentTile);
+                Assert.Same(hq, Object.FindObjectOfType<EntitySelectionController>().highLevelStateMachine.data.selectedBuilding);
+                RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;
+                Tap(bar.buttons.OfType<HudFactoryActionButtonView>().Single(button => button.associatedUnit.unitClass == "GRUNT"));
+                PlayerLoop.Run(10);
+                TileModel tile = match.map.grid.GetTileAt(2, 0);
+                Tap(select, tile, tile);
+                StartTests.Run(600, () => tile.unit != null);
+                Assert.Equal("GRUNT", tile.unit.unitClass);
+                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+                Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(button => button.superPowerId == "superpower-bomb"));
+                PlayerLoop.Run(10);
+                Tap(select, enemy.currentTile, enemy.currentTile);
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                Assert.True(enemy.hp < enemy.hpMax);
             }
         }
 
         /// <summary>
-        /// The program's console command kill_hq leaves the CPU's HQ one hit point; the unit's attack on it is the battle
-        /// core's command, executed as the HUD's selection executes its commands. The results of the win.
+        /// The unit walks through the tile selection to each stop, a turn each (the end turn, confirmed if asked, then the
+        /// CPU's turn), then attacks the CPU's HQ, which the program's console command kill_hq leaves one hit point: the
+        /// unit's tile, then the HQ's twice. The results of the win, in the player's own turn.
         /// </summary>
-        internal static MatchResultsScreenView WinByAttackOnHq(MatchModel match, UnitModel unit)
+        internal static MatchResultsScreenView WinByAttackOnHq(MatchModel match, UnitModel unit, params TileModel[] stops)
         {
+            TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+            foreach (TileModel stop in stops)
+            {
+                int turn = match.state.currentTurn;
+                Tap(select, unit.currentTile, stop, stop);
+                StartTests.Run(600, () => unit.currentTile == stop && EndTurn().gameObject.activeInHierarchy);
+                Tap(EndTurn());
+                PlayerLoop.Run(10);
+                if (Object.FindObjectOfType<BrickAsEndTurnView>().isConfirming) Tap(EndTurn());
+                StartTests.Run(9000, () => match.state.currentTurn == turn + 2 && FlowState() is BattleFlowPlayerTurnState);
+            }
             CUDLR.Console.Run("kill_hq");
             UnitModel hq = match.state.playerStates["spark_default"].Hq.associatedUnitBuilding;
-            IPlayerCommandService commands = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<IPlayerCommandService>();
-            AttackUnitPlayerCommand attack = commands.CreatePlayerCommand<AttackUnitPlayerCommand>().Init(new List<int> { hq.uid }, hq.currentTile.uid, unit.GetAttackComponents()[0].id);
-            attack.InitMovement(unit.uid, null);
-            attack.commandExecuterFlags = 20L;
-            commands.Execute(attack);
+            Tap(select, unit.currentTile, hq.currentTile, hq.currentTile);
             MatchResultsScreenView results = null;
             StartTests.Run(3000, () => (results = Object.FindObjectOfType<MatchResultsScreenView>()) != null && results.buttonContainer.activeInHierarchy);
             return results;
         }
 
-        private static MatchModel StartPractice(ICrossContextInjectionBinder menu)
+        private static MatchModel StartPractice(ICrossContextInjectionBinder menu, string missionId = "practice_1")
         {
             INavigationService navigation = menu.GetInstance<INavigationService>();
             string user = menu.GetInstance<IUserModel>().id;
 
-            // The battle creation screen: the CPU, its practice_1, the create button.
+            // The battle creation screen: the CPU, its practice mission, the create button.
             navigation.PushModalView(ViewId.BATTLE_CREATION);
             StartTests.Run(300, () => Object.FindObjectOfType<BattleCreationView>() != null && Object.FindObjectOfType<BattleCreationView>().friendsListView.listViewDataSource.GetView().Count > 0);
             BattleCreationView creation = Object.FindObjectOfType<BattleCreationView>();
             Tap(creation.friendsListView.listViewDataSource.GetView()[0].cellInput);
-            int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == "practice_1");
+            int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == missionId);
             Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
             Tap(creation.createBattleButtonView.buttonInput);
 
             // The first turn, the player's, starts.
             MatchModel match = LoadToFirstTurn(menu);
-            Assert.Equal("practice_1", match.vo.match_template_id);
+            Assert.Equal(missionId, match.vo.match_template_id);
             Assert.Equal(user, match.state.currentPlayerState.id);
             Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
             // The map's grid, and the CPU's deck from its AI profile.

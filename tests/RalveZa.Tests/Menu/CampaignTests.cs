@@ -64,8 +64,8 @@ namespace RalveZa.Tests
                 Assert.Empty(match.state.loot);
                 Assert.Equal(funds + 5, match.state.playerStates[user].funds);
 
-                // The tank's attack on the CPU's HQ, left one hit point by kill_hq, wins the match.
-                MatchResultsScreenView results = CpuMatchTests.WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 0).unit);
+                // The tank reaches the CPU's HQ in two turns and destroys it in its third, through the tile selection: won.
+                MatchResultsScreenView results = CpuMatchTests.WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 0).unit, match.map.grid.GetTileAt(4, 0), match.map.grid.GetTileAt(7, 2));
                 Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
 
                 // Back home; the sector map shows mission_1 completed and mission_2 open.
