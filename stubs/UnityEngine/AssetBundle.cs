@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine (not rebuilt): AssetBundle and Caching. Unity's bundle format is not read
 // here: a bundle's bytes are taken as a zip archive of its assets, where an image (.png, .jpg, .tga) is a blank
-// Texture2D, a prefab (.prefab, in the placeholder text of Placeholders.cs: its components, their field values
+// Texture2D, a sound (.wav, .ogg, .mp3) a blank AudioClip, a prefab (.prefab, in the placeholder text of Placeholders.cs: its components, their field values
 // and its children) a blank GameObject tree, an asset (.asset) its ScriptableObject, and any other file a TextAsset; other bytes make one TextAsset. An asset the bundle lacks is a blank
 // GameObject placeholder.
 using System;
@@ -14,6 +14,7 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".tga" };
+        static readonly string[] soundExtensions = { ".wav", ".ogg", ".mp3" };
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         Object main;
 
@@ -34,6 +35,7 @@ namespace UnityEngine
                         string assetName = Path.GetFileNameWithoutExtension(entry.Name);
                         string extension = Path.GetExtension(entry.Name).ToLowerInvariant();
                         Object asset = imageExtensions.Contains(extension) ? Resources.Placeholder(typeof(Texture2D), assetName)
+                            : soundExtensions.Contains(extension) ? Resources.Placeholder(typeof(AudioClip), assetName)
                             : extension == ".prefab" ? (Object)bundle.Prefab(assetName, new TextAsset(content.ToArray()).text, fieldsToSet)
                             : extension == ".asset" ? (Object)Placeholders.ReadAsset(assetName, new TextAsset(content.ToArray()).text, (n, t) => null)
                             : new TextAsset(content.ToArray()) { name = assetName };

@@ -31,7 +31,13 @@ namespace RalveZa.Tests
                 INavigationService navigation = Home(StartTests.StartToHome());
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<HQMenuMediator>());
 
-                Click(GameObject.Find("home/Battles"), () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                // The click plays the button's sound (its served blank clip) through the audio service's players.
+                Func<bool> sounding = () => Array.Exists(AudioService.Instance.GetComponentsInChildren<AudioSource>(), s => s.clip != null && !s.loop);
+                Assert.False(sounding());
+                UICamera.Notify(GameObject.Find("home/Battles"), "OnClick", null);
+                StartTests.Run(100, sounding);
+                Assert.True(sounding());
+                StartTests.Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
                 Assert.True(navigation.IsViewOnTop(ViewId.BATTLESMENU));
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<BattlesMenuMediator>());
 
