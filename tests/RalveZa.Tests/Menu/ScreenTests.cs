@@ -55,7 +55,7 @@ namespace RalveZa.Tests
                 // The world map's lock (no level unlocks it) tells its level in the contextual dialog.
                 Click(GameObject.Find("home/Campaign"), () => navigation.IsViewOnTop(ViewId.CAMPAIGN_WORLD_MAP));
                 Click(GameObject.Find("campaign_world_map/Lock"), () => navigation.IsViewOnTop(ViewId.CONTEXTUAL_DIALOG));
-                Assert.Equal("UNLOCK_AT_LEVEL", navigation.GetTopViewMeta().view.GetComponent<ContextualDialogView>().descriptionLabel.localizedText);
+                Assert.Equal("Unlocks at level 0", navigation.GetTopViewMeta().view.GetComponent<ContextualDialogView>().descriptionLabel.localizedText);
             }
         }
 

@@ -59,7 +59,9 @@ namespace RalveZa.Tests
                     // The back key, as the input service reads it.
                     menu.GetInstance<BackButtonClickedSignal>().Dispatch(BackButtonClickedCommand.EBackButtonType.Android);
                     PlayerLoop.Run(2);
-                    UnityEngine.Object.FindObjectOfType<AndroidDialog>().Tap(button);
+                    AndroidDialog dialog = UnityEngine.Object.FindObjectOfType<AndroidDialog>();
+                    Assert.Equal(new[] { "Quit the game?", "Yes", "No" }, new[] { dialog.title, dialog.buttons[0], dialog.buttons[1] });
+                    dialog.Tap(button);
                     // NO leaves the program running; YES ends the player loop.
                     Assert.Equal(button == 1, PlayerLoop.Run(10) == 10);
                 }
