@@ -172,10 +172,11 @@ namespace RalveZa {
 
     /// <summary>
     /// Hides the view. redirectAfterHide deactivates the GameObject once hidden (unless
-    /// neverDisable); force hides again a view that is already hidden or hiding.
+    /// neverDisable); force hides again a view that is already hidden or hiding. A view that
+    /// stands active is hidden whatever its recorded state (its owner may have turned it on).
     /// </summary>
     public void HideView(bool useAnimation = true, PresentableOnCompleteCallback completedCallback = null, bool redirectAfterHide = true, bool force = false) {
-      if(!force && (state == PresentState.Hidden || state == PresentState.Uninitialized && !gameObject.activeSelf)) {
+      if(!force && (state == PresentState.Hidden || state == PresentState.Uninitialized) && !gameObject.activeSelf) {
         if(completedCallback != null) {
           completedCallback(true);
         }
