@@ -33,7 +33,7 @@ namespace RalveZa.Tests
                 var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
                 StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_tank") == 5);
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
-                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 13);
+                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
 
                 // The artillery's customization (dispatched by hand: nothing gives a customize button its unit) lists

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,10 +11,32 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class ScreenTests
     {
+        // As a finger's: only a shown object whose collider is on can be tapped.
         static void Click(GameObject button, Func<bool> until = null)
         {
+            Assert.True(button.activeInHierarchy && button.GetComponent<Collider>() != null && button.GetComponent<Collider>().enabled, button.name + " can't be tapped");
             UICamera.Notify(button, "OnClick", null);
             StartTests.Run(100, until ?? (() => false));
+        }
+
+        // What the program logs as exceptions while the action runs (the engine stand-in writes them to the error console).
+        static string Exceptions(Action action)
+        {
+            TextWriter console = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
+            try { action(); }
+            finally { Console.SetError(console); }
+            return log.ToString();
+        }
+
+        // A PvP match made on the server against another player, as the matchmaker would make it.
+        static MatchVO PvPMatch(UISceneContext menu, ServerNetwork opponent)
+        {
+            MatchVO created = null;
+            menu.injectionBinder.GetInstance<IMatchService>().CreatePVPMatch(menu.injectionBinder.GetInstance<IMissionDataProvider>()["pvp_1"], opponent.login.turbo_user_id, match => created = match, error => Assert.Fail(error));
+            StartTests.Run(300, () => created != null);
+            return created;
         }
 
         static INavigationService Home(UISceneContext menu)
@@ -28,15 +51,24 @@ namespace RalveZa.Tests
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                INavigationService navigation = Home(StartTests.StartToHome());
+                UISceneContext menu = StartTests.StartToHome();
+                INavigationService navigation = Home(menu);
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<HQMenuMediator>());
 
-                Click(GameObject.Find("home/Battles"), () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                // The running match's cell, its status and buttons served, throws nothing while the menu is open.
+                PvPMatch(menu, ServerNetwork.LogIn(server.baseUrl, "device-opponent"));
+                Assert.DoesNotContain("Exception", Exceptions(() => Click(GameObject.Find("home/Battles"), () => UnityEngine.Object.FindObjectOfType<BattleCellView>() != null)));
                 Assert.True(navigation.IsViewOnTop(ViewId.BATTLESMENU));
                 Assert.NotNull(navigation.GetTopViewMeta().view.GetComponent<BattlesMenuMediator>());
+                Assert.Equal("BATTLE_MENU_STATUS_UNKNOWN", UnityEngine.Object.FindObjectOfType<BattleCellView>().statusLocalizedLabel.localizedText);
 
                 Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+
+                // The daily quests' cells, their reward images served, throw nothing as they show.
+                Assert.DoesNotContain("Exception", Exceptions(() => Click(GameObject.Find("home/DailyQuests"))));
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyQuestCellView>());
+                Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
 
                 // The info bar's profile button opens the player's profile from the server; back closes it.
                 PlayerProfileDetailView profile = GameObject.Find("info_bar/ProfileDetail").GetComponent<PlayerProfileDetailView>();
@@ -45,6 +77,13 @@ namespace RalveZa.Tests
                 Click(GameObject.Find("info_bar/BackButton"));
                 Assert.False(profile.info.activeInHierarchy);
                 Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+
+                // The collection shows the default deck's 10 units (its senso, the leader, two superpowers and seven units).
+                Click(GameObject.Find("info_bar/NavBar/Collection"), () => navigation.IsViewOnTop(ViewId.DECK_COLLECTION_MANAGEMENT));
+                UnitCollectionView deck = navigation.GetTopViewMeta().view.GetComponent<UnitCollectionManagementView>().deckUnitCollection;
+                StartTests.Run(100, () => deck.GetComponentsInChildren<UnitCollectionButtonSelectionView>().Length == 10);
+                Assert.Equal(10, deck.GetComponentsInChildren<UnitCollectionButtonSelectionView>().Length);
+                Click(GameObject.Find("info_bar/BackButton"), () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
 
                 // The world map's lock (no level unlocks it) tells its level in the contextual dialog.
                 Click(GameObject.Find("home/Campaign"), () => navigation.IsViewOnTop(ViewId.CAMPAIGN_WORLD_MAP));
@@ -90,9 +129,7 @@ namespace RalveZa.Tests
                 UISceneContext menu = StartTests.StartToHome();
                 INavigationService navigation = Home(menu);
                 var opponent = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
-                MatchVO created = null;
-                menu.injectionBinder.GetInstance<IMatchService>().CreatePVPMatch(menu.injectionBinder.GetInstance<IMissionDataProvider>()["pvp_1"], opponent.login.turbo_user_id, match => created = match, error => Assert.Fail(error));
-                StartTests.Run(300, () => created != null);
+                MatchVO created = PvPMatch(menu, opponent);
                 opponent.ExecuteRequest(new CompleteMatchRequestVO(created.match_id, MatchServerState.COMPLETED_SURRENDER, menu.injectionBinder.GetInstance<IUserModel>().id, true));
                 menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
                 LevelUpView levelUp = GameObject.Find("level_up").GetComponent<LevelUpView>();
@@ -120,8 +157,8 @@ namespace RalveZa.Tests
                 UISceneContext menu = StartTests.StartToHome();
                 INavigationService navigation = menu.injectionBinder.GetInstance<INavigationService>();
                 StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
-                UICamera.Notify(GameObject.Find("home/MessagePortal"), "OnClick", null);
-                StartTests.Run(100, () => navigation.IsViewOnTop(ViewId.MESSAGE_PORTAL) && UnityEngine.Object.FindObjectOfType<MessagePortalEntryView>() != null);
+                // The news entries, their buy buttons served, throw nothing as they show.
+                Assert.DoesNotContain("Exception", Exceptions(() => Click(GameObject.Find("home/MessagePortal"), () => navigation.IsViewOnTop(ViewId.MESSAGE_PORTAL) && UnityEngine.Object.FindObjectOfType<MessagePortalEntryView>() != null)));
                 Assert.True(navigation.IsViewOnTop(ViewId.MESSAGE_PORTAL));
                 Assert.Equal("Daily quests", UnityEngine.Object.FindObjectOfType<MessagePortalEntryView>().headlineLabel.localizedText);
 
@@ -135,6 +172,11 @@ namespace RalveZa.Tests
                 GameServer.Player player = server.store.players[menu.injectionBinder.GetInstance<IUserModel>().id];
                 Func<long> hard = () => (long)player.Tagged(new[] { CurrencyType.CURRENCY_HARD_ID })[0]["quantity"];
                 Assert.Equal(110, hard());
+                // The rewards screen shows it until its OK, which stands once the rewards are in.
+                MultipleRewardsView rewards = navigation.GetTopViewMeta().view.GetComponent<MultipleRewardsView>();
+                StartTests.Run(100, () => rewards.okButton.gameObject.activeInHierarchy);
+                Click(rewards.okButton.gameObject, () => !navigation.IsViewOnTop(ViewId.REWARDS));
+                Assert.False(rewards.gameObject.activeInHierarchy);
 
                 // A second collect of the attachment, as the collect button dispatches it, is refused.
                 bool? done = null;
@@ -146,6 +188,7 @@ namespace RalveZa.Tests
                 Assert.Equal(110, hard());
 
                 // The progression's news opens it: a button for each tier, whose click lists the tier's units; a unit's card opens its info.
+                Click(GameObject.Find("home/MessagePortal"), () => navigation.IsViewOnTop(ViewId.MESSAGE_PORTAL));
                 MessagePortalEntryView news = Array.Find(UnityEngine.Object.FindObjectsOfType<MessagePortalEntryView>(), entry => entry.headlineLabel.localizedText == "Progression");
                 Click(news.buttonInputDetectable.gameObject, () => navigation.IsViewOnTop(ViewId.PROGRESSION));
                 TierProgressionView progression = navigation.GetTopViewMeta().view.GetComponent<TierProgressionView>();
@@ -154,6 +197,16 @@ namespace RalveZa.Tests
                 Assert.Equal(3, progression.tierRewardsView.unitContainerGrid.transform.childCount);
                 Click(progression.tierRewardsView.unitContainerGrid.transform.GetChild(0).gameObject);
                 Assert.True(progression.infoUpgradeWindow.IsMoreInfoOpen());
+                Click(progression.infoUpgradeWindow.GetComponentInChildren<UnitMoreInfoView>().cancelInputDetectable.gameObject);
+                Assert.False(progression.infoUpgradeWindow.IsMoreInfoOpen());
+
+                // Each tier's rewards go with their dismiss, the second tier's too (the rewards view is reused).
+                Click(progression.tierRewardsView.dismissButton.gameObject);
+                Assert.False(progression.tierRewardsView.gameObject.activeInHierarchy);
+                Click(progression.progressionRewardViews[0].baseButton.gameObject);
+                Assert.Equal("Recruit", progression.tierRewardsView.tierTitleLabel.localizedText);
+                Click(progression.tierRewardsView.dismissButton.gameObject);
+                Assert.False(progression.tierRewardsView.gameObject.activeInHierarchy);
             }
         }
     }
