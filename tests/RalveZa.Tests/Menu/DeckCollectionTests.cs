@@ -27,7 +27,7 @@ namespace RalveZa.Tests
                 var menu = StartTests.StartToHome(device);
                 StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
-                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 13);
+                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
                 var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
 
