@@ -188,8 +188,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Opens one crate of the item: the crate is used up and the player gets its rewards (product records: a
-        /// currency's to its balance, the rest as items).
+        /// Opens one crate of the item: the crate is used up (an item left with none is no longer answered) and the
+        /// player gets its rewards (product records: a currency's to its balance, the rest as items).
         /// </summary>
         JObject OpenGacha(Call call)
         {
@@ -200,7 +200,7 @@ namespace GameServer
             JToken contents = string.IsNullOrEmpty((string)crate["data"]) ? null : JToken.Parse((string)crate["data"]);
             JArray rewards = shop.Grant(call.player, contents is JObject ? contents["rewards"] : null);
             JObject reply = Items("inventory_items", rewards.Cast<JObject>());
-            reply["updated_inventory_items"] = new JArray(Touch(crate));
+            reply["updated_inventory_items"] = new JArray((long)crate["quantity"] > 0 ? new[] { Touch(crate) } : new JObject[0]);
             return Items("currency_balance", call.player.Currency(), reply);
         }
 

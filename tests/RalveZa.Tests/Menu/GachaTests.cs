@@ -44,9 +44,12 @@ namespace RalveZa.Tests
                 Assert.Equal(0, box.numOwnedGachas);
                 UICamera.Notify(box.buyButton.purchaseButton.gameObject, "OnClick", null);
                 StartTests.Run(300, () => box.numOwnedGachas == 1);
+                // The last crate, held until the server has answered (its reveal then counts what the cache holds).
                 UICamera.Notify(box.inputDetectable.gameObject, "OnPress", true);
-                UICamera.Notify(box.inputDetectable.gameObject, "OnPress", false);
                 StartTests.Run(300, () => box.modelScalerView.HasUnit());
+                UICamera.Notify(box.inputDetectable.gameObject, "OnPress", false);
+                StartTests.Run(300, () => box.rewardCollectInputDetectable.gameObject.activeSelf);
+                Assert.Equal(0, box.numOwnedGachas);
                 Assert.Empty(player.Tagged(new[] { InventoryCategory.GACHA.id }));
                 Assert.True(box.rewardCollectInputDetectable.gameObject.activeSelf);
                 // Its collect ends the opening: the box is shown again, none owned.
