@@ -83,11 +83,12 @@ namespace GameServer
             foreach (JToken season in AccountCalls.InPlay(server).Where(board => (string)board["type"] == "season"))
                 foreach (JToken prize in season["reward_ids"].Where(r => (long)r["starpower"] >= before && (long)r["starpower"] < player.pvp_cred))
                 {
+                    JObject entry = shop.Entry((string)prize["reward"]) ?? new JObject();
                     JObject quest = new JObject
                     {
                         ["id"] = season["id"], ["type"] = "quest_leaderboard_reward", ["state"] = ItemCalls.QUEST_READY, ["activated"] = false, ["time_lock"] = 0,
-                        ["progress_goals"] = new JObject(), ["progress_tracked"] = new JObject { ["rank"] = server.store.players.Values.Count(p => p.pvp_cred > player.pvp_cred) + 1 }, ["price"] = new JObject(), ["metadata"] = new JObject(),
-                        ["reward_records"] = new JArray { (shop.Entry((string)prize["reward"]) ?? new JObject())["product_records"] ?? new JArray() }
+                        ["progress_goals"] = new JObject(), ["progress_tracked"] = new JObject { ["rank"] = server.store.players.Values.Count(p => p.pvp_cred > player.pvp_cred) + 1 }, ["price"] = new JObject(),
+                        ["metadata"] = new JObject { ["info"] = entry["name"] }, ["reward_records"] = new JArray { entry["product_records"] ?? new JArray() }
                     };
                     string itemId = (string)player.AddItem(new[] { Progress.QUEST_MANAGER }, 1, quest.ToString(Newtonsoft.Json.Formatting.None), (string)season["id"])["item_id"];
                     player.AddItem(new[] { ItemCalls.NOTIFICATION, "quest_created" }, 1, itemId, null);

@@ -64,7 +64,9 @@ namespace RalveZa.Tests
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Leaderboards"), "OnClick", null);
                 LeaderboardView view = null;
                 StartTests.Run(300, () => (view = Object.FindObjectOfType<LeaderboardView>()) != null && view.claimPrizePanel.activeSelf);
-                Assert.True(view.claimPrizePanel.activeSelf);
+                // The panel tells the rank (the player alone leads the ranked board) and the prize's text.
+                Assert.Equal(string.Format(Localization.Get("LEADERBOARD_CLAIM_INFO"), 1), view.prizeRankLabel.localizedText);
+                Assert.Equal("10 hard currency", view.prizeInfoLabel.localizedText);
                 UICamera.Notify(view.claimPrizeInputDetectable.gameObject, "OnClick", null);
                 StartTests.Run(300, () => !leaderboards.IsPrizeReadyToClaim() && view.gridView.gameObject.activeSelf);
                 Assert.False(leaderboards.IsPrizeReadyToClaim());
