@@ -1,9 +1,12 @@
 // Stand-in for Android Native's billing (AndroidInAppPurchaseManager, BillingResult, the product
-// and purchase templates). Billing is not rebuilt and answers unpaid: the store connects but knows
-// no product and nothing bought, a purchase fails as not paid and there is nothing to consume.
+// and purchase templates). Billing is not rebuilt and answers unpaid: the store connects and knows
+// each added product at the price the served catalog (Resources/Server/shop.json) names for Google
+// Play, but nothing bought; a purchase fails as not paid and there is nothing to consume.
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using SA.Common.Pattern;
+using UnityEngine;
 
 public class AndroidInAppPurchaseManager : Singleton<AndroidInAppPurchaseManager>
 {
@@ -40,7 +43,13 @@ public class AndroidInAppPurchaseManager : Singleton<AndroidInAppPurchaseManager
 
     public void RetrieveProducDetails()
     {
-        NextFrame(() => Raise(ActionRetrieveProducsFinished, new BillingResult(0, "No product details")));
+        // An entry's "receipt-google" price is in cents; the store answers it in the currency's units.
+        TextAsset catalog = Resources.Load<TextAsset>("Server/shop");
+        inventory.Products.Clear();
+        foreach (JToken entry in catalog == null ? new JArray() : JObject.Parse(catalog.text)["items"])
+            if (productIds.Contains((string)entry["id"]) && entry["price"]?["receipt-google"] != null)
+                inventory.Products.Add(new GoogleProductTemplate { SKU = (string)entry["id"], Price = (float)entry["price"]["receipt-google"] / 100f, PriceCurrencyCode = "USD" });
+        NextFrame(() => Raise(ActionRetrieveProducsFinished, new BillingResult(0, "Product details")));
     }
 
     public void Purchase(string sku)

@@ -82,8 +82,10 @@ namespace RalveZa.Tests
                 UICamera.Notify(dialog.cancelInputDetectable.gameObject, "OnClick", null);
                 PlayerLoop.Run(30);
 
-                // The in-app purchase reaches the billing stand-in, which answers unpaid.
-                Buy("hard_currency_pack");
+                // The in-app purchase's dialog shows the price the billing stand-in answers, the catalog's (199 cents);
+                // the purchase reaches the billing stand-in, which answers unpaid.
+                dialog = Buy("hard_currency_pack");
+                Assert.Equal(1.99f.ToString("C", System.Globalization.CultureInfo.CurrentCulture), dialog.actionButton.costLabel.localizedText);
                 StartTests.Run(300, () => completed.Count == 12 && input.GetInputState());
                 Assert.False(completed.Last());
                 Assert.Equal(0, serverBalance(CurrencyType.CURRENCY_HARD_ID));
