@@ -94,14 +94,28 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The PvP match of the call's match_id, else the key's latest PvP match in progress or with a battle (a
-        /// completed match's last messages are still fetched); null when the key plays in none.
+        /// The PvP match of the call's match_id, else the key's latest PvP match not completed (an accepted challenge
+        /// too), else its latest with a battle (a completed match's last messages are still fetched); null when the key
+        /// plays in none.
         /// </summary>
         JObject MatchOf(Call call, string key)
         {
-            return server.store.matches.Values.LastOrDefault(m => (string)m["match_type"] == MatchCalls.PVP
-                && (call.Text("match_id") != null ? (string)m["match_id"] == call.Text("match_id") : (string)m["state"] == "inprogress" || battles.ContainsKey((string)m["match_id"]))
-                && m["players"].Any(p => (string)p["id"] == key));
+            List<JObject> mine = server.store.matches.Values.Where(m => (string)m["match_type"] == MatchCalls.PVP
+                && (call.Text("match_id") == null || (string)m["match_id"] == call.Text("match_id"))
+                && m["players"].Any(p => (string)p["id"] == key)).ToList();
+            return mine.LastOrDefault(m => call.Text("match_id") != null || !((string)m["state"]).StartsWith("completed"))
+                ?? mine.LastOrDefault(m => battles.ContainsKey((string)m["match_id"]));
+        }
+
+        /// <summary>A player who plays a challenge has accepted it; the match is in progress once no seat awaits an answer.</summary>
+        static void Answer(JObject match, string key)
+        {
+            JToken seat = match["players"].First(p => (string)p["id"] == key);
+            if ((string)seat["state"] != "noresponse") return;
+            seat["state"] = "accepted";
+            if (match["players"].Any(p => (string)p["state"] == "noresponse")) return;
+            match["state"] = "inprogress";
+            MatchCalls.Advance(match);
         }
 
         Battle BattleOf(JObject match)
@@ -116,6 +130,7 @@ namespace GameServer
             string key = call.Text("key");
             JObject match = MatchOf(call, key);
             if (match == null) return Server.Fail("match_not_found", "No PvP match of " + key);
+            Answer(match, key);
             Battle battle = BattleOf(match);
             Seat seat = battle.seats[key];
             JArray answer = new JArray();

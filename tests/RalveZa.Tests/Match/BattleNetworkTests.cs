@@ -13,7 +13,8 @@ namespace RalveZa.Tests
     /// BattleNetworkService starts on the battle process its metadata names (the server stand-in). The second
     /// player's service, injected alike under that player's key, plays the other side through the battle process,
     /// which sets the match up with both players' loadouts and ends it, by a surrender or for the winner of a
-    /// game-over command.
+    /// game-over command. A second player's challenge, accepted from the invite popup, is played alike, as the run's
+    /// first PvP match or after another.
     /// </summary>
     [Collection("BattleCore")]
     public class BattleNetworkTests
@@ -32,28 +33,38 @@ namespace RalveZa.Tests
         }
 
         /// <summary>
-        /// The program's player (past the tutorial) and a second one paired by the matchmaker, to the first turn: the program's
-        /// BattleNetworkService runs on the match, and the second player's service, injected alike under its key, sends
-        /// a new player's deck as its loadout; past the loading screen (a tap), the battle flow waits in the setup and,
-        /// once the battle process has set the match up, initialises the match and starts its turn.
+        /// The program's player (past the tutorial) and a second one, to the first turn: paired by the matchmaker (home's
+        /// battles button, the battles menu's quick match button), or the second one's challenge, accepted from the invite
+        /// popup. The program's BattleNetworkService runs on the match, and the second player's service, injected alike
+        /// under its key, sends a new player's deck as its loadout; past the loading screen (a tap), the battle flow waits in
+        /// the setup and, once the battle process has set the match up, initialises the match and starts its turn.
         /// </summary>
-        private static PvPMatch StartToFirstTurn(GameServer.Server server, ICrossContextInjectionBinder menu)
+        private static PvPMatch StartToFirstTurn(GameServer.Server server, ICrossContextInjectionBinder menu, bool challenge = false)
         {
             var pvp = new PvPMatch();
             ICurrentMatchService current = menu.GetInstance<ICurrentMatchService>();
-            IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
-            var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
             pvp.other = ServerNetwork.LogIn(server.baseUrl, "device-opponent");
-            pvp.other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
-
-            // Home's battles button, then the battles menu's quick match button (LoadQuickMatchCommand): the loading
-            // screen, then the matchmaker.
             INavigationService navigation = menu.GetInstance<INavigationService>();
             Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
-            UICamera.Notify(UnityEngine.GameObject.Find("home/Battles"), "OnClick", null);
-            Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
-            UICamera.Notify(UnityEngine.Object.FindObjectOfType<QuickMatchButtonView>().button.gameObject, "OnClick", null);
-            Run(300, () => server.store.matches.Count > 0);
+            if (challenge)
+            {
+                pvp.other.ExecuteRequest(new CreateMatchRequestVO(MatchType.PVP, "map_1", menu.GetInstance<IUserModel>().id, null, new Dictionary<string, string>(), "pvp_1"));
+                menu.GetInstance<INotificationService>().ForceNotificationPull();
+                var popup = UnityEngine.Object.FindObjectOfType<MatchInviteNotificationView>();
+                Run(300, () => popup.currentStyle != null && popup.currentStyle.acceptButton.isEnabled);
+                UICamera.Notify(popup.currentStyle.acceptButton.gameObject, "OnClick", null);
+            }
+            else
+            {
+                IMatchmakerService matchmaker = menu.GetInstance<IMatchmakerService>();
+                var queue = new MatchmakerModel { matchQueue = matchmaker.GetMatchmakerQueues()[0].id, matchType = MatchType.PVP, metadata = new Dictionary<string, string> { { "enter", "enter" } } };
+                pvp.other.ExecuteRequest(new EnterMatchmakerRequestVO(queue));
+                // Home's battles button, then the battles menu's quick match button (LoadQuickMatchCommand): the loading
+                // screen, then the matchmaker.
+                UICamera.Notify(UnityEngine.GameObject.Find("home/Battles"), "OnClick", null);
+                Run(100, () => navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                UICamera.Notify(UnityEngine.Object.FindObjectOfType<QuickMatchButtonView>().button.gameObject, "OnClick", null);
+            }
             IBattleNetworkService network = menu.GetInstance<IBattleNetworkService>();
             Run(900, () => network.isRunning);
             Assert.Equal(server.baseUrl, network.battleProcessURL);
@@ -65,22 +76,22 @@ namespace RalveZa.Tests
             pvp.opponent.battleNetworkMessageSignal.AddListener((message, processed) => { pvp.received.Add(message); processed(); });
             pvp.opponent.OnLoadCurrentMatch(current.currentMatch.vo);
 
-            // The match scene that LoadCurrentMatchCommand loads behind the loading screen, tapped: the setup waits.
+            // The match scene that LoadCurrentMatchCommand loads behind the loading screen, tapped once it asks for a tap
+            // (before the setup, or after it): the setup waits, and once the battle process has set the match up, the turn starts.
             InputDetectable screen = UnityEngine.Object.FindObjectOfType<UISceneView>().tapGiantCollider;
-            Run(1500, () => screen.gameObject.activeInHierarchy);
-            UICamera.Notify(screen.gameObject, "OnClick", null);
-            Run(900, () => CpuMatchTests.FlowState() is BattleFlowPlayerSetupWaitState);
+            Func<bool> tapWhenAsked = () => { if (screen.gameObject.activeInHierarchy) UICamera.Notify(screen.gameObject, "OnClick", null); return true; };
+            Run(1500, () => tapWhenAsked() && CpuMatchTests.FlowState() is BattleFlowPlayerSetupWaitState);
             pvp.scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
             pvp.flow = pvp.scene.GetInstance<IStateMachine<BattleFlowBlackboard>>();
 
             pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.PlayerLoadout, JsonConvert.SerializeObject(menu.GetInstance<IDeckCollectionService>().currentDeck)));
-            Run(900, () => pvp.flow.currentState is BattleFlowPlayerTurnState && pvp.received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
+            Run(900, () => tapWhenAsked() && pvp.flow.currentState is BattleFlowPlayerTurnState && pvp.received.Any(m => m.messageType == BattleNetworkMessageType.MatchSetupDone));
             pvp.match = current.currentMatch;
             return pvp;
         }
 
         [Fact]
-        public void TwoPlayersOfAPvPMatchSetItUpPlayATurnEachThroughTheBattleProcessUntilOneSurrenders()
+        public void TwoPlayersOfAPvPMatchSetItUpPlayATurnEachThroughTheBattleProcessUntilOneSurrendersThenPlayAChallengeAcceptedAfterIt()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
@@ -126,18 +137,32 @@ namespace RalveZa.Tests
                 menu.GetInstance<INotificationService>().ForceNotificationPull();
                 Run(300, () => menu.GetInstance<IUserModel>().cred == 25);
                 Assert.Equal(0, server.store.players[second].pvp_cred);
-
                 pvp.opponent.Stop();
+
+                // Back from the results to the menu, where the second player's challenge, accepted from the invite popup, is
+                // the next match that the battle process sets up, and plays until the second player surrenders again.
+                MatchResultsScreenView results = UnityEngine.Object.FindObjectOfType<MatchResultsScreenView>();
+                Run(3000, () => results.buttonContainer.activeInHierarchy);
+                UICamera.Notify(results.backButton.gameObject, "OnClick", null);
+                Run(3000, () => MatchSceneRoot.instance == null);
+                PvPMatch next = StartToFirstTurn(server, menu, true);
+                Assert.NotEqual(match.id, next.match.id);
+                Assert.Equal(new[] { "creator", "accepted" }, server.store.matches[next.match.id]["players"].Select(p => (string)p["state"]));
+                next.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
+                Run(900, () => next.flow.currentState is BattleFlowGameOverState && next.received.Any(m => m.messageType == BattleNetworkMessageType.GameOverState));
+                Assert.Equal("completed-surrender", (string)server.store.matches[next.match.id]["state"]);
+                next.opponent.Stop();
             }
         }
 
         [Fact]
-        public void AMatchWonInPlayIsCompletedForTheWinnerOfItsGameOverCommandOnceALoserIsInGameOver()
+        public void AChallengeAcceptedFromTheInvitePopupIsSetUpAndCompletedForTheWinnerOfItsGameOverCommandOnceALoserIsInGameOver()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
-                PvPMatch pvp = StartToFirstTurn(server, menu);
+                // The run's first PvP match, the second player's challenge, accepted from the invite popup.
+                PvPMatch pvp = StartToFirstTurn(server, menu, true);
                 string winner = pvp.other.login.turbo_user_id;
 
                 // The second player destroys the first one's HQ in its turn: its game-over command ends the match on the
