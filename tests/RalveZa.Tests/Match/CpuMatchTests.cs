@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using strange.extensions.injector.api;
 using UnityEngine;
@@ -146,6 +148,127 @@ namespace RalveZa.Tests
         }
 
         /// <summary>
+        /// practice_deck_1 from the battle creation, played to a win in the player's turn: the factory bar's deploy and
+        /// bomb, then each turn the grunts march on the CPU's HQ and attack it, the jet attacks the CPU's grunt once the
+        /// CPU has destroyed the artillery, and the laser fires once the player holds its points. No placeholder throws.
+        /// </summary>
+        [Fact]
+        public void ThePracticeDeckMatchIsWonInThePlayersTurnWithADeployTheBombTheLaserAndAUnitLostOnEachSide()
+        {
+            TextWriter console = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                using (GameServer.Server server = StartTests.StartServer())
+                {
+                    ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
+                    string user = menu.GetInstance<IUserModel>().id;
+                    MatchModel match = StartPractice(menu, "practice_deck_1");
+                    PlayerStateModel player = match.state.playerStates[user], cpu = match.state.playerStates["spark_default"];
+                    UnitModel hq = cpu.Hq.associatedUnitBuilding, enemy = cpu.units.Single();
+                    TileModel hqTile = hq.currentTile;
+                    IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+                    TileSelectedSignal select = scene.GetInstance<TileSelectedSignal>();
+                    Func<bool> idle = scene.GetInstance<IPlayerCommandService>().IsIdle;
+                    HudActionsPanelView panel = Object.FindObjectOfType<HudActionsPanelView>();
+                    RadioButtonContainerView bar = panel.factoryRadioButtonContainer;
+                    StartTests.Run(300, () => bar.buttons.Count > 0);
+                    int buttons = bar.buttons.Count;
+                    Func<bool> barStands = () => panel.factoryPresentable.isVisible && panel.factoryPresentable.gameObject.activeInHierarchy && bar.buttons.Count == buttons;
+
+                    // The factory bar's grunt, deployed on a tile (its preview, then the confirmation): the bar still stands.
+                    Tap(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT"));
+                    PlayerLoop.Run(10);
+                    TileModel tile = match.map.grid.GetTileAt(2, 0);
+                    Tap(select, tile, tile);
+                    StartTests.Run(600, () => tile.unit != null);
+                    PlayerLoop.Run(60);
+                    Assert.Equal("GRUNT", tile.unit.unitClass);
+                    Assert.True(barStands());
+
+                    // The bomb on the CPU's grunt (its meteor flies): the end turn below completes.
+                    Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb"));
+                    PlayerLoop.Run(10);
+                    Tap(select, enemy.currentTile, enemy.currentTile);
+                    StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                    Assert.Equal(enemy.hpMax - 4, enemy.hp);
+
+                    int cpuPoints = 0;
+                    for (int turns = 0; match.winnerId == null && turns < 12; turns++)
+                    {
+                        // The HUD's end turn (confirmed while units can still move); the next turn, the player's, starts with the bar.
+                        int turn = match.state.currentTurn;
+                        Tap(EndTurn());
+                        PlayerLoop.Run(60);
+                        if (match.state.currentTurn == turn) Tap(EndTurn());
+                        StartTests.Run(9000, () => match.state.currentTurn == turn + 2 && FlowState() is BattleFlowPlayerTurnState);
+                        Assert.Equal(turn + 2, match.state.currentTurn);
+                        Assert.True(barStands());
+                        cpuPoints = Math.Max(cpuPoints, cpu.objectivesBonusPoints);
+
+                        foreach (UnitModel unit in player.units.ToList())
+                        {
+                            TileModel from = unit.currentTile;
+                            if (unit.unitClass == "GRUNT" && unit.activeRange.attackableTiles.Contains(hqTile))
+                            {
+                                int hp = hq.hp;
+                                Tap(select, from, hqTile, hqTile);
+                                StartTests.Run(900, idle);
+                                Assert.True(hq.hp < hp);
+                            }
+                            else if (unit.unitClass == "GRUNT")
+                            {
+                                TileModel to = unit.activeRange.walkableTiles.Where(t => t.unit == null).OrderBy(t => Point2.GridDistance(t.position, hqTile.position)).First();
+                                Tap(select, from, to, to);
+                                StartTests.Run(600, idle);
+                                Assert.Same(unit, to.unit);
+                            }
+                            else if (unit.unitClass == "JET" && enemy.isAlive && unit.activeRange.attackableTiles.Contains(enemy.currentTile) && player.units.All(u => u.unitClass != "ARTILLERY"))
+                            {
+                                Tap(select, from, enemy.currentTile, enemy.currentTile);
+                                StartTests.Run(900, idle);
+                                Assert.False(enemy.isAlive);
+                            }
+                            if (match.winnerId != null) break;
+                        }
+
+                        // The laser's button, pressed again to confirm, then the CPU's HQ: paid from the points of the grunt destroyed.
+                        if (match.winnerId == null && player.objectivesBonusPoints >= 2)
+                        {
+                            int hp = hq.hp;
+                            HudSuperPowerActionButtonView laser = bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-laser");
+                            Tap(laser);
+                            PlayerLoop.Run(10);
+                            Tap(laser);
+                            PlayerLoop.Run(10);
+                            Tap(select, hqTile);
+                            StartTests.Run(900, idle);
+                            Assert.Equal(hp - 5, hq.hp);
+                        }
+                    }
+
+                    // Won in the player's own turn: a unit lost on each side, the CPU's combo (3 points) passed without freezing a turn.
+                    StartTests.Run(3000, () => Object.FindObjectOfType<MatchResultsScreenView>() != null);
+                    Assert.Equal(user, match.winnerId);
+                    Assert.Equal(user, match.state.currentPlayerState.id);
+                    Assert.IsType<BattleFlowGameOverState>(FlowState());
+                    Assert.DoesNotContain(player.units, unit => unit.unitClass == "ARTILLERY");
+                    Assert.False(enemy.isAlive);
+                    Assert.True(cpuPoints >= 3);
+                    Assert.Equal(0, player.objectivesBonusPoints);
+                }
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+            string[] placeholders = { "HudPowerBarView.cs", "SuperPowerBombVisualPlayerCommand.cs", "TurboAnimatorWrapper.cs", "UnitFloatingNumberIndicator.cs",
+                "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs" };
+            Assert.DoesNotContain(placeholders, file => log.ToString().Contains(file));
+        }
+
+        /// <summary>
         /// The program's console command kill_hq leaves the CPU's HQ one hit point; the unit's attack on it is the battle
         /// core's command, executed as the HUD's selection executes its commands. The results of the win.
         /// </summary>
@@ -163,7 +286,7 @@ namespace RalveZa.Tests
             return results;
         }
 
-        private static MatchModel StartPractice(ICrossContextInjectionBinder menu)
+        private static MatchModel StartPractice(ICrossContextInjectionBinder menu, string missionId = "practice_1")
         {
             INavigationService navigation = menu.GetInstance<INavigationService>();
             string user = menu.GetInstance<IUserModel>().id;
@@ -173,13 +296,13 @@ namespace RalveZa.Tests
             StartTests.Run(300, () => Object.FindObjectOfType<BattleCreationView>() != null && Object.FindObjectOfType<BattleCreationView>().friendsListView.listViewDataSource.GetView().Count > 0);
             BattleCreationView creation = Object.FindObjectOfType<BattleCreationView>();
             Tap(creation.friendsListView.listViewDataSource.GetView()[0].cellInput);
-            int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == "practice_1");
+            int practice = creation.mapsListView.listViewDataSource.GetData().FindIndex(mission => mission.id == missionId);
             Tap(creation.mapsListView.listViewDataSource.GetView()[practice].cellInput);
             Tap(creation.createBattleButtonView.buttonInput);
 
             // The first turn, the player's, starts.
             MatchModel match = LoadToFirstTurn(menu);
-            Assert.Equal("practice_1", match.vo.match_template_id);
+            Assert.Equal(missionId, match.vo.match_template_id);
             Assert.Equal(user, match.state.currentPlayerState.id);
             Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
             // The map's grid, and the CPU's deck from its AI profile.
