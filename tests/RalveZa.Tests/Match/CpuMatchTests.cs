@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using RalveZa.EntitySelectionSystem;
 using strange.extensions.injector.api;
@@ -127,61 +126,17 @@ namespace RalveZa.Tests
             }
         }
 
-        [Fact]
-        public void TheTankDestroysTheCpusHqThroughTheSelectionAWinInThePlayersTurnAfterWhichTheNextMatchAnswersTaps()
-        {
-            using (GameServer.Server server = StartTests.StartServer())
-            {
-                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
-                string user = menu.GetInstance<IUserModel>().id;
-                menu.GetInstance<EnterCampaignMatchSignal>().Dispatch("mission_1");
-                MatchModel match = LoadToFirstTurn(menu);
-
-                // mission_1's tank reaches the CPU's HQ in two turns and destroys it in its third: won, its rewards shown.
-                MatchResultsScreenView results = WinByAttackOnHq(match, match.map.grid.GetTileAt(1, 0).unit, match.map.grid.GetTileAt(4, 0), match.map.grid.GetTileAt(7, 2));
-                Assert.IsType<BattleFlowGameOverState>(FlowState());
-                Assert.Equal(user, match.winnerId);
-                Assert.Equal("completed-victory", (string)server.store.matches[match.id]["state"]);
-                Assert.True(results.softRewardPresentable.gameObject.activeSelf);
-                Assert.False(results.noRewardsIndicator.activeSelf);
-                Tap(results.backButton);
-                StartTests.Run(3000, () => MatchSceneRoot.instance == null);
-
-                // A second match in the same run, practice_deck_1: the player's HQ selected by its tap, the factory bar's
-                // grunt deployed from it on a tile twice, the bomb's button, then the CPU's grunt twice.
-                match = StartPractice(menu, "practice_deck_1");
-                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
-                BuildingModel hq = match.state.playerStates[user].Hq;
-                Tap(select, hq.currentTile);
-                Assert.Same(hq, Object.FindObjectOfType<EntitySelectionController>().highLevelStateMachine.data.selectedBuilding);
-                RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;
-                Tap(bar.buttons.OfType<HudFactoryActionButtonView>().Single(button => button.associatedUnit.unitClass == "GRUNT"));
-                PlayerLoop.Run(10);
-                TileModel tile = match.map.grid.GetTileAt(2, 0);
-                Tap(select, tile, tile);
-                StartTests.Run(600, () => tile.unit != null);
-                Assert.Equal("GRUNT", tile.unit.unitClass);
-                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
-                Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(button => button.superPowerId == "superpower-bomb"));
-                PlayerLoop.Run(10);
-                Tap(select, enemy.currentTile, enemy.currentTile);
-                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
-                Assert.True(enemy.hp < enemy.hpMax);
-            }
-        }
-
         /// <summary>
         /// practice_deck_1 from the battle creation, played to a win in the player's turn: the factory bar's deploy and
         /// bomb, then each turn the grunts march on the CPU's HQ and attack it, the jet attacks the CPU's grunt once the
-        /// CPU has destroyed the artillery, and the laser fires once the player holds its points. No placeholder throws.
+        /// CPU has destroyed the artillery, and the laser fires once the player holds its points. Then a second match in
+        /// the same run, whose HQ, factory bar and bomb answer taps (the finished match's selection hears none). No
+        /// placeholder throws.
         /// </summary>
         [Fact]
-        public void ThePracticeDeckMatchIsWonInThePlayersTurnWithADeployTheBombTheLaserAndAUnitLostOnEachSide()
+        public void ThePracticeDeckMatchIsWonInThePlayersTurnWithADeployTheBombTheLaserAndAUnitLostOnEachSideThenTheNextMatchAnswersTaps()
         {
-            TextWriter console = Console.Error;
-            StringWriter log = new StringWriter();
-            Console.SetError(log);
-            try
+            string log = ScreenTests.Exceptions(() =>
             {
                 using (GameServer.Server server = StartTests.StartServer())
                 {
@@ -200,22 +155,11 @@ namespace RalveZa.Tests
                     int buttons = bar.buttons.Count;
                     Func<bool> barStands = () => panel.factoryPresentable.isVisible && panel.factoryPresentable.gameObject.activeInHierarchy && bar.buttons.Count == buttons;
 
-                    // The factory bar's grunt, deployed on a tile (its preview, then the confirmation): the bar still stands.
-                    Tap(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT"));
-                    PlayerLoop.Run(10);
-                    TileModel tile = match.map.grid.GetTileAt(2, 0);
-                    Tap(select, tile, tile);
-                    StartTests.Run(600, () => tile.unit != null);
+                    // The factory bar's grunt deployed and the bomb on the CPU's grunt (its meteor flies): the bar still stands,
+                    // and the end turn below completes.
+                    DeployAndBomb(match, player);
                     PlayerLoop.Run(60);
-                    Assert.Equal("GRUNT", tile.unit.unitClass);
                     Assert.True(barStands());
-
-                    // The bomb on the CPU's grunt (its meteor flies): the end turn below completes.
-                    Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb"));
-                    PlayerLoop.Run(10);
-                    Tap(select, enemy.currentTile, enemy.currentTile);
-                    StartTests.Run(600, () => enemy.hp < enemy.hpMax);
-                    Assert.Equal(enemy.hpMax - 4, enemy.hp);
 
                     int cpuPoints = 0;
                     for (int turns = 0; match.winnerId == null && turns < 12; turns++)
@@ -280,15 +224,50 @@ namespace RalveZa.Tests
                     Assert.False(enemy.isAlive);
                     Assert.True(cpuPoints >= 3);
                     Assert.Equal(0, player.objectivesBonusPoints);
+
+                    // A second match in the same run: the player's HQ selected by its tap, then the factory bar and the bomb.
+                    MatchResultsScreenView results = Object.FindObjectOfType<MatchResultsScreenView>();
+                    StartTests.Run(3000, () => results.buttonContainer.activeInHierarchy);
+                    Tap(results.backButton);
+                    StartTests.Run(3000, () => MatchSceneRoot.instance == null);
+                    match = StartPractice(menu, "practice_deck_1");
+                    select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                    BuildingModel building = match.state.playerStates[user].Hq;
+                    Tap(select, building.currentTile);
+                    Assert.Same(building, Object.FindObjectOfType<EntitySelectionController>().highLevelStateMachine.data.selectedBuilding);
+                    DeployAndBomb(match, match.state.playerStates[user]);
                 }
-            }
-            finally
-            {
-                Console.SetError(console);
-            }
+            });
             string[] placeholders = { "HudPowerBarView.cs", "SuperPowerBombVisualPlayerCommand.cs", "TurboAnimatorWrapper.cs", "UnitFloatingNumberIndicator.cs",
                 "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs" };
-            Assert.DoesNotContain(placeholders, file => log.ToString().Contains(file));
+            Assert.DoesNotContain(placeholders, file => log.Contains(file));
+        }
+
+        /// <summary>
+        /// practice_deck_1's turn through the factory bar: its grunt, then a tile twice (its preview, then the confirmation):
+        /// the grunt on the board, its cost taken; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
+        /// </summary>
+        internal static void DeployAndBomb(MatchModel match, PlayerStateModel player)
+        {
+            RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;
+            StartTests.Run(300, () => bar.buttons.Count > 0);
+            TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+            int funds = player.funds;
+            Tap(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT"));
+            PlayerLoop.Run(10);
+            TileModel tile = match.map.grid.GetTileAt(2, 0);
+            Tap(select, tile, tile);
+            StartTests.Run(600, () => tile.unit != null);
+            Assert.Equal("GRUNT", tile.unit.unitClass);
+            Assert.Equal(funds - 2, player.funds);
+
+            UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+            Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb"));
+            PlayerLoop.Run(10);
+            Tap(select, enemy.currentTile, enemy.currentTile);
+            StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+            Assert.Equal(enemy.hpMax - 4, enemy.hp);
+            Assert.Equal(funds - 2 - 3, player.funds);
         }
 
         /// <summary>

@@ -55,35 +55,18 @@ namespace RalveZa.Tests
                     match.state.playerStates[user].Hq.associatedUnitBuilding.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
                 Assert.Contains("JET", match.state.playerStates[user].units.Select(unit => unit.unitClass));
 
-                // The factory bar's grunt, then a tile twice (its preview, then the confirmation): the grunt on the board, its cost taken.
-                PlayerStateModel player = match.state.playerStates[user];
+                // The deck's superpowers on the factory bar (its deploy and bomb: CpuMatchTests.DeployAndBomb).
                 RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;
                 StartTests.Run(300, () => bar.buttons.Count > 0);
-                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
-                int funds = player.funds;
-                UICamera.Notify(bar.buttons.OfType<HudFactoryActionButtonView>().Single(b => b.associatedUnit.unitClass == "GRUNT").gameObject, "OnClick", null);
-                PlayerLoop.Run(10);
-                TileModel tile = match.map.grid.GetTileAt(2, 0);
-                CpuMatchTests.Tap(select, tile, tile);
-                StartTests.Run(600, () => tile.unit != null);
-                Assert.Equal("GRUNT", tile.unit.unitClass);
-                Assert.Equal(funds - 2, player.funds);
-
-                // The deck's superpowers on the bar; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
                 Assert.Equal(new[] { "superpower-bomb", "superpower-laser" }, bar.buttons.OfType<HudSuperPowerActionButtonView>().Select(b => b.superPowerId).OrderBy(id => id));
+                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
                 UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
-                UICamera.Notify(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb").gameObject, "OnClick", null);
-                PlayerLoop.Run(10);
-                CpuMatchTests.Tap(select, enemy.currentTile, enemy.currentTile);
-                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
-                Assert.Equal(enemy.hpMax - 4, enemy.hp);
-                Assert.Equal(funds - 2 - 3, player.funds);
 
                 // The artillery, three tiles from the CPU's grunt, fires from where it stands: its tile, then the grunt's twice.
                 UnitModel artillery = match.map.grid.GetTileAt(3, 4).unit;
                 CpuMatchTests.Tap(select, artillery.currentTile, enemy.currentTile, enemy.currentTile);
-                StartTests.Run(600, () => enemy.hp < enemy.hpMax - 4);
-                Assert.Equal(enemy.hpMax - 4 - artillery.attackComponent.damage, enemy.hp);
+                StartTests.Run(600, () => enemy.hp < enemy.hpMax);
+                Assert.Equal(enemy.hpMax - artillery.attackComponent.damage, enemy.hp);
                 Assert.Same(artillery, match.map.grid.GetTileAt(3, 4).unit);
             }
         }

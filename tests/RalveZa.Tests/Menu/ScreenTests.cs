@@ -20,7 +20,7 @@ namespace RalveZa.Tests
         }
 
         // What the program logs as exceptions while the action runs (the engine stand-in writes them to the error console).
-        static string Exceptions(Action action)
+        internal static string Exceptions(Action action)
         {
             TextWriter console = Console.Error;
             StringWriter log = new StringWriter();
