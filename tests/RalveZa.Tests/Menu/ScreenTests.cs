@@ -160,8 +160,7 @@ namespace RalveZa.Tests
             using (GameServer.Server server = StartTests.StartServer())
             {
                 UISceneContext menu = StartTests.StartToHome();
-                INavigationService navigation = menu.injectionBinder.GetInstance<INavigationService>();
-                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                INavigationService navigation = Home(menu);
                 // The news entries, their buy buttons served, throw nothing as they show.
                 Assert.DoesNotContain("Exception", Exceptions(() => Click(GameObject.Find("home/MessagePortal"), () => navigation.IsViewOnTop(ViewId.MESSAGE_PORTAL) && UnityEngine.Object.FindObjectOfType<MessagePortalEntryView>() != null)));
                 Assert.True(navigation.IsViewOnTop(ViewId.MESSAGE_PORTAL));
