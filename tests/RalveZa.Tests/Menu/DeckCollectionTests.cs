@@ -7,8 +7,8 @@ namespace RalveZa.Tests
     /// <summary>
     /// The collection from the nav bar, as a player's clicks on its unit cards (UnitCollectionButtonSelectionView)
     /// reach it: the garage shows the deck's senso on the first open, a unit's skin is recruited on its customization, a
-    /// new player's starting unit (owned at level 1) shows its details and is moved into the deck in place of one there;
-    /// the deck and the unit's level are kept on the server stand-in and read back at the next start.
+    /// new player's unknown artillery (level 0) is found by its cards and recruited by its card, then moved into the deck in
+    /// place of one there; the deck and the unit's level are kept on the server stand-in and read back at the next start.
     /// </summary>
     [Collection("BattleCore")]
     public class DeckCollectionTests
@@ -19,12 +19,11 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void AStartingUnitsCardShowsItsDetailsAndMovesItIntoTheDeckInPlaceOfOneThereWhichIsKeptAtTheNextStart()
+        public void TheGarageShowsTheDecksSensoOnTheFirstOpenAndAUnitsSkinIsRecruitedOnItsCustomization()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
-                string device = StartTests.NewDevice();
-                var menu = StartTests.StartToHome(device);
+                var menu = StartTests.StartToHome();
                 StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
                 UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
                 StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
@@ -49,19 +48,48 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_tank") == 5 && equipped != null);
                 Assert.Equal(1000 - 80, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
                 Assert.Equal("unit_skin_tankTrue", equipped);
-                UICamera.Notify(GameObject.Find("info_bar/BackButton"), "OnClick", null);
-                PlayerLoop.Run(30);
+            }
+        }
 
-                // A starting unit's card (the artillery, owned at level 1) shows it, its info and use-in-deck buttons.
+        [Fact]
+        public void AnUnknownUnitsCardShowsItsLockedDetailsItsBoughtCardsMakeItFoundAndItsTapRecruitsItIntoTheDeckKeptAtTheNextStart()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                string device = StartTests.NewDevice();
+                var menu = StartTests.StartToHome(device);
+                var units = menu.injectionBinder.GetInstance<IUnitInventoryService>();
+                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
+                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
+                var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
+
+                // A new player's artillery (level 0, no cards) is unknown: its card opens the locked details, with the tier
+                // that unlocks it, and shows no info or use-in-deck button.
+                var artillery = Card("Inventory", "ARTILLERY");
+                UICamera.Notify(artillery.gameObject, "OnClick", null);
+                PlayerLoop.Run(30);
+                var info = collection.infoUpgradeWindow.GetComponentInChildren<UnitMoreInfoView>();
+                Assert.True(info.lockInfoGo.activeInHierarchy);
+                Assert.Equal("Veteran", info.lockInfoTier.localizedText);
+                Assert.False(artillery.infoButton.gameObject.activeInHierarchy || artillery.useInDeckButton.gameObject.activeInHierarchy);
+                UICamera.Notify(info.cancelInputDetectable.gameObject, "OnClick", null);
+
+                // Its cards, bought in the shop, make it found.
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Shop"), "OnClick", null);
+                StartTests.Run(300, () => Object.FindObjectsOfType<ShopItemButtonView>().Length == 6);
+                UICamera.Notify(ShopTests.Buy("card_artillery_1").cancelInputDetectable.gameObject, "OnClick", null);
+                StartTests.Run(300, () => units.IsUnitNewlyDiscovered("ARTILLERY"));
+
+                // Its card's tap recruits it at upgrade.json's price (100), to level 1; use-in-deck, then a deck card, swaps it in.
+                UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
+                PlayerLoop.Run(30);
                 UICamera.Notify(Card("Inventory", "ARTILLERY").gameObject, "OnClick", null);
                 StartTests.Run(300, () => collection.currentUnitNameLabel.localizedText == "Artillery level 1");
-                Assert.Equal("ARTILLERY", BackgroundScenes.sensoGarage.currentUpgrade.classId);
-                var artillery = Card("Inventory", "ARTILLERY");
+                Assert.True(units.IsUnitOwned("ARTILLERY"));
+                Assert.Equal(1000 - 100 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
+                artillery = Card("Inventory", "ARTILLERY");
                 Assert.True(artillery.useInDeckButton.gameObject.activeInHierarchy && artillery.infoButton.gameObject.activeInHierarchy);
-                UICamera.Notify(artillery.infoButton.gameObject, "OnClick", null);
-                Assert.True(collection.infoUpgradeWindow.gameObject.activeInHierarchy);
-
-                UICamera.Notify(Card("Inventory", "ARTILLERY").gameObject, "OnClick", null);
                 UICamera.Notify(artillery.useInDeckButton.gameObject, "OnClick", null);
                 UICamera.Notify(Card("Deck", "TANK").gameObject, "OnClick", null);
                 var deck = menu.injectionBinder.GetInstance<IDeckCollectionService>();

@@ -42,7 +42,7 @@ namespace RalveZa.Tests
                 };
                 units.Init();
 
-                // The granted tank; a new player's own units (new-player.json, level 1) are not in this unit data.
+                // The granted tank; a new player's own units (new-player.json) are not in this unit data.
                 Assert.Equal(new[] { "TANK" }, units.sortedUnits.Select(unit => unit.unitClass));
                 Assert.Equal("unit_hq_0", units.ownedBuildings["HQ"].id);
                 Assert.Equal(2, units.NumberOfUnitSkinsOwned("default"));
