@@ -13,7 +13,7 @@ namespace RalveZa.Tests
     [Collection("BattleCore")]
     public class DeckCollectionTests
     {
-        static UnitCollectionButtonSelectionView Card(string collection, string unitClass)
+        internal static UnitCollectionButtonSelectionView Card(string collection, string unitClass)
         {
             return Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Single(card => card.transform.parent.parent.name == collection && card.collectionButton.buttonData.entityUpgrade.classId == unitClass);
         }
@@ -72,6 +72,31 @@ namespace RalveZa.Tests
                 menu = StartTests.StartToMenu(device);
                 StartTests.Run(300, () => menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck != null);
                 Assert.Equal(new[] { "SNIPER", "GRUNT", "MORTAR", "JET", "HEAVY", "BOMBER", "ARTILLERY" }, menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck.unitClasses);
+            }
+        }
+
+        // A second unit's customization, the artillery's: its panel reads the unit's next level (each class serves a
+        // level 2, as the tank does), so it opens with no exception, and its action button recruits the artillery's skin.
+        [Fact]
+        public void TheArtillerysCustomizationOpensAndItsActionButtonRecruitsItsSkin()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                var menu = StartTests.StartToHome();
+                var upgrades = menu.injectionBinder.GetInstance<IEntityUpgradeService>();
+                StartTests.Run(600, () => upgrades.GetCurrentUpgradeLevelForClass("ARTILLERY") != null);
+                Assert.DoesNotContain("Exception", ScreenTests.Exceptions(() =>
+                {
+                    menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(upgrades.GetCurrentUpgradeLevelForClass("ARTILLERY"));
+                    PlayerLoop.Run(60);
+                }));
+                UnitCustomizationMenuView customization = Object.FindObjectOfType<UnitCustomizationMenuView>();
+                Assert.Equal(new[] { "unit_skin_artillery" }, customization.skinIds);
+
+                UICamera.Notify(customization.infoPanel.actionButton.gameObject, "OnClick", null);
+                var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
+                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5);
+                Assert.Equal(1000 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
             }
         }
     }
