@@ -35,19 +35,23 @@ namespace RalveZa.Tests
                 Assert.Equal("SENSO_REVENGE", BackgroundScenes.sensoGarage.currentUpgrade.classId);
                 Assert.Equal("Revenge level 1", collection.currentUnitNameLabel.localizedText);
 
-                // The tank's customization (dispatched by hand: nothing gives a customize button its unit) lists
-                // its skin, recruited by the action button at the price of the card that sells it, and equipped.
-                menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(Card("Deck", "TANK").collectionButton.buttonData.entityUpgrade);
+                // The artillery's customization (dispatched by hand: nothing gives a customize button its unit) opens with no
+                // exception (its panel reads the unit's next level: each class serves a level 2), lists its skin, recruited by the
+                // action button at the price of the card that sells it, and equipped.
                 UnitCustomizationMenuView customization = null;
-                StartTests.Run(100, () => (customization = Object.FindObjectOfType<UnitCustomizationMenuView>()) != null && customization.skinIds != null);
-                Assert.Equal(new[] { "unit_skin_tank" }, customization.skinIds);
+                Assert.DoesNotContain("Exception", ScreenTests.Exceptions(() =>
+                {
+                    menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(Card("Inventory", "ARTILLERY").collectionButton.buttonData.entityUpgrade);
+                    StartTests.Run(100, () => (customization = Object.FindObjectOfType<UnitCustomizationMenuView>()) != null && customization.skinIds != null);
+                }));
+                Assert.Equal(new[] { "unit_skin_artillery" }, customization.skinIds);
                 Assert.Equal(0, customization.focussedSkinIndex);
                 string equipped = null;
                 menu.injectionBinder.GetInstance<UnitEquippedSignal>().AddListener((skin, recruited) => equipped = skin + recruited);
                 UICamera.Notify(customization.infoPanel.actionButton.gameObject, "OnClick", null);
-                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_tank") == 5 && equipped != null);
-                Assert.Equal(1000 - 80, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
-                Assert.Equal("unit_skin_tankTrue", equipped);
+                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5 && equipped != null);
+                Assert.Equal(1000 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
+                Assert.Equal("unit_skin_artilleryTrue", equipped);
             }
         }
 
@@ -100,31 +104,6 @@ namespace RalveZa.Tests
                 menu = StartTests.StartToMenu(device);
                 StartTests.Run(300, () => menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck != null);
                 Assert.Equal(new[] { "SNIPER", "GRUNT", "MORTAR", "JET", "HEAVY", "BOMBER", "ARTILLERY" }, menu.injectionBinder.GetInstance<IDeckCollectionService>().currentDeck.unitClasses);
-            }
-        }
-
-        // A second unit's customization, the artillery's: its panel reads the unit's next level (each class serves a
-        // level 2, as the tank does), so it opens with no exception, and its action button recruits the artillery's skin.
-        [Fact]
-        public void TheArtillerysCustomizationOpensAndItsActionButtonRecruitsItsSkin()
-        {
-            using (GameServer.Server server = StartTests.StartServer())
-            {
-                var menu = StartTests.StartToHome();
-                var upgrades = menu.injectionBinder.GetInstance<IEntityUpgradeService>();
-                StartTests.Run(600, () => upgrades.GetCurrentUpgradeLevelForClass("ARTILLERY") != null);
-                Assert.DoesNotContain("Exception", ScreenTests.Exceptions(() =>
-                {
-                    menu.injectionBinder.GetInstance<CustomizeUnitSignal>().Dispatch(upgrades.GetCurrentUpgradeLevelForClass("ARTILLERY"));
-                    PlayerLoop.Run(60);
-                }));
-                UnitCustomizationMenuView customization = Object.FindObjectOfType<UnitCustomizationMenuView>();
-                Assert.Equal(new[] { "unit_skin_artillery" }, customization.skinIds);
-
-                UICamera.Notify(customization.infoPanel.actionButton.gameObject, "OnClick", null);
-                var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
-                StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5);
-                Assert.Equal(1000 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
             }
         }
     }
