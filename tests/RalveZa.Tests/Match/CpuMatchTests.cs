@@ -239,7 +239,8 @@ namespace RalveZa.Tests
                 }
             });
             string[] placeholders = { "HudPowerBarView.cs", "SuperPowerBombVisualPlayerCommand.cs", "TurboAnimatorWrapper.cs", "UnitFloatingNumberIndicator.cs",
-                "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs" };
+                "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs",
+                "ToolTipView.cs", "UnitMoreInfoView.cs" };
             Assert.DoesNotContain(placeholders, file => log.Contains(file));
         }
 
