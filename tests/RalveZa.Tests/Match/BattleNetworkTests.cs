@@ -126,17 +126,22 @@ namespace RalveZa.Tests
                 Assert.Equal(2, received.Single(m => m.data == "[end,]").commandNr);
                 Assert.Equal(1, received.Single(m => m.data == "[end,]").turnNr);
 
-                // The second player surrenders: the match is the first one's, whose rewards reach it, and both hear its end.
-                pvp.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
+                // The first player surrenders from the pause menu (the HUD's back button), its dialog's two boxes ticked: the
+                // battle process completes the match for the second one, and both hear its end; the one who surrendered gets
+                // the mission's surrender rewards (no experience, -10 cred, never below 0), the winner its first win's.
+                int xp = server.store.players[user].xp;
+                UICamera.Notify(UnityEngine.Object.FindObjectOfType<BackButtonView>().button.gameObject, "OnClick", null);
+                Run(60, () => UnityEngine.Object.FindObjectOfType<PauseMenuView>().isOpen);
+                CpuMatchTests.SurrenderByTheBoxes();
                 Run(900, () => pvp.flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null);
                 Assert.Equal("completed-surrender", (string)server.store.matches[match.id]["state"]);
-                Assert.Equal(user, pvp.scene.GetInstance<IBattleNetworkMessageService>().gameOverStateData.winnerId);
-                Assert.Equal(user, match.state.winnerId);
-                Assert.Equal("[gameover," + user + ",5]", received.Last().data);
-                // The winner's cred rises (its notification read), the one who surrendered keeps none: the ranked board's order.
-                menu.GetInstance<INotificationService>().ForceNotificationPull();
-                Run(300, () => menu.GetInstance<IUserModel>().cred == 25);
-                Assert.Equal(0, server.store.players[second].pvp_cred);
+                Assert.Equal(second, pvp.scene.GetInstance<IBattleNetworkMessageService>().gameOverStateData.winnerId);
+                Assert.Equal(second, match.state.winnerId);
+                Assert.Equal("[gameover," + second + ",5]", received.Last().data);
+                Assert.Equal(xp, server.store.players[user].xp);
+                Assert.Equal(0, server.store.players[user].pvp_cred);
+                Assert.Equal(150, server.store.players[second].xp);
+                Assert.Equal(25, server.store.players[second].pvp_cred);
                 pvp.opponent.Stop();
 
                 // Back from the results to the menu, where the second player's challenge, accepted from the invite popup, is
@@ -151,6 +156,9 @@ namespace RalveZa.Tests
                 next.opponent.SendMessage(new BattleNetworkMessage(BattleNetworkMessageType.Surrender));
                 Run(900, () => next.flow.currentState is BattleFlowGameOverState && next.received.Any(m => m.messageType == BattleNetworkMessageType.GameOverState));
                 Assert.Equal("completed-surrender", (string)server.store.matches[next.match.id]["state"]);
+                // The winner's cred rises, its notification read.
+                menu.GetInstance<INotificationService>().ForceNotificationPull();
+                Run(300, () => menu.GetInstance<IUserModel>().cred == 25);
                 next.opponent.Stop();
             }
         }
