@@ -51,8 +51,8 @@ namespace RalveZa
         }
 
         /// <summary>
-        /// Returning false lets input through: the three buttons and what this object holds pass
-        /// (the surrender dialog's checkboxes), and every other object is blocked.
+        /// Returning false lets input through: the three buttons and this object pass, and every
+        /// other object is blocked.
         /// </summary>
         bool Filter(GameObject gameObject)
         {
@@ -71,7 +71,7 @@ namespace RalveZa
                 return false;
             }
 
-            return !gameObject.transform.IsChildOf(transform);
+            return this.gameObject != gameObject;
         }
 
         void OnButtonClicked(DialogResult result)

@@ -126,12 +126,10 @@ namespace RalveZa.Tests
                 Assert.Equal(2, received.Single(m => m.data == "[end,]").commandNr);
                 Assert.Equal(1, received.Single(m => m.data == "[end,]").turnNr);
 
-                // The first player surrenders from the pause menu (the HUD's back button), its dialog's two boxes ticked: the
+                // The first player surrenders by the pause menu's two boxes (the HUD's back button opens it): the
                 // battle process completes the match for the second one, and both hear its end; the one who surrendered gets
                 // the mission's surrender rewards (no experience, -10 cred, never below 0), the winner its first win's.
                 int xp = server.store.players[user].xp;
-                UICamera.Notify(UnityEngine.Object.FindObjectOfType<BackButtonView>().button.gameObject, "OnClick", null);
-                Run(60, () => UnityEngine.Object.FindObjectOfType<PauseMenuView>().isOpen);
                 CpuMatchTests.SurrenderByTheBoxes();
                 Run(900, () => pvp.flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null);
                 Assert.Equal("completed-surrender", (string)server.store.matches[match.id]["state"]);

@@ -96,8 +96,10 @@ namespace RalveZa.Tests
                 Tap(back);
                 StartTests.Run(60, () => pause.isOpen);
 
-                // Its surrender, the dialog's two boxes ticked: game over with the CPU as winner, the match completed on the server, its results.
-                SurrenderByTheBoxes();
+                // Its surrender, confirmed: game over, the match completed on the server, its results.
+                Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
+                PlayerLoop.Run(10);
+                Tap(Object.FindObjectOfType<GenericConfirmationDialogView>().m_yesButton);
                 StartTests.Run(3000, () => navigation.IsViewOnTop(ViewId.RESULTS));
                 Assert.IsType<BattleFlowGameOverState>(FlowState());
                 Assert.Equal("spark_default", match.winnerId);
@@ -241,20 +243,20 @@ namespace RalveZa.Tests
             Assert.DoesNotContain(placeholders, file => log.Contains(file));
         }
 
-        /// <summary>
-        /// practice_deck_1's turn through the factory bar: its grunt, then a tile twice (its preview, then the confirmation):
-        /// the grunt on the board, its cost taken; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
-        /// </summary>
-        /// <summary>The open pause menu's surrender: its dialog, whose two boxes are ticked (the second tick surrenders).</summary>
+        /// <summary>The surrender by the pause menu's two boxes, from the HUD's back button: the second tick surrenders.</summary>
         internal static void SurrenderByTheBoxes()
         {
-            Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
-            PlayerLoop.Run(10);
+            Tap(Object.FindObjectOfType<BackButtonView>().button);
+            StartTests.Run(60, () => Object.FindObjectOfType<PauseMenuView>().isOpen);
             SurrenderDualCheckmarkView boxes = Object.FindObjectOfType<SurrenderDualCheckmarkView>();
             Tap(boxes.check1InputDetectable);
             Tap(boxes.check2InputDetectable);
         }
 
+        /// <summary>
+        /// practice_deck_1's turn through the factory bar: its grunt, then a tile twice (its preview, then the confirmation):
+        /// the grunt on the board, its cost taken; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
+        /// </summary>
         internal static void DeployAndBomb(MatchModel match, PlayerStateModel player)
         {
             RadioButtonContainerView bar = Object.FindObjectOfType<HudActionsPanelView>().factoryRadioButtonContainer;

@@ -72,7 +72,7 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void TheDeckMissionsTurnPassesToTheCpuAndBack()
+        public void TheDeckMissionsTurnPassesToTheCpuAndBackThenItsSurrenderByTheTwoBoxesMakesTheCpuWin()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
@@ -85,6 +85,10 @@ namespace RalveZa.Tests
                 UICamera.Notify(GameObject.Find("match_hud/EndTurn/Button"), "OnClick", null);
                 StartTests.Run(9000, () => match.state.currentTurn == 2 && CpuMatchTests.FlowState() is BattleFlowPlayerTurnState);
                 Assert.Equal(user, match.state.currentPlayerState.id);
+                // The surrender by the pause menu's two boxes: offline, the CPU wins.
+                CpuMatchTests.SurrenderByTheBoxes();
+                StartTests.Run(600, () => CpuMatchTests.FlowState() is BattleFlowGameOverState);
+                Assert.Equal("spark_default", match.winnerId);
             }
         }
 
