@@ -244,6 +244,16 @@ namespace RalveZa.Tests
             Assert.DoesNotContain(placeholders, file => log.Contains(file));
         }
 
+        /// <summary>The surrender by the pause menu's two boxes, from the HUD's back button: the second tick surrenders.</summary>
+        internal static void SurrenderByTheBoxes()
+        {
+            Tap(Object.FindObjectOfType<BackButtonView>().button);
+            StartTests.Run(60, () => Object.FindObjectOfType<PauseMenuView>().isOpen);
+            SurrenderDualCheckmarkView boxes = Object.FindObjectOfType<SurrenderDualCheckmarkView>();
+            Tap(boxes.check1InputDetectable);
+            Tap(boxes.check2InputDetectable);
+        }
+
         /// <summary>
         /// practice_deck_1's turn through the factory bar: its grunt, then a tile twice (its preview, then the confirmation):
         /// the grunt on the board, its cost taken; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
