@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using RalveZa.EntitySelectionSystem;
 using strange.extensions.injector.api;
 using UnityEngine;
@@ -13,7 +14,7 @@ namespace RalveZa.Tests
     /// loaded behind the loading screen (a tap), the player's unit moved and its attack made through the tile
     /// selection, the turns ended with the HUD's end turn button, the CPU's turns played by the Spark agent (which
     /// moves to attack), a surrender from the pause menu to game over and the results screen, whose back button leads
-    /// to the menu; or the CPU's HQ destroyed through the tile selection, a win whose rewards the results show, and the
+    /// to the menu, and a later start's battles menu, which shows the match completed; or the CPU's HQ destroyed through the tile selection, a win whose rewards the results show, and the
     /// next match's taps reaching its own selection. The turns start through the served universal match script.
     /// </summary>
     [Collection("BattleCore")]
@@ -37,92 +38,117 @@ namespace RalveZa.Tests
         [Fact]
         public void APracticeMatchAgainstTheCpuPlaysFromTheMenuThroughACpuTurnToGameOverAndItsResults()
         {
+            string device = StartTests.NewDevice();
             using (GameServer.Server server = StartTests.StartServer())
             {
-                ICrossContextInjectionBinder menu = StartTests.StartToHome().injectionBinder;
+                ICrossContextInjectionBinder menu = StartTests.StartToHome(device).injectionBinder;
                 INavigationService navigation = menu.GetInstance<INavigationService>();
                 string user = menu.GetInstance<IUserModel>().id;
 
-                MatchModel match = StartPractice(menu);
-                int turn = match.state.currentTurn;
+                string log = ScreenTests.Exceptions(() =>
+                {
+                    MatchModel match = StartPractice(menu);
+                    int turn = match.state.currentTurn;
 
-                // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
-                TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
-                UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
-                Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3), match.map.grid.GetTileAt(2, 3));
-                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && EndTurn().gameObject.activeInHierarchy);
-                Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
-                // A long tap on it shows its attack range from where it now stands (its selection's range was from its start).
-                IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
-                scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, true);
-                Assert.Equal(scene.GetInstance<ISwfUnitRangeGenerator>().GetRangePaths(grunt, grunt.currentTile).attackableTiles, grunt.activeRange.attackableTiles);
-                scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, false);
+                    // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
+                    TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                    UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
+                    Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3), match.map.grid.GetTileAt(2, 3));
+                    StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && EndTurn().gameObject.activeInHierarchy);
+                    Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
+                    // A long tap on it shows its attack range from where it now stands (its selection's range was from its start).
+                    IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+                    scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, true);
+                    Assert.Equal(scene.GetInstance<ISwfUnitRangeGenerator>().GetRangePaths(grunt, grunt.currentTile).attackableTiles, grunt.activeRange.attackableTiles);
+                    scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, false);
 
-                // The HUD's end turn (no unit can move: no confirmation is asked).
-                Tap(EndTurn());
-                StartTests.Run(3000, () => match.state.currentPlayerState.id != user && FlowState() is BattleFlowPlayerTurnState);
-                Assert.Equal("spark_default", match.state.currentPlayerState.id);
+                    // The HUD's end turn (no unit can move: no confirmation is asked).
+                    Tap(EndTurn());
+                    StartTests.Run(3000, () => match.state.currentPlayerState.id != user && FlowState() is BattleFlowPlayerTurnState);
+                    Assert.Equal("spark_default", match.state.currentPlayerState.id);
 
-                // The CPU's turn, which its Spark agent ends: the player's turn again.
-                StartTests.Run(6000, () => match.state.currentPlayerState.id == user && FlowState() is BattleFlowPlayerTurnState);
-                Assert.Equal(user, match.state.currentPlayerState.id);
-                Assert.Equal(turn + 2, match.state.currentTurn);
+                    // The CPU's turn, which its Spark agent ends: the player's turn again.
+                    StartTests.Run(6000, () => match.state.currentPlayerState.id == user && FlowState() is BattleFlowPlayerTurnState);
+                    Assert.Equal(user, match.state.currentPlayerState.id);
+                    Assert.Equal(turn + 2, match.state.currentTurn);
 
-                // The grunt moves within reach of the CPU's grunt, which moves to attack it in the CPU's turn.
-                UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
-                Tap(select, grunt.currentTile, match.map.grid.GetTileAt(4, 4), match.map.grid.GetTileAt(4, 4));
-                StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(4, 4) && EndTurn().gameObject.activeInHierarchy);
-                Tap(EndTurn());
-                StartTests.Run(9000, () => match.state.currentTurn == turn + 4 && FlowState() is BattleFlowPlayerTurnState);
-                Assert.Equal(user, match.state.currentPlayerState.id);
-                Assert.Equal(1, Point2.GridDistance(enemy.currentTile.position, grunt.currentTile.position));
-                Assert.True(grunt.hp < grunt.hpMax);
+                    // The grunt moves within reach of the CPU's grunt, which moves to attack it in the CPU's turn.
+                    UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
+                    Tap(select, grunt.currentTile, match.map.grid.GetTileAt(4, 4), match.map.grid.GetTileAt(4, 4));
+                    StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(4, 4) && EndTurn().gameObject.activeInHierarchy);
+                    Tap(EndTurn());
+                    StartTests.Run(9000, () => match.state.currentTurn == turn + 4 && FlowState() is BattleFlowPlayerTurnState);
+                    Assert.Equal(user, match.state.currentPlayerState.id);
+                    Assert.Equal(1, Point2.GridDistance(enemy.currentTile.position, grunt.currentTile.position));
+                    Assert.True(grunt.hp < grunt.hpMax);
 
-                // The grunt attacks the CPU's grunt through the tile selection: its tile, the enemy's twice.
-                int enemyHp = enemy.hp;
-                Tap(select, grunt.currentTile, enemy.currentTile, enemy.currentTile);
-                StartTests.Run(600, () => enemy.hp < enemyHp && !grunt.canAttack());
-                Assert.True(enemy.hp < enemyHp);
+                    // The grunt attacks the CPU's grunt through the tile selection: its tile, the enemy's twice.
+                    int enemyHp = enemy.hp;
+                    Tap(select, grunt.currentTile, enemy.currentTile, enemy.currentTile);
+                    StartTests.Run(600, () => enemy.hp < enemyHp && !grunt.canAttack());
+                    Assert.True(enemy.hp < enemyHp);
 
-                // The pause menu, from the HUD's back button (the info bar's), closed by a tap beside it (resume), opened again.
-                BasicButtonView back = Object.FindObjectOfType<BackButtonView>().button;
-                PauseMenuView pause = Object.FindObjectOfType<PauseMenuView>();
-                Tap(back);
-                StartTests.Run(60, () => pause.isOpen);
-                Tap(pause.darkPlaneInputDetectable);
-                StartTests.Run(60, () => !pause.contents.gameObject.activeSelf);
-                Assert.False(pause.isOpen || pause.contents.gameObject.activeSelf);
-                PlayerLoop.Run(30); // the back button takes one click each half second
-                Tap(back);
-                StartTests.Run(60, () => pause.isOpen);
+                    // The pause menu, from the HUD's back button (the info bar's), closed by a tap beside it (resume), opened again.
+                    BasicButtonView back = Object.FindObjectOfType<BackButtonView>().button;
+                    PauseMenuView pause = Object.FindObjectOfType<PauseMenuView>();
+                    Tap(back);
+                    StartTests.Run(60, () => pause.isOpen);
+                    Tap(pause.darkPlaneInputDetectable);
+                    StartTests.Run(60, () => !pause.contents.gameObject.activeSelf);
+                    Assert.False(pause.isOpen || pause.contents.gameObject.activeSelf);
+                    PlayerLoop.Run(30); // the back button takes one click each half second
+                    Tap(back);
+                    StartTests.Run(60, () => pause.isOpen);
 
-                // Its surrender, confirmed: game over, the match completed on the server, its results.
-                Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
-                PlayerLoop.Run(10);
-                Tap(Object.FindObjectOfType<GenericConfirmationDialogView>().m_yesButton);
-                StartTests.Run(3000, () => navigation.IsViewOnTop(ViewId.RESULTS));
-                Assert.IsType<BattleFlowGameOverState>(FlowState());
-                Assert.Equal("spark_default", match.winnerId);
-                Assert.True(navigation.IsViewOnTop(ViewId.RESULTS));
-                Assert.StartsWith("completed", (string)server.store.matches[match.id]["state"]);
-                Assert.Equal(10, server.store.players[user].xp);
+                    // Its surrender, confirmed: game over, the match completed on the server, its results.
+                    Tap(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable);
+                    PlayerLoop.Run(10);
+                    Tap(Object.FindObjectOfType<GenericConfirmationDialogView>().m_yesButton);
+                    StartTests.Run(3000, () => navigation.IsViewOnTop(ViewId.RESULTS));
+                    Assert.IsType<BattleFlowGameOverState>(FlowState());
+                    Assert.Equal("spark_default", match.winnerId);
+                    Assert.True(navigation.IsViewOnTop(ViewId.RESULTS));
+                    Assert.StartsWith("completed", (string)server.store.matches[match.id]["state"]);
+                    Assert.Equal(10, server.store.players[user].xp);
 
-                // Back from the results to the menu.
-                MatchResultsScreenView results = Object.FindObjectOfType<MatchResultsScreenView>();
-                StartTests.Run(3000, () => results.buttonContainer.activeInHierarchy);
-                Tap(results.backButton);
-                StartTests.Run(3000, () => MatchSceneRoot.instance == null);
-                Assert.Null(MatchSceneRoot.instance);
-                Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                    // Back from the results to the menu.
+                    MatchResultsScreenView results = Object.FindObjectOfType<MatchResultsScreenView>();
+                    StartTests.Run(3000, () => results.buttonContainer.activeInHierarchy);
+                    Tap(results.backButton);
+                    StartTests.Run(3000, () => MatchSceneRoot.instance == null);
+                    Assert.Null(MatchSceneRoot.instance);
+                    Assert.True(navigation.IsViewOnTop(ViewId.HEADQUARTERS));
 
-                // A second match in the same run, mission_1 as its sector map's play makes it: its tank is selected and moved.
-                menu.GetInstance<EnterCampaignMatchSignal>().Dispatch("mission_1");
-                match = LoadToFirstTurn(menu);
-                select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
-                UnitModel tank = match.map.grid.GetTileAt(1, 0).unit;
-                Tap(select, tank.currentTile, match.map.grid.GetTileAt(3, 0), match.map.grid.GetTileAt(3, 0));
-                StartTests.Run(600, () => tank.currentTile == match.map.grid.GetTileAt(3, 0));
-                Assert.Equal("TANK", match.map.grid.GetTileAt(3, 0).unit.unitClass);
+                    // A second match in the same run, mission_1 as its sector map's play makes it: its tank is selected and moved.
+                    menu.GetInstance<EnterCampaignMatchSignal>().Dispatch("mission_1");
+                    match = LoadToFirstTurn(menu);
+                    select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                    UnitModel tank = match.map.grid.GetTileAt(1, 0).unit;
+                    Tap(select, tank.currentTile, match.map.grid.GetTileAt(3, 0), match.map.grid.GetTileAt(3, 0));
+                    StartTests.Run(600, () => tank.currentTile == match.map.grid.GetTileAt(3, 0));
+                    Assert.Equal("TANK", match.map.grid.GetTileAt(3, 0).unit.unitClass);
+                });
+
+                // A later start on the device: the battles menu shows the practice match's cell completed (the server's
+                // active matches hold it until its results are fetched), with its view results button.
+                StartTests.EndProgram();
+                navigation = StartTests.StartToMenu(device).injectionBinder.GetInstance<INavigationService>();
+                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                BattleCellView cell = null;
+                log += ScreenTests.Exceptions(() =>
+                {
+                    Tap(GameObject.Find("home/Battles").transform);
+                    StartTests.Run(300, () => (cell = Object.FindObjectOfType<BattleCellView>()) != null);
+                    PlayerLoop.Run(60);
+                });
+                Assert.True(navigation.IsViewOnTop(ViewId.BATTLESMENU));
+                Assert.True(cell.viewResultsButton.gameObject.activeInHierarchy);
+
+                // Nothing throws but the mediators whose OnEnable runs before their injection, as in Unity.
+                string[] inUnity = { "MatchCameraMediator.cs:line 52", "LanguageSettingsMediator.cs:line 119", "AchievementsProfileMediator.cs:line 45",
+                    // Until h38c's mend of their placeholders' order lands (the lead removes these two at the merge):
+                    "ToolTipView.cs:line 42", "UnitMoreInfoView.cs:line 111" };
+                Assert.Empty(Regex.Matches(log, @"^Exception: .*\n\s+at .*[/\\](\S+:line \d+)", RegexOptions.Multiline).Cast<System.Text.RegularExpressions.Match>().Select(thrown => thrown.Groups[1].Value).Except(inUnity));
             }
         }
 
@@ -239,13 +265,15 @@ namespace RalveZa.Tests
                 }
             });
             string[] placeholders = { "HudPowerBarView.cs", "SuperPowerBombVisualPlayerCommand.cs", "TurboAnimatorWrapper.cs", "UnitFloatingNumberIndicator.cs",
-                "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs" };
+                "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs",
+                "HudUnitInfoStatCellView.cs" };
             Assert.DoesNotContain(placeholders, file => log.Contains(file));
         }
 
         /// <summary>
         /// practice_deck_1's turn through the factory bar: its grunt, then a tile twice (its preview, then the confirmation):
-        /// the grunt on the board, its cost taken; the bomb's button, then the CPU's grunt twice: its damage taken, its cost paid.
+        /// the grunt on the board, its cost taken; the bomb's button, whose info the HUD shows (its damage), then the CPU's
+        /// grunt twice: its damage taken, its cost paid.
         /// </summary>
         internal static void DeployAndBomb(MatchModel match, PlayerStateModel player)
         {
@@ -264,6 +292,7 @@ namespace RalveZa.Tests
             UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
             Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb"));
             PlayerLoop.Run(10);
+            Assert.Equal("4", Object.FindObjectOfType<HudUnitInfoView>().superStats.meteorDamageCell.statInfoLabel.localizedText);
             Tap(select, enemy.currentTile, enemy.currentTile);
             StartTests.Run(600, () => enemy.hp < enemy.hpMax);
             Assert.Equal(enemy.hpMax - 4, enemy.hp);
