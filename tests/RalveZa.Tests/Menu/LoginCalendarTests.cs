@@ -6,8 +6,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The daily login calendar of the season leaderboard, which the start's leaderboards begin, as home's LoginCalendar
-    /// button opens it: today's day is claimed by its redeem button for its reward, and the next day waits until
-    /// tomorrow.
+    /// button opens it: the season reward's info shows its tool tip, today's day is claimed by its redeem button for its
+    /// reward, and the next day waits until tomorrow.
     /// </summary>
     [Collection("BattleCore")]
     public class LoginCalendarTests
@@ -26,6 +26,13 @@ namespace RalveZa.Tests
                 LoginCalendarEntryView[] days = Object.FindObjectsOfType<LoginCalendarEntryView>().OrderBy(day => day.associatedAchievementId).ToArray();
                 Assert.Equal(new[] { "login_day_1", "login_day_2" }, days.Select(day => day.associatedAchievementId));
                 Assert.False(days[1].redeemButton.isEnabled);
+
+                // With no season reward record, the season reward's info plays its tool tip, which stays shown.
+                LoginCalendarView view = days[0].GetComponentInParent<LoginCalendarView>();
+                UICamera.Notify(view.seasonRewardInfoButton.gameObject, "OnClick", null);
+                PlayerLoop.Run(3);
+                Assert.True(view.seasonRewardToolTip.IsActive());
+                Assert.Equal("Season rewards", view.seasonRewardToolTip.bodyLabel.localizedText);
 
                 ClaimAchievementResponseVO claimed = null;
                 menu.injectionBinder.GetInstance<ClaimAchievementResponseSignal>().AddListener(vo => claimed = vo);
