@@ -25,8 +25,12 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
                 var grunt = DeckCollectionTests.Card("Deck", "GRUNT");
                 UICamera.Notify(grunt.gameObject, "OnClick", null);
-                UICamera.Notify(grunt.infoButton.gameObject, "OnClick", null);
-                PlayerLoop.Run(30);
+                // The window's description is the catalog's, served for each unit.
+                Assert.DoesNotContain("key cannot be null", ScreenTests.Exceptions(() =>
+                {
+                    UICamera.Notify(grunt.infoButton.gameObject, "OnClick", null);
+                    PlayerLoop.Run(30);
+                }));
 
                 UnitUpgradedSignalParams upgraded = null;
                 menu.injectionBinder.GetInstance<UnitUpgradedSignal>().AddListener(result => upgraded = result);
