@@ -18,15 +18,21 @@ namespace RalveZa.Tests
             return Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Single(card => card.transform.parent.parent.name == collection && card.collectionButton.buttonData.entityUpgrade.classId == unitClass);
         }
 
+        /// <summary>The collection from home's nav bar, once its 15 cards (the deck's and the inventory's) stand.</summary>
+        internal static void OpenCollection()
+        {
+            StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
+            UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
+            StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
+        }
+
         [Fact]
         public void TheGarageShowsTheDecksSensoOnTheFirstOpenAndAUnitsSkinIsRecruitedOnItsCustomization()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
                 var menu = StartTests.StartToHome();
-                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
-                UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
-                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
+                OpenCollection();
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
                 var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
 
@@ -63,9 +69,7 @@ namespace RalveZa.Tests
                 string device = StartTests.NewDevice();
                 var menu = StartTests.StartToHome(device);
                 var units = menu.injectionBinder.GetInstance<IUnitInventoryService>();
-                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
-                UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
-                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
+                OpenCollection();
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
 
                 // A new player's artillery (level 0, no cards) is unknown: its card opens the locked details, with the tier

@@ -20,9 +20,7 @@ namespace RalveZa.Tests
                 string device = StartTests.NewDevice();
                 var menu = StartTests.StartToHome(device);
                 var upgrades = menu.injectionBinder.GetInstance<IEntityUpgradeService>();
-                StartTests.Run(600, () => GameObject.Find("info_bar/NavBar/Collection") != null);
-                UICamera.Notify(GameObject.Find("info_bar/NavBar/Collection"), "OnClick", null);
-                StartTests.Run(300, () => Object.FindObjectsOfType<UnitCollectionButtonSelectionView>().Length == 15);
+                DeckCollectionTests.OpenCollection();
                 var grunt = DeckCollectionTests.Card("Deck", "GRUNT");
                 UICamera.Notify(grunt.gameObject, "OnClick", null);
                 // The window's description is the catalog's, served for each unit.
