@@ -111,7 +111,7 @@ namespace RalveZa.Tests
                 Assert.Equal(new[] { "SENSO_REVENGE" }, received.Single(m => m.messageType == BattleNetworkMessageType.MatchSetupDone).GetData<MatchSetupDoneData>().playerSettings[user].deck.sensoClasses);
                 UnitModel hq = match.state.playerStates[second].Hq.associatedUnitBuilding;
                 Assert.Equal("unit_hq_0", hq.id);
-                Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" }, hq.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
+                Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_orbital_laser_0" }, hq.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
 
                 // The first turn is the second player's, whose senso the match settings deployed; the first player's
                 // device plays the end of turn that it sends, and starts its own turn.

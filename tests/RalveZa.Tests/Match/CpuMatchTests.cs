@@ -153,9 +153,9 @@ namespace RalveZa.Tests
         /// <summary>
         /// practice_deck_1 from the battle creation, played to a win in the player's turn: the factory bar's deploy and
         /// bomb, then each turn the grunts march on the CPU's HQ and attack it, the jet attacks the CPU's grunt once the
-        /// CPU has destroyed the artillery, and the laser fires once the player holds its points. Then a second match in
-        /// the same run, whose HQ, factory bar and bomb answer taps (the finished match's selection hears none). No
-        /// placeholder throws.
+        /// CPU has destroyed the artillery, and the laser fires once the player holds its points (its multiplier and its
+        /// tool tip show). Then a second match in the same run, whose HQ, factory bar and bomb answer taps (the finished
+        /// match's selection hears none). No placeholder throws, no label is given a null key.
         /// </summary>
         [Fact]
         public void ThePracticeDeckMatchIsWonInThePlayersTurnWithADeployTheBombTheLaserAndAUnitLostOnEachSideThenTheNextMatchAnswersTaps()
@@ -236,6 +236,11 @@ namespace RalveZa.Tests
                             Tap(select, hqTile);
                             StartTests.Run(900, idle);
                             Assert.Equal(hp - 5, hq.hp);
+                            // Its multiplier shows, and a tap on its info shows its tool tip with the damage.
+                            HudLaserMultiplierView multiplier = Object.FindObjectOfType<HudLaserMultiplierView>();
+                            Assert.True(multiplier.multiplierGo.activeInHierarchy);
+                            Tap(multiplier.multiplierInfoInputDetectable);
+                            Assert.Equal("The HQ laser deals 5 damage.", multiplier.multiplierToolTip.bodyLabel.localizedText);
                         }
                     }
 
@@ -266,6 +271,7 @@ namespace RalveZa.Tests
                 "UnitAttackEffectController.cs", "HqLaserEffectView.cs", "HudActionsPanelMediator.cs", "UnitRunRandomIdles.cs", "HudPlayerHealthBarView.cs", "Shaker.cs",
                 "ToolTipView.cs", "UnitMoreInfoView.cs", "HudUnitInfoStatCellView.cs" };
             Assert.DoesNotContain(placeholders, file => log.Contains(file));
+            Assert.DoesNotContain("key cannot be null", log);
         }
 
         /// <summary>The surrender by the pause menu's two boxes, from the HUD's back button: the second tick surrenders.</summary>
@@ -280,8 +286,8 @@ namespace RalveZa.Tests
 
         /// <summary>
         /// practice_deck_1's turn through the factory bar: its grunt, then a tile twice (its preview, then the confirmation):
-        /// the grunt on the board, its cost taken; the bomb's button, whose info the HUD shows (its damage), then the CPU's
-        /// grunt twice: its damage taken, its cost paid.
+        /// the grunt on the board, its cost taken; the bomb's button, whose info the HUD shows (its damage, its
+        /// description), then the CPU's grunt twice: its damage taken, its cost paid.
         /// </summary>
         internal static void DeployAndBomb(MatchModel match, PlayerStateModel player)
         {
@@ -300,7 +306,9 @@ namespace RalveZa.Tests
             UnitModel enemy = match.map.grid.GetTileAt(6, 4).unit;
             Tap(bar.buttons.OfType<HudSuperPowerActionButtonView>().Single(b => b.superPowerId == "superpower-bomb"));
             PlayerLoop.Run(10);
-            Assert.Equal("4", Object.FindObjectOfType<HudUnitInfoView>().superStats.meteorDamageCell.statInfoLabel.localizedText);
+            HudUnitInfoView info = Object.FindObjectOfType<HudUnitInfoView>();
+            Assert.Equal("4", info.superStats.meteorDamageCell.statInfoLabel.localizedText);
+            Assert.Equal("Bombs a tile and the tiles around it.", info.superDescription.localizedText);
             Tap(select, enemy.currentTile, enemy.currentTile);
             StartTests.Run(600, () => enemy.hp < enemy.hpMax);
             Assert.Equal(enemy.hpMax - 4, enemy.hp);

@@ -51,7 +51,7 @@ namespace RalveZa.Tests
                 Assert.Equal(new[] { "SENSO_REVENGE" }, settings.unitDeck.sensoClasses);
                 Assert.Equal("unit_senso_revenge_1", settings.unitClassIdToUnitDataRefs["SENSO_REVENGE"]);
                 Assert.All(settings.unitDeck.unitClasses, unitClass => Assert.True(settings.unitClassIdToUnitDataRefs.ContainsKey(unitClass)));
-                Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_laser_0" },
+                Assert.Equal(new[] { "comp_superpower_bomb_0", "comp_superpower_orbital_laser_0" },
                     match.state.playerStates[user].Hq.associatedUnitBuilding.GetComponents().OfType<BaseSuperPowerComponentModel>().Select(power => power.id));
                 Assert.Contains("JET", match.state.playerStates[user].units.Select(unit => unit.unitClass));
 
