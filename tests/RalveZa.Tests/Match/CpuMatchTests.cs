@@ -155,7 +155,8 @@ namespace RalveZa.Tests
         /// bomb, then each turn the grunts march on the CPU's HQ and attack it, the jet attacks the CPU's grunt once the
         /// CPU has destroyed the artillery, and the laser fires once the player holds its points (its multiplier and its
         /// tool tip show). Then a second match in the same run, whose HQ, factory bar and bomb answer taps (the finished
-        /// match's selection hears none). No placeholder throws, no label is given a null key.
+        /// match's selection hears none). No placeholder throws, no label is given a null key, the camera
+        /// blends only to shots of its sequence and each unit view has a renderer to colour.
         /// </summary>
         [Fact]
         public void ThePracticeDeckMatchIsWonInThePlayersTurnWithADeployTheBombTheLaserAndAUnitLostOnEachSideThenTheNextMatchAnswersTaps()
@@ -272,6 +273,8 @@ namespace RalveZa.Tests
                 "ToolTipView.cs", "UnitMoreInfoView.cs", "HudUnitInfoStatCellView.cs" };
             Assert.DoesNotContain(placeholders, file => log.Contains(file));
             Assert.DoesNotContain("key cannot be null", log);
+            Assert.DoesNotContain("BlendToShot error", log);
+            Assert.DoesNotContain("No renderes found", log);
         }
 
         /// <summary>The surrender by the pause menu's two boxes, from the HUD's back button: the second tick surrenders.</summary>

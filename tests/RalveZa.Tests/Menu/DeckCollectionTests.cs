@@ -32,7 +32,8 @@ namespace RalveZa.Tests
             using (GameServer.Server server = StartTests.StartServer())
             {
                 var menu = StartTests.StartToHome();
-                OpenCollection();
+                // The garage's senso is coloured: its view has a renderer.
+                Assert.DoesNotContain("No renderes found", ScreenTests.Exceptions(OpenCollection));
                 var collection = Object.FindObjectOfType<UnitCollectionManagementView>();
                 var skins = menu.injectionBinder.GetInstance<IUnitInventoryService>();
 
