@@ -6,9 +6,9 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// The collection from the nav bar, as a player's clicks on its unit cards (UnitCollectionButtonSelectionView)
-    /// reach it: the garage shows the deck's senso on the first open, a unit's skin is recruited on its customization, a
-    /// new player's unknown artillery (level 0) is found by its cards and recruited by its card, then moved into the deck in
-    /// place of one there; the deck and the unit's level are kept on the server stand-in and read back at the next start.
+    /// reach it: the garage shows the deck's senso on the first open, a unit's skin is recruited on its customization, which
+    /// then upgrades the unit to its top level (Max level), a new player's unknown artillery (level 0) is found by its cards
+    /// and recruited by its card, then moved into the deck in place of one there; the deck and the unit's level are kept on the server stand-in and read back at the next start.
     /// </summary>
     [Collection("BattleCore")]
     public class DeckCollectionTests
@@ -27,7 +27,7 @@ namespace RalveZa.Tests
         }
 
         [Fact]
-        public void TheGarageShowsTheDecksSensoOnTheFirstOpenAndAUnitsSkinIsRecruitedOnItsCustomization()
+        public void TheGarageShowsTheDecksSensoOnTheFirstOpenAndAUnitsSkinIsRecruitedOnItsCustomizationWhichThenUpgradesItToItsTopLevel()
         {
             using (GameServer.Server server = StartTests.StartServer())
             {
@@ -59,6 +59,24 @@ namespace RalveZa.Tests
                 StartTests.Run(300, () => skins.NumberOfUnitSkinsOwned("unit_skin_artillery") == 5 && equipped != null);
                 Assert.Equal(1000 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
                 Assert.Equal("unit_skin_artilleryTrue", equipped);
+
+                // Its skin equipped, the action upgrades the artillery (level 0) to its top level, level 2 (level 3's unit data has
+                // no upgrade), and the panel then shows Max level, its action button hidden, with no exception.
+                var upgrades = menu.injectionBinder.GetInstance<IEntityUpgradeService>();
+                var panel = customization.infoPanel;
+                Assert.DoesNotContain("Exception", ScreenTests.Exceptions(() =>
+                {
+                    foreach (string level in new[] { "unit_artillery_1", "unit_artillery_2" })
+                    {
+                        UICamera.Notify(panel.actionButton.gameObject, "OnClick", null);
+                        StartTests.Run(300, () => upgrades.GetCurrentUpgradeLevelForClass("ARTILLERY").entityId == level);
+                        PlayerLoop.Run(30);
+                    }
+                }));
+                Assert.Equal(1000 - 100 - 100 - 100, menu.injectionBinder.GetInstance<IUserModel>().softBalance);
+                Assert.Equal("Max level", panel.noUpgradeAvailableLabel.localizedText);
+                Assert.True(panel.noUpgradeAvailableLabel.gameObject.activeInHierarchy);
+                Assert.False(panel.actionButton.presentableView.isVisible);
             }
         }
 
