@@ -8,7 +8,8 @@ namespace RalveZa.Tests
     /// The collection from the nav bar, as a player's clicks on its unit cards (UnitCollectionButtonSelectionView)
     /// reach it: the garage shows the deck's senso on the first open, a unit's skin is recruited on its customization, which
     /// then upgrades the unit to its top level (Max level), a new player's unknown artillery (level 0) is found by its cards
-    /// and recruited by its card, then moved into the deck in place of one there; the deck and the unit's level are kept on the server stand-in and read back at the next start.
+    /// and recruited by its card, then moved into the deck in place of one there; the deck and the unit's level are kept on
+    /// the server stand-in and read back at the next start.
     /// </summary>
     [Collection("BattleCore")]
     public class DeckCollectionTests
