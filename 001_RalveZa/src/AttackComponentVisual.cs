@@ -151,6 +151,7 @@ namespace RalveZa
                 if (isAoeAttack)
                 {
                     affectedTiles = perAttackResult.affectedTiles;
+                    targetGamePieceViews = new List<GamePieceView>();
                     yield return StartCoroutine(PlayAttackAnimations(attackIndex));
                 }
                 yield break;
