@@ -298,8 +298,8 @@ namespace RalveZa
             }
             else
             {
-                // Only the Facebook path reports failure after the message; the platform path
-                // below just shows the message and calls nothing afterwards.
+                // Both the Facebook path and the platform path below report failure after the
+                // message.
                 ShowErrorMessage(NativePopupType.FB_COLLISION, () =>
                 {
                     LoginFail();
@@ -329,7 +329,10 @@ namespace RalveZa
             }
             else
             {
-                ShowErrorMessage(NativePopupType.PLATFORM_COLLISION);
+                ShowErrorMessage(NativePopupType.PLATFORM_COLLISION, () =>
+                {
+                    LoginFail();
+                });
             }
         }
 
