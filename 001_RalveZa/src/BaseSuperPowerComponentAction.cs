@@ -76,12 +76,16 @@ namespace RalveZa {
         }
 		
         private void OnSuperConfirmed(string superComponentId) {
-            blackboard.commandManager.ExecuteCommand(InitializeCommand(CreateCommand()));
+            TCommand command = CreateCommand();
+            if (command == null) {
+                return;
+            }
+            blackboard.commandManager.ExecuteCommand(InitializeCommand(command));
         }
 
         /// <summary>
         /// The command is issued from the first owned building whose id contains "hq"; with none,
-        /// hq stays null and reading its uid throws.
+        /// no command is created and the default value is returned.
         /// </summary>
         protected TCommand CreateCommand() {
 			BuildingModel hq = null;
@@ -92,6 +96,10 @@ namespace RalveZa {
 					hq = b;
 					break;
 				}
+			}
+
+			if (hq == null) {
+				return default(TCommand);
 			}
 
 			return (TCommand)playerCommandService

@@ -50,6 +50,10 @@ namespace RalveZa
         private void OnConfirm(TileModel tileModel)
         {
             SuperPowerHqLaserPlayerCommand superPowerHqLaserPlayerCommand = CreateCommand();
+            if (superPowerHqLaserPlayerCommand == null)
+            {
+                return;
+            }
             blackboard.commandManager.ExecuteCommand(superPowerHqLaserPlayerCommand);
         }
 

@@ -140,7 +140,12 @@ namespace RalveZa
         private void OnConfirm(TileModel tileModel)
         {
             superPowerDeactivateIndicatorSignal.Dispatch();
-            SuperPowerTeleportPlayerCommand superPowerTeleportPlayerCommand = CreateCommand().Init(selectedUnit.uid, tileModel.uid);
+            SuperPowerTeleportPlayerCommand superPowerTeleportPlayerCommand = CreateCommand();
+            if (superPowerTeleportPlayerCommand == null)
+            {
+                return;
+            }
+            superPowerTeleportPlayerCommand.Init(selectedUnit.uid, tileModel.uid);
             blackboard.commandManager.ExecuteCommand(superPowerTeleportPlayerCommand);
         }
         
