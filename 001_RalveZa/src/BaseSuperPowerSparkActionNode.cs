@@ -49,12 +49,13 @@ namespace RalveZa {
         }
 
         /// <summary>
-        /// Default candidate targets slot 0 and carries only the building; subclasses override to
+        /// Default candidate targets slot 0 and carries only the building and super power; subclasses override to
         /// add targets.
         /// </summary>
         protected virtual bool GenerateActionParamsCollection( BuildingModel buildingModel, TSuperPowerComponent superPowerComponent, List<SparkActionParams> actionParamsCollection, ISparkBlackboard sparkBlackboard ) {
             var actionParams = CreateActionParam();
             actionParams.AddActionParam( SparkActionParamKeys.SuperPowerBuilding, buildingModel );
+            actionParams.AddActionParam( GetSuperPowerParamKey(), superPowerComponent );
             actionParams.AddActionParam( SparkActionParamKeys.SuperPowerSlot, 0 );
             actionParamsCollection.Add( actionParams );
             return true;
