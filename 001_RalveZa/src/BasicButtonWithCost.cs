@@ -156,9 +156,9 @@ namespace RalveZa
 			{
 				currencyType = CurrencyVisualType.Real;
 
-				// The value is in cents. For example, 499 becomes 4.99, formatted in the device
-				// culture as currency.
-				string localizedPrice = (value / 100f).ToString("C", CultureInfo.CurrentCulture);
+				// The value is in cents. For example, 499 becomes 4.99, formatted as US dollars
+				// currency.
+				string localizedPrice = (value / 100f).ToString("C", new CultureInfo("en-US"));
 				costLabel.SetLabel(localizedPrice);
 
 				currencySprite.gameObject.SetActive(false);
