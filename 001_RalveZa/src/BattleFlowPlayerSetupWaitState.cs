@@ -30,10 +30,11 @@ namespace RalveZa
             base.OnEnter(transitionData);
 
             // Without a selected deck while a loadout is required, flow returns to setup;
-            // execution still continues below after that state change.
+            // execution stops here after that state change.
             if (data.deckVO == null && data.showLoadout == true)
             {
                 stateMachine.ChangeState<BattleFlowPlayerSetupState>();
+                return;
             }
 
             MatchModel match = currentMatchService.currentMatch;
