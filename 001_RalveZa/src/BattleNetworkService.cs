@@ -18,6 +18,7 @@ namespace RalveZa
 		private List<BattleNetworkMessage> messagesToSend = new List<BattleNetworkMessage>();
 		private PriorityQueue<BattleNetworkMessage> receivedMessages = new PriorityQueue<BattleNetworkMessage>();
 		private List<BattleNetworkMessage> messageToDispatch = new List<BattleNetworkMessage>();
+		private HashSet<object> pendingRequests = new HashSet<object>();
 		private int incommingAck = -1;
 		private int sentMessageNr = -1;
 		private float sendTime = 0f;
@@ -213,6 +214,7 @@ namespace RalveZa
 			messagesToSend = new List<BattleNetworkMessage>();
 			receivedMessages = new PriorityQueue<BattleNetworkMessage>();
 			messageToDispatch = new List<BattleNetworkMessage>();
+			pendingRequests = new HashSet<object>();
 			incommingAck = -1;
 			sendTimer = 0;
 			sentMessageNr = -1;
@@ -483,6 +485,7 @@ namespace RalveZa
 				pRequest.match_id = currentMatchService.currentMatch.id;
 			}
 
+			pendingRequests.Add(request);
 			if (GameProperties.battleNetworkUseUnityWebRequest)
 			{
 				networkService.SendInstantNetworkRequest<BattleMatchDataResponseVO>(request);
@@ -615,6 +618,11 @@ namespace RalveZa
 
 		private void OnSendMessagesSuccess(BattleMatchDataResponseVO response, NetworkRequestVO<BattleMatchDataResponseVO> request)
 		{
+			if (!isRunning || !pendingRequests.Remove(request))
+			{
+				return;
+			}
+
 			errorCount = 0;
 			connectionCount--;
 
@@ -635,7 +643,7 @@ namespace RalveZa
 
 		private void OnSendMessagesFailed(BattleMatchDataResponseVO response, NetworkRequestVO<BattleMatchDataResponseVO> request)
 		{
-			if (!isRunning)
+			if (!isRunning || !pendingRequests.Remove(request))
 			{
 				return;
 			}
