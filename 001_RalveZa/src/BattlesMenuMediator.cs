@@ -42,6 +42,7 @@ namespace RalveZa
 		bool activeMatchListIsDirty;
 		bool completedMatchListIsDirty;
 		FeatureLockState lockState;
+		bool completedTabSelected;
 
 		/// <summary>
 		/// Both Refresh methods only mark lists dirty; the rebuild happens once in LateUpdate, so
@@ -87,10 +88,12 @@ namespace RalveZa
 		{
 			if (currentActiveTab == view.activeBattlesTabButton)
 			{
+				completedTabSelected = false;
 				RefreshActive();
 			}
 			else if (currentActiveTab == view.completedBattlesTabButton)
 			{
+				completedTabSelected = true;
 				RefreshCompleted();
 			}
 		}
@@ -104,7 +107,14 @@ namespace RalveZa
 
 		private void OnMatchOperation(OperationType opType, MatchVO matchVo)
 		{
-			RefreshActive();
+			if (completedTabSelected)
+			{
+				RefreshCompleted();
+			}
+			else
+			{
+				RefreshActive();
+			}
 		}
 
 		/// <summary>
