@@ -43,10 +43,18 @@ namespace RalveZa
             updateTimer = 0.0f;
         }
 
+        /// <summary>
+        /// Starts measuring from now so time spent disabled is not counted.
+        /// </summary>
+        protected void OnEnable()
+        {
+            lastUpdateTime = Time.time;
+        }
+
         private void Update()
         {
-            // lastUpdateTime is not reset on disable, so the first frame after re-enabling can see
-            // a large delta and subtract several seconds at once.
+            // lastUpdateTime is reset on enable, so the first frame after re-enabling sees only
+            // the time since then.
             float deltaTime = Time.time - lastUpdateTime;
             updateTimer += deltaTime;
 
