@@ -152,6 +152,10 @@ namespace RalveZa
                 yield return new WaitForSeconds(hideDuration + 0.05f);
             }
 
+            if(id != coroutineIdentifier) { 
+                yield break; 
+            }
+
             // CHOOSE SPEECH TYPE
             currentSpeechPresentable = null;
             if(messageType == BrickSpeechMessageType.Custom 
