@@ -156,7 +156,7 @@ namespace RalveZa
                 return;
             }
 
-            view.MoveToMarker(marker.transform, moveParams.animated, lookAtMarker.transform, moveParams.onComplete);
+            view.MoveToMarker(marker.transform, moveParams.animated, lookAtMarker != null ? lookAtMarker.transform : null, moveParams.onComplete);
         }
 
         /// <summary>
