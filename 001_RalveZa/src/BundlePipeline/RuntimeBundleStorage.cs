@@ -26,7 +26,7 @@ namespace RalveZa.BundlePipeline {
         public static Dictionary<string, Dictionary<string, RuntimeManifestBundle>> localbundleLookupTable;
         /// <summary>
         /// In-flight loads keyed by bundle guid. An entry exists from LoadAssetBundle until
-        /// ProcessBundleLoad dispatches its data, so concurrent requests for the same guid share
+        /// ProcessBundleLoad dispatches its data or fails it, so concurrent requests for the same guid share
         /// one promise.
         /// </summary>
         private Dictionary<string, Promise<BundleLoadData>> currentLoadData;
@@ -96,8 +96,8 @@ namespace RalveZa.BundlePipeline {
         }
 
         /// <summary>
-        /// Any error, local or remote, starts a remote attempt and leaves the guid's promise
-        /// pending so that the attempt can settle it.
+        /// A local error starts a remote attempt and leaves the guid's promise
+        /// pending so that the attempt can settle it. A remote error fails the promise.
         /// </summary>
         private IEnumerator ProcessBundleLoad(string error, RuntimeManifestBundle manifestBundle, bool localLoad, BundleLoadData data = null) {
             System.Action invokeFail = () => {
@@ -107,6 +107,12 @@ namespace RalveZa.BundlePipeline {
                 }                                                       
             };
             if (!string.IsNullOrEmpty(error)) {
+                if (!localLoad) {
+                    Logger.Log("Remote bundle load failed: " + manifestBundle.ToString() + "\terror: " + error, GameLoggerLevel.BUNDLES);
+                    invokeFail();
+                    currentLoadData.Remove(manifestBundle.guid);
+                    yield break;
+                }
                 Logger.Log("Rerequesting Loading bundle: " + manifestBundle.ToString(), GameLoggerLevel.BUNDLES);
                 StartCoroutine(LoadBundleCoroutine(false, manifestBundle));
                 yield break;
@@ -135,7 +141,8 @@ namespace RalveZa.BundlePipeline {
         }
 
         private string GetLocalUrl(string guid) {
-            return (GetLocalBundlePath(guid));
+            var path = GetLocalBundlePath(guid);
+            return path.Contains("://") ? path : "file://" + path;
 		}
 		
 		//Retrieve the remote path for a bundle
@@ -154,7 +161,9 @@ namespace RalveZa.BundlePipeline {
 				Logger.Log("Retrying assetBundle: " + guid, GameLoggerLevel.BUNDLES);
 				existingLoadData.Then((Action<BundleLoadData>) (existingData => {
 					existingLoadDone = true;
-				}));
+				})).Fail(ex => {
+					existingLoadDone = true;
+				});
 				while (!existingLoadDone) {
 					yield return null;
 				}
@@ -177,7 +186,9 @@ namespace RalveZa.BundlePipeline {
 						// lookup record, plus Unity's download cache for remote loads, remains.
 						bundleData.assetBundle.Unload(true);
 					}
-				}));
+				})).Fail(ex => {
+					existingLoadDone = true;
+				});
 			while (!existingLoadDone) {
 				yield return null;
 			}

@@ -38,6 +38,16 @@ namespace RalveZa.Tests
                 MatchModel current = menu.injectionBinder.GetInstance<ICurrentMatchService>().currentMatch;
                 Assert.Equal(started.match_id, current.id);
                 Assert.Equal("map_1", current.map.id);
+
+                // A bundle that the device lacks, asked for once the server is gone: its load fails, rather than asking
+                // the server again without end.
+                server.Dispose();
+                Exception failed = null;
+                menu.injectionBinder.GetInstance<BundlePipeline.IRuntimeBundleStorage>()
+                    .LoadAssetBundle(new BundlePipeline.RuntimeManifestBundle { guid = "absent", name = "absent", assetType = "texture" })
+                    .Fail(e => failed = e);
+                Run(300, () => failed != null);
+                Assert.NotNull(failed);
             }
         }
 
