@@ -83,10 +83,12 @@ namespace RalveZa
         {
             sendAppLoadAnalyticsSignal.Dispatch(new AppLoadAnalyticsParam(AppLoadAnalyticsState.BUNDLES_MANIFEST_INIT));
             yield return StartCoroutine(LoadManifestFromURL(fileProtocol + BundleManifestPersistentPath));
-            // This pass keys packages by guid, not by name, and is handed to RuntimeBundleStorage
-            // before bundleLookupTable is replaced.
+            // This pass keys packages by guid, not by name, and is handed to RuntimeBundleStorage;
+            // the name table in use is kept until it is rebuilt below.
+            var currentLookupTable = bundleLookupTable;
             HACK_BuildBundleLookupCache();
             RuntimeBundleStorage.localbundleLookupTable = bundleLookupTable;
+            bundleLookupTable = currentLookupTable;
             // A prefetched manifest that fails to parse is cleared so the remote download below
             // runs instead.
             if (!string.IsNullOrEmpty(GameDataFetcher.preDlBundleManifest)) {
@@ -277,9 +279,14 @@ namespace RalveZa
                 return bundlePromise;
             }
 
-            // Nothing here reports a failure if LoadAssetBundle itself fails.
+            // A failure of LoadAssetBundle itself is reported like the other failure paths.
             storage.LoadAssetBundle(manifestBundle, false).Then (assetBundleData => {
                 StartCoroutine(LoadAsync<T>(loader, manifestBundle, assetBundleData, skipUnload, onBundleLoaded));
+            }).Fail (ex => {
+                if (onLoadFailed != null) {
+                    onLoadFailed(name);
+                }
+                bundlePromise.ReportFail (ex);
             });
 
             return bundlePromise;
