@@ -110,9 +110,13 @@ namespace RalveZa
                     isLoading = true;
                     startLoadingTime = Time.time;
                     loadingIndicator.presentableView.PresentView(false);
+                    string requestedBundleId = currentBundleId;
                     bundledTexturesLibrary.LoadTexture(currentBundleId, libraryType,
                         texture =>
                     {
+                        // Results for a bundle id that is no longer current are always dropped.
+                        if (requestedBundleId != currentBundleId)
+                            return;
                         retryCount = 0;
                         // Results that arrive after disable, or after another load takes over, are
                         // dropped unless loadIfInactive is set.
