@@ -95,9 +95,8 @@ namespace RalveZa
                 loadedTextures = new Dictionary<string, Texture2D>();
 
                 string[] textureBundleNames = bundleService.FindAllBundleNamesOfType<T>();
-                // FindAllBundleNamesOfType can return null, and the HashSet constructor throws on
-                // null.
-                allAvailableTextures = new HashSet<string>(textureBundleNames);
+                // FindAllBundleNamesOfType can return null, which is treated as an empty list.
+                allAvailableTextures = new HashSet<string>(textureBundleNames ?? new string[0]);
 
                 bundleService.LoadBundle<T>(this.defaultTextureId, false, (id, texBundle) =>
                 {
