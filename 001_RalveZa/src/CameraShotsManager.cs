@@ -302,14 +302,17 @@ public class CameraShotsManager : MonoBehaviour
 			timeElapsed += Time.deltaTime;
 		}
 
-		// Listeners run before isBlending clears and before the weights snap to exactly 1 and 0.
-		onBlendingComplete.Dispatch();
-
 		isBlending = false;
 
 		// The loop can end with u below 1, so every shot is snapped here, including shots that had
 		// no weight at the start.
 		foreach( var shot in shots )
 			shot.weight = shot == targetShot ? 1 : 0;
+
+		// Listeners run after isBlending clears and after the weights snap to exactly 1 and 0.
+		onBlendingComplete.Dispatch();
+
+		if( slaveBlendShot != null )
+			StartCoroutine( BlendSlaveCameraShot( targetShot, slaveBlendShot ) );
 	}
 }
