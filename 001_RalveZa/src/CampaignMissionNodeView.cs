@@ -122,6 +122,7 @@ namespace RalveZa
 				// Disengaged shows the lock and warning overlays together and blanks the label
 				// text.
 				case CampaignNodeViewState.Disengaged:
+					inprogressGo.SetActive(false);
 					lockedGo.SetActive(true);
 					disengagedGo.SetActive(true);
 					nodeLabel.gameObject.SetActive(true);
