@@ -29,7 +29,7 @@ namespace RalveZa
         {
             // Runs first so ready is updated before any value is requested.
             base.OnCloudInitAction(result);
-            if (result.IsSucceeded)
+            if (result.IsSucceeded && prefsCollection != null)
             {
                 foreach (var prefString in prefsCollection.strings)
                 {
