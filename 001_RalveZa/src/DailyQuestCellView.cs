@@ -124,8 +124,8 @@ namespace RalveZa
 			// must change together.
 			progressLabel.gameObject.SetActive(!onTimer && !completed);
 			// The tooltip only shows for New or Started quests that have a description.
-			// tooltipConfig is dereferenced here without the null check Init does.
-			tooltipConfig.gameObject.SetActive(wasViewed && !string.IsNullOrEmpty(tooltipConfig.textLocString));
+			// tooltipConfig is optional, as in Init.
+			if (tooltipConfig != null) tooltipConfig.gameObject.SetActive(wasViewed && !string.IsNullOrEmpty(tooltipConfig.textLocString));
 			
 			newPresentable.SetVisible (newQuest, true);
 			
@@ -158,7 +158,7 @@ namespace RalveZa
 			buttonView.SetButtonEnabled(false);
 			contentPresentable.gameObject.SetActive(false);
 			waitPresentable.PresentView();
-			questTimer.SetTimer(timer);
+			waitTimer.SetTimer(timer);
 		}
 
 		public void SetToInvisible()
