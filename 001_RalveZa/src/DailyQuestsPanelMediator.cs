@@ -118,9 +118,13 @@ namespace RalveZa
             // Adding in supply drop
             if(view.includeSupplyDrop) {
                 // Inserts into the caller's list, so DailyQuests() must return a list that can be
-                // changed. quests is used here before the null check below.
+                // changed. A missing list is replaced by a new one.
                 QuestVO supplyDropQuest = questService.AnyLoginQuest();
                 if(supplyDropQuest != null) {
+                    if (quests == null)
+                    {
+                        quests = new List<QuestVO>();
+                    }
                     quests.Insert(0, supplyDropQuest);
                 }
             }
@@ -175,13 +179,19 @@ namespace RalveZa
 				inputService.SetInputState(false, InputStateFlags.Generic);
 				questService.RedeemQuest(info.questVO.item_id, delegate(List<ItemVO> balance, List<ItemVO> inventory_items, QuestVO redeemedQuest, bool success)
 				{
-					// The success flag is not checked. The reward display and the Redeemed state
-					// apply either way.
+					// The reward display and the Redeemed state apply only on success.
 					inputService.SetInputState(true, InputStateFlags.Generic);
+					if (!success)
+					{
+						cellView.SetActivityIndicatorVisibility(false);
+						return;
+					}
 					if(!string.IsNullOrEmpty(info.gachaType)) {
-                        // A card-pack reward shows the first item returned, so inventory_items
-                        // must hold at least one entry.
-                        showGachaCardRevealSignal.Dispatch(inventory_items[0]);
+                        // A card-pack reward shows the first item returned, if any.
+                        if (inventory_items != null && inventory_items.Count > 0)
+                        {
+                            showGachaCardRevealSignal.Dispatch(inventory_items[0]);
+                        }
 					} else {
 						TrailType trailType = (info.rewardCurrencyType == CurrencyType.CURRENCY_SOFT) ? TrailType.SoftCurrency : TrailType.HardCurrency;
 						// Animate the trail
