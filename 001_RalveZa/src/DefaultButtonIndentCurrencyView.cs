@@ -57,9 +57,8 @@ namespace RalveZa
             else if (type == CurrencyType.CURRENCY_USD.id)
             {
                 visualType = VisualType.Real;
-                // Values are in cents, so 499 becomes 4.99 formatted in the current culture's
-                // currency.
-                label.localizedText = (value / 100.0f).ToString("C", CultureInfo.CurrentCulture);
+                // Values are in cents, so 499 becomes 4.99 formatted as US dollars.
+                label.localizedText = (value / 100.0f).ToString("C", CultureInfo.GetCultureInfo("en-US"));
                 // USD shows no icon: no atlas, zero size, no anchor, so the content width counts
                 // only the label.
                 icon.atlas = null;
