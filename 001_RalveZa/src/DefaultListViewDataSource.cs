@@ -107,7 +107,8 @@ namespace RalveZa
             // The index is no longer -1 here, so this line leaves it unchanged and the output goes
             // to the same position.
             index = (index == -1)?_data.Count:index;
-            _outputData.InsertRange(index, newData);
+            if (!ReferenceEquals(_outputData, _data))
+                _outputData.InsertRange(index, newData);
         }
 
         virtual public List<TView> GetView()
