@@ -86,9 +86,9 @@ namespace RalveZa
 
         private IEnumerator ReportInWhenDone(UnitView unitView)
         {
-            // The destroy animation is started but not awaited; the unit reports back one frame
-            // later.
-            operationExecutor.Execute(unitView.PlayDestroyedAnimCoroutine(false, 0f));
+            // The destroy animation is awaited; the unit reports back one frame after it has
+            // finished.
+            yield return operationExecutor.ExecuteYieldable(unitView.PlayDestroyedAnimCoroutine(false, 0f));
 			yield return null;
             counter--;
         }
