@@ -134,16 +134,16 @@ namespace RalveZa.EntitySelectionSystem
 
             actions = actionStack.actions;
             callbacks = actionStack.callbacks;
-            currentHighlightedAction = actionStack.currentHighlightedAction;
+            currentHighlightedAction = null;
+
+            ShowActionMenu();
 
             // Dispatches the highlight again after the restore, because the menu was hidden in
             // between.
-            if (currentHighlightedAction != null)
+            if (actionStack.currentHighlightedAction != null)
             {
-                HighlightAction(currentHighlightedAction);
+                HighlightAction(actionStack.currentHighlightedAction);
             }
-
-            ShowActionMenu();
         }
     }
 }
