@@ -30,7 +30,7 @@ namespace RalveZa.EntitySelectionSystem
 			unitActionSystemController.InitManagers(true);
 			if (unit != null)
 			{
-				if (unit.owner == matchPlayers.localPlayer) setAuraTilesVisibleSignal.Dispatch(data.selectedUnit, true);
+				if (unit.owner == matchPlayers.localPlayer) setAuraTilesVisibleSignal.Dispatch(unit, true);
 				unitActionSystemController.reticleVisualsManager.SetAttackPreviewIcons(unit, null);
 			}
 		}
