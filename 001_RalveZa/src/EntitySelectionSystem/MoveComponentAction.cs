@@ -61,6 +61,7 @@ namespace RalveZa.EntitySelectionSystem
         public override void CleanUp()
         {
             base.CleanUp();
+            blackboard.unitRangeViewManager.onMovementRangeChanged.RemoveListener(OnMovementRangeChanged);
             tileClickFlow.CleanUp();
             // Cancel is dispatched on every CleanUp, including after a confirmed move.
             playerCanceledActionSignal.Dispatch();
