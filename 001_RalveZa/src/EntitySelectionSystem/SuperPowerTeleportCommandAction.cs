@@ -73,6 +73,7 @@ namespace RalveZa.EntitySelectionSystem
             //Execute teleport command
             SuperPowerTeleportPlayerCommand command = blackboard.commandManager.CreateCommand<SuperPowerTeleportPlayerCommand>();
             command.Init(selectedUnit.uid, tile.uid);
+            blackboard.tileClickManager.ClearTileListeners();
             blackboard.commandManager.ExecuteCommand(command);
         }
 
