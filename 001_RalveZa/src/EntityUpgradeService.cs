@@ -351,6 +351,8 @@ namespace RalveZa
         public int GetNumberOfSkinsRequiredForNextUpgrade(string classId)
         {
             EntityUpgrade currentUnitUpgrade = GetCurrentUpgradeLevelForClass(classId);
+            if (currentUnitUpgrade == null)
+                return 0;
             EntityUpgrade nextUnitUpgrade = GetNextUpgrade(currentUnitUpgrade);
             if (nextUnitUpgrade == null || 
                 upgradeData[nextUnitUpgrade.entityId] == null) // The nextUnitUpgrade may not have the required upgrade info
@@ -416,6 +418,8 @@ namespace RalveZa
         public UnitModel GetNextUpgrade(UnitModel unit)
         {
             EntityUpgrade currentUnitUpgrade = GetCurrentUpgradeLevelForClass(unit.unitClass);
+            if (currentUnitUpgrade == null)
+                return null;
             EntityUpgrade nextUnitUpgrade = GetNextUpgrade(currentUnitUpgrade);
             if (nextUnitUpgrade == null || upgradeData[nextUnitUpgrade.entityId] == null)
             { // The nextUnitUpgrade may not have the required upgrade info
