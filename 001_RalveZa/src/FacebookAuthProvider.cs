@@ -146,6 +146,7 @@ public class FacebookAuthProvider : IFacebookAuthProvider, IAuthProvider
             // While the SDK initializes, Login is stored and runs again once the machine leaves
             // the initializing state. Only the latest request is kept.
             facebookInitCompleteAction = Login;
+            AddListeners();
             return;
         }
 
@@ -204,6 +205,7 @@ public class FacebookAuthProvider : IFacebookAuthProvider, IAuthProvider
 
         if (data.fromState is FacebookInitializingState)
         {
+            RemoveListeners();
             if(facebookInitCompleteAction != null)
             {
                 facebookInitCompleteAction.Invoke();
