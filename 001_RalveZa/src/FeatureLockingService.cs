@@ -148,6 +148,11 @@ namespace RalveZa
 
 		public void AcknowledgeUnlock(string lockId, System.Action<bool> onComplete = null)
 		{
+			if (featureAcknowledgedItem == null)
+			{
+				onComplete?.Invoke(false);
+				return;
+			}
 			// The tag is added before the request so the change shows at once, and it is removed
 			// again on failure.
 			featureAcknowledgedItem.tag_ids.Add(lockId);
