@@ -88,7 +88,7 @@ namespace RalveZa
 			{
 				for(int i=0; i<effects.Length; ++i)
 				{
-					loop |= effects[i].isPlaying;	
+					loop |= effects[i].loop;	
 				}
 			}
 			return loop; 

@@ -5,6 +5,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration { get; set; } = 5f;
+        public bool loop { get; set; }
         public int maxParticles { get; set; } = 1000;
         public Color startColor { get; set; } = Color.white;
         public ParticleSystemScalingMode scalingMode { get; set; } = ParticleSystemScalingMode.Hierarchy;
