@@ -57,6 +57,10 @@ namespace RalveZa
             else
             {
                 Logger.Error("FATAL ERROR : Could not retrieve items from inventory");
+                // Without the inventory state, ask for consent again.
+                gdprGameObject = GameObject.FindGameObjectWithTag("GDPR");
+                gdprMediator = gdprGameObject.GetComponent<GDPRMediator>();
+                gdprMediator.EnableGDPR(loginResponseVO);
             }
         }
 
