@@ -334,7 +334,7 @@ namespace RalveZa {
             List<string> ids = new List<string>();
             ids.Add(gachaVO.item_id);
             // The box leaves the cache before the server answers so it can't be counted or tapped
-            // again in the meantime; failure does not put it back.
+            // again in the meantime; a failed request puts it back.
             inventoryService.RemoveInventoryItemsById(ids);
             
             request.onSuccess = delegate(GachaResponseVO responseVO) {
@@ -346,9 +346,17 @@ namespace RalveZa {
             };
 
             request.onFailure = delegate(GachaResponseVO responseVO) {
-                // Failure only logs; the timeout is what restores the back button in this case.
+                // Failure puts the box back, clears the opening state and restores the controls.
                 string message = (responseVO.return_info != null) ? responseVO.return_info : responseVO.error;
                 Logger.Error(message);
+                inventoryService.AddItemToCache(gachaVO);
+                timeGachaOpenInitiated = 0;
+                hasBoxBeenTapped = false;
+                view.isOpeningInProgress = false;
+                navigationService.backButtonCommandEnabled = true;
+                view.SetArrowVisibility(true);
+                view.parentView.SetBuyButtonsActive(true, true);
+                UpdateGachaCount(true);
             };
 
             networkService.ExecuteRequest<GachaResponseVO>(request);
