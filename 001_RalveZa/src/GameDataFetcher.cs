@@ -366,8 +366,8 @@ namespace RalveZa
 			return File.ReadAllBytes(path);
 		}
 		/// <summary>
-		/// Retries with no limit or delay until the write succeeds, logging each failure, so a
-		/// lasting disk error keeps this call looping.
+		/// Makes one write attempt and logs a failure instead of throwing, so a lasting disk error
+		/// leaves localPath unset.
 		/// </summary>
 		public static void StoreLocalDataFile(ManifestFileVO file, string data, string ext = ".json")
 		{
@@ -391,6 +391,7 @@ namespace RalveZa
 				catch (Exception e)
 				{
 					Logger.Error(e.Message);
+					break;
 				}
 			}
 		}
