@@ -230,10 +230,13 @@ namespace RalveZa
                 }
                 soundPlaying.Clear();
 
-                // currentUnitAnimSignals is assumed to be set whenever currentSensoInstance
-                // exists. Both are set by a previous run of this coroutine.
-                currentUnitAnimSignals.onPlaySoundFX.RemoveListener(AnimEvent_PlaySoundFX);
-                currentUnitAnimSignals.onDeployLandedOnGround.RemoveListener(AnimEvent_DeployLand);
+                // currentUnitAnimSignals may still be null if the first load was cancelled
+                // before its signals component was added. Both are set by a previous run of this coroutine.
+                if (currentUnitAnimSignals != null)
+                {
+                    currentUnitAnimSignals.onPlaySoundFX.RemoveListener(AnimEvent_PlaySoundFX);
+                    currentUnitAnimSignals.onDeployLandedOnGround.RemoveListener(AnimEvent_DeployLand);
+                }
 
                 Destroy(currentSensoInstance);
             }
