@@ -49,6 +49,13 @@ namespace RalveZa
 			graphicsOptionsBloomActiveSignal.AddListener(SetBloomActive);
 		}
 
+		protected override void OnDestroy()
+		{
+			graphicsOptionsBloomActiveSignal.RemoveListener(SetBloomActive);
+
+			base.OnDestroy();
+		}
+
 		private void OnIntroAnimationCompleted(AnimationDetectable a)
 		{
 			introShotPlayed = true;
