@@ -95,10 +95,8 @@ namespace RalveZa
 
             factoryActionButton.UpdateValues(unit, playerFunds, bgColor, bundledTexturesLibrary);
             factoryActionButton.baseButton.SetButtonBlurred(false);
-            // Affordability is first checked against zero funds, then re-evaluated in UpdateValues
-            // with playerFunds. The later call with 0 leaves the button looking unaffordable until
-            // the next funds update.
-            factoryActionButton.UpdateCostAvailability(0);
+            // Affordability is checked in UpdateValues and then re-evaluated against playerFunds.
+            factoryActionButton.UpdateCostAvailability(playerFunds);
             factoryActionButton.presentable.PresentView(true);
             return factoryActionButton;
         }
@@ -122,9 +120,8 @@ namespace RalveZa
             // Only the "superpower-" prefix is removed. Any id without that prefix is shown
             // unchanged.
             actionButton.nameLabel.SetLabel(id.Replace("superpower-",string.Empty));
-            // With zero funds, this shows the button as unaffordable until the caller passes real
-            // funds.
-            actionButton.UpdateCostAvailability(0);
+            // Affordability is evaluated against the funds the caller passes.
+            actionButton.UpdateCostAvailability(playerFunds);
             
             return actionButton;
         }
@@ -211,12 +208,15 @@ namespace RalveZa
 
         public void Open(bool animated = true)
         {
-            // Only this flag is reset. The panel itself is not presented here.
-            isOpening = false;
+            // The flag is set so a pending close callback does not clear the buttons.
+            isOpening = true;
+            presentable.PresentView(animated);
+            SetButtonsVisible(true, animated);
         }
 
         public void Close(bool animated = true)
         {
+            isOpening = false;
             SetButtonsVisible(false);
 
             // The buttons are cleared only after the hide tween ends, and only if no open happened
