@@ -147,9 +147,9 @@ namespace RalveZa
         {
             if (active)
             {
-                // Reactivating resets to Default but does not call SetVisible, so a hidden button
-                // stays hidden until something else shows it.
+                // Reactivating resets to Default and shows the button again.
                 view.SetToDefault();
+                view.SetVisible(true);
             }
             else
             {
