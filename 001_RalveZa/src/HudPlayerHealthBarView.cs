@@ -48,6 +48,7 @@ namespace RalveZa
 		{
 			healthBarEnabled = hqHealthBarsEnabled;
 			maxHp = hqMaxHp;
+			AdaptPlayerColor(playerColor);
 		}
 
 		private void AdaptPlayerColor(Color playerColor)
