@@ -64,8 +64,8 @@ namespace RalveZa
 		}
 
 		/// <summary>
-		/// A maxChargeAmount of zero or less keeps the bar hidden in SetVisible and makes charge
-		/// maths divide by zero, so callers pass a positive value to show the bar.
+		/// A maxChargeAmount of zero or less keeps the bar hidden in SetVisible, and zero reports
+		/// no charges, so callers pass a positive value to show the bar.
 		/// </summary>
 		public void Init(PlayerStateModel owner, int maxChargeAmount = 0, bool isLocalPlayer = false)
 		{
@@ -278,10 +278,15 @@ namespace RalveZa
 
 		void CalcTotalChargesAndProgress(int amount, out int numCharges, out float progress)
 		{
-			// maxChargeAmount must be non-zero; the float division otherwise yields infinity or
-			// NaN before the int cast.
+			// A bar with no charge capacity has no charges and no progress.
+			if (maxChargeAmount == 0)
+			{
+				numCharges = 0;
+				progress = 0f;
+				return;
+			}
+
 			numCharges = (int)Math.Floor((float)amount / (float)maxChargeAmount);
-			// Integer modulo throws when maxChargeAmount is zero.
 			progress = Mathf.Clamp01((float)( amount % maxChargeAmount) / (float)maxChargeAmount);
 		}
 
