@@ -136,8 +136,13 @@ namespace RalveZa
             var lootRequest = new CreateGameObjectRequest<LootModel>(loot);
             lootRequest.initialPosition = gridService.TileToWorld(loot.currentTile.position, MatchGridLayer.Loot);
             yield return StartCoroutine(lootGameObjectService.CreateNewGameObject(lootRequest));
-            var lootView = lootRequest.createdGameObject.GetComponent<LootPickupView>();
-            StartCoroutine(lootView.PlayIdleAnimationCoroutine());
+            if (lootRequest.createdGameObject != null)
+            {
+                var lootView = lootRequest.createdGameObject.GetComponent<LootPickupView>();
+                StartCoroutine(lootView.PlayIdleAnimationCoroutine());
+            }
+            else
+                Logger.Error(string.Format("Could not created {0} @{1}", loot.id, loot.currentTile.position));
 
             numEntitiesRemaining--;
         }
@@ -174,11 +179,16 @@ namespace RalveZa
                 yield return StartCoroutine(unitGameObjectService.CreateNewGameObject(unitRequest));
 
                 GameObject unitBaseGO = unitRequest.createdGameObject;
-                UnitMediator unitMediator = unitBaseGO.GetComponent<UnitMediator>();
-                unitMediator.FaceTeamDirection();
+                if (unitBaseGO != null)
+                {
+                    UnitMediator unitMediator = unitBaseGO.GetComponent<UnitMediator>();
+                    unitMediator.FaceTeamDirection();
 
-                UnitView unitView = unitBaseGO.GetComponent<UnitView>();
-                unitView.unitIndicator.RefreshOccupancyIndicator();
+                    UnitView unitView = unitBaseGO.GetComponent<UnitView>();
+                    unitView.unitIndicator.RefreshOccupancyIndicator();
+                }
+                else
+                    Logger.Error(string.Format("Could not created {0} @{1}", unit.id, unit.currentTile.position));
             }
             // Decremented even for tileless units, which get no game object.
             numEntitiesRemaining--;
@@ -229,7 +239,7 @@ namespace RalveZa
                     if (unit.isLoadedIntoUnit)
                         continue;
 
-                    // Component results are collected before waiting for the unit object.
+                    // Component results are collected before the unit object is looked up.
                     List<ComponentResult> componentResults = new List<ComponentResult>();
                     foreach (ComponentModel component in unit.GetComponents())
                     {
@@ -238,15 +248,15 @@ namespace RalveZa
                             componentResults.Add(result);
                     }
 
-                    GameObject unitGO = null;
-                    // Waits a frame at a time until the unit's object is registered.
-                    while (unitGO == null)
-                    {
-                        unitGO = unitGameObjectService.GetGameObject(unit, false);
-                        if (unitGO != null)
-                            break;
-                        yield return null;
-                    }
+                    // Units without a tile get no game object, so there is nothing to wait for.
+                    if (unit.currentTile == null)
+                        continue;
+
+                    // Every creation has ended before the sync, so a unit whose object failed to be
+                    // created has none: it is skipped rather than waited for.
+                    GameObject unitGO = unitGameObjectService.GetGameObject(unit, false);
+                    if (unitGO == null)
+                        continue;
 
                     UnitView unitView = unitGO.GetComponent<UnitView>();
                     foreach (ComponentResult result in componentResults)
@@ -260,6 +270,7 @@ namespace RalveZa
                     }
                 }
             }
+            yield break;
         }
     }
 }
