@@ -74,6 +74,10 @@ namespace RalveZa
 
 		public void OnDragOut()
 		{
+		}
+
+		public void OnDragEnd()
+		{
 			inputDragEndedSignal.Dispatch(this);
 		}
 
