@@ -666,6 +666,7 @@ namespace RalveZa
                 // The keycard id doubles as a temporary item_id until the server response is
                 // cached.
                 keycard.item_id = keycardId;
+                AddItemToCache(keycard);
             }
             
             //Starting sending back local keycards because they require all client side ftue dialogs to not be inlined.
@@ -691,6 +692,7 @@ namespace RalveZa
                 requestVO.data = data;
                 requestVO.onSuccess = (response) =>
                 {
+                    RemoveInventoryItemsById(new List<string>() {keycardId});
                     AddItemsToCache(response.items);
                     keycardPromise.Dispatch(true);
                 };
