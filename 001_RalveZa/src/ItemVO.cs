@@ -36,8 +36,8 @@ namespace RalveZa
 
 		public override string ToString()
 		{
-			// Throws if tag_ids is null.
-			return string.Format("[ItemVO: item_id={0}, tag_ids=[{1}], template_id={2}, quantity={3}]", new object[4] { item_id, string.Join(", ", tag_ids.ToArray()), template_id, quantity });
+			// Shows an empty tag list if tag_ids is null.
+			return string.Format("[ItemVO: item_id={0}, tag_ids=[{1}], template_id={2}, quantity={3}]", new object[4] { item_id, (tag_ids == null) ? string.Empty : string.Join(", ", tag_ids.ToArray()), template_id, quantity });
 		}
 	}
 }
