@@ -158,10 +158,12 @@ namespace RalveZa {
             if (refreshRemotely) {
                 leaderboardService.GetInitialLeaderboardScores(modelType, (LeaderboardModel lbModel, bool success) => {
                     if (modelType.Equals(LeaderboardService.LEADERBOARD_TYPE_SEASON)) {
-                        currentModel = lbModel;
-                        view.SetRefreshState(false);
-                        view.ShowCalendarPanel();
-                        leaderboardRefreshCalendarSignal.Dispatch();
+                        if (currentLeaderboardType == modelType) {
+                            currentModel = lbModel;
+                            view.SetRefreshState(false);
+                            view.ShowCalendarPanel();
+                            leaderboardRefreshCalendarSignal.Dispatch();
+                        }
                     } else {
                         // A null current type adopts the first reply's type; replies for a tab the
                         // user has since left are ignored.
