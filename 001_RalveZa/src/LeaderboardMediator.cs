@@ -265,11 +265,15 @@ namespace RalveZa {
 
         /// <summary>
         /// The claim panel's button redeems the prize; the balance goes to the info bar with a trail, the nav bar's
-        /// button loses its marker and the ranked board shows.
+        /// button loses its marker and the ranked board shows. A failed redemption leaves the panel, its button enabled.
         /// </summary>
         private void OnClaimPrize(InputDetectable input) {
             view.claimPrizeInputDetectable.GetComponent<BasicButtonView>().SetButtonEnabled(false);
             leaderboardService.ClaimPrize((balance, items, rewardRecords, success) => {
+                if (!success) {
+                    view.claimPrizeInputDetectable.GetComponent<BasicButtonView>().SetButtonEnabled(true);
+                    return;
+                }
                 trailsService.SetUpdateBalance(balance);
                 trailsService.PlayProfileTrail(view.currencyPrefab, TrailType.HardCurrency, dupSource: true);
                 leaderboardResetButtonSignal.Dispatch();

@@ -81,8 +81,8 @@ namespace RalveZa
         private bool isInitialized;
 
         /// <summary>
-        /// Holds the caller's handler while a prize redemption is in flight; it is cleared only on
-        /// success.
+        /// Holds the caller's handler while a prize redemption is in flight; it is cleared once the
+        /// redemption completes.
         /// </summary>
         private LeaderboardPrizeClaimHandler currentQuestHandler;
 
@@ -618,8 +618,14 @@ namespace RalveZa
             }
             else
             {
-                // On failure the caller's handler is never called and remains stored.
+                // On failure the caller's handler is called with success false and then cleared.
                 Logger.Error("Error during Leaderboard prize redemption!");
+                LeaderboardPrizeClaimHandler failedHandler = currentQuestHandler;
+                currentQuestHandler = null;
+                if (failedHandler != null)
+                {
+                    failedHandler(new List<ItemVO>(), new List<ItemVO>(), null, false);
+                }
             }
         }
     }
