@@ -23,7 +23,7 @@ namespace RalveZa
 
         private IEnumerator LoadLevelCoroutine()
         {
-            AsyncOperation async = SceneManager.LoadSceneAsync(scene.id);
+            AsyncOperation async = SceneManager.LoadSceneAsync(scene.id, LoadSceneMode.Additive);
             yield return async;
             scene.loaded = true;
             sceneLoadedSignal.Dispatch(scene);
