@@ -210,6 +210,10 @@ namespace RalveZa
                 if (basePresentableView.state == PresentState.Hiding ||
                     basePresentableView.state == PresentState.Presenting)
                 {
+                    if (onComplete != null)
+                    {
+                        onComplete(false);
+                    }
                     return;
                 }
 
@@ -218,6 +222,10 @@ namespace RalveZa
             else
             {
                 tipsContainer.gameObject.SetActive(visible);
+                if (onComplete != null)
+                {
+                    onComplete(true);
+                }
             }
         }
 

@@ -363,6 +363,8 @@ namespace RalveZa.Tests
             Assert.Equal(missionId, match.vo.match_template_id);
             Assert.Equal(user, match.state.currentPlayerState.id);
             Assert.True(Object.FindObjectOfType<MatchHudView>().presentableView.isVisible);
+            // The loading screen has gone.
+            Assert.False(UIPrefabDataBase.ViewByViewId(ViewId.LOADING).view.GetComponent<LoadingScreenView>().presentableView.isVisible);
             // The map's grid, and the CPU's deck from its AI profile.
             Assert.Equal(8 * 6, match.map.grid.Count());
             Assert.Equal(new[] { "GRUNT", "TANK", "ARTILLERY" }, match.settings.playerMatchSettings["spark_default"].unitDeck.unitClasses);
