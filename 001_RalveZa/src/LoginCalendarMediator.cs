@@ -147,15 +147,15 @@ namespace RalveZa
             // The season timer is set a frame later, once the new content is active.
             StartCoroutine(SetSeasonTimerAfterAFrame(timeLeft, OnTimerExpire));
 
-            // Two seconds (2000 ms) are added so the refresh on expiry happens after the reward is
-            // claimable; for example 0 ms left gives a 2000 ms timer, so the timer always shows at
-            // that point.
-            long timeUntilNextPrize = loginCalendarService.TimeUntilNextReward() + 2000L;
+            // Two seconds (2000 ms) are added to the timer so the refresh on expiry happens after
+            // the reward is claimable; with no time left the prize-available label shows instead
+            // of the timer.
+            long timeUntilNextPrize = loginCalendarService.TimeUntilNextReward();
             view.nextRewardTimer.gameObject.SetActive(timeUntilNextPrize > 0);
             view.prizeAvailableLabel.gameObject.SetActive(timeUntilNextPrize <= 0);
             if (timeUntilNextPrize > 0)
             {
-                view.nextRewardTimer.SetTimer(timeUntilNextPrize, OnPrizeTimerExpired, TimerFrequency.Seconds);
+                view.nextRewardTimer.SetTimer(timeUntilNextPrize + 2000L, OnPrizeTimerExpired, TimerFrequency.Seconds);
             }
 
             AchievementVO[] loginAchievements = loginCalendarService.LoginAchievements().ToArray();
