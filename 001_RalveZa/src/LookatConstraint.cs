@@ -46,9 +46,9 @@ public class LookatConstraint : AbstractConstraint
 		if( constrainAxis == ConstrainAxis.X )
 			lookPos.y = transform.position.y;
 		else if( constrainAxis == ConstrainAxis.Y )
-			lookPos.y = transform.position.z;
+			lookPos.z = transform.position.z;
 		else if( constrainAxis == ConstrainAxis.Z )
-			lookPos.y = transform.position.x;
+			lookPos.x = transform.position.x;
 
 		transform.LookAt( lookPos, upVector );
 		// addRotation is applied after LookAt, as Euler angles in local space.
