@@ -330,7 +330,7 @@ namespace RalveZa
             }
             else if(ApplicationUtil.platform == RuntimePlatform.Android && !Application.isEditor)
             {
-                gameDataFetcher.DownloadZeroAsBytes(file.localPath, true).Then((bytes) =>
+                gameDataFetcher.DownloadZeroAsBytes(zeroFile, true).Then((bytes) =>
                 {
                     if (bytes == null)
                     {
@@ -412,6 +412,10 @@ namespace RalveZa
 		{
 			var p = new Promise<string>();
             var file = this.GetManifestFileVO(p, dataId);
+            if (file == null)
+            {
+                return p;
+            }
             GetManifestData(file).Then((fileVO) => {
                 p.Dispatch(fileVO.stringData);
             });
@@ -421,6 +425,10 @@ namespace RalveZa
         {
             var p = new Promise<ManifestFileVO>();
             var file = this.GetManifestFileVO(p, dataId);
+            if (file == null)
+            {
+                return p;
+            }
             GetManifestData(file).Then((data)=>
             {
                 p.Dispatch(file);
@@ -450,9 +458,9 @@ namespace RalveZa
 
             if (!this.manifestFilesMap.ContainsKey(key))
             {
-                // The indexer below still throws KeyNotFoundException after the promise reports
-                // the failure.
+                // No file is returned after the promise reports the failure.
                 p.ReportFail(new KeyNotFoundException("Manifest does not contain data for : " + key));
+                return null;
             }
 
             return this.manifestFilesMap[key];
