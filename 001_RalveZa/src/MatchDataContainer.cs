@@ -35,17 +35,22 @@ namespace RalveZa
         {
             if (this.dataLoadMethod == DataLoadMethod.latestOnly)
             {
+                // With no manifest entry for the id the load fails, and nothing was delivered.
                 this.manifestFileData.GetFileData(this.dataId).Then(data =>
                 {
                     OnDataLoaded(data);
                     OnAllDataDownloaded();
-                });
+                }).Fail(e => OnAllDataDownloaded());
             }
             else if (this.dataLoadMethod == DataLoadMethod.allVariations || this.dataLoadMethod == DataLoadMethod.allFilesForId)
             {
-                // If no file matches, OnAllDataDownloaded is never called.
+                // If no file matches, OnAllDataDownloaded is called at once.
                 var files = this.manifestFileData.GetManifests(dataId);
                 int filesDownlaoded = 0;
+                if (files.Count == 0)
+                {
+                    OnAllDataDownloaded();
+                }
                 foreach (var file in files)
                 {
                    this.manifestFileData.GetManifestData(file).Then(outFile =>
