@@ -61,9 +61,9 @@ namespace RalveZa
 			{
 				loadQuickMatchSignal.Dispatch(matchmakerType);
 			}else{
-				// A direct invite that was accepted is not cleared, so a later matchmaker accept
-				// would reload it.
+				// An accepted direct invite is cleared, so a later matchmaker accept starts a quick match.
 				currentMatchService.LoadCurrentMatch(matchVO);
+				matchVO = null;
 			}
 		}
 
