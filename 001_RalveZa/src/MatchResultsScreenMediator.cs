@@ -89,6 +89,7 @@ namespace RalveZa
         private ResultsScreenParams results = null;
         private bool readyToPresent = false;
         private bool presentAnimated = false;
+        private bool resultsPopulated = false; // set once PopulateResultsScreenInternal has filled in the results
 
         private bool prevBrickTapAnimEnabled = false;
         private bool wasTapped = false; // tapping the frame to skip animations
@@ -155,6 +156,7 @@ namespace RalveZa
             StopSound();
             brickClearSpeechSignal.Dispatch(BrickClearSpeechType.Hard);
             UpdateBalance();
+            resultsPopulated = false;
         }
 
         private void OnBrickDeployedForResultsScreen()
@@ -203,8 +205,8 @@ namespace RalveZa
             // cache for later
             var levelBeforeXPGrant = userModel.level;
 
-            // Checks once per frame until one of the two ready paths sets the flag.
-            while (!readyToPresent)
+            // Checks once per frame until one of the two ready paths sets the flag and the results are populated.
+            while (!readyToPresent || !resultsPopulated)
             {
                 yield return null;
             }
@@ -317,7 +319,7 @@ namespace RalveZa
                 Logger.Log("Match reward item template: " + item.template_id, GameLoggerLevel.UI);
                 // Gacha is tested first, so an item tagged as both gacha and a currency counts
                 // only as gacha.
-                if (item.tag_ids.Contains(QuestConstants.QUEST_GACHA) || item.tag_ids.Contains(InventoryCategory.GACHA.id) || item.template_id.StartsWith(InventoryCategory.GACHA.id))
+                if (item.tag_ids.Contains(QuestConstants.QUEST_GACHA) || item.tag_ids.Contains(InventoryCategory.GACHA.id) || (item.template_id != null && item.template_id.StartsWith(InventoryCategory.GACHA.id)))
                 {
                     view.gachaRewardPresentable.gameObject.SetActive(true);
                     SetGachaReward(item);
@@ -369,6 +371,7 @@ namespace RalveZa
             view.SetButtons(match, mission);
             // This can make the screen present before the brick signal, and then without
             // animation.
+            resultsPopulated = true;
             readyToPresent = true;
         }
 
