@@ -780,8 +780,8 @@ namespace RalveZa
 
         public MatchVO FtueMatch()
         {
-            // Unlike the other filters this one does not check metadata for null.
-            return activeMatches.FirstOrDefault(match => match.metadata.ContainsKey(MissionVO.MATCH_FTUE));
+            // Like the other filters this one checks metadata for null.
+            return activeMatches.FirstOrDefault(match => match.metadata != null && match.metadata.ContainsKey(MissionVO.MATCH_FTUE));
         }
 
         public List<MatchVO> GetPracticeMatches()
@@ -1016,10 +1016,11 @@ namespace RalveZa
             {
                 if (response.matches != null && response.matches.Count > 0)
                 {
-                    // Only the first returned match is handled, even when several ids were
-                    // requested.
-                    MatchVO match = response.matches.First();
-                    HandleMatchNotification(match);
+                    // Every returned match is handled, since several ids may be requested.
+                    foreach (MatchVO match in response.matches.ToList())
+                    {
+                        HandleMatchNotification(match);
+                    }
                 }
 
             };
@@ -1117,7 +1118,7 @@ namespace RalveZa
         private bool IsMatchInvalid(MatchVO match)
         {
             // A finished match still in the active list and played against the AI counts as stale.
-            return MatchServerState.IsComplete(match.state) && match.metadata.ContainsKey(PVP_AI_META_KEY);
+            return MatchServerState.IsComplete(match.state) && match.metadata != null && match.metadata.ContainsKey(PVP_AI_META_KEY);
         }
 
         public void DeleteMatch(string matchId, MatchOperationSuccessHandler onSuccess, MatchOperationFailureHandler onFailure)
