@@ -84,14 +84,14 @@ public class MatchSettingsFactory : IMatchSettingsFactory
 	/// <param name="data">Data.</param>
 	public void AddDataToMetaData(MatchVO match, string key, string data)
 	{
-		// The passed match is always overwritten. The copy held by the match service is only
-		// filled in when it lacks the key, so an existing entry there keeps its old value.
+		// The passed match is always overwritten. The copy held by the match service, when found,
+		// is overwritten as well, so both hold the same value.
 		match.metadata[key] = data;
 
 		// Sometimes we have the match, but it does not have a metadata entry.  This is a failsafe
 		// for it.
         MatchVO matchorig = matchService.GetMatchById(match.match_id, false);
-		if (matchorig != null && !matchorig.metadata.ContainsKey(key)) {
+		if (matchorig != null) {
 			matchorig.metadata[key] = data;
 		}
 	}
