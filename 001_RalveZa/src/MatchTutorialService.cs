@@ -43,6 +43,7 @@ namespace RalveZa
 
 			// Restarting an existing id replaces its remaining time rather than adding to it.
 			timers[id] = duration;
+			finishedTimers.Remove(id);
 		}
 
 		public void DeleteTimer(string id)
@@ -79,6 +80,10 @@ namespace RalveZa
 				for (int i = 0; i < keys.Count; i++)
 				{
 					string key = keys[i];
+					if (!timers.ContainsKey(key))
+					{
+						continue;
+					}
 					// A timer started with zero or negative duration finishes on the next frame.
 					timers[key] -= Time.deltaTime;
 					if (timers[key] <= 0f)
@@ -86,8 +91,8 @@ namespace RalveZa
 						// Removal is deferred to the second loop, so a listener that deletes a
 						// finished timer here gets its own warning and then the id is removed
 						// again without error.
-						matchTutorialTimerDoneSignal.Dispatch(key);
 						finishedTimers.Add(key);
+						matchTutorialTimerDoneSignal.Dispatch(key);
 					}
 				}
 
