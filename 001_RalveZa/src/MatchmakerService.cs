@@ -119,6 +119,7 @@ namespace RalveZa
 			isInMatchMakingState = true;
 			mmModel.metadata = ENTER_MATCHMAKER_META;
 			enterMatchmakerRequest = new EnterMatchmakerRequestVO(mmModel);
+			EnterMatchmakerRequestVO request = enterMatchmakerRequest;
 			enterTimeStamp = System.DateTime.Now;
 
 			enterMatchmakerRequest.onSuccess = (MatchmakerResponseVO response) =>
@@ -129,7 +130,7 @@ namespace RalveZa
 			{
 				// A failure that arrives after CancelMatchmaking has run is ignored, since the
 				// caller already received MATCHMAKER_CANCEL.
-				if (enterMatchmakerRequest.cancelled == true)
+				if (request.cancelled == true)
 				{
 					return;
 				}
