@@ -54,7 +54,7 @@ namespace RalveZa
 					// overwrites the string.
 					foreach(string mString in metadataStringsToAddToMessage)
 					{
-						if(inboxItem.metadata.ContainsKey(mString))
+						if(inboxItem.metadata != null && inboxItem.metadata.ContainsKey(mString))
 						{
 							labelString = inboxItem.metadata[mString];
 						}
