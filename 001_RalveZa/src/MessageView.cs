@@ -61,6 +61,8 @@ namespace RalveZa
 			titleLabel.SetLabel(title);
 			titleLabel.gameObject.SetActive(true);
 			confirmButton.gameObject.SetActive(true);
+			confirmButton.transform.localPosition = okMiddleMarker.localPosition;
+			cancelButton.gameObject.SetActive(false);
 			confirmButton.label.SetLabel(buttonActionText);
 			onMessageCompleteCallback = callback;
 			confirmButton.onClickedSignal.AddListener(OnButtonClick);
