@@ -182,7 +182,7 @@ namespace RalveZa
             bool deploysWithAnimation = false;
             string deployfx = "unit_deploy";
 
-            UnitPrefabSettings unitSettings = unitGO.GetComponentInChildren<UnitPrefabSettings>();
+            UnitPrefabSettings unitSettings = unitGo.GetComponentInChildren<UnitPrefabSettings>();
             if (unitSettings != null)
             {
                 if (!string.IsNullOrEmpty(unitSettings.movementSettings.deployFX))
