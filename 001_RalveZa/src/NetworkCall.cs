@@ -348,7 +348,7 @@ namespace RalveZa {
         public NetworkCallAnalyticsRecord Complete () {
 
             if (responseVO == null) {
-                Logger.Error ("Attempt to call callbacks with no response: " + requestVO.method + " " + NetworkUtil.GetSerializedRequestData<TResponse> (requestVO, userModel == null ? string.Empty : userModel.turboSessionToken));
+                Logger.Error ("Attempt to call callbacks with no response: " + requestVO.method + " " + NetworkUtil.GetSerializedRequestData<TResponse> (requestVO, string.Empty));
                 return null;
             }
 
