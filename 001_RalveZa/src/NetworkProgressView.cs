@@ -195,18 +195,19 @@ namespace RalveZa
 		}
 
 		/// <summary>
-		/// Animates the bar from empty to full over progressAnimationDuration; for a duration of
-		/// 0.25 at 0.125 seconds the bar is half filled.
+		/// Animates the bar from its current fill to fillAmount over progressAnimationDuration; for a
+		/// duration of 0.25 at 0.125 seconds the bar is halfway to fillAmount.
 		/// </summary>
 		IEnumerator AnimateProgress(float fillAmount = 1f)
 		{
 			float t = 0f;
+			float startAmount = progressSprite.rightAnchor.relative;
 
 			while (t < progressAnimationDuration)
 			{
 				t += Time.deltaTime;
 
-				progressSprite.rightAnchor.relative = Mathf.Clamp01(t / progressAnimationDuration);
+				progressSprite.rightAnchor.relative = Mathf.Lerp(startAmount, fillAmount, Mathf.Clamp01(t / progressAnimationDuration));
 
 				yield return null;
 			}
