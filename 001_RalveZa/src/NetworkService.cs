@@ -281,11 +281,15 @@ namespace RalveZa
                 yield return null;
 			}
 
-            // A cancelled call exits before hiding the progress UI, so the indicator it raised
-            // stays in its current state.
+            // A cancelled call hides the progress UI and exits without completing.
             if (call.requestVO.cancelled)
             {
                 Logger.Log("Call cancelled:" + call.ToString() + " :" + call.requestVO.method, GameLoggerLevel.NETWORK_CALL);
+                if (call.handlesProgress)
+                {
+                    messageService.SetNetworkProgressUIState(NetworkProgressUIState.Hidden);
+                    messageService.HideNetworkProgressUI();
+                }
                 yield break;
             }
 
@@ -326,11 +330,14 @@ namespace RalveZa
                         if (call.requestVO.logsToConsole)
                             Logger.Log("Error:" + call.ToString() + " :" + call.responseStatus.ToString(), GameLoggerLevel.NETWORK_CALL);
                     
-                        // Sync-match failures are handed straight to onFailureExt with a null
-                        // response and are never retried; this assumes onFailureExt is set.
+                        // Sync-match failures are handed straight to onFailureExt, or to onFailure
+                        // when only that is set, with a null response and are never retried.
                         if (call.requestVO.priority == NetworkRequestPriority.SYNC_MATCH)
                         {
-                            call.requestVO.onFailureExt(null, call.requestVO);
+                            if (call.requestVO.onFailureExt != null)
+                                call.requestVO.onFailureExt(null, call.requestVO);
+                            else if (call.requestVO.onFailure != null)
+                                call.requestVO.onFailure(null);
                         }
                         else if(call.responseStatus == ResponseStatus.InvalidSession)
                         {
@@ -659,10 +666,14 @@ namespace RalveZa
                 yield return null;
             }
 
-            // Transport errors go to onFailureExt with a null response, skipping onFailure.
+            // Transport errors go to onFailureExt with a null response, or to onFailure when only
+            // that is set.
             if (www.isError)
             {
-                requestVO.onFailureExt(null, requestVO);
+                if (requestVO.onFailureExt != null)
+                    requestVO.onFailureExt(null, requestVO);
+                else if (requestVO.onFailure != null)
+                    requestVO.onFailure(null);
             }
             else
             {
