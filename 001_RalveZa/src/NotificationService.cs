@@ -305,6 +305,7 @@ namespace RalveZa
 				{
 					if (!isRestartDialogVisible) //client restart signal should only trigger restart dialog once.  After that only server can handle  it.  
 					{
+						isRestartDialogVisible = true;
 						quitAppSignal.Dispatch(item.data, false);
 					}
 				}

@@ -30,6 +30,16 @@ namespace RalveZa.Tests
                 Assert.Contains(matches.matchRewardData.added, item => item.template_id == CurrencyType.CURRENCY_SOFT_ID && item.quantity == 50);
                 Assert.Equal(150, user.xp);
                 Assert.Equal(2, user.level);
+
+                // A restart notification that stays on the server brings its native popup once, not at each poll.
+                int popups = UnityEngine.Object.FindObjectsOfType<AndroidMessage>().Length;
+                server.store.players[user.id].AddItem(new[] { ItemType.NOTIFICATION.id, ItemType.CLIENT_RESTART.id }, 1, "", null);
+                for (int poll = 0; poll < 2; poll++)
+                {
+                    menu.injectionBinder.GetInstance<INotificationService>().ForceNotificationPull();
+                    StartTests.Run(100, () => false);
+                }
+                Assert.Equal(popups + 1, UnityEngine.Object.FindObjectsOfType<AndroidMessage>().Length);
             }
         }
     }
