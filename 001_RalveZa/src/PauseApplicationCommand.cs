@@ -131,12 +131,14 @@ namespace RalveZa
             {
                 yield break;
             }
-            // Anchors are updated every frame while the screen size differs from the size recorded
-            // at pause, and once more after the sizes match.
+            // Anchors are updated every frame while the screen size still differs from the last
+            // recorded size, and once more after it settles.
             while (onPausedScreenWidth != Screen.width ||
                    onPausedScreenHeight != Screen.height)
             {
                 GUIUtils.UpdateAnchorsInAllChildren(metaData.view.gameObject);
+                onPausedScreenWidth = Screen.width;
+                onPausedScreenHeight = Screen.height;
                 yield return null;
             }
             GUIUtils.UpdateAnchorsInAllChildren(metaData.view.gameObject);
