@@ -202,6 +202,14 @@ namespace RalveZa
 
             RemoveListeners();
 
+            if (loggedIn)
+            {
+                // The token is the player id, read only while the machine is in the logged-in
+                // state; otherwise it is null.
+                userModel.platformAccessToken = GeAccessToken();
+                userModel.platformUsername = GetUserName();
+            }
+
             if (platformLoginCompleteAction != null)
             {
                 platformLoginCompleteAction.Invoke();
@@ -210,11 +218,6 @@ namespace RalveZa
 
             if (loggedIn)
             {
-                // The token is the player id, read only while the machine is in the logged-in
-                // state; otherwise it is null.
-                userModel.platformAccessToken = GeAccessToken();
-                userModel.platformUsername = GetUserName();
-
                 if (userModel.loggedIn)
                 {
                     turboAuthProvider.AssociateAuthProvider(TurboLoginType.PLATFORM);
