@@ -77,7 +77,8 @@ namespace RalveZa
 			visualCommands.Add(typeof(SuperPowerBombPlayerCommand), gameObject.AddComponent<SuperPowerBombVisualPlayerCommand>());
 
 			// The single long-running loop; starting it again would let two commands play at once.
-			StartCoroutine(UpdateCommands());
+			updateCommandsCoroutine = UpdateCommands();
+			StartCoroutine(updateCommandsCoroutine);
 		}
 
 		/// <summary>
@@ -110,6 +111,7 @@ namespace RalveZa
 				if (disableInput)
 				{
 					inputService.SetInputState(false, InputStateFlags.Generic, "MATCH_INPUT_GROUP");
+					inputDisabledByVisual = true;
 				}
 
 
@@ -145,6 +147,7 @@ namespace RalveZa
 				if (disableInput)
 				{
 					inputService.SetInputState(true, InputStateFlags.Generic, "MATCH_INPUT_GROUP");
+					inputDisabledByVisual = false;
 				}
 					
 				MatchSceneRoot.instance.matchTrackEventVisualService.HandleTracksEventResult(commandTuple);
@@ -192,6 +195,10 @@ namespace RalveZa
 
         private IEnumerator playVisualCommandCoroutine = null;
 
+        private IEnumerator updateCommandsCoroutine = null;
+
+        private bool inputDisabledByVisual = false;
+
 		/// <summary>
 		/// Runs for the life of the component, polling one frame at a time while the queue is
 		/// empty.
@@ -223,6 +230,10 @@ namespace RalveZa
 					}
 					else
 					{
+						foreach (var c in commandQueue)
+						{
+							c.Complete();
+						}
 						ClearCommandQueue();
 						currentCommand.currentlyExecutingCommands.Clear();
 					}
@@ -251,14 +262,23 @@ namespace RalveZa
         {
             if (currentCommand != null)
             {
+                StopCoroutine(updateCommandsCoroutine);
                 StopCoroutine(playVisualCommandCoroutine);
                 playVisualCommandCoroutine = null;
+                if (inputDisabledByVisual)
+                {
+                    inputService.SetInputState(true, InputStateFlags.Generic, "MATCH_INPUT_GROUP");
+                    inputDisabledByVisual = false;
+                }
+                matchSceneLock.CleanLock("COMMAND_SERVICE");
                 currentCommand.Complete();
                 currentCommand.currentlyExecutingCommands.Clear();
                 currentCommand = null;
                 // Cleans up unit action managers, which may be left part-way through by the
                 // stopped animation.
                 unitActionSystemController.CleanUpManagers(true, true);
+                updateCommandsCoroutine = UpdateCommands();
+                StartCoroutine(updateCommandsCoroutine);
             }
         }
     }
