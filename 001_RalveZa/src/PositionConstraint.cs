@@ -9,8 +9,8 @@ public class PositionConstraint : AbstractConstraint
 
 	public void SetTarget( Transform newTarget)
 	{
-		// Records this object's current position, in the new target's local space, as localOffset.
-		localOffset = newTarget.InverseTransformPoint( transform.position );
+		// Records this object's current offset from the new target, in this object's rotation frame, as localOffset.
+		localOffset = transform.InverseTransformDirection( transform.position - newTarget.position - worldOffset );
 		target = newTarget;
 	}
 
