@@ -121,7 +121,7 @@ namespace RalveZa
 			Graphics.Blit (blurTexHalfSize, blurTexQuarterSize, effectMaterial, 0);
 			compositTexHalfSize.DiscardContents ();
 			effectMaterial.SetTexture ("_BlurTexHalfSize", blurTexHalfSize);
-			effectMaterial.SetTexture ("_BlurTexQuarterSize", blurTexHalfSize);
+			effectMaterial.SetTexture ("_BlurTexQuarterSize", blurTexQuarterSize);
 			effectMaterial.SetFloat ("_BloomCutoff", bloomCutoff);
 			effectMaterial.SetFloat ("_BloomStrength", bloomStrength);
 			Graphics.Blit (null, compositTexHalfSize, effectMaterial, 1);
