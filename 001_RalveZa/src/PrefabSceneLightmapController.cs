@@ -24,12 +24,11 @@ namespace RalveZa
 			if (newLightmapIndexes.Length == 0)
 				return;
 			
-			int indexCounter = 0;
 			var lightmaps = new List<LightmapData> (LightmapSettings.lightmaps);
 			// Maps each lightmap texture already in the scene to its index, so a shared texture
-			// reuses the existing slot. Duplicate textures in the scene would make ToDictionary
-			// throw.
-			var indexMap = lightmaps.ToDictionary (d => d.lightmapColor, d => indexCounter++);
+			// reuses the existing slot; slots that a destroyed prefab cleared hold none and are left
+			// out. Duplicate textures in the scene would make ToDictionary throw.
+			var indexMap = lightmaps.Select ((d, i) => new { d.lightmapColor, i }).Where (d => d.lightmapColor != null).ToDictionary (d => d.lightmapColor, d => d.i);
 			
 			// for baking over existing lightmaps
 			for (int i = 0; i < lightmapData.lightmapsFar.Length; i++)
@@ -87,6 +86,7 @@ namespace RalveZa
 				lightmaps[newIndex].lightmapColor = null;
 				lightmaps[newIndex].lightmapDir = null;
 			}
+			LightmapSettings.lightmaps = lightmaps;
 		}
 
 		void Update()
