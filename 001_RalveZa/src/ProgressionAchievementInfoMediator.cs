@@ -55,13 +55,18 @@ namespace RalveZa
 			view.SetProcessClaimAchievementState();
 			view.PrepareRewardTrails();
 
-			// UI input stays disabled until the response signal arrives. Only the view's state is
-			// updated on failure, and input is re-enabled only in OnClaimResponseArrived.
+			// UI input stays disabled until the response signal arrives or the claim fails. On
+			// failure the view's state is updated and input is re-enabled.
 			this.navigationService.DisableUIInput(EnumBusyType.None, -1);
 
 			this.achievementService.ClaimUnitAchievement(view.unitId)
 				.Then(view.UpdateClaimedState)
-				.Fail(view.SetFailedState);
+				.Fail(error =>
+				{
+					this.navigationService.EnableUIInput();
+					this.waitingForClaim = false;
+					view.SetFailedState(error);
+				});
 		}
 
 
