@@ -64,9 +64,9 @@ namespace RalveZa {
 			AchievementVO achievement = achievementService.UnitAchievement(id);
 			if (achievement != null) {
 				SetDescription(achievement.description);
-				// Reads the button state set above, so claimButton must be assigned here even
-				// though the earlier block checks it for null.
-				if (!claimButton.gameObject.activeSelf) {
+				// Reads the button state set above; with no claimButton the progress text is
+				// always shown.
+				if (claimButton == null || !claimButton.gameObject.activeSelf) {
 					SetProgressDescription(achievementService.GetFormattedAchievementProgress(achievement)); 
 				}
 				SetCurrentAchievementProgress(achievementService.GetAchievementProgress(achievement));
