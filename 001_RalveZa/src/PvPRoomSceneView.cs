@@ -59,7 +59,10 @@ namespace RalveZa
 		/// plus 0.5 seconds. With a 1 second fade, one shot takes 5 + 1.5 = 6.5 seconds.
 		/// </summary>
 		IEnumerator ShowCameraSequence(){
-			// With an empty cameraShots array this loop never yields and never ends.
+			// With an empty cameraShots array there is nothing to show, so the sequence ends at once.
+			if (cameraShots.Length == 0) {
+				yield break;
+			}
 			while (true) {
 				foreach (CameraShot shot in cameraShots){
 					cameraShotsManager.SetCurrentShot(shot);
@@ -75,8 +78,8 @@ namespace RalveZa
 						faderPresentable.PresentView (useAnimation: true);
 					}
 
-					// faderPresentable is read here without the null check used above it.
-					yield return new WaitForSeconds (faderPresentable.animationDuration + 0.5f);
+					// faderPresentable is read here with the same null check used above it.
+					yield return new WaitForSeconds ((faderPresentable != null ? faderPresentable.animationDuration : 0f) + 0.5f);
 				}
 			}
 		}        
