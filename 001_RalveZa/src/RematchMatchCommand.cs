@@ -49,8 +49,10 @@ namespace RalveZa
             }
             else if (MatchType.PVE.id == matchVO.match_type)
             {
-                // No callback is passed here, so OnMatchCreated and OnError never run for PvE.
+                // The match service loads the created match or shows the error itself, so the command
+                // is released at once.
                 matchService.CreateMissionMatch(matchVO.match_template_id, false);
+                Release();
             }
             else if (MatchType.CPU.id == matchVO.match_type)
             {
