@@ -77,9 +77,12 @@ namespace RalveZa {
         }
 
         /// <summary>
-        /// The success flag is ignored, so a failed response is read as though it held items.
+        /// A failed or empty response leaves the buy button as it was.
         /// </summary>
         private void OnGachaEntriesReceived(GetProductEntryResponseVO productResponse, bool success) {
+            if (!success || productResponse == null || productResponse.items == null) {
+                return;
+            }
             view.gacha_ids = new List<string>();
             // Filter out product entries for gacha specials and dupe
             foreach(var entry in productResponse.items) {

@@ -95,6 +95,9 @@ namespace RalveZa {
         }
 
         private void OnProductReceived(GetProductEntryResponseVO productResponse, bool success) {
+            if (!success || productResponse == null || productResponse.items == null) {
+                return;
+            }
             // When several items are returned, the last item's first record id is kept.
             foreach (var productEntry in productResponse.items) {
                 currentPrizeProductId = productEntry.product_records[0].id;

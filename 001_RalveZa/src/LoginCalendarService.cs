@@ -88,6 +88,7 @@ namespace RalveZa {
 								if(ach.metadata.ContainsKey("generic_reward") && !genericRewardEntryIds.ContainsKey(ach.reward_entry_ids[0]))
 								{
 											productService.RequestProductEntry(ach.reward_entry_ids[0], null, (productResponse, success) =>{
+														if(!success || productResponse == null || productResponse.items == null) return;
 														foreach(ProductEntryVO rawRewardEntry in productResponse.items) {
 															genericRewardEntryIds[ach.reward_entry_ids[0]] = rawRewardEntry;
 															loginAchievementsRewards[rawRewardEntry.id] = rawRewardEntry.product_records;
@@ -108,6 +109,7 @@ namespace RalveZa {
 				if(getRewards.Keys.Count > 0)
 				{
 						productService.RequestProductEntries(getRewards.Keys.ToList(), null, (productResponse, success) =>{
+								if(!success || productResponse == null || productResponse.items == null) return;
 								foreach(ProductEntryVO rawRewardEntry in productResponse.items) {
 									loginAchievementsRewards[rawRewardEntry.id] = rawRewardEntry.product_records;
 								}
@@ -387,6 +389,7 @@ namespace RalveZa {
 			// An empty cached list counts as missing and is fetched again.
 			if(rewards == null || rewards.Count == 0) {
 				productService.RequestProductEntry(productEntryId, null, (productResponse, success) =>{
+													if(!success || productResponse == null || productResponse.items == null) return;
 													foreach(ProductEntryVO rawRewardEntry in productResponse.items) {
 															loginAchievementsRewards[rawRewardEntry.id] 
 																= rawRewardEntry.product_records;

@@ -144,7 +144,7 @@ namespace RalveZa
 
 		private void OnProductReceived(GetProductEntryResponseVO productResponse, bool success)
 		{
-			if(productResponse == null)
+			if(!success || productResponse == null || productResponse.items == null)
 			{
 				Logger.Error("Bad news product!");
 				return;

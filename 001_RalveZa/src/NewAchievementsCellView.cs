@@ -86,6 +86,8 @@ namespace RalveZa
 		/// </summary>
 		public void OnRewardReceived(GetProductEntryResponseVO productResponse, bool success)
 		{
+			if (!success || productResponse == null || productResponse.items == null)
+				return;
 			foreach (var entryVo in productResponse.items)
 			{
 				foreach (var record in entryVo.product_records)

@@ -249,7 +249,7 @@ namespace RalveZa {
 		}
 
 		public void OnRewardReceived(GetProductEntryResponseVO productResponse, bool success) {
-			if (rewards == null) {
+			if (rewards == null || !success || productResponse == null || productResponse.items == null) {
 				return;
 			}
 			// Every product in every entry is added, so an entry with several records shows

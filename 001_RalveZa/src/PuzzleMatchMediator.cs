@@ -51,7 +51,7 @@ namespace RalveZa {
         productService.RequestProductEntry(productID, null, delegate(GetProductEntryResponseVO response, bool sucess) {
           // The response can arrive after this mediator is destroyed, so it must check that the
           // view still exists.
-          if(view==null) {
+          if(view==null || !sucess || response == null || response.items == null) {
             return;
           }
           foreach(ProductEntryVO product in response.items) {

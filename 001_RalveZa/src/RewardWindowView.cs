@@ -49,7 +49,8 @@ namespace RalveZa
 		public void AddProductEntry(string id)
 		{
 			// The fixed cell stays hidden while the product request is in flight.
-			rewardCellFixed.gameObject.SetActive(false);
+			if(rewardCellFixed != null)
+				rewardCellFixed.gameObject.SetActive(false);
 			if(loadingIndicator!=null)
 				loadingIndicator.SetActive(true);
 
@@ -57,13 +58,17 @@ namespace RalveZa
 		}
 
 		/// <summary>
-		/// The success flag is not checked, so a failed response still has its items read.
+		/// A failed or empty response adds no rewards; the loading indicator is still hidden.
 		/// </summary>
 		void OnProductReceived(GetProductEntryResponseVO productResponse, bool success)
 		{
-			rewardCellFixed.gameObject.SetActive(true);
+			if(rewardCellFixed != null)
+				rewardCellFixed.gameObject.SetActive(true);
 			if(loadingIndicator!=null)
 				loadingIndicator.SetActive(false);
+
+			if(!success || productResponse == null || productResponse.items == null)
+				return;
 
 			foreach(var item in productResponse.items)
 			{

@@ -70,12 +70,15 @@ namespace RalveZa
 		}
 
 		/// <summary>
-		/// The reward cell is filled asynchronously. The callback does not check success, and every
-		/// product record in the response is added.
+		/// The reward cell is filled asynchronously. A failed or empty response adds nothing, and
+		/// every product record in the response is added.
 		/// </summary>
 		public void SetMissionReward (IProductService productService, string rewardEntryId)
 		{
 			productService.RequestProductEntry (rewardEntryId, null, delegate(GetProductEntryResponseVO response, bool sucess) {
+				if (!sucess || response == null || response.items == null) {
+					return;
+				}
 				foreach (ProductEntryVO item in response.items) {
 					foreach (ProductRecordVO product in item.product_records) {
 						rewards.AddRewardProcuct (product.id, product.quantity);
