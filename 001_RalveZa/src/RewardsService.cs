@@ -242,16 +242,16 @@ namespace RalveZa
         {
             if (success)
             {
+                claimedAchievements = new Dictionary<string, AchievementResponseVO>();
                 foreach (ItemVO itemVO in items)
                 {
                     var claimedAchs = JsonConvert.DeserializeObject<List<AchievementResponseVO>>(itemVO.data);
-                    // The dictionary is rebuilt inside the item loop, so when several items come
-                    // back only the last item's achievements survive. Add throws if one item lists
-                    // the same achievement id twice.
-                    claimedAchievements = new Dictionary<string, AchievementResponseVO>();
+                    // The dictionary is rebuilt once before the item loop, so when several items
+                    // come back the achievements of every item are kept. A repeated achievement id
+                    // keeps the last entry seen.
                     foreach (AchievementResponseVO ach in claimedAchs)
                     {
-                        claimedAchievements.Add(ach.achievement_id, ach);
+                        claimedAchievements[ach.achievement_id] = ach;
                     }
                 }
             }
@@ -286,11 +286,11 @@ namespace RalveZa
             ClaimAchievementRequestVO request_vo = new ClaimAchievementRequestVO(achievementId);
             request_vo.onSuccess = (responseVO) =>
             {
-                // An empty or null achievements list returns without touching state and without
-                // settling the promise, so a caller waiting on it gets neither success nor
-                // failure.
+                // An empty or null achievements list returns without touching state and reports
+                // the promise as failed.
                 if (responseVO.achievements == null || responseVO.achievements.Count == 0)
                 {
+                    achievementPromise.ReportFail(new Exception("Claim response contained no achievements"));
                     return;
                 }
                 // The server's list replaces the whole claimed set rather than adding to it, so
