@@ -42,8 +42,9 @@ public class ScaleBasedOnPosition : MonoBehaviour
         }
         else
         {
-            // Beyond maxDist the scale is minScale without scaleMult.
-            transform.localScale = new Vector3(minScale, minScale, minScale);
+            // Beyond maxDist the scale is minScale times scaleMult.
+            float farScale = minScale * scaleMult;
+            transform.localScale = new Vector3(farScale, farScale, farScale);
         }
     }
 
