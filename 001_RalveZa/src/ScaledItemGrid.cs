@@ -33,8 +33,8 @@ namespace RalveZa {
         void ScaleHorizontally() {
             Vector3[] panelWorldCorners = uiScrollView.panel.worldCorners;
 
-            // Midpoint of corners 0 and 1, the panel's left edge, not its centre.
-            Vector3 scrollCenterInMyCoords = transform.InverseTransformPoint((panelWorldCorners[1] + panelWorldCorners[0]) * 0.5f);
+            // Corners 0 and 2 are opposite, so their midpoint is the panel centre.
+            Vector3 scrollCenterInMyCoords = transform.InverseTransformPoint((panelWorldCorners[2] + panelWorldCorners[0]) * 0.5f);
             float scrollDistanceFromCenterToCorner = uiScrollView.panel.width * 0.5f;
 
             foreach (Transform child in transform) {
