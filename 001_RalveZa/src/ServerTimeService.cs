@@ -51,12 +51,12 @@ namespace RalveZa {
                     long approximatedDelay = (long)((endTime - startTime).TotalMilliseconds / 2d);
                     long guessedOffset = item.quantity + approximatedDelay - GetCurrentTimeSinceEpoch();
 
-                    // First() and Last() are the lowest and highest values only because the list
-                    // is sorted after every sync. A sample more than 30 s outside that range
+                    // Min() and Max() give the lowest and highest kept values; the list itself
+                    // stays in arrival order. A sample more than 30 s outside that range
                     // starts the history over.
                     if (setupServerTimeOffsets.Count > 0) {
-                        if (guessedOffset > setupServerTimeOffsets.Last() + serverTimeDiffThreshold ||
-                            guessedOffset < setupServerTimeOffsets.First() - serverTimeDiffThreshold) {
+                        if (guessedOffset > setupServerTimeOffsets.Max() + serverTimeDiffThreshold ||
+                            guessedOffset < setupServerTimeOffsets.Min() - serverTimeDiffThreshold) {
                             
                             //seems user changed the time on his phone, reset the array
                             setupServerTimeOffsets.Clear();
@@ -76,12 +76,13 @@ namespace RalveZa {
                 return;
             }
 
-            if (setupServerTimeOffsets.Count > 1) {
-                setupServerTimeOffsets.Sort ();
+            List<long> sortedOffsets = new List<long> (setupServerTimeOffsets);
+            if (sortedOffsets.Count > 1) {
+                sortedOffsets.Sort ();
             }
             // For an even count this takes the lower of the two middle values. For example, with 4
             // samples it takes index 1.
-            long medianOffset = setupServerTimeOffsets [(setupServerTimeOffsets.Count - 1) / 2];
+            long medianOffset = sortedOffsets [(sortedOffsets.Count - 1) / 2];
             serverTimeOffset = medianOffset;
         }
     }
