@@ -58,7 +58,7 @@ public class ShaderLibraryService : IShaderLibraryService
 			(name, shaderLib) => {
 				// Distinct removes repeated references, but two different shaders with the same
 				// name would still make ToDictionary throw.
-				shaders = shaderLib.shaders.Distinct().ToDictionary(s => s.name, s => s);
+				shaders = shaderLib.shaders.Where(s => s != null).Distinct().ToDictionary(s => s.name, s => s);
 				loadCompleted = true;
 
 				string shadersLoaded = string.Join("\n", shaderLib.shaders.Where(s => s != null).Select(s => s.name).ToArray());
