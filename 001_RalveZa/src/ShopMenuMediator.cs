@@ -196,12 +196,15 @@ namespace RalveZa
                                 }
 
                                 // These three prefs are parallel comma lists indexed by the same
-                                // slot. IndexOfCard is -1 if the tag was not stored, and the
-                                // indexing below then throws.
+                                // slot. A tag that was not stored has no slot and is skipped.
                                 List<string> storedCardProducts = PlayerPrefsString.GetValueSafe(PlayerPrefsString.SHOP_CURRENT_CARDPRODUCTS.key).Split(',').ToList();
                                 List<string> storedCards = PlayerPrefsString.GetValueSafe(PlayerPrefsString.SHOP_CURRENT_CARDS.key).Split(',').ToList();
 
                                 int IndexOfCard = storedCards.FindIndex(s => s.Equals(aTagID));
+                                if (IndexOfCard < 0)
+                                {
+                                    continue;
+                                }
                                 string currentCardProductId = storedCardProducts[IndexOfCard];
 
                                 // A slot whose stored product is still the raw tag, as right after
