@@ -50,11 +50,15 @@ namespace RalveZa.Spark.Data
 		public ScoredMap(ScoredMap src)
 		{
 			data = new Dictionary<TileModel, float>(src.data);
+			smallestValue = src.smallestValue;
+			largestValue = src.largestValue;
 		}
 
 		public void CopyFrom(ScoredMap buffer)
 		{
 			data = new Dictionary<TileModel, float>(buffer.data);
+			smallestValue = buffer.smallestValue;
+			largestValue = buffer.largestValue;
 		}
 
 		/// <summary>
