@@ -70,7 +70,7 @@ namespace RalveZa.Spark.Utils
 
             if ( weakestClassString != null )
             {
-                return (from unit in units where (unit.id == unitId && unit.hp > 0) select unit).ToList();
+                return (from unit in units where (unit.unitClass == weakestClassString && unit.hp > 0) select unit).ToList();
             }
 
             return new List<UnitModel>();
