@@ -22,10 +22,10 @@ namespace RalveZa
 
         public IEnumerator OnPostAttack(ComponentResult componentResult)
         {
-            // The 'as' cast yields null for other result types, and that case is checked only
-            // after the tile lookup.
+            // The 'as' cast yields null for other result types, and the tile lookup
+            // is skipped in that case.
             SpawnOnKillComponentResult spawnResult = componentResult as SpawnOnKillComponentResult;
-            TileModel tileModel = BattleCoreInjections.singletons.match.map.grid.GetTileByUid(spawnResult.tileUid);
+            TileModel tileModel = spawnResult != null ? BattleCoreInjections.singletons.match.map.grid.GetTileByUid(spawnResult.tileUid) : null;
             // No loot visual plays when the spawn tile's terrain type is "sea".
             if (spawnResult != null && !tileModel.terrain.type.Equals("sea"))
             {
