@@ -78,6 +78,8 @@ namespace RalveZa
 
         /// <summary>
         /// SH coefficients are added onto the existing values to provide the directional light.
+        /// direction is the way the light travels (a light's forward), so the side facing against
+        /// it is lit.
         /// </summary>
         public static void AddSHDirectionalLight( Color color, Vector3 direction, float intensity, float[] coefficients )
         {
@@ -130,11 +132,11 @@ namespace RalveZa
 
             // the constant is arbitrary but it's basically L^-2 (falloff) ^-1 at the range distance --
             // keep the multiplication in there because it only makes sense if it's paired with the non-cst divisor
-            var cst = 1.0f/(1.0f + 25.0f * diff.sqrMagnitude / range*range );
+            var cst = 1.0f/(1.0f + 25.0f * diff.sqrMagnitude / (range*range) );
                 
-            // Point lights are approximated as directional lights pointing from the probe toward
-            // the light.
-            AddSHDirectionalLight( color, diff.normalized, intensity * cst, coefficients );
+            // Point lights are approximated as directional lights shining from the light toward
+            // the probe.
+            AddSHDirectionalLight( color, -diff.normalized, intensity * cst, coefficients );
         }
     }
 }
