@@ -122,6 +122,7 @@ namespace RalveZa
             }
             else if (args[0] == "server.host")
             {
+                PropertiesUtil.SetValueToType(typeof(GameProperties), PropertiesUtil.FileNameToStaticObjectName(args[0]), args[1]);
                 s_loginSignal.Dispatch(EnumAuthProvider.Platform);
             }
             else
