@@ -106,9 +106,9 @@ namespace RalveZa
 
 					ParticleSystem psc = currentFx.GetComponent<ParticleSystem>();
 					psc.Play();
-					// Caches the first resolved audio info in audioInfoStart, so later activations
-					// reuse it whatever their key.
-					currentSound = audioService.PlayFX(audioInfoStart = audioInfoStart ?? audioService.GetAudioInfo(fxInfo.audioEmitKey));
+					// Resolves the audio info for this entry's key on each activation and keeps it
+					// in audioInfoStart.
+					currentSound = audioService.PlayFX(audioInfoStart = audioService.GetAudioInfo(fxInfo.audioEmitKey));
 				}
 			}
 		}
