@@ -80,6 +80,13 @@ namespace RalveZa
             {
                 blackboard.tileClickManager.RemoveTileListener(unitMoveableTiles, OnMapTileSelected);
             }
+
+            if (currentSelectedDestination != null)
+            {
+                blackboard.tileClickManager.RemoveTileListener(currentSelectedDestination, OnConfirm);
+                currentSelectedDestination = null;
+            }
+            selectedUnit = null;
             blackboard.unitRangeViewManager.ClearStack();
             blackboard.unitRangeViewManager.CleanUp();
             superPowerWasCancelledSignal.Dispatch();
@@ -122,10 +129,7 @@ namespace RalveZa
             if (currentSelectedDestination != null && tileModel != currentSelectedDestination)
             {
                 blackboard.tileClickManager.RemoveTileListener(currentSelectedDestination, OnConfirm);
-                // This empties the shared destination set, so after a change of choice only the
-                // previous destination is left in it.
-                unitMoveableTiles.Clear();
-                unitMoveableTiles.AddTile(currentSelectedDestination);
+                // The shared destination set is kept whole so every valid tile stays selectable.
                 blackboard.unitRangeViewManager.SetMovementRange(unitMoveableTiles, currentSelectedDestination, isTeleport: true);
             }
 
