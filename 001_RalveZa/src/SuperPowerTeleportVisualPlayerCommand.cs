@@ -54,9 +54,9 @@ namespace RalveZa
 
             if (commandResult.lootComponentResult != null)
             {
-                // The unit is taken from damageModifierHandlerResult, so this branch reads that
-                // result even when only loot is present.
-                var lootGameObject = unitGameObjectService.GetGameObject(commandResult.damageModifierHandlerResult.unit, false);
+                // The teleported unit collects the loot; it is set even when no damage modifier
+                // result is.
+                var lootGameObject = unitGameObjectService.GetGameObject(commandResult.displacementResult.targetUnit, false);
                 var unitView = lootGameObject.GetComponent<UnitView>();
                 LootComponentVisual.CollectLootFromLocationVisual(commandResult.lootComponentResult, unitView);
             }
