@@ -34,7 +34,7 @@ namespace RalveZa
 
         void OnEnable ()
         {
-            this.RefreshColor ();
+            this.RefreshColor (true);
         }
 
         public void RefreshColor (bool force = false)
