@@ -26,9 +26,8 @@ public class TMP_NGUI_Masking : TMP_MaterialInstanced {
 
 		Vector3 lossyScale = m_transform.lossyScale;
         Vector3 panelWorldPosition = m_parentUIPanel.transform.position;
-        // baseClipRegion is halved, so both the centre offset and the size are halved before
-        // scaling.
-        Vector4 panelClipRegion = m_parentUIPanel.baseClipRegion * 0.5f;
+        // Only the size of baseClipRegion is halved before scaling; the centre offset is kept.
+        Vector4 panelClipRegion = Vector4.Scale(m_parentUIPanel.baseClipRegion, new Vector4(1f, 1f, 0.5f, 0.5f));
         
         // Converts to world space: the offset is scaled by lossyScale and added to the panel
         // position, and the size is scaled only.
@@ -38,8 +37,13 @@ public class TMP_NGUI_Masking : TMP_MaterialInstanced {
         float softX = m_parentUIPanel.clipSoftness.x * lossyScale.x;
         float softY = m_parentUIPanel.clipSoftness.y * lossyScale.y;
 
+        // Registration hands the renderer an instanced copy shared by every component whose
+        // material has the same name and whose parent panel is the same.
+        TMP_SceneMaterialInstanceLibrary.RegisterMaterial(this);
+        m_sharedMaterial = TMPRenderer.sharedMaterial;
+
         // Materials whose shader has no mask coordinates are left unmasked but are still
-        // registered below.
+        // registered above.
         if (m_sharedMaterial.HasProperty(ShaderUtilities.ID_MaskCoord)) {
 
             // Soft masking is forced on, so the panel's clip softness feathers the edges.
@@ -53,9 +57,6 @@ public class TMP_NGUI_Masking : TMP_MaterialInstanced {
             m_sharedMaterial.SetFloat(ShaderUtilities.ID_MaskSoftnessY, softY);
         }
 
-        // Registration hands the renderer an instanced copy shared by every component whose
-        // material has the same name.
-        TMP_SceneMaterialInstanceLibrary.RegisterMaterial(this);
 
     }
 
@@ -67,10 +68,10 @@ public class TMP_NGUI_Masking : TMP_MaterialInstanced {
     }
 
     /// <summary>
-    /// Returns an empty string, so every instance reports the same key.
+    /// Returns a key for the parent panel, so instances under the same panel report the same key.
     /// </summary>
     public override string GetInstanceKey() {
-        return string.Empty;
+        return TMP_MaterialConstants.PANEL + m_parentUIPanel.GetInstanceID();
     }
 }
 
@@ -106,8 +107,8 @@ public class TMP_MaterialConstants {
 
 public class TMP_SceneMaterialInstanceLibrary {
     /// <summary>
-    /// Keyed by material name plus suffix, so all renderers using same-named materials share one
-    /// instance and a use count.
+    /// Keyed by material name, instance key and suffix, so all renderers using same-named materials
+    /// with the same instance key share one instance and a use count.
     /// </summary>
     private static Dictionary<string, MaterialsUseCountPair> materialsInUse = new Dictionary<string, MaterialsUseCountPair>();
     private const string MATERIAL_INSTANCE_SUFFIX = " (Instanced)";
@@ -123,7 +124,7 @@ public class TMP_SceneMaterialInstanceLibrary {
         }
         Renderer renderer = tmpMaskedComponent.TMPRenderer;
         Debug.Log("Processing material with name: " + renderer.sharedMaterial.name + " on GameObject: " + tmpMaskedComponent.gameObject);
-        string materialInstanceName = renderer.sharedMaterial.name + MATERIAL_INSTANCE_SUFFIX;
+        string materialInstanceName = renderer.sharedMaterial.name + tmpMaskedComponent.GetInstanceKey() + MATERIAL_INSTANCE_SUFFIX;
         // Reusing the stored instance avoids making a fresh material copy for each renderer.
         if (materialsInUse.ContainsKey(materialInstanceName)) {
             MaterialsUseCountPair useCount = materialsInUse[materialInstanceName];
@@ -149,6 +150,7 @@ public class TMP_SceneMaterialInstanceLibrary {
             renderer.material = useCount.material;
             tmpMaskedComponent.libraryId = materialInstanceName;
         }
+        tmpMaskedComponent.instancedRegistered = true;
     }
 
 
