@@ -317,9 +317,8 @@ namespace RalveZa
 				cell = table.tableDataSource.CellForRowInTableSection(table, this, lastCell.index - 1);
 			} else if(cellPool.spawned.Count > 0)
 			{
-				// With an empty window, this starts from the highest index among the spawned
-				// instances, not from row 0.
-				cell = table.tableDataSource.CellForRowInTableSection (table, this, cellPool.spawned.Count - 1);
+				// With an empty window, this starts from the section's last row, not from row 0.
+				cell = table.tableDataSource.CellForRowInTableSection (table, this, _numCells - 1);
 			} else {
 				cell = table.tableDataSource.CellForRowInTableSection (table, this, 0);
 			}
