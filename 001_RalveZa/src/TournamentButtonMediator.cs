@@ -55,6 +55,7 @@ namespace RalveZa
 			if (!tutorialsCompleted)
 			{
 				view.contents.SetActive(false);
+				return;
 			}
 			
 			// A missing leaderboard hides the button and retries in 30 seconds rather than
@@ -68,8 +69,8 @@ namespace RalveZa
 			}
 			
 			
-			// This runs after the tutorial check, so the button still shows when tutorials are not
-			// complete.
+			// This runs only after the tutorial check has passed, so the button shows only when
+			// tutorials are complete.
 			view.contents.SetActive(true);
 			long currentTimeMillis = serverTimeService.GetServerTimeSinceEpoch();
 			
