@@ -53,8 +53,8 @@ public class ShowDialogTriggerAction : TriggerAction {
             if(widget == null) {
                 Logger.Error("Using trigger Id component without an associated UIWidget component");
             }
-            // Size is passed as 900 by 500.
-            dialog.Init(widget, text, alignment, 900, 500);
+            // Size is passed from the width and height parameters.
+            dialog.Init(widget, text, alignment, width, height);
         });
         yield break;
     }
