@@ -144,6 +144,7 @@ namespace RalveZa
         {
             // Reverses both results of Update: deactivation and disabling.
             gameObject.SetActive(true);
+            animator.gameObject.SetActive(true);
             animator.enabled = true;
 
             SetNextRefreshTime(updateFrequency);
@@ -254,6 +255,7 @@ namespace RalveZa
                         }
                         else
                         {
+                            normalizedTimeAtEntry = -1;
                             currentState = stateInfo.fullPathHash;
                         }
 
