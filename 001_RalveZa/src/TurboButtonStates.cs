@@ -205,8 +205,8 @@ namespace RalveZa
                 }
 
                 // lockView is still null when the anchor or prefab is missing and Locked was never
-                // applied with them, and this line then throws.
-                Collider lockColider = lockView.GetComponent<Collider>();
+                // applied with them, and no lock collider is then enabled.
+                Collider lockColider = lockView != null ? lockView.GetComponent<Collider>() : null;
                 if (lockColider != null)
                 {
                     lockColider.enabled = true;
@@ -257,6 +257,8 @@ namespace RalveZa
                 {
                     waitingIndicator.SetActive(false);
                 }
+
+                isWaiting = false;
 
                 if (state != ButtonState.Transparent)
                 {
