@@ -54,10 +54,10 @@ namespace RalveZa {
                         }
                         // Fonts are cached per language code, so each language resolves its
                         // fallback font once per LocalizedLabel.
-                        if (localizedLabel.fontTMP == null) {
+                        if (localizedLabel != null && localizedLabel.fontTMP == null) {
                             localizedLabel.fontTMP = new System.Collections.Generic.Dictionary<string, TMPro.TMP_FontAsset>();
                         }
-                        if (!localizedLabel.fontTMP.ContainsKey(Localization.language)) {
+                        if (localizedLabel != null && !localizedLabel.fontTMP.ContainsKey(Localization.language)) {
                             localizedLabel.fontTMP.Add(Localization.language, LocalizedFontTMP());
                         }
                     }
@@ -91,10 +91,10 @@ namespace RalveZa {
                                 uiLabel.text = localizedText;
                             }
 
-                            if (localizedLabel.font == null) {
+                            if (localizedLabel != null && localizedLabel.font == null) {
                                 localizedLabel.font = new System.Collections.Generic.Dictionary<string, UnityEngine.Font>();
                             }
-                            if (!localizedLabel.font.ContainsKey(Localization.language)) {
+                            if (localizedLabel != null && !localizedLabel.font.ContainsKey(Localization.language)) {
                                 localizedLabel.font.Add(Localization.language, LocalizedFont());
                             }
                             // LocalizedFont() is called twice here; it returns null for every
