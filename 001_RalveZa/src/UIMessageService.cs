@@ -393,8 +393,8 @@ namespace RalveZa
     public GenericConfirmationDialogView ShowDialog(string title, string text, Action<DialogResult> callback = null,
       DialogType dType = DialogType.YesNo, string containerKey = null, GenericConfirmationDialogView dialogPrefab = null)
     {
-      // With no key, the default container is registered on every call. From the second call on,
-      // AddDialogContainer logs the duplicate and keeps the container it already had.
+      // With no key, the default container is registered again on every call, replacing the one
+      // registered before so the current navigation controller is used.
       if (containerKey == null)
       {
         containerKey = "MAIN_DIALOG_CONTAINER";
@@ -410,6 +410,7 @@ namespace RalveZa
         {
           popup = activeNavView.gameObject;
         }
+        containerMap.Remove(containerKey);
         AddDialogContainer(containerKey, popup.GetComponentInChildren<UIWidget>());
       }
       if (dialogPrefab == null)
