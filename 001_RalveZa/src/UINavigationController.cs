@@ -354,14 +354,19 @@ namespace RalveZa
 
             PopView( animated, disable, modalContainer:true );
 
-            BeforePush(meta);
+            StartCoroutine( BeforePushThenPresent( meta ) );
+
+            return promise;
+        }
+
+        IEnumerator BeforePushThenPresent( UIViewControllerMetaData meta )
+        {
+            yield return StartCoroutine( BeforePush( meta ) );
 
             if (meta.presentable != null)
             {
                 meta.presentable.BeforePresent();
             }
-
-            return promise;
         }
 
         /// <summary>
