@@ -323,8 +323,8 @@ namespace RalveZa
 
 	        this.inputService.SetInputState(inputEnabled, InputStateFlags.Generic, null);
 
-			// The busy check loop only starts for busy type None.
-			if (busyType == EnumBusyType.None)
+			// The busy check loop only starts for busy types other than None.
+			if (busyType != EnumBusyType.None)
 			{
                 this.executor.Execute( UpdateBusyCheck() );
 			}
