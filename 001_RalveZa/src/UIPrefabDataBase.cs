@@ -407,8 +407,11 @@ namespace RalveZa
 
 		public void DestroyUIView(GameObject ui)
 		{
-			// DestroyImmediate does not remove the object from the cache, so IsUIGameObjectLoaded
-			// still reports it afterwards.
+			// The object is removed from the cache before it is destroyed, so the view can be created
+			// again afterwards.
+			foreach( var key in this.uiGOs.Where( kv => kv.Value == ui ).Select( kv => kv.Key ).ToList() ){
+				this.uiGOs.Remove( key );
+			}
 			GameObject.DestroyImmediate( ui );
 		}
 
@@ -499,6 +502,11 @@ namespace RalveZa
 		public Promise<GameObject> LoadUIPrefabIntoMarker( string localPath, string markerId, bool clearMarker ){
 			var p = new Promise<GameObject>();
 			
+			if( uiPrefabDb == null ){
+				Logger.Error("uiPrefabDb is null - make sure bundles/ui_prefabs/ui_prefab_database exist!");
+				p.Dispatch(null);
+				return p;
+			}
 			// Matched by exact GameObject name; on duplicate names the first in list order wins.
 			GameObject loadPrefab = uiPrefabDb.tutorialMappings.Where( (GameObject go)=>go.name == localPath ).FirstOrDefault();
 			if( loadPrefab != null ){
@@ -515,6 +523,11 @@ namespace RalveZa
 		public Promise<GameObject> LoadUIPrefabIntoMarkerWithGameObject( string localPath, GameObject marker, bool clearMarker)
 		{
 			var p = new Promise<GameObject>();
+			if( uiPrefabDb == null ){
+				Logger.Error("uiPrefabDb is null - make sure bundles/ui_prefabs/ui_prefab_database exist!");
+				p.Dispatch(null);
+				return p;
+			}
 
 			GameObject loadPrefab = uiPrefabDb.tutorialMappings.Where( (GameObject go)=>go.name == localPath ).FirstOrDefault();
 			if( loadPrefab != null ){
