@@ -152,7 +152,10 @@ namespace RalveZa
           return;
         }
 
-        uiTriggerIDService.DeleteID(id);
+        if (registered && uiTriggerIDService.DoesIDExist(id) && uiTriggerIDService.GetWidgetByID(id) == targetObject)
+        {
+          uiTriggerIDService.DeleteID(id);
+        }
       }
     }
     
