@@ -89,11 +89,11 @@ namespace RalveZa {
 
 
             var locators = FindLocators();
-            spawnedEffects = locators.Select(t => CreateEffectInstance(t)).ToArray();
+            spawnedEffects = locators.Select(t => CreateEffectInstance(t)).Where(e => e != null).ToArray();
 
             // Each effect contributes its own hit count; e.g. two locators with 3 hits each expect
-            // 6 damage calls.
-            totalNumberOfHits = spawnedEffects.Select(e => e.numHits).Sum();
+            // 6 damage calls. With no effect created the damage is still applied once, at the end.
+            totalNumberOfHits = spawnedEffects.Length > 0 ? spawnedEffects.Select(e => e.numHits).Sum() : 1;
 
             // effectType holds the type of the last created effect, so melee takes its hit count
             // from settings instead.
