@@ -149,8 +149,8 @@ namespace RalveZa
 
         private IEnumerator ShieldBreakCoroutine(bool isEvade)
         {
-            var rootObject = shieldBreakIcon;
-            var particles = shieldParticles;
+            var rootObject = isEvade ? evadeIcon : shieldBreakIcon;
+            var particles = isEvade ? evadeParticles : shieldParticles;
            
             if (rootObject!=null && particles!=null)
             {
@@ -158,7 +158,7 @@ namespace RalveZa
 
                 particles.Play();
 
-                // Both the break icon and the particles must be set, or nothing is shown but the
+                // Both the icon and the particles must be set, or nothing is shown but the
                 // coroutine still finishes.
                 yield return new WaitForSeconds(shieldBreakDuration);
 
