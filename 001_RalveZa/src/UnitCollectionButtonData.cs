@@ -26,6 +26,8 @@ namespace RalveZa
         public UnitCollectionButtonData(UnitCollectionButtonData copyData) {
             this.entityUpgrade = copyData.entityUpgrade;
             this.isLocked = copyData.isLocked;
+            this.isNew = copyData.isNew;
+            this.isInShop = copyData.isInShop;
             this.isEquipped = copyData.isEquipped;
             this.upgradeAvailability = copyData.upgradeAvailability;
             this.numberOfUnitSkinsOwned = copyData.numberOfUnitSkinsOwned;
