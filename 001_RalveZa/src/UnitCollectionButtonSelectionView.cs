@@ -33,8 +33,7 @@ namespace RalveZa
             base.Awake();
             this.baseButton.onClickedSignal.AddListener(this.OnButtonClicked);
 
-            // Both action buttons are optional here, but HideButtons uses both without a null
-            // check.
+            // Both action buttons are optional here, and HideButtons checks each for null.
             if (this.useInDeckButton != null) {
                 this.useInDeckButton.onClickedSignal.AddListener (this.OnUseInDeck);
             }
@@ -75,8 +74,12 @@ namespace RalveZa
         }
 
 		private void HideButtons() {
-			this.useInDeckButton.presentableView.HideView(true);
-			this.infoButton.presentableView.HideView(true);
+			if (this.useInDeckButton != null) {
+				this.useInDeckButton.presentableView.HideView(true);
+			}
+			if (this.infoButton != null) {
+				this.infoButton.presentableView.HideView(true);
+			}
 		}
         protected override void OnDestroy()
         {
