@@ -46,8 +46,8 @@ namespace RalveZa
       unitCollectionButtonData.numberOfUnitSkinsRequiredForNextUpgrade = this.entityUpgradeService.GetNumberOfSkinsRequiredForNextUpgrade(classId);
       unitCollectionButtonData.isNew = this.unitInventoryService.IsUnitNewlyDiscovered(classId);
       unitCollectionButtonData.upgradeAvailability = upgradeAvailability;
-      // In use when the current deck holds the class.
-      unitCollectionButtonData.alreadyInUse = this.deckCollectionService.ContainsClass(currentUpgradeLevelForClass.classId);
+      // In use when the current deck holds the class; with no current deck nothing is in use.
+      unitCollectionButtonData.alreadyInUse = this.deckCollectionService.currentDeck != null && this.deckCollectionService.ContainsClass(currentUpgradeLevelForClass.classId);
       unitCollectionButtonData.collectionType = this.GetCollectionType();
       unitCollectionButtonData.rarityColors = this.rarityColorService.GetRarityColors(currentUpgradeLevelForClass.rarityId);
       // If several tiers unlock the class, the last matching tier in the list wins; with none,

@@ -33,10 +33,13 @@ namespace RalveZa
       var superClasses = superComponents.Select(super => entityUpgradeService.GetCurrentUpgradeLevelForClass(super.type));
       var availableSuperClasses = superClasses.Where(upgrade => !(upgrade == null));
       list.AddRange(availableSuperClasses);
-      // Requires a current deck; unlike the deck providers there is no null check here.
-      list.RemoveAll((EntityUpgrade upgrade) => this.deckCollectionService.currentDeck.sensoClasses.Contains(upgrade.classId));
-      list.RemoveAll((EntityUpgrade upgrade) => this.deckCollectionService.currentDeck.unitClasses.Contains(upgrade.classId));
-      list.RemoveAll((EntityUpgrade upgrade) => this.deckCollectionService.currentDeck.supers.Contains(upgrade.classId));
+      // Deck entries are removed only when a current deck is set, as in the deck providers.
+      if (this.deckCollectionService.currentDeck != null)
+      {
+        list.RemoveAll((EntityUpgrade upgrade) => this.deckCollectionService.currentDeck.sensoClasses.Contains(upgrade.classId));
+        list.RemoveAll((EntityUpgrade upgrade) => this.deckCollectionService.currentDeck.unitClasses.Contains(upgrade.classId));
+        list.RemoveAll((EntityUpgrade upgrade) => this.deckCollectionService.currentDeck.supers.Contains(upgrade.classId));
+      }
       list = Sort(list);
       return list.ToArray();
     }
