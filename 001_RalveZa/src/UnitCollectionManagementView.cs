@@ -161,8 +161,8 @@ namespace RalveZa
                 return;
             }
             isDeckVisible = visibility; 
-            // The deck view is always shown, whatever visibility value was stored.
-            deckContentPresentable.SetVisible(true, true);
+            // The deck view follows the stored visibility value.
+            deckContentPresentable.SetVisible(visibility, true);
         }
 
         public void PresentInitialContent() 
@@ -179,8 +179,8 @@ namespace RalveZa
             // The height of the top of the scroll panel, esentially.
             float scrollHeightAbsolute = inventoryCollection.nudgeAbsoluteHeight;
 
-            // Only cards below the panel's top line are moved; cards above it are left alone.
-            if (buttonWorldPos.y < scrollHeightAbsolute) 
+            // Only cards above the panel's top line are moved; cards below it are left alone.
+            if (buttonWorldPos.y > scrollHeightAbsolute) 
             {
                 // Nudge
                 float absoluteOffset = buttonWorldPos.y - scrollHeightAbsolute;
