@@ -421,7 +421,8 @@ namespace RalveZa
             currentSkinId = skinId;
             UpdateMainSection();
             recruitButton.Init(associatedEntityUpgrade.classId, currentSkinId);
-            secondRecruitButton.Init(associatedEntityUpgrade.classId, currentSkinId, true);
+            secondRecruitButton.Init(associatedEntityUpgrade.classId, currentSkinId);
+            thirdRecruitButton.Init(associatedEntityUpgrade.classId, currentSkinId, usesSecondPrice: true);
             equipButton.Init(associatedEntityUpgrade.classId, currentSkinId);
         }
 
