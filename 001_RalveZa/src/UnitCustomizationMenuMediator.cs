@@ -217,9 +217,9 @@ namespace RalveZa
             // When unit is owned, currentSkinId is valid and productEntryVO can be null
             UnitInventoryItemData unitInventoryItemData = null;
 
-            // Only the failed lookup is logged. With an empty equipped skinId the item data stays
+            // Only the failed lookup is logged. With an empty focused skinId the item data stays
             // null, and the null-conditional chain below then passes a null price on.
-            if (!String.IsNullOrEmpty(currEntityUpgrade.skinId) &&
+            if (!String.IsNullOrEmpty(currentSkinId) &&
                 !unitInventoryService.skinDataLookup.TryGetValue(currentSkinId, out unitInventoryItemData))
             {
                 Debug.LogError(String.Format("Failed to get skin data for skinId: {0}", currentSkinId));
