@@ -93,6 +93,8 @@ namespace RalveZa
 				}
 				criticalDamagedFxHandles = null;
 			}
+
+			base.OnDestroy();
 		}
 
 		public void AddUnitAnimationEvent()
