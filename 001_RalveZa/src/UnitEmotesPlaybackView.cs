@@ -18,7 +18,7 @@ namespace RalveZa
         public List<UnitEmotesPlaybackItemView> activeEmotes = new List<UnitEmotesPlaybackItemView>();
 
         /// <summary>
-        /// These hold the latest bubble only. Show and Hide use them, and the wait in
+        /// These hold the bubble last shown or hidden. Show and Hide use them, and the wait in
         /// WaitThenRemoveEmote reads emoteDuration and local when it starts.
         /// </summary>
         UITweener[] tweeners;
@@ -45,6 +45,7 @@ namespace RalveZa
         {
             // Local emotes stay localDelay longer, to make up for their delayed appearance.
             yield return new WaitForSeconds(emoteDuration + Delay());
+            this.tweeners = emote.tweeners;
             Hide();
             // Waits for the 0.2 s reverse tween before it removes and destroys the bubble.
             yield return new WaitForSeconds(0.3f);
