@@ -19,6 +19,7 @@ namespace RalveZa
         public Color healColor;
 
         private bool isPlaying = false;
+        private int playId = 0;
 
         /// <summary>
         /// Starts hidden; only PlayCoroutine shows the animator.
@@ -73,9 +74,14 @@ namespace RalveZa
             }
 
             isPlaying = true;
+            int id = ++playId;
             animator.gameObject.SetActive(true);
             animator.Play("play", 0, 0f);
             yield return new WaitForSeconds(duration);
+            if (id != playId)
+            {
+                yield break;
+            }
             isPlaying = false;
 
             // The animator may be gone by the time the wait ends, so it is checked before hiding.
