@@ -71,6 +71,8 @@ namespace RalveZa
 
         private bool isUpgrading = false;
 
+        private Coroutine setUnitCoroutine = null;
+
         #endregion
 
         #region Public properties
@@ -87,8 +89,8 @@ namespace RalveZa
        
 
         /// <summary>
-        /// Stores state and loads the model. A second call on a live pad starts another coroutine,
-        /// and both may create instances.
+        /// Stores state and loads the model. A second call on a live pad stops the earlier load
+        /// before starting a new one, so only one instance is created.
         /// </summary>
         public void SetUnit(UnitModel unit,string unitVisualId,bool isOwned,IUnitPrefabService unitPrefabService)
         {
@@ -104,7 +106,11 @@ namespace RalveZa
 
             this.isUpgrading = false;
 
-            StartCoroutine (SetUnitCoroutine ());
+            if (this.setUnitCoroutine != null) {
+                StopCoroutine (this.setUnitCoroutine);
+            }
+
+            this.setUnitCoroutine = StartCoroutine (SetUnitCoroutine ());
         }
 
         #endregion
@@ -116,6 +122,7 @@ namespace RalveZa
              // A reused pad destroys the model of its previous skin before loading the new one.
              if (this.unitPrefabSettings != null) {
                 this.unitPrefabService.DestroyUnit (this.unitPrefabSettings.gameObject);
+                this.unitPrefabSettings = null;
             }
 
             unitLoaded = false;
