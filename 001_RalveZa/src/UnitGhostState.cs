@@ -11,8 +11,8 @@ namespace RalveZa
         {
             base.OnEnter(transitionData);
             var unitMovementView = data.mediator.GetComponent<UnitMovementView>();
-            // This listener is removed only when the ghost arrives, not in OnExit, so leaving
-            // early keeps it attached.
+            // This listener is removed when the ghost arrives, or in OnExit when leaving
+            // early.
             unitMovementView.completedMoveSignal.AddListener(OnGhostReachedDestination);
             
             data.mediator.actionStarted.AddListener(OnActionStarted);
@@ -22,6 +22,7 @@ namespace RalveZa
         public override void OnExit(StateTransitionData transitionData)
         {
             base.OnExit(transitionData);
+            data.mediator.GetComponent<UnitMovementView>().completedMoveSignal.RemoveListener(OnGhostReachedDestination);
             data.mediator.actionStarted.RemoveListener(OnActionStarted);
             data.mediator.unitUnselected.RemoveListener(OnUnselected);
         }
