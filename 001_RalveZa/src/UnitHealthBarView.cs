@@ -402,10 +402,12 @@ namespace RalveZa
 
 				// Charges are scaled by HP_PER_PIP so the shared pip logic draws one pip per
 				// charge.
-				shieldBar.Init(maxArmorCharges * HP_PER_PIP, maxArmorCharges * HP_PER_PIP, 
-					totalBarWidth, Color.cyan);
-				shieldDamageBar.Init(maxArmorCharges * HP_PER_PIP, maxArmorCharges * HP_PER_PIP, 
-					totalBarWidth, dmgColor);
+				if (maxArmorCharges > 0) {
+					shieldBar.Init(maxArmorCharges * HP_PER_PIP, maxArmorCharges * HP_PER_PIP, 
+						totalBarWidth, Color.cyan);
+					shieldDamageBar.Init(maxArmorCharges * HP_PER_PIP, maxArmorCharges * HP_PER_PIP, 
+						totalBarWidth, dmgColor);
+				}
 			}
 
 			if (armorIndicatorGrid != null) {
