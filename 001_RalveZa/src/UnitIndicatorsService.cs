@@ -42,7 +42,7 @@ namespace RalveZa
 
             // A second indicator for the same unit replaces the first; Add would throw otherwise.
             if (indicators.ContainsKey(indicatorView.associatedUnit)) {
-                DestroyUnitIndicator(indicatorView);                
+                DestroyUnitIndicator(indicators[indicatorView.associatedUnit]);
             }
 
             indicators.Add(indicatorView.associatedUnit, indicatorView);
