@@ -38,6 +38,7 @@ namespace RalveZa
 				view.associatedButton.collectionButton.UseInDeck();
 
 				this.unitDeckButtonSelectedSignal.Dispatch( view.associatedButton );
+				view.OnCancelClicked( input );
 				this.gameObject.SetActive( false );
 			}
 		}
