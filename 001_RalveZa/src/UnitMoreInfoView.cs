@@ -263,15 +263,14 @@ namespace RalveZa
 					unitData.allUnitModels.TryGetValue( associatedEntity.entityId, out unit );
 				}
 
-				if( isUpgrading == false )
+				if( isUpgrading == false || nextUpgrade == null )
 				{
 					unitStats.SetUnit( unit );
 				}
 				else
 				{
 					UnitModel upgradedUnit;
-					// Expects a next upgrade to exist whenever isUpgrading is true; otherwise
-					// nextUpgrade is null here.
+					// Reached only when isUpgrading is true and a next upgrade exists.
 					unitData.allUnitModels.TryGetValue( nextUpgrade.entityId, out upgradedUnit );
 					unitStats.SetUnitUpgrade( unit, upgradedUnit );
 				}
@@ -373,6 +372,20 @@ namespace RalveZa
 
 		public void OnUnitUpgrade( UnitUpgradedSignalParams upgrade )
 		{
+			// The mediator hears every upgrade, also those made elsewhere while the popup is closed.
+			if( !this.gameObject.activeSelf )
+			{
+				return;
+			}
+
+			if( this.hideTappi )
+			{
+				this.brickSetVisibilitySignal.Dispatch( true );
+			}
+
+			this.setMatchCameraLockedSignal.Dispatch( false );
+
+			unitMoreInfoWindowDismissedSignal.Dispatch();
 			this.gameObject.SetActive( false );
 		}
 
