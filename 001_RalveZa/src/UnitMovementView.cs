@@ -254,6 +254,10 @@ namespace RalveZa {
 
 								unitView.SetEntrenchedState(false);
 								completedMoveSignal.Dispatch();
+								UpdateIdleEffect(true);
+								if(moveFxHandle != null) {
+									moveFxHandle.Stop();
+								}
 								yield break;
 							}
 						}
@@ -288,6 +292,10 @@ namespace RalveZa {
 				float timeElapsed = 0;
 				float duration = 0.20f;
 				while (timeElapsed < duration) {
+					if(isInterrupted) {
+						StopInterruptedCharge();
+						yield break;
+					}
 					float u = timeElapsed / duration;
 					transform.localRotation = Quaternion.Lerp(startRotation, targetRotation, u);
 					timeElapsed += Time.deltaTime;
@@ -301,10 +309,18 @@ namespace RalveZa {
 				// state cannot stall the charge.
 				while(animator!=null && animator.GetCurrentAnimatorStateInfo(0).IsName("rearing") && hasTimedOut == false) {
 					yield return null;
+					if(isInterrupted) {
+						break;
+					}
 					if(Time.time - timeForStartingAnim > 3f) {
 						hasTimedOut = true;
 						Logger.Error("Rearing animation timed out");
 					}
+				}
+
+				if(isInterrupted) {
+					StopInterruptedCharge();
+					yield break;
 				}
 
 				UniformPolyCurve chargePolyCurve = TileCollectionToPolyCurve(movementData.chargePath);
@@ -363,6 +379,10 @@ namespace RalveZa {
 
 							unitView.SetEntrenchedState(false);
 							completedMoveSignal.Dispatch();
+							UpdateIdleEffect(true);
+							if(moveFxHandle != null) {
+								moveFxHandle.Stop();
+							}
 							yield break;
 						}
 					}
@@ -397,6 +417,20 @@ namespace RalveZa {
 			// ignored.
 			if(runByCommand) {
 				currentDestinationTileId = -1;
+			}
+		}
+
+		private void StopInterruptedCharge() {
+			isInterrupted = false;
+			isMovingAlongPath = false;
+			if(animator) {
+				animator.SetBool("is_charging", false);
+			}
+			unitView.SetEntrenchedState(false);
+			completedMoveSignal.Dispatch();
+			UpdateIdleEffect(true);
+			if(moveFxHandle != null) {
+				moveFxHandle.Stop();
 			}
 		}
 
