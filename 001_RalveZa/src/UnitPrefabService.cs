@@ -100,14 +100,15 @@ namespace RalveZa {
 
 			GameObject unitGO = null;
             // Both callbacks set unitGO, so the wait below ends even when the bundle fails. The
-            // fallback is a copy of the empty prefab, named with a "_FailedToLoad" suffix.
+            // fallback is a copy of the empty prefab (or a bare GameObject while that is not loaded),
+            // named with a "_FailedToLoad" suffix.
             bundleService.LoadBundle<UnitPrefabBundle>(unitVisualId, false, (name, bundle) => {
 				unitGO = Instantiate (bundle.prefab, Vector3.one * 9000, Quaternion.identity);
 				unitGO.name = name;
 			}, (name) => {
-				// This needs unitEmptyPrefab to be loaded already. If the empty bundle has not
-				// finished, there is nothing to copy.
-				unitGO = Instantiate (unitEmptyPrefab, Vector3.one * 9000, Quaternion.identity);
+				// If the empty bundle has not finished or failed, there is nothing to copy, so a bare
+				// GameObject stands in.
+				unitGO = unitEmptyPrefab != null ? Instantiate (unitEmptyPrefab, Vector3.one * 9000, Quaternion.identity) : new GameObject ();
 				unitGO.name = name + "_FailedToLoad";
 			});
 
