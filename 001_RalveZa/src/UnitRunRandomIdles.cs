@@ -32,6 +32,10 @@ namespace RalveZa
         bool HasAlternateIdle()
         {
             AnimatorOverrideController ao = animator.runtimeAnimatorController as AnimatorOverrideController;
+            if (ao == null)
+            {
+                return false;
+            }
             // Needs an override controller; the alternate counts only when it maps to a different
             // clip than the plain idle.
             AnimationClipPair idle2 = ao.clips.FirstOrDefault((AnimationClipPair c) => (c.originalClip != null && c.originalClip.name == "idle_alternate"));
