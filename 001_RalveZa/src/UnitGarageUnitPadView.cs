@@ -182,6 +182,8 @@ namespace RalveZa
                 renderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
                 renderer.receiveShadows = true;
                 
+                if (part.animator == null)
+                    continue;
                 part.animator.runtimeAnimatorController = this.unitPartAnimController;
                 // Rebind after swapping the controller so the bools below are applied to the new
                 // graph.
@@ -223,6 +225,8 @@ namespace RalveZa
 
             foreach(var part in this.unitPrefabSettings.visualSettings.visualParts)
             {
+                if (part.animator == null)
+                    continue;
                 part.animator.SetBool("is_selected",selected);
             }
 
@@ -241,6 +245,8 @@ namespace RalveZa
             
             foreach(var part in this.unitPrefabSettings.visualSettings.visualParts)
             {
+                if (part.animator == null)
+                    continue;
                 part.animator.SetBool("is_owned", owned);
             }
         }
@@ -265,6 +271,8 @@ namespace RalveZa
 
                 foreach(var part in this.unitPrefabSettings.visualSettings.visualParts)
                 {
+                    if (part.animator == null)
+                        continue;
                     part.animator.SetBool("is_upgrading",true);
                 }
             }
@@ -288,6 +296,8 @@ namespace RalveZa
                 this.unitAnimator.SetTrigger ("on_purchase");
                 foreach(var part in this.unitPrefabSettings.visualSettings.visualParts)
                 {
+                    if (part.animator == null)
+                        continue;
                     part.animator.SetBool("is_upgrading",false);
                     part.animator.SetTrigger("on_upgrade");
                 }

@@ -207,6 +207,10 @@ namespace RalveZa
             //set the animation controller for `status` animation layer
             foreach (var partInfo in prefabSettings.visualSettings.visualParts)
             {
+                if (partInfo.animator == null)
+                {
+                    continue;
+                }
                 partInfo.animator.runtimeAnimatorController = statusAnimController;
             }
 
