@@ -372,7 +372,7 @@ namespace RalveZa
 
             UnitVisualPartInfo visualPart = visualParts[0];
             bool speedSet = false;
-            while (true)
+            while (visualPart.animator != null)
             {
                 AnimatorStateInfo stateInfo = visualPart.animator.GetCurrentAnimatorStateInfo(0);
                 // The speed is applied only once destroyed is entered, so the transition into it
@@ -397,7 +397,10 @@ namespace RalveZa
                 yield return null;
             }
             // The speed is restored so a reused animator is not left at the death speed.
-            visualPart.animator.animator.speed =1.0f;
+            if (visualPart.animator != null)
+            {
+                visualPart.animator.animator.speed =1.0f;
+            }
             if (unitView != null)
             {
                 unitView.SetDropShadowEnabled(false);
