@@ -409,8 +409,8 @@ namespace RalveZa {
 			if (go == null) {
 				return true;
 			}
-			if (currentFilter != null) {
-				return currentFilter (go);
+			if (currentFilter != null && currentFilter (go)) {
+				return true;
 			}
 			return !inputEventMask[eventMask];
 		}
@@ -536,10 +536,10 @@ namespace RalveZa {
 		private void OnGesture(Gesture gesture, AbstractInputState state, int eventMask) {
 			foreach (var gestureDetectable in registeredGestureDetectables) {
 				GameObject go = gestureDetectable.gameObject;
-				// The loop stops at the first consumed detectable, so the ones after it also miss
-				// this gesture.
+				// A consumed detectable is skipped, and the ones after it still receive this
+				// gesture.
 				if (ConsumeEvent(go, eventMask)) {
-					return;
+					continue;
 				}
 				InputMessageData data = CreateInputData (go);
 				data.gesture = gesture;
