@@ -19,7 +19,11 @@ namespace RalveZa.Utils {
                 var head = File.ReadAllText(path + ".git/HEAD");
                 // Adding 7 skips "/heads/". For example, "ref: refs/heads/feature/x\n" gives
                 // "feature/x".
-                return head.Substring(head.IndexOf("/heads/") + 7).Trim(new [] { '\n', '\t', ' ' });
+                var headsIndex = head.IndexOf("/heads/");
+                if (headsIndex < 0) {
+                    return "HEAD";
+                }
+                return head.Substring(headsIndex + 7).Trim(new [] { '\n', '\t', ' ' });
             } catch (Exception) {
                 // A missing or unreadable HEAD returns the literal "HEAD".
                 return "HEAD"; //Error.  Not a valid git branch or no .git folder found.
