@@ -390,7 +390,9 @@ namespace RalveZa {
 			int finalDamage = attackResult.finalDamage;
 			perTargetResult.attackDamageResult = attackResult;
 
-			attackerUnit.owner.stats.AddDamage(finalDamage);
+			if (!command.isPreview) {
+				attackerUnit.owner.stats.AddDamage(finalDamage);
+			}
 			finalTarget.ApplyDamage(finalDamage);
 
 			if (selfEffect != 0) {
@@ -427,7 +429,9 @@ namespace RalveZa {
 				}
 			}
 
-			BattleCoreInjections.singletons.matchTrackEventService.HandleDamageToUnit(attackerUnit.owner, finalTarget, finalDamage);
+			if (!command.isPreview) {
+				BattleCoreInjections.singletons.matchTrackEventService.HandleDamageToUnit(attackerUnit.owner, finalTarget, finalDamage);
+			}
 
 			if (!finalTarget.isAlive) {
 				perTargetResult.targetDestroyed = BattleCoreInjections.singletons.destroyUnitHelperService.Execute(attackerUnit.owner, finalTarget, commandResult, command.isPreview);

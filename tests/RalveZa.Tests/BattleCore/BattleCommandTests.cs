@@ -58,6 +58,17 @@ namespace RalveZa.Tests
         }
 
         [Fact]
+        public void APreviewOfTheAttackAddsNothingToThePlayersDamageStats()
+        {
+            UnitModel tank = m.Unit(1), armored = m.Unit(2);
+            Attack(tank, armored).PreView(m.match);
+            m.Run(Attack(tank, armored));
+
+            Assert.Equal(6 / 2, m.Player("p1").stats.totalDamage);
+            Assert.Equal(4 / 2, m.Player("p2").stats.totalDamage);
+        }
+
+        [Fact]
         public void AttackThatKillsRemovesTheUnitAndScoresItsPoints()
         {
             UnitModel grunt = m.Unit(3), weak = m.Unit(4);
