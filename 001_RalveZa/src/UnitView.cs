@@ -535,9 +535,9 @@ namespace RalveZa
                 yield return new WaitForSeconds(delay);
             }
             UnitMovementView unitMovementView;
-            // A value of -1 means no explosion. Zero or more makes this unit's death damage the
+            // A value of -1 or 0 means no explosion. More makes this unit's death damage the
             // units on the four orthogonal neighbour tiles.
-            if (neuromancerDeathDamage >= 0)
+            if (neuromancerDeathDamage > 0)
             {
                 PlayNeuroExplosionEffect();
                 // This is set before scanning neighbours. Any ally whose own death explosion is

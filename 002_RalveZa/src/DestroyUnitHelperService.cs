@@ -70,15 +70,14 @@ namespace RalveZa
 					{
 						unit.loadedUnits.Clear();
 						destroyedUnit.owner.DestroyUnit(unit);
-						// OnDeath fires on the root unit's components once per unit visited, not
-						// on each carried unit.
-						destroyedUnit.GetComponents().OfType<ICommandComponentModel>().ToList().ForEach(c => c.OnDeath());
+						// OnDeath fires on each visited unit's own components.
+						unit.GetComponents().OfType<ICommandComponentModel>().ToList().ForEach(c => c.OnDeath());
 					}
                 }
             }
 
-            // A value of 0 still triggers the chain, so only negative values disable it.
-            if (!isPreview && destroyedUnit.neuromancerDeathDamage >= 0)
+            // Only positive values trigger the chain.
+            if (!isPreview && destroyedUnit.neuromancerDeathDamage > 0)
             {
                 TileModelCollection adjacentTiles = BattleCoreInjections.singletons.match.map.grid.GetAdjacentTiles(destroyedUnit.currentTile.position);
 
