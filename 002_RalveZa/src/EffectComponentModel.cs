@@ -279,6 +279,11 @@ namespace RalveZa
                 return null;
             }
 
+            if (damage > 0 && coolDownTurns > 0) {
+                coolDownCounter = coolDownTurns;
+            }
+            result.coolDownCounter = coolDownCounter;
+
             if (selfDieOnEffect) {
                 result.selfDestroy = BattleCoreInjections.singletons.destroyUnitHelperService.Execute(associatedUnit.owner, associatedUnit, cmdResult, false);
             }
