@@ -27,7 +27,7 @@ namespace RalveZa
             // Creates missing parent directories first, because WriteAllText does not. The file is
             // overwritten.
             var directory = Path.GetDirectoryName(path);
-            if (!Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
             }
