@@ -61,7 +61,7 @@ namespace RalveZa {
                 int thisPlayerIndex = (i);
                 // Defaults to 0 when the list is null or has no entry for this player index.
                 it.funds = (players_funds_initial != null && players_funds_initial.Count > thisPlayerIndex) ? players_funds_initial[thisPlayerIndex] : 0;
-                it.fundsIncome = (players_funds_income != null && players_funds_income.Count > fundsIncomeIndex) ? players_funds_income[thisPlayerIndex] : new System.Collections.Generic.List<int>() { 0 };
+                it.fundsIncome = (players_funds_income != null && players_funds_income.Count > fundsIncomeIndex) ? players_funds_income[fundsIncomeIndex] : new System.Collections.Generic.List<int>() { 0 };
                 it.fundsMax = (players_funds_max != null && players_funds_max.Count > thisPlayerIndex) ? players_funds_max[thisPlayerIndex] : 0;
 
                 // Only the first player receives the match objectives.
