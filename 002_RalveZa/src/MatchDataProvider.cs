@@ -110,9 +110,10 @@ namespace RalveZa
 
 			if (allCompleteCallback != null)
 			{
-				allCompleteCallback();
+				Action callback = allCompleteCallback;
 				// Cleared so a late second completion does not report twice.
 				allCompleteCallback = null;
+				callback();
 			}
 		}
 	}
