@@ -61,7 +61,8 @@ namespace RalveZa
             // This list is shared with the original, not copied.
             this.senso_spawn_positions = original.senso_spawn_positions;
             this.deck_overrides = new List<UnitDeckVO>(original.deck_overrides);
-            // staticMatchData and funds_active are not copied; the copy keeps null and true.
+            this.staticMatchData = original.staticMatchData;
+            this.funds_active = original.funds_active;
             this.object_points_reset_on_new_turn = original.object_points_reset_on_new_turn;
             this.object_points_only_on_your_turn = original.object_points_only_on_your_turn;
         }
@@ -103,7 +104,7 @@ namespace RalveZa
             MatchSettingsVO match_settings = obj as MatchSettingsVO;
 
             // Funds
-            if (funds_initial[0] != match_settings.funds_initial[0])
+            if (funds_initial.FirstOrDefault() != match_settings.funds_initial.FirstOrDefault())
                 return false;
 
             // Weather
@@ -136,12 +137,15 @@ namespace RalveZa
         }
 
         /// <summary>
-        /// Hashes only id, which Equals never compares, so equal settings can still hash
-        /// differently; throws when id is null.
+        /// Hashes the fields that Equals compares, so equal settings hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return id.GetHashCode();
+            int hash = funds_initial.FirstOrDefault();
+            hash = hash * 31 + (weather != null ? weather.GetHashCode() : 0);
+            hash = hash * 31 + trigger_ids.Count;
+            hash = hash * 31 + objective_ids.Count;
+            return hash;
         }
     }
 }
