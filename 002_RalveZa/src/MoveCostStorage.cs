@@ -98,8 +98,8 @@ namespace RalveZa
 			queue.Enqueue(startNode);
 			tilesInRange.Add(startNode);
 			
-			// Breadth-first from the start tile; each node is settled the first time it is
-			// reached, so a later cheaper route does not lower its cost.
+			// Breadth-first from the start tile; a node reached again by a cheaper route has its
+			// cost lowered and is queued again.
 			while (true) {	
 				MoveCostNode currentNode = queue.Dequeue();
 				int prevCost = currentNode.cost;
@@ -131,14 +131,19 @@ namespace RalveZa
 		{
 			MoveCostNode node = moveCostGrid[pos.x, pos.y];
 			
-			//if tile has already been computed by other cost function, skip it
+			//get cost for new tile
+			UnitGroupMovementCostVO unitMoveCost = fastLookUpMoveCostGrid[pos.x, pos.y];
+			
+			//if tile has already been computed by this cost function, skip it unless this route is cheaper
+			bool alreadyInRange = false;
 			if (node.keyHash == keyHash) {
-				return;
+				if (unitMoveCost.movementCost == -1 || node.cost <= prevCost + unitMoveCost.movementCost) {
+					return;
+				}
+				alreadyInRange = node.cost < UNWALKABLE_COST;
 			}
 			node.keyHash = keyHash;
 			
-			//get cost for new tile
-			UnitGroupMovementCostVO unitMoveCost = fastLookUpMoveCostGrid[pos.x, pos.y];
 			if (unitMoveCost.movementCost == -1) {
 				//tile is blocked
 				node.cost = UNWALKABLE_COST;
@@ -162,7 +167,9 @@ namespace RalveZa
 				node.cost = prevCost + unitMoveCost.movementCost;
 				node.parent = currentNode;
 				queue.Enqueue(node);
-				tilesInRange.Add(node);
+				if (!alreadyInRange) {
+					tilesInRange.Add(node);
+				}
 			} else {
 				node.cost = UNWALKABLE_COST;
 				node.parent = null;
