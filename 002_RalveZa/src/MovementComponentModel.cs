@@ -34,7 +34,7 @@ namespace RalveZa {
             unit.charger = this.charger;
 
             // Movement cost lookups on tiles are keyed by this hash.
-            unit.movementTypeHash = this.movementType.GetHashCode();
+            unit.movementTypeHash = this.movementType?.GetHashCode() ?? 0;
 
             unit.movementTypeFlag = UnitMovementType.None;
             if (unit.movementType != null)
@@ -61,7 +61,7 @@ namespace RalveZa {
             var mState = (MovementComponentStateVO)state;
             if (mState.tileUid != -1)
             {
-                if (associatedUnit.currentTile.unit == associatedUnit)
+                if (associatedUnit.currentTile != null && associatedUnit.currentTile.unit == associatedUnit)
                 {
                     associatedUnit.currentTile.unit = null;
                 }
