@@ -104,6 +104,7 @@ namespace RalveZa
 
 		public SwfPath RawPath(TileModel start, TileModel goal, UnitModel unit, int keyHash = -1)
 		{
+			unit.charging = false;
 			//Check if goal tile is even walkable.
 			UnitGroupMovementCostVO unitVO = goal.fastMoveCostLookup[unit.movementTypeHash];
 			// A movement cost of -1 marks a tile this movement type can't enter at all.
@@ -304,6 +305,7 @@ namespace RalveZa
 							catch (Exception)
 							{
 								BattleCoreLogger.Error("Error, currentNode not in astarGrid: " + node.tile.position);
+								return new SwfPath(this.unit);
 							}
 
 							if (node.tile.fastMoveCostLookup[this.unit.movementTypeHash].movementCost != -1)
