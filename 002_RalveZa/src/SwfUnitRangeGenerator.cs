@@ -292,7 +292,7 @@ namespace RalveZa
 						}
 					}
 
-					if (attack.canTargetBuildings)
+					if (!attack.canTargetBuildings)
 					{
 						foreach (TileModel tempTile in attackableTiles.ToList<TileModel>())
 						{
