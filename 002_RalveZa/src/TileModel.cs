@@ -265,12 +265,16 @@ namespace RalveZa
         }
 
         /// <summary>
-        /// Filters only the list; the uid map keeps removed entries, so ContainsKey still finds
-        /// them.
+        /// Filters the list and drops the removed tiles' uids from the uid map.
         /// </summary>
         public void RemoveAll(Predicate<TileModel> p)
         {
-            tiles.RemoveAll(p);
+            tiles.RemoveAll(tile =>
+            {
+                if (!p(tile)) return false;
+                tileMap.Remove(tile.uid);
+                return true;
+            });
         }
 
         public override string ToString()
