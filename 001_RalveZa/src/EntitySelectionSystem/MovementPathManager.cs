@@ -356,7 +356,7 @@ namespace RalveZa.EntitySelectionSystem
 
 			// A path of zero or one tile means no visible walk, so the unit is snapped straight to
 			// the last tile, unless another unit already stands there.
-			if (unitMoveData.followPath.Count < 2) //case 53230 - when our path tiles are empty or have max one item
+			if (unitMoveData.followPath.Count < 2) // when our path tiles are empty or have max one item
 			{
 				var hasUnitOccupant = displayPathForUI.pathTiles.Last().unit != null;
 
