@@ -36,10 +36,10 @@ namespace RalveZa {
 				// Runs only once per install. Without HD atlases the device defaults to simple
 				// graphics and battery saving, and bloom starts off.
 				var hasHDAtlases = atlasReplacementService.isUsingHDAtlases;
-				PlayerPrefs.SetInt(PlayerPrefsInt.GFX_SIMPLE.key, hasHDAtlases ? (int)0 : (int)1); 
-				PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, hasHDAtlases ? (int)0 : (int)1); 
-				PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BLOOM.key, (int)0); 
-				PlayerPrefs.SetInt(PlayerPrefsInt.QUALITY_SETTINGS_INITIALIZED.key, (int)1); 
+				PlayerPrefs.SetInt(PlayerPrefsInt.GFX_SIMPLE.key, hasHDAtlases ? 0 : 1); 
+				PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, hasHDAtlases ? 0 : 1); 
+				PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BLOOM.key, 0); 
+				PlayerPrefs.SetInt(PlayerPrefsInt.QUALITY_SETTINGS_INITIALIZED.key, 1); 
 			}
         }
 
@@ -92,9 +92,9 @@ namespace RalveZa {
 
 			if (saveSetting) {
 				if (active) {
-					PlayerPrefs.SetInt(PlayerPrefsInt.ANIM_FASTANIM.key, (int)1);
+					PlayerPrefs.SetInt(PlayerPrefsInt.ANIM_FASTANIM.key, 1);
 				} else {
-					PlayerPrefs.SetInt(PlayerPrefsInt.ANIM_FASTANIM.key, (int)0);
+					PlayerPrefs.SetInt(PlayerPrefsInt.ANIM_FASTANIM.key, 0);
 				}
 			}
 		}
@@ -172,9 +172,9 @@ namespace RalveZa {
 
 			if (saveSetting) {
 				if (active) {
-					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_SIMPLE.key, (int)1);
+					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_SIMPLE.key, 1);
 				} else {
-					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_SIMPLE.key, (int)0);
+					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_SIMPLE.key, 0);
 				}
 			}
 		}
@@ -200,9 +200,9 @@ namespace RalveZa {
 			Logger.Log("Setting target framerate: " + Application.targetFrameRate, GameLoggerLevel.LOADING);
 			if (saveSetting) {
 				if (active) {
-					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, (int)1);
+					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, 1);
 				} else {
-					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, (int)0);
+					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BATTERY_SAVE.key, 0);
 				}
 			}
 		}
@@ -215,9 +215,9 @@ namespace RalveZa {
 			}
 			if (saveSetting) {
 				if (active) {
-					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_LOW_RES.key, (int)1);
+					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_LOW_RES.key, 1);
 				} else {
-					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_LOW_RES.key, (int)0);
+					PlayerPrefs.SetInt(PlayerPrefsInt.GFX_LOW_RES.key, 0);
 				}
 			}
 		}
@@ -245,11 +245,11 @@ namespace RalveZa {
             {
                 if (active)
                 {
-                    PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BLOOM.key, (int)1);
+                    PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BLOOM.key, 1);
                 }
                 else
                 {
-                    PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BLOOM.key, (int)0);
+                    PlayerPrefs.SetInt(PlayerPrefsInt.GFX_BLOOM.key, 0);
                 }
             }
         }
