@@ -14,7 +14,7 @@ namespace RalveZa
         private const float MAX_TILT = 88.0f;
 
         public bool isTilting { get; private set; }
-        [Range(36.0f, 88.0f)]
+        [Range(MIN_TILT, MAX_TILT)]
         public float currentTilt;
 
         private MatchCameraView view;
