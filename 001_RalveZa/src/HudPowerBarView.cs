@@ -176,7 +176,7 @@ namespace RalveZa
 
 			// Celebrates only when charges rose and stay within the three combo labels; newCharges
 			// is 1 to 3, so colour index is 0 to 2.
-			if (newCharges <= 3 && newCharges > numCharges && newCharges > 0 && !skipComboCelebration)
+			if (newCharges <= MAX_COMBO_NUMBER && newCharges > numCharges && newCharges > 0 && !skipComboCelebration)
 			{
 				CelebrateComboGained("COMBO_CELEBRATION_" + newCharges + "X", newCharges - 1);
 			}
