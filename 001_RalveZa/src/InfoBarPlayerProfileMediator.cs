@@ -145,8 +145,7 @@ namespace RalveZa
 			long growth = xp - lastLevelXP;
 			// The division is done in float, so an end equal to the start gives infinity or NaN
 			// instead of throwing.
-			float progress = (float)growth / (float)goalEndXP;
-			return progress;
+			return (float)growth / goalEndXP;
 		}
 	}
 }
