@@ -239,8 +239,7 @@ namespace RalveZa
                 Logger.Error("Could not find unit with id '" + unitId + "'");
                 return null;
             }
-            EntityUpgrade upgrade = new EntityUpgrade(unitModel, productCatalogData[unitModel.id]);
-            return upgrade;
+            return new EntityUpgrade(unitModel, productCatalogData[unitModel.id]);
         }
 
         public EntityUpgrade CreateSuperPowerUpgrade(string superPowerId)
@@ -251,8 +250,7 @@ namespace RalveZa
                 Logger.Error("Could not find super power with id '" + superPowerId + "'");
                 return null;
             }
-            EntityUpgrade upgrade = new EntityUpgrade(superPowerInfo, productCatalogData[superPowerInfo.id]);
-            return upgrade;
+            return new EntityUpgrade(superPowerInfo, productCatalogData[superPowerInfo.id]);
         }
 
         /// <summary>
@@ -426,8 +424,7 @@ namespace RalveZa
                 return null;
             }
             UnitVO unitVO = unitData[nextUnitUpgrade.entityId];
-            UnitModel nextUnitUpgradeModel = unitModelFactory.CreateUnitModel(unitVO, -1);
-            return nextUnitUpgradeModel;
+            return unitModelFactory.CreateUnitModel(unitVO, -1);
         }
 
         public UnitVO GetCurrentUpgradeLevelUnitVOForClass(string unitClass)

@@ -45,8 +45,7 @@ namespace RalveZa
             if (Debug.isDebugBuild)
             {
                 string filename = "Data/Properties/" + ApplicationUtil.UserName + ".properties";
-                Dictionary<string, string> dictionary = PropertiesUtil.LoadDictionary(filename);
-                return dictionary;
+                return PropertiesUtil.LoadDictionary(filename);
             }
 
             return null;

@@ -120,8 +120,7 @@ namespace RalveZa
       // loot's world position.
       GameObject lootValueGo = NGUITools.AddChild(parent.gameObject, prefab);
       lootValueGo.transform.position = positionReference.transform.position;
-      var previewView = lootValueGo.GetComponent <UnitPointsPreviewView>();
-      return previewView;
+      return lootValueGo.GetComponent <UnitPointsPreviewView>();
     }
   }
 }

@@ -224,8 +224,7 @@ namespace RalveZa
             if (count > 0)
             {
                 int index = UnityEngine.Random.Range(0, count);
-                CameraShot returnShot = shots[index];
-                return returnShot;
+                return shots[index];
             }
             return defaultShot;
         }

@@ -753,14 +753,12 @@ namespace RalveZa
 
         public List<MatchVO> GetNonSkirmishMatchesWithTheirTurn()
         {
-            List<MatchVO> matches = GetMatchesOfTypeWithTheirTurn(MatchType.PVP.id).Where(match => !IsMatchCompleted(match)).OrderBy(match =>  match.date_updated).ToList();
-            return matches;
+            return GetMatchesOfTypeWithTheirTurn(MatchType.PVP.id).Where(match => !IsMatchCompleted(match)).OrderBy(match =>  match.date_updated).ToList();
         }
 
         public List<MatchVO> GetCompletedAndArchivedMatches()
         {
-            List<MatchVO> matches = new List<MatchVO>();
-            return matches;
+            return new List<MatchVO>();
         }
 
         public int GetCompletedMatchesCount()

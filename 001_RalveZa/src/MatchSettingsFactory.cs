@@ -32,13 +32,11 @@ public class MatchSettingsFactory : IMatchSettingsFactory
 
 	public MatchSettingsVO CreateMatchSettings(MatchSettingsVO existingSettings)
 	{
-		MatchSettingsVO matchSettings = new MatchSettingsVO(existingSettings);
-		return matchSettings;
+		return new MatchSettingsVO(existingSettings);
 	}
 
 	public MatchSettingsVO CreateMatchSettings(string templateId){
-		MatchSettingsVO matchSettings = new MatchSettingsVO(matchSettingsData[missionData[templateId].match_settings_id]);
-		return matchSettings;
+		return new MatchSettingsVO(matchSettingsData[missionData[templateId].match_settings_id]);
 	}
 
 	public MatchSettingsVO CreateMatchSettings(string existingSettings, string mapId, string templateId)

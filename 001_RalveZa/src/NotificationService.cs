@@ -662,8 +662,7 @@ namespace RalveZa
 		{
 			if (item.metadata.ContainsKey(key))
 			{
-				List<ItemVO> addedItems = JsonConvert.DeserializeObject<List<ItemVO>>(item.metadata[key]);
-				return addedItems;
+				return JsonConvert.DeserializeObject<List<ItemVO>>(item.metadata[key]);
 			}
 
 			return new List<ItemVO>();

@@ -26,8 +26,7 @@ namespace RalveZa
         /// </summary>
         private string GetErrorDetail()
         {
-            string errorDetail = string.Empty;
-            return errorDetail;
+            return string.Empty;
         }
     }
 }

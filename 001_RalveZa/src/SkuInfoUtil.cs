@@ -28,8 +28,7 @@ namespace RalveZa
 
 		private static string SafeString(string inStr)
 		{
-			string retString = string.IsNullOrEmpty(inStr) ? string.Empty : (inStr.Length > 512) ? inStr.Substring(0, 512) : inStr;
-			return retString;
+			return string.IsNullOrEmpty(inStr) ? string.Empty : (inStr.Length > 512) ? inStr.Substring(0, 512) : inStr;
 		}
 
 		public static Dictionary<string, object> GetSkuInfoBlob(Dictionary<string, object> appendTo = null)

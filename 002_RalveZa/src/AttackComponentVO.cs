@@ -42,8 +42,7 @@ namespace RalveZa
         /// </summary>
         public override ComponentModel CreateComponentModel(ComponentFactory componentFactory)
         {
-            AttackComponentModel model = new AttackComponentModel(this);
-            return model;
+            return new AttackComponentModel(this);
         }
     }
 }

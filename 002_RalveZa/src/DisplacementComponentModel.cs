@@ -307,8 +307,7 @@ namespace RalveZa
 
 		private float DistanceBetweenTiles(Vector3 from, Vector3 to)
 		{
-			var result = Mathf.Abs(from.x - to.x) + Mathf.Abs(from.y - to.y);
-			return result;
+			return Mathf.Abs(from.x - to.x) + Mathf.Abs(from.y - to.y);
 		}
 
 		bool IsTileValid(float x, float y, GridModel grid, int movementTypeHash)

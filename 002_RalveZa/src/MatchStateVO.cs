@@ -110,8 +110,7 @@ namespace RalveZa
 
                 // Loaded states are re-sorted by uid, so they match what GetSerializedState
                 // writes.
-                var state = JsonConvert.DeserializeObject<MatchStateVO>(matchState, settings).GetSerializeReadyState();
-                return state;
+                return JsonConvert.DeserializeObject<MatchStateVO>(matchState, settings).GetSerializeReadyState();
             }
             catch (Exception ex)
             {

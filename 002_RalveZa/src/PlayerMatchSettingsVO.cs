@@ -18,8 +18,7 @@ namespace RalveZa
 
         public override string ToString()
         {
-            var toString = "[PlayerMatchSettingsVO] : ";
-            return toString;
+            return "[PlayerMatchSettingsVO] : ";
         }
         
         /// <summary>

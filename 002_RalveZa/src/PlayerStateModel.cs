@@ -182,8 +182,7 @@ namespace RalveZa
         /// </summary>
         public List<UnitModel> GetUnitsOfType(string unitType)
         {
-            var result = GetAliveUnits().Where(unit => unit.unitType.Contains(unitType)).ToList();
-            return result;
+            return GetAliveUnits().Where(unit => unit.unitType.Contains(unitType)).ToList();
         }
 
         public override string ToString()

@@ -10,8 +10,7 @@ namespace RalveZa.Spark.Data {
         }
 
         public override List<IPlayerCommand> GeneratePlayerCommands( SparkActionParams actionParams ) {
-            var result = new List<IPlayerCommand>();
-            return result;
+            return new List<IPlayerCommand>();
         }
 
         protected override bool GenerateActionParamsCollection( List<SparkActionParams> actionParamsCollection, ISparkBlackboard sparkBlackboard ) {

@@ -25,8 +25,7 @@ namespace RalveZa.TriggerSystem.Impl.Actions
 		{
 			try
 			{
-				var value = GetParamValue <ParamType> ( paramSlot );
-				return value;
+				return GetParamValue <ParamType> ( paramSlot );
 			}
 			catch ( System.Exception )
 			{
