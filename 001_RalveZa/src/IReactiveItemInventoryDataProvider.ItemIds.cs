@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace RalveZa
 {
 	/// <summary>
-	/// TItemType must be a reference type, so reactiveItems can hold null.
+	/// T must be a reference type, so reactiveItems can hold null.
 	/// </summary>
 	public partial interface IReactiveItemInventoryDataProvider<T> : IInventoryDataProvider where T : class
 	{
