@@ -1,5 +1,5 @@
 // Stand-in for ZeroFormatter's ObjectSegmentHelper, with the object layout that the generated
-// formatters and segments of 001_RalveZa/src/ZeroFormatter use:
+// formatters and segments of src/ZeroFormatter use:
 //   int32 total size (-1 for null) | int32 last index | int32 offset of each field 0..last index,
 //   from the object's start | the fields in index order.
 // A field index past the stored last index is missing: a reference field reads as null, and a
