@@ -131,7 +131,8 @@ namespace RalveZa.Tests
                 // the mission's surrender rewards (no experience, -10 cred, never below 0), the winner its first win's.
                 int xp = server.store.players[user].xp;
                 CpuMatchTests.SurrenderByTheBoxes();
-                Run(900, () => pvp.flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null);
+                Run(900, () => pvp.flow.currentState is BattleFlowGameOverState && menu.GetInstance<IMatchService>().matchRewardData != null
+                    && received.Any(m => m.data != null && m.data.StartsWith("[gameover")));
                 Assert.Equal("completed-surrender", (string)server.store.matches[match.id]["state"]);
                 Assert.Equal(second, pvp.scene.GetInstance<IBattleNetworkMessageService>().gameOverStateData.winnerId);
                 Assert.Equal(second, match.state.winnerId);
