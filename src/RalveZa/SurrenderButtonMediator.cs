@@ -26,6 +26,9 @@ namespace RalveZa
     public ICurrentMatchService currentMatchService { get; set; }
 
     [Inject]
+    public IUserModel userModel { get; set; }
+
+    [Inject]
     public DismissPauseMenuSignal dismissPauseMenuSignal { get; set; }
 
     [Inject]
@@ -76,8 +79,9 @@ namespace RalveZa
 
       if (dialogResult == DialogResult.Yes) {
         var match = currentMatchService.currentMatch;
-        var player = match.state.currentPlayerState;
-        // The winner is the opponent of whoever's turn it is, not necessarily the local user.
+        // The winner is the opponent of the local user, whoever's turn it is; in pass and play the
+        // player in turn holds the device.
+        var player = currentMatchService.IsPNPMatch() ? match.state.currentPlayerState : match.state.playerStates.GetPlayerState(userModel.id);
         var opponent = match.state.playerStates.GetOpponent(player);
 
         var cmd = playerCommandService.CreatePlayerCommand<GameOverPlayerCommand>();

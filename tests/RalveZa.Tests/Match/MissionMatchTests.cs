@@ -93,6 +93,30 @@ namespace RalveZa.Tests
         }
 
         [Fact]
+        public void ASurrenderByThePauseMenusDialogInTheCpusTurnMakesTheCpuWin()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                MatchModel match = Start(menu, "practice_deck_1");
+                // The HUD's end turn, confirmed (units can still move): the CPU's turn.
+                UICamera.Notify(GameObject.Find("match_hud/EndTurn/Button"), "OnClick", null);
+                PlayerLoop.Run(60);
+                UICamera.Notify(GameObject.Find("match_hud/EndTurn/Button"), "OnClick", null);
+                StartTests.Run(900, () => match.state.currentPlayerState.id == "spark_default");
+                // The pause menu (the HUD's back button), its surrender button, the dialog's Yes: the CPU wins.
+                UICamera.Notify(Object.FindObjectOfType<BackButtonView>().button.gameObject, "OnClick", null);
+                StartTests.Run(60, () => Object.FindObjectOfType<PauseMenuView>().isOpen);
+                Assert.Equal("spark_default", match.state.currentPlayerState.id);
+                UICamera.Notify(Object.FindObjectOfType<SurrenderButtonView>().m_inputDetectable.gameObject, "OnClick", null);
+                PlayerLoop.Run(10);
+                UICamera.Notify(Object.FindObjectOfType<GenericConfirmationDialogView>().m_yesButton.gameObject, "OnClick", null);
+                StartTests.Run(600, () => CpuMatchTests.FlowState() is BattleFlowGameOverState);
+                Assert.Equal("spark_default", match.winnerId);
+            }
+        }
+
+        [Fact]
         public void TheBattleCreationOffersTheCpuAndItsPracticeMissionWhichTheRandomMissionButtonMakesAPracticeMatchOf()
         {
             using (GameServer.Server server = StartTests.StartServer())
