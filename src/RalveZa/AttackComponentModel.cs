@@ -396,9 +396,9 @@ namespace RalveZa {
 			finalTarget.ApplyDamage(finalDamage);
 
 			if (selfEffect != 0) {
-				// With selfEffectOnKill, the effect applies only when the damage exceeds the
-				// target's starting HP. Damage exactly equal to it does not count.
-				if (!selfEffectOnKill || (finalDamage > perTargetResult.targetUnitInitialHealth)) {
+				// With selfEffectOnKill, the effect applies only when the damage reaches the
+				// target's starting HP, that is when the hit kills it.
+				if (!selfEffectOnKill || (finalDamage >= perTargetResult.targetUnitInitialHealth)) {
 					if (result.selfEffectResult != null) {
 						result.selfEffectResult = SelfEffectResultAdd(result.selfEffectResult, SelfEffectCalc (attackerUnit, finalDamage));
 					} else {

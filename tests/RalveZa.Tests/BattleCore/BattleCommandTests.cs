@@ -5,7 +5,8 @@ namespace RalveZa.Tests
 {
     /// <summary>
     /// Each job of a match, as a player command run by the PlayerCommandService of BattleContext.
-    /// Tank 1 and grunt 3 of p1 face armored 2 and weak 4 of p2; p1 starts its turn with 8 funds.
+    /// Tank 1 (whose kill heals it by the damage dealt) and grunt 3 of p1 face armored 2 and weak 4 of p2; p1 starts
+    /// its turn with 8 funds.
     /// </summary>
     [Collection("BattleCore")]
     public class BattleCommandTests
@@ -78,6 +79,18 @@ namespace RalveZa.Tests
             Assert.DoesNotContain(weak, m.Player("p2").units);
             Assert.Null(weak.currentTile.unit);
             Assert.Equal(4, m.Player("p1").objectivesBonusPoints);
+        }
+
+        [Fact]
+        public void AKillByDamageEqualToTheTargetsHpGivesTheAttackerItsSelfEffectOnKill()
+        {
+            UnitModel tank = m.Unit(1), armored = m.Unit(2);
+            tank.hp = 4;
+            armored.hp = 6 / 2;
+            m.Run(Attack(tank, armored));
+
+            Assert.False(armored.isAlive);
+            Assert.Equal(4 + 6 / 2, tank.hp);
         }
 
         [Fact]
