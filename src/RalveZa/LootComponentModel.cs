@@ -139,8 +139,10 @@ namespace RalveZa
 			// Stats record the amount actually gained after the cap, not the nominal loot value.
 			int collectedLootValue = finalFunds - initialFunds;
 			
-			unit.owner.funds = finalFunds;
-			unit.owner.stats.Looted(collectedLootValue);
+			if (!isPreView) {
+				unit.owner.funds = finalFunds;
+				unit.owner.stats.Looted(collectedLootValue);
+			}
 			
 			BattleCoreLogger.Log("Picking up loot: " + loot.vo.funds + "+" + lootBonus + "(" + collectedLootValue + ") pre: " + initialFunds + " have: " + finalFunds + " , x = " + location.position.x + ", y = " + location.position.y + "(uid = " + location.uid + ")");
 			
@@ -159,8 +161,8 @@ namespace RalveZa
 				lootResult.medicEffect = MedicEffect.HealUnit(unit, healValue, isPreView);
 			}
 
-			// The loot is removed from the match and its tile only outside preview. A preview
-			// still changes owner funds and stats above.
+			// The loot is removed from the match and its tile only outside preview, as the owner's
+			// funds and stats are changed above.
 			if (!isPreView) {
 				if (match != null) match.state.loot.Remove(loot);
 				loot.currentTile.loot = null;
