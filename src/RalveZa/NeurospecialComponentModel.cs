@@ -11,6 +11,7 @@ namespace RalveZa
 		
 		public NeurospecialComponentModel(NeurospecialComponentVO vo) : base(vo)
 		{
+			this.explodeDamagePct = vo.explode_damage_pct / 100f;
 		}
 
 		public string GetStateString()
