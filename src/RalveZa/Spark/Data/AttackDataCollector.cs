@@ -17,8 +17,8 @@ namespace RalveZa.Spark.Data
 					foreach (var attack in unit.GetAttackComponents())
 					{
 						totalDmg += attack.damage;
-						scoredMap[atkTile] += totalDmg;
 					}
+					scoredMap[atkTile] += totalDmg;
 				}
 			}
 		}
