@@ -41,6 +41,12 @@ namespace RalveZa.Tests
 
         private static InjectionBinder StartTriggers(params string[] scripts)
         {
+            return StartTriggers(null, scripts);
+        }
+
+        // The bindings given are made before the scripts' actions are injected.
+        private static InjectionBinder StartTriggers(Action<InjectionBinder> bind, params string[] scripts)
+        {
             PlayerLoop.fixedTimeStep = true;
 
             InjectionBinder binder = new InjectionBinder();
@@ -60,6 +66,7 @@ namespace RalveZa.Tests
             binder.Bind<HqPresentedSignal>().ToSingleton();
             binder.Bind<ITriggerIDService>().To<UITriggerIDService>().ToSingleton();
             binder.Bind<IUITutorialService>().To<UITutorialService>().ToSingleton();
+            if (bind != null) bind(binder);
 
             ITriggerDataProvider triggerData = binder.GetInstance<ITriggerDataProvider>();
             triggerData.Init(null);
@@ -127,6 +134,26 @@ namespace RalveZa.Tests
 
             Assert.Equal(-2, PlayerPrefs.GetInt(key));
             Assert.True(dispatched);
+        }
+
+        [Fact]
+        public void UserProfileVisibilityFalseHidesTheInfoBarsProfileAndKeepsItsBackButton()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                UISceneContext menu = StartTests.StartToHome();
+                INavigationService navigation = menu.injectionBinder.GetInstance<INavigationService>();
+                StartTests.Run(600, () => navigation.IsViewOnTop(ViewId.HEADQUARTERS));
+                Assert.Equal(InfoBarVisibilityFlags.ActionOrBack | InfoBarVisibilityFlags.ProfileInfo, navigation.infoBarVisibilityFlags & (InfoBarVisibilityFlags.ActionOrBack | InfoBarVisibilityFlags.ProfileInfo));
+
+                // The script's actions are injected from the menu's binder, as its global scripts' are.
+                StartTriggers(binder => binder.Bind<ICrossContextInjectionBinder>().ToValue(menu.injectionBinder).ToName(GameSceneInjection.INJECTION_BINDER), @"{""id"": ""profile"", ""type"": ""universal_match"", ""actions"": [
+                    {""action"": ""SetUserProfileVisibility"", ""params"": [{""value"": false}]}]}");
+                PlayerLoop.Run(5);
+
+                Assert.Equal(InfoBarVisibilityFlags.ActionOrBack, navigation.infoBarVisibilityFlags & (InfoBarVisibilityFlags.ActionOrBack | InfoBarVisibilityFlags.ProfileInfo | InfoBarVisibilityFlags.CurrencyInfo));
+                Assert.False(GameObject.Find("info_bar").GetComponent<InfoBarView>().playerProfileView.presentableView.isVisible);
+            }
         }
 
         [Fact]

@@ -30,7 +30,7 @@ public class SetUserProfileVisibilityTriggerAction : TriggerAction {
             flags |= InfoBarVisibilityFlags.ProfileInfo;
             flags |= InfoBarVisibilityFlags.CurrencyInfo;
         } else {
-            flags &= ~InfoBarVisibilityFlags.ActionOrBack;
+            flags &= ~InfoBarVisibilityFlags.ProfileInfo;
             flags &= ~InfoBarVisibilityFlags.CurrencyInfo;
         }
         // Always dispatches, even when the resulting flags are unchanged.
