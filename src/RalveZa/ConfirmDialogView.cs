@@ -402,12 +402,9 @@ namespace RalveZa
 			data.isLocked = false;
 			data.isInShop = true;
 
-			// data.entityUpgrade is dereferenced here before the null check below, so a missing
-			// upgrade fails at this point.
-			data.numberOfUnitSkinsOwned = unitInventoryService.NumberOfUnitSkinsOwned(data.entityUpgrade.skinId);
-			data.numberOfUnitSkinsRequiredForNextUpgrade = entityUpgradeService.GetNumberOfSkinsRequiredForNextUpgrade(data.entityUpgrade.classId);
-
 			if (upgrade != null) {
+				data.numberOfUnitSkinsOwned = unitInventoryService.NumberOfUnitSkinsOwned(data.entityUpgrade.skinId);
+				data.numberOfUnitSkinsRequiredForNextUpgrade = entityUpgradeService.GetNumberOfSkinsRequiredForNextUpgrade(data.entityUpgrade.classId);
 				data.rarityColors = rarityColorService.GetRarityColors(upgrade.rarityId);
 			}
 
