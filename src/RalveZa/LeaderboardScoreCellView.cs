@@ -149,8 +149,8 @@ namespace RalveZa
 
 			if (hasRewards)
 			{
-				// Products are added on each call, so calling Init again on the same cell adds
-				// them again.
+				// A reused cell drops the rewards of its earlier score first.
+				rewards.ClearCurrentRewards();
 				foreach (ProductRecordVO rewardRecord in info.scoreVO.reward_records)
 				{
 					rewards.AddRewardProcuct(rewardRecord.id, rewardRecord.quantity);
