@@ -330,9 +330,9 @@ namespace RalveZa
                 cell.contentWidget.leftAnchor.absolute = 0;
                 cell.contentWidget.rightAnchor.absolute = 0;
                 cell.contentWidget.topAnchor.absolute = - sectionHeaderHeight;
-                // Unlike adding at the bottom, the inset ignores this cell's index and uses (count
-                // - 1) row heights.
-                cell.contentWidget.bottomAnchor.absolute = (int)((cellCount - 1) * table.tableDelegate.HeightForRowInSection(table, sectionIndex, 0));
+                // As when adding at the bottom: the rows from this index to the end times the
+                // height of row 0.
+                cell.contentWidget.bottomAnchor.absolute = (int)((cellCount - cell.index) * table.tableDelegate.HeightForRowInSection(table, sectionIndex, 0));
                 cell.contentWidget.SetAnchor(transform);
                 cell.contentWidget.ResetAnchors();
                 cell.contentWidget.UpdateAnchors();
