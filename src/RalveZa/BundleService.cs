@@ -281,7 +281,12 @@ namespace RalveZa
 
             // A failure of LoadAssetBundle itself is reported like the other failure paths.
             storage.LoadAssetBundle(manifestBundle, false).Then (assetBundleData => {
-                StartCoroutine(LoadAsync<T>(loader, manifestBundle, assetBundleData, skipUnload, onBundleLoaded));
+                StartCoroutine(LoadAsync<T>(loader, manifestBundle, assetBundleData, skipUnload, onBundleLoaded, ex => {
+                    if (onLoadFailed != null) {
+                        onLoadFailed(name);
+                    }
+                    bundlePromise.ReportFail (ex);
+                }));
             }).Fail (ex => {
                 if (onLoadFailed != null) {
                     onLoadFailed(name);
@@ -299,9 +304,10 @@ namespace RalveZa
 
         /// <summary>
         /// Waits for the asset, hands it to the loader, then unloads the package unless skipUnload
-        /// is set; if the loader throws, it retries once with the package's mainAsset.
+        /// is set; if the loader throws, it retries once with the package's mainAsset, and a second
+        /// throw is handed to onFailed.
         /// </summary>
-        IEnumerator LoadAsync<T>(BundleLoader<T> loader, RuntimeManifestBundle manifestBundle, BundleLoadData assetBundleData, bool skipUnload, Action<string, T> onBundleLoaded) where T : class
+        IEnumerator LoadAsync<T>(BundleLoader<T> loader, RuntimeManifestBundle manifestBundle, BundleLoadData assetBundleData, bool skipUnload, Action<string, T> onBundleLoaded, Action<Exception> onFailed) where T : class
         {
             var assetPath = loader.GetLocalAssetPath(manifestBundle);
             Logger.Log(string.Format("Sending async bundle request: {0} manifestBundle: {1}", assetPath, manifestBundle), GameLoggerLevel.BUNDLES);
@@ -340,8 +346,7 @@ namespace RalveZa
                 } catch (Exception err) {
                     Logger.Error("Bundle load callback failed for bundle: " + manifestBundle.ToString() + " name: " + manifestBundle.name);
                     Debug.LogException(err);
-                    // When the retry also fails, the callback is never invoked, so callers waiting
-                    // on the promise get no result.
+                    onFailed(err);
                     yield break;
                 }
             }
