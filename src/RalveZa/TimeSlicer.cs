@@ -3,8 +3,8 @@ using UnityEngine;
 namespace RalveZa
 {
     /// <summary>
-    /// Checks whether work is still inside a time budget. threshold is in milliseconds and defaults
-    /// to 0.1.
+    /// Checks whether work has used up its time budget, so that it yields. threshold is in
+    /// milliseconds and defaults to 0.1.
     /// </summary>
     public class TimeSlicer : BaseTimer
     {
@@ -21,12 +21,12 @@ namespace RalveZa
         }
 
         /// <summary>
-        /// Under the budget, the stopwatch is paused but state stays Running, so a later Start() is
-        /// ignored. Over the budget, it keeps running.
+        /// Under the budget, the stopwatch keeps running. Over it, the stopwatch is paused but state
+        /// stays Running, so a later Start() is ignored and the caller restarts it.
         /// </summary>
         public bool CheckTimer()
         {
-            if (stopwatch.Elapsed.TotalMilliseconds < threshold)
+            if (stopwatch.Elapsed.TotalMilliseconds >= threshold)
             {
                 stopwatch.Stop();
                 return true;

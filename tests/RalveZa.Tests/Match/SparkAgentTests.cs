@@ -50,6 +50,9 @@ namespace RalveZa.Tests
             binder.Bind<AICommandExecutedSignal>().ToSingleton();
 
             GameProperties.Load();
+            // A second of each frame as the CPU's budget (spark.timeSlice, a share of the frame's time): this turn
+            // takes far less, so it is thought without yielding a frame.
+            GameProperties.sparkTimeSlice = 30;
 
             SparkAgentService spark = new GameObject("spark").AddComponent<SparkAgentService>();
             binder.Bind<ISparkAgentService>().ToValue(spark);
@@ -66,9 +69,10 @@ namespace RalveZa.Tests
 
             PlayerStateModel cpu = m.Player("p1");
             spark.ReInit();
-            spark.Think(cpu, m.match, commands => { });
             PlayerLoop.fixedTimeStep = true;
-            PlayerLoop.Run(200);
+            PlayerLoop.Run(1);
+            spark.Think(cpu, m.match, commands => { });
+            PlayerLoop.Run(2);
 
             Assert.Empty(crashReports.messages);
             Assert.Equal(3, executed.Count);
