@@ -30,10 +30,10 @@ namespace RalveZa
 		public static string preDlBundleManifest = null;
 		public static string preDlConfigData = null;
 		/// <summary>
-		/// Built as a jar URL into the app package's assets folder, so the File calls on paths
-		/// built from it depend on how the platform handles such URLs.
+		/// The engine's streaming assets folder, which the File calls on paths built from it read
+		/// and write.
 		/// </summary>
-		public static string streamingAssetsPath { get { return "jar:file://" + Application.dataPath + "!/assets"; } }
+		public static string streamingAssetsPath { get { return Application.streamingAssetsPath; } }
 		public static string remoteEnvironmentPath
 		{
 			get
