@@ -172,12 +172,12 @@ namespace RalveZa.BundlePipeline {
 			this.LoadAssetBundle(manifestBundle, false)
 				.Then((Action<BundleLoadData>) (bundleData => {
 					if (bundleData != null) {
-						// The inner dictionary is replaced rather than merged, so each asset type
-						// keeps only the most recently cached guid.
+						// The guid joins the asset type's records, so the bundles cached before it
+						// stay recorded.
 						var newDict = new Dictionary<string, RuntimeManifestBundle>();
 						newDict.Add(guid, manifestBundle);
 						if (localbundleLookupTable.ContainsKey(manifestBundle.assetType)) {
-							localbundleLookupTable[manifestBundle.assetType] = newDict;
+							localbundleLookupTable[manifestBundle.assetType][guid] = manifestBundle;
 						} else {
 							localbundleLookupTable.Add(manifestBundle.assetType, newDict);
 						}
