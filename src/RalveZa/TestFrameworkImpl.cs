@@ -68,6 +68,7 @@ namespace RalveZa
 			// Every loop counts as completed, so the rate is 1 whenever numberOfTimes is above
 			// zero; zero runs give 0 divided by 0.
 			result.successRate = (float)result.numberOfRunsCompleted / (float)testRequest.numberOfTimes;
+			testRequest.testResult = result;
 			string timetaken = StopTest(testRequest.actionName);
 			Logger.Debug("Running " + testRequest.actionName + " " + testRequest.numberOfTimes + " times takes: " + timetaken);
 		}

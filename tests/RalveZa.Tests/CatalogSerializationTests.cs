@@ -71,5 +71,19 @@ namespace RalveZa.Tests
             Assert.True(products[1].deleted);
             Assert.Null(products[1].name);
         }
+
+        [Fact]
+        public void TheTimedCatalogParseKeepsItsResultOnTheRequest()
+        {
+            var catalog = new List<ProductVO> { new ProductVO { id = "hard_currency_1", name = "Gems" } };
+            var request = new CatalogTestRequest(System.Convert.ToBase64String(ZeroFormatterSerializer.Serialize(catalog)),
+                data => ZeroFormatterSerializer.Deserialize<List<ProductVO>>(System.Convert.FromBase64String(data)), 3, "ParseProductCatalogAsZero");
+
+            TestFrameworkImpl.GetInstance().ExecuteTest(request);
+
+            CatalogTestResult result = Assert.IsType<CatalogTestResult>(request.testResult);
+            Assert.Equal(3, result.numberOfRunsCompleted);
+            Assert.Equal("Gems", result.testResultValue[0].name);
+        }
     }
 }
