@@ -87,8 +87,8 @@ namespace RalveZa
 
         /// <summary>
         /// After a release, velocity follows the falloff curve over releaseFalloffTime seconds. A
-        /// zero falloff time gives an infinite progress value on the first frame and also ends the
-        /// falloff on that frame.
+        /// zero falloff time reads the curve's end (progress 1) on the first frame and also ends
+        /// the falloff on that frame.
         /// </summary>
         public void ManagedOrderedUpdate()
         {
@@ -96,7 +96,7 @@ namespace RalveZa
             {
                 // Progress is 0 at release and reaches 1 at releaseFalloffTime, so the falloff
                 // curve should be authored over [0, 1].
-                float progress = (timePassedSinceRelease / releaseFalloffTime);
+                float progress = releaseFalloffTime > 0 ? (timePassedSinceRelease / releaseFalloffTime) : 1f;
                 float falloffVel = releaseVelocityFalloffCurve.Evaluate(progress);
                 currentVelocity = releaseVelocity * falloffVel;
                 timePassedSinceRelease += Time.deltaTime;
