@@ -126,7 +126,7 @@ namespace RalveZa
             // controls velocity. At maxVelocity it removes friction units/s each second.
             if (isDragging)
             {
-                float currentVelocityPercent = Mathf.Abs(currentVelocity) / maxVelocity;
+                float currentVelocityPercent = maxVelocity > 0 ? Mathf.Abs(currentVelocity) / maxVelocity : 0f;
                 float velDelta = (currentVelocityPercent * friction);
                 currentVelocity += Mathf.Sign(-currentVelocity) * velDelta * Time.deltaTime;
             }
