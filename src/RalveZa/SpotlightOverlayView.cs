@@ -200,8 +200,8 @@ namespace RalveZa
 
         public void MoveToPosition(Vector3 targetWorldPos, Action onComplete = null)
         {
-            ResetMapPositionHolding();
             CancelPreviousMovementTweening();
+            ResetMapPositionHolding();
             prevMoveToPositionOnComplete = onComplete;
             Transform target = this.presentable.transform;
             targetWorldPos = targetWorldPos.SetZ(this.presentable.transform.position.z);

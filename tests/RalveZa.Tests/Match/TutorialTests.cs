@@ -53,6 +53,35 @@ namespace RalveZa.Tests
         }
 
         [Fact]
+        public void ASpotlightSentToTheEndTurnButtonWhileItMovesToATileEndsOnTheButton()
+        {
+            using (GameServer.Server server = StartTests.StartServer())
+            {
+                ICrossContextInjectionBinder menu = StartTests.StartToMenu().injectionBinder;
+                SpotlightMoveToTileParams spotlight = null;
+                menu.GetInstance<SpotlightOverlayOnTileSignal>().AddListener(tile => spotlight = tile);
+                MatchModel match = StartTutorialMatch(menu);
+                // The board script's spotlight on its tile, and the HUD's end turn button, registered by its trigger id.
+                StartTests.Run(100, () => spotlight != null && menu.GetInstance<ITriggerIDService>().DoesIDExist("button_end_turn"));
+                GameObject endTurn = menu.GetInstance<ITriggerIDService>().GetWidgetByID("button_end_turn");
+
+                // A script's spotlight moves to another tile and, before it gets there, to the button.
+                bool onButton = false;
+                menu.GetInstance<SpotlightOverlayOnTileSignal>().Dispatch(new SpotlightMoveToTileParams(match.map.grid.GetTileAt(5, 5), false));
+                StartTests.Run(2, () => false);
+                menu.GetInstance<SpotlightOverlayOnMarkerSignal>().Dispatch(new SpotlightMoveToMarkerParams { markerId = "button_end_turn", onComplete = () => onButton = true });
+                StartTests.Run(300, () => onButton);
+                StartTests.Run(10, () => false);
+
+                // The overlay stands where the spotlight's camera (the ui scene's) shows the button that the HUD's shows.
+                Vector3 seen = endTurn.GetComponentInParent<UIRoot>().GetComponentInChildren<Camera>().WorldToViewportPoint(endTurn.transform.position);
+                Vector3 button = Object.FindObjectOfType<UISceneRoot>().uiCamera.GetComponent<Camera>().ViewportToWorldPoint(seen);
+                Vector3 overlay = Object.FindObjectOfType<SpotlightOverlayView>().presentable.transform.position;
+                Assert.Equal(new Vector2(button.x, button.y), new Vector2(overlay.x, overlay.y));
+            }
+        }
+
+        [Fact]
         public void ANewPlayersTutorialPointsAtTheEndTurnButtonWhoseClickGrantsItsKeycardAfterWhichTheNextStartShowsHome()
         {
             using (GameServer.Server server = StartTests.StartServer())
