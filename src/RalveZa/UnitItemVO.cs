@@ -7,11 +7,11 @@ namespace RalveZa
 	public class UnitItemVO : ItemVO
 	{
 		/// <summary>
-		/// Returns true when data is empty.
+		/// Returns true when data is not empty.
 		/// </summary>
 		public bool IsDataSet()
 		{
-			return string.IsNullOrEmpty(data);
+			return !string.IsNullOrEmpty(data);
 		}
 
 		public void AddBonusComponent(string componentId)
