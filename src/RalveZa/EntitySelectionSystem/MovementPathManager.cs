@@ -369,6 +369,10 @@ namespace RalveZa.EntitySelectionSystem
 			{
 				StartCoroutine (this.ResetPosition(unit, unitGo, displayPathForUI.pathTiles.Last()));
 			} 
+			else
+			{
+				unitMovementView.StartCoroutine (unitMovementView.MoveAlongPathCoroutine(unitMoveData));
+			}
 
 			if(!blackboard.isDeployMode)
 			{

@@ -51,13 +51,22 @@ namespace RalveZa.Tests
                     int turn = match.state.currentTurn;
 
                     // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
-                    TileSelectedSignal select = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder.GetInstance<TileSelectedSignal>();
+                    IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
+                    TileSelectedSignal select = scene.GetInstance<TileSelectedSignal>();
                     UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
-                    Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3), match.map.grid.GetTileAt(2, 3));
+                    // The path's preview walks the grunt to the tile, whose ghost goes as it arrives; the move waits for the confirmation.
+                    Transform gruntView = scene.GetInstance<IGameObjectService<UnitModel>>().GetGameObject(grunt).transform;
+                    Vector3 stop = scene.GetInstance<IMatchGridService>().TileToWorld(new Point2(2, 3));
+                    int views = Object.FindObjectsOfType<UnitView>().Length;
+                    Tap(select, grunt.currentTile, match.map.grid.GetTileAt(2, 3));
+                    StartTests.Run(300, () => new Vector2(gruntView.position.x - stop.x, gruntView.position.z - stop.z).magnitude < 0.1f && Object.FindObjectsOfType<UnitView>().Length == views);
+                    Assert.True(new Vector2(gruntView.position.x - stop.x, gruntView.position.z - stop.z).magnitude < 0.1f);
+                    Assert.Equal(views, Object.FindObjectsOfType<UnitView>().Length);
+                    Assert.Same(grunt, match.map.grid.GetTileAt(1, 1).unit);
+                    Tap(select, match.map.grid.GetTileAt(2, 3));
                     StartTests.Run(600, () => grunt.currentTile == match.map.grid.GetTileAt(2, 3) && EndTurn().gameObject.activeInHierarchy);
                     Assert.Same(grunt, match.map.grid.GetTileAt(2, 3).unit);
                     // A long tap on it shows its attack range from where it now stands (its selection's range was from its start).
-                    IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
                     scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, true);
                     Assert.Equal(scene.GetInstance<ISwfUnitRangeGenerator>().GetRangePaths(grunt, grunt.currentTile).attackableTiles, grunt.activeRange.attackableTiles);
                     scene.GetInstance<PlayerLongTappedTileSignal>().Dispatch(grunt.currentTile, false);
