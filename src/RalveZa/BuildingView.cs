@@ -99,6 +99,8 @@ namespace RalveZa
             animator.Play("close", 0, UnityEngine.Random.Range(0f, 1f));
             
             prefabSettings = modelGameObject.GetComponent<UnitPrefabSettings>();
+            // The last argument is true when the building is not owned by the local player.
+            idleFxInfo = fxService.CreateFxInfo(prefabSettings.movementSettings.idelFX, effectsContainer.transform, associatedUnit.owner.id != matchPlayers.localPlayer.id);
             SetupVisuals();
 
             visualStateView = gameObject.GetComponent<UnitVisualStateView>();
@@ -114,9 +116,6 @@ namespace RalveZa
                 int funds = lootData[building.associatedUnitBuilding.droppedLootId].funds;
             }
             
-            // The last argument is true when the building is not owned by the local player.
-            idleFxInfo = fxService.CreateFxInfo(prefabSettings.movementSettings.idelFX, effectsContainer.transform, associatedUnit.owner.id != matchPlayers.localPlayer.id);
-
             SetupAudioInfos(matchPlayers, building.associatedUnitBuilding);
         }
         
@@ -151,8 +150,6 @@ namespace RalveZa
             // Distinct keeps one entry per material when several parts share it.
             prefabSettings.visualSettings.sharedMaterials = prefabSettings.visualSettings.visualParts.Select(p => p.material).Distinct().ToArray();
                                                 
-            // idleFxInfo is only set later in Init, so on the first call this block has no effect
-            // unless idleFxInfo was already set.
             if (idleFxHandle == null && idleFxInfo != null)
             {
                 idleFxHandle = fxService.CreateFxHandle(idleFxInfo);

@@ -53,6 +53,9 @@ namespace RalveZa.Tests
                     // The player's grunt moves through the HUD's tile selection: its tile, then a tile twice (the path, then its confirmation).
                     IInjectionBinder scene = ((MatchSceneContext)MatchSceneRoot.instance.context).injectionBinder;
                     TileSelectedSignal select = scene.GetInstance<TileSelectedSignal>();
+                    // Each HQ's idle effect, its indicator, holds its owner's id.
+                    foreach (PlayerStateModel player in match.state.playerStates)
+                        Assert.Equal(player.id, scene.GetInstance<IGameObjectService<BuildingModel>>().GetGameObject(player.Hq).GetComponentInChildren<HqIndicatorEffectView>(true).playerId);
                     UnitModel grunt = match.map.grid.GetTileAt(1, 1).unit;
                     // The path's preview walks the grunt to the tile, whose ghost goes as it arrives; the move waits for the confirmation.
                     Transform gruntView = scene.GetInstance<IGameObjectService<UnitModel>>().GetGameObject(grunt).transform;
