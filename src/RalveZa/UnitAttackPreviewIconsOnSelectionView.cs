@@ -86,8 +86,8 @@ namespace RalveZa
                 canCounterAnimator.SetBool("is_visible", true);
             }
 
-            // Trait counts only count toward visibility here; the trait sprites are not drawn by
-            // this method.
+            SetTraitStatus(numGoodTraits, numBadTraits);
+
             isVisible = isKillShot || isEffectiveShot || canCounter || numGoodTraits+numBadTraits > 0;
         }
 
