@@ -319,11 +319,13 @@ namespace RalveZa
         {
             for (int i = 0; i < activeHighlightInfo.Length; i++)
             {
-                HideHighlight(activeHighlightInfo[i]);
+                if (activeHighlightInfo[i].type != TileHighlightType.ElevateTile)
+                {
+                    HideHighlight(activeHighlightInfo[i]);
+                }
             }
             // Uses the same index for both arrays, which works because they have the same length.
-            // The base-layer ElevateTile check runs after the first loop has already cleared every
-            // non-forced base tile.
+            // Base-layer ElevateTile highlights are kept by both loops.
             for (int i = 0; i < topLayerHighlightInfo.Length; i++)
             {
                 HideHighlight(topLayerHighlightInfo[i], true);
