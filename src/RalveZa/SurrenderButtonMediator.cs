@@ -26,7 +26,7 @@ namespace RalveZa
     public ICurrentMatchService currentMatchService { get; set; }
 
     [Inject]
-    public IUserModel userModel { get; set; }
+    public IMatchPlayers matchPlayers { get; set; }
 
     [Inject]
     public DismissPauseMenuSignal dismissPauseMenuSignal { get; set; }
@@ -79,9 +79,9 @@ namespace RalveZa
 
       if (dialogResult == DialogResult.Yes) {
         var match = currentMatchService.currentMatch;
-        // The winner is the opponent of the local user, whoever's turn it is; in pass and play the
-        // player in turn holds the device.
-        var player = currentMatchService.IsPNPMatch() ? match.state.currentPlayerState : match.state.playerStates.GetPlayerState(userModel.id);
+        // The winner is the opponent of the local player, whoever's turn it is (in pass and play,
+        // the player in turn).
+        var player = matchPlayers.localPlayer;
         var opponent = match.state.playerStates.GetOpponent(player);
 
         var cmd = playerCommandService.CreatePlayerCommand<GameOverPlayerCommand>();
