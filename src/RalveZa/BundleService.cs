@@ -279,20 +279,17 @@ namespace RalveZa
                 return bundlePromise;
             }
 
-            // A failure of LoadAssetBundle itself is reported like the other failure paths.
-            storage.LoadAssetBundle(manifestBundle, false).Then (assetBundleData => {
-                StartCoroutine(LoadAsync<T>(loader, manifestBundle, assetBundleData, skipUnload, onBundleLoaded, ex => {
-                    if (onLoadFailed != null) {
-                        onLoadFailed(name);
-                    }
-                    bundlePromise.ReportFail (ex);
-                }));
-            }).Fail (ex => {
+            // A failure of LoadAssetBundle itself, or of the loader and its retry, is reported like
+            // the other failure paths.
+            Action<Exception> onFailed = ex => {
                 if (onLoadFailed != null) {
                     onLoadFailed(name);
                 }
                 bundlePromise.ReportFail (ex);
-            });
+            };
+            storage.LoadAssetBundle(manifestBundle, false).Then (assetBundleData => {
+                StartCoroutine(LoadAsync<T>(loader, manifestBundle, assetBundleData, skipUnload, onBundleLoaded, onFailed));
+            }).Fail (onFailed);
 
             return bundlePromise;
         }
